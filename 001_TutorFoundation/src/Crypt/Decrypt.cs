@@ -1,0 +1,34 @@
+using System;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace Tutor.Foundation.Crypt
+{
+    public static class Decrypt
+    {
+        public static string DecryptStringWithRsa(string s)
+        {
+            return DecryptBytesWithRsa(Encoding.UTF8.GetBytes(s));
+        }
+
+        /// <summary>
+        /// The key pair comes from a new provider, which gets its own fresh key, so the input must
+        /// have been encrypted with that same key.
+        /// </summary>
+        public static string DecryptBytesWithRsa(byte[] bytes)
+        {
+            var result = string.Empty;
+
+            using (var rsaProvider1 = new RSACryptoServiceProvider())
+            using (var rsaProvider = new RSACryptoServiceProvider())
+            {
+                rsaProvider.ImportParameters(rsaProvider1.ExportParameters(true));
+
+                // Convert.ToString on a byte array returns the type name, not the decoded text.
+                result = System.Convert.ToString(rsaProvider.Decrypt(bytes, false));
+            }
+
+            return result;
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using Tutor.Foundation.Proto.LectureProto;
+
+namespace Tutor.Foundation.Data.Engine
+{
+    /// <summary>
+    /// UserEntry is cached on first read; the setter writes the proto but leaves the cache, so a
+    /// later read returns the old wrapper.
+    /// </summary>
+    public class RankStatistic
+    {
+        UserEntry _userEntry;
+        public RankStatisticProto ProtoData { get; set; }
+
+        public UserEntry UserEntry
+        {
+            get
+            {
+                return _userEntry ?? (_userEntry = new UserEntry
+                    {
+                        ProtoData = ProtoData.UserEntry
+                    });
+            }
+            set
+            {
+                ProtoData.UserEntry = value.ProtoData;
+            }
+        }
+
+        public long TimeSpent
+        {
+            get { return ProtoData.TimeSpent; }
+            set { ProtoData.TimeSpent = value; }
+        }
+    }
+}

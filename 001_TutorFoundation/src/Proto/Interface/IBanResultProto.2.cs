@@ -1,0 +1,15 @@
+namespace Tutor.Foundation.Proto.Interface
+{
+    using Tutor.Foundation.Chat;
+
+    public interface IBanResultProto
+    {
+        int Result { get; set; }
+
+        int UserId { get; set; }
+
+        int TeamId { get; set; }
+
+        ChatItem ToChatItem(string nickName, int userType);
+    }
+}

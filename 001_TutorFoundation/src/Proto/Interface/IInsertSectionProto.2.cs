@@ -1,0 +1,11 @@
+namespace Tutor.Foundation.Proto.Interface
+{
+    public interface IInsertSectionProto
+    {
+        int ParentId { get; }
+
+        int PreviousSiblingId { get; }
+
+        ISectionProto Section { get; }
+    }
+}

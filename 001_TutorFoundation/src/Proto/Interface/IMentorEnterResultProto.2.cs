@@ -1,0 +1,7 @@
+namespace Tutor.Foundation.Proto.Interface
+{
+    public interface IMentorEnterResultProto
+    {
+        IRoomInfoProto RoomInfo { get; }
+    }
+}

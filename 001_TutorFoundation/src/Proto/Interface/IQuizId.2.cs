@@ -1,0 +1,7 @@
+namespace Tutor.Foundation.Proto.Interface
+{
+    public interface IQuizId
+    {
+        long QuizId { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Tutor.Foundation.Proto.Interface
+{
+    using System.Collections.Generic;
+
+    public interface IRealtimeStrokeProto
+    {
+        List<IPointProto> PenPoint { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Tutor.Foundation.Proto.Interface
+{
+    public interface IRoomSnapshotProto
+    {
+        IRoomInfoProto RoomInfo { get; }
+
+        bool Reset { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Tutor.Foundation.Proto.Interface
+{
+    public interface IStudentEnterResultProto
+    {
+        IRoomConfigProto RoomConfig { get; }
+
+        IRoomInfoProto RoomInfo { get; }
+    }
+}

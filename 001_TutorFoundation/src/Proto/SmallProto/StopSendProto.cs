@@ -1,0 +1,26 @@
+namespace Tutor.Foundation.Proto.SmallProto {
+  
+    [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"StopSendProto")]
+    public class StopSendProto : global::ProtoBuf.IExtensible
+    {
+        private int _mediaType;
+        private int _userId;
+        private global::ProtoBuf.IExtension extensionObject;
+
+        [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"media_type", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public int MediaType
+        {
+            get { return _mediaType; }
+            set { _mediaType = value; }
+        }
+        [global::ProtoBuf.ProtoMember(2, IsRequired = true, Name = @"user_id", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public int UserId
+        {
+            get { return _userId; }
+            set { _userId = value; }
+        }
+
+        global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+            { return ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+    }
+}

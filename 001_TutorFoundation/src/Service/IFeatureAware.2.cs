@@ -1,0 +1,9 @@
+namespace Tutor.Foundation.Service
+{
+    using Tutor.Foundation.Proto.Engine;
+
+    public interface IFeatureAware
+    {
+        FeatureSetProto FeatureSetProto { get; }
+    }
+}

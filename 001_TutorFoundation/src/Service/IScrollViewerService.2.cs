@@ -1,0 +1,8 @@
+namespace Tutor.Foundation.Service
+{
+    public interface IScrollViewerService
+    {
+        void ScrollToBottom();
+        void ScrollToTop();
+    }
+}

@@ -1,0 +1,12 @@
+namespace Tutor.Foundation.Service
+{
+    using System.Collections.Generic;
+    using Tutor.Foundation.Json;
+
+    public interface ITeamService
+    {
+        TeamVo Team { get; }
+
+        List<TeamVo> Teams { get; }
+    }
+}

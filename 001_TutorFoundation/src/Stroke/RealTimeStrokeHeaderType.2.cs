@@ -1,0 +1,8 @@
+namespace Tutor.Foundation.Stroke
+{
+    public enum RealTimeStrokeHeaderType
+    {
+        Defalut = 0,
+        Lasso = 1
+    }
+}

@@ -1,0 +1,106 @@
+/*
+ * Runs work items on a fixed number of background threads. Each thread repeatedly asks the
+ * subclass's PickWorkItem for an item and runs it, logging any failure and carrying on. All
+ * workers share one pause flag, one stop flag and one resume event. Each thread registers with the
+ * ThreadManager a callback that sets the shared stop flag, plus a handle it signals after leaving
+ * its loop; Dispose closes the resume event and then calls StopAll.
+ */
+using System;
+using System.Threading;
+using Tutor.Foundation.ThreadManager.Interface;
+using Tutor.Foundation.Util.Logger;
+
+namespace Tutor.Foundation.ThreadManager
+{
+    public abstract class ConcurrentThreadPoolConsumer<T> : IDisposable
+        where T : IActionable
+    {
+        protected const ushort DefaultConcurrentcy = 4;
+        private readonly ThreadManager _threadManager = new ThreadManager();
+        private readonly AutoResetEvent _resumeEvent = new AutoResetEvent(false);
+        private volatile bool _pause;
+        private volatile bool _stopping;
+
+        protected ConcurrentThreadPoolConsumer(ushort concurrency = DefaultConcurrentcy)
+        {
+            Concurrency = concurrency;
+            // Workers start inside this constructor, so PickWorkItem can be called before a
+            // subclass constructor has run.
+            for (var i = 0; i < concurrency; i++)
+            {
+                new System.Threading.Thread(() =>
+                {
+                    var wh = new ManualResetEvent(false);
+                    _threadManager.RegisterThread(System.Threading.Thread.CurrentThread, () =>
+                    {
+                        _stopping = true;
+                    }, wh);
+                    while (!_stopping)
+                    {
+                        try
+                        {
+                            if (_pause)
+                            {
+                                // A paused worker leaves the loop once Dispose has closed the
+                                // resume event. Otherwise it blocks until ResumeSchedule sets the
+                                // event, and each Set releases one waiting thread.
+                                if (_resumeEvent.SafeWaitHandle.IsClosed) break;
+                                _resumeEvent.WaitOne();
+                            }
+                            var item = PickWorkItem();
+                            // A null item just starts the next pass, so the loop does not sleep
+                            // between empty picks.
+                            if (item != null)
+                            {
+                                item.Run();
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            CommonLogger.Error(ex, "ConcurrentThreadPool");
+                        }
+                    }
+                    wh.Set();
+                })
+                {
+                    IsBackground = true
+                }.Start();
+            }
+        }
+
+        public ushort Concurrency { get; private set; }
+
+        protected abstract T PickWorkItem();
+
+        protected internal void PauseSchedule()
+        {
+            _pause = true;
+            SchedulePaused();
+        }
+
+        protected internal void ResumeSchedule()
+        {
+            _pause = false;
+            _resumeEvent.Set();
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _resumeEvent.Close();
+                _threadManager.StopAll();
+            }
+        }
+
+        protected virtual void SchedulePaused()
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Tutor.Foundation.ThreadManager.Interface
+{
+    public interface ICancellable
+    {
+        void Cancel();
+    }
+}

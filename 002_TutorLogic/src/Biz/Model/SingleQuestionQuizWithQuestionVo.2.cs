@@ -1,0 +1,15 @@
+using Newtonsoft.Json;
+using Tutor.Foundation.Json;
+
+namespace Tutor.Logic.Biz.Model
+{
+    [JsonObject(MemberSerialization.OptIn)]
+    public class SingleQuestionQuizWithQuestionVo
+    {
+        [JsonProperty(PropertyName = "quiz", NullValueHandling = NullValueHandling.Ignore)]
+        public SingleQuestionQuizVo Quiz { get; set; }
+
+        [JsonProperty(PropertyName = "question", NullValueHandling = NullValueHandling.Ignore)]
+        public PageQuestionVo Question { get; set; }
+    }
+}

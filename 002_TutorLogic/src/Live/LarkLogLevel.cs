@@ -1,0 +1,8 @@
+namespace Tutor.Logic.Live
+{
+    public enum LarkLogLevel
+    {
+        Default = 1,
+        Error = 2,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Tutor.Logic.Live
+{
+    public enum LiveInitPhaseType
+    {
+        Live = 0,
+        LiveReplay = 1,
+    }
+}

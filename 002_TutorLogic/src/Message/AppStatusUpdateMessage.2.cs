@@ -1,0 +1,11 @@
+namespace Tutor.Logic.Message
+{
+    public class AppStatusUpdateMessage
+    {
+        public bool IsDebug { get; set; }
+
+        public AppStatusUpdateMessage()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Tutor.Logic.Message
+{
+    public class BackstageMessage : BaseMessage
+    {
+        public bool OnBackstage { get; set; }
+
+        public BackstageMessage()
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Tutor.Logic.Message
+{
+    public class BaseMessage
+    {
+        public BaseMessage()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Tutor.Logic.Message
+{
+    public class DeviceCheckerStartTestingMicrophoneMessage : BaseMessage
+    {
+        public DeviceCheckerStartTestingMicrophoneMessage()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Tutor.Logic.Message
+{
+    public class DeviceSettingsMessage : BaseMessage
+    {
+        public DeviceSettingsMessageType Type { get; set; }
+
+        public DeviceSettingsMessage()
+        {
+        }
+    }
+}

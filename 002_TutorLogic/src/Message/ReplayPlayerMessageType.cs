@@ -1,0 +1,11 @@
+namespace Tutor.Logic.Message
+{
+    public enum ReplayPlayerMessageType
+    {
+        InitializeFinished = 0,
+        SeekStarted = 1,
+        SeekFinished = 2,
+        Paused = 3, 
+        Started = 4
+    }
+}

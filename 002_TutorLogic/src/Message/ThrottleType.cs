@@ -1,0 +1,9 @@
+namespace Tutor.Logic.Message
+{
+    public enum ThrottleType
+    {
+        SmsCodeThrottled = 0,
+
+        LoginThrottled = 1
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using Tutor.Foundation.Interface;
+
+namespace Tutor.Logic.Storage
+{
+    public class KeyValueEntity : IHasId
+    {
+        public int Id { get; set; }
+        public string Key { get; set; }
+        public string Value { get; set; }
+        public DateTime TimeStamp { get; set; }
+    }
+}

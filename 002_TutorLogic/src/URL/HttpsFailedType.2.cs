@@ -1,0 +1,8 @@
+namespace Tutor.Logic.URL
+{
+    public enum HttpsFailedType
+    {
+        SslFailed = 0,
+        ServerTrustedFailed = 1
+    }
+}

@@ -1,0 +1,6 @@
+namespace Tutor.Logic.URL {
+    public class ResourceServerItem {
+        public string BaseUrl { get; set; }
+        public bool IsCdnServer { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Tutor.Logic.View
+{
+    public interface INavigation
+    {
+        int GoBackSteps { get; set; }
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using Tutor.Foundation.Convert;
+using Tutor.Foundation.Json;
+
+namespace Tutor.Logic.ViewModel
+{
+    public class TrueFalseVisiblityConverter : OneWayValueConverterBase
+    {
+        public override object Convert(object value, Type targetType, object parameter,
+            System.Globalization.CultureInfo culture)
+        {
+            if (value == null)
+            {
+                return System.Windows.Visibility.Hidden;
+            }
+
+            return (QuestionType)value == QuestionType.TrueOrFalse
+                ? System.Windows.Visibility.Visible
+                : System.Windows.Visibility.Hidden;
+        }
+    }
+}

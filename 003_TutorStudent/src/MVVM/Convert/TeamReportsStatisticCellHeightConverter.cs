@@ -1,0 +1,15 @@
+using System;
+using System.Globalization;
+using Tutor.Foundation.Convert;
+
+namespace Tutor.Student.MVVM.Convert
+{
+    public class TeamReportsStatisticCellHeightConverter : OneWayValueConverterBase
+    {
+        public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            var studentCount = int.Parse(value.ToString());
+            return studentCount > 4 ? 31 : 48;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Windows.Input;
+
+namespace Tutor.UI.Canvas
+{
+    public class TutorInkCanvasHitTestMessage
+    {
+        public InputEventArgs Args { get; set; }
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Globalization;
+using Tutor.Foundation.Convert;
+
+namespace Tutor.UI.View
+{
+    public class SpeakerImageConverter : OneWayValueConverterBase
+    {
+        public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (value == null)
+            {
+                return "pack://application:,,,/Tutor.UI;component/View/Resource/speaker.normal.png";
+            }
+            var result = bool.Parse(value.ToString());
+            if (result)
+            {
+                return "pack://application:,,,/Tutor.UI;component/View/Resource/speaker.highlight.png";
+            }
+            return "pack://application:,,,/Tutor.UI;component/View/Resource/speaker.normal.png";
+        }
+    }
+}

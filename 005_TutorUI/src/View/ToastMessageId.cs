@@ -1,0 +1,10 @@
+namespace Tutor.UI.View
+{
+    public enum ToastMessageId : long
+    {
+        /// <summary>
+        /// Set to long.MinValue so no real message id can match it.
+        /// </summary>
+        Undefined = long.MinValue,
+    }
+}
