@@ -11,7 +11,7 @@ using System.Globalization;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Data;
-using Kent.Boogaart.Converters;
+using ExpressionConverter = Kent.Boogaart.Converters.ExpressionConverter;
 
 namespace Tutor.Foundation.Convert
 {

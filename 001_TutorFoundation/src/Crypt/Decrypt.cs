@@ -24,8 +24,7 @@ namespace Tutor.Foundation.Crypt
             {
                 rsaProvider.ImportParameters(rsaProvider1.ExportParameters(true));
 
-                // Convert.ToString on a byte array returns the type name, not the decoded text.
-                result = System.Convert.ToString(rsaProvider.Decrypt(bytes, false));
+                result = Encoding.UTF8.GetString(rsaProvider.Decrypt(bytes, false));
             }
 
             return result;

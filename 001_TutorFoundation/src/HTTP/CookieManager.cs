@@ -16,7 +16,7 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Soap;
 using System.Xml;
 using Tutor.Foundation.File.Simple;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 
 namespace Tutor.Foundation.HTTP
 {
@@ -200,7 +200,7 @@ namespace Tutor.Foundation.HTTP
 
                     // Convert.ChangeType turns the text into the property's type, such as bool or
                     // DateTime. Any failure discards the whole cookie.
-                    var propertyValue = Convert.ChangeType(value, propertyInfo.PropertyType);
+                    var propertyValue = System.Convert.ChangeType(value, propertyInfo.PropertyType);
                     propertyInfo.SetValue(cookie, propertyValue, null);
                 }
                 catch (Exception ex)

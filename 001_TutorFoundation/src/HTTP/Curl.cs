@@ -2,7 +2,7 @@ using System;
 using System.Net.Http;
 using CurlCLIWrapper;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 
 namespace Tutor.Foundation.HTTP
 {

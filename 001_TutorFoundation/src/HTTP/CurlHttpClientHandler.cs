@@ -5,7 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using CurlCLIWrapper;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 
 namespace Tutor.Foundation.HTTP
 {
@@ -104,6 +104,11 @@ namespace Tutor.Foundation.HTTP
 
         private void RequestHttpDnsOrWait(HttpRequestMessage request)
         {
+            if (!string.IsNullOrEmpty(BackDoorConfig.HttpProxy))
+            {
+                return;
+            }
+
             string host = request.RequestUri.Host;
 
             // 若不 Wait，则在 _dnsManager.BeginResolveOrWait 解析结束前，curl 继续通过 LocalDns 进行解析

@@ -2,7 +2,7 @@ using System.Collections.Concurrent;
 using System.Threading;
 using CurlCLIWrapper;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 
 namespace Tutor.Foundation.HTTP
 {

@@ -141,7 +141,7 @@ namespace Tutor.Foundation.HTTP
                         continue;
                     }
 
-                    var newValue = Convert.ChangeType(v, pinfo.PropertyType);
+                    var newValue = System.Convert.ChangeType(v, pinfo.PropertyType);
                     pinfo.SetValue(cookie, newValue, null);
                 }
                 catch (Exception ex)

@@ -7,7 +7,7 @@ using System;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 
 namespace Tutor.Foundation.HTTP
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 
 using Newtonsoft.Json;
+using Tutor.Foundation.json;
 
 namespace Tutor.Foundation.Json
 {

@@ -1,5 +1,6 @@
 using System;
 using Newtonsoft.Json;
+using Tutor.Foundation.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Converters;
 

@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using Tutor.Foundation.Json;
 
 namespace Tutor.Foundation.json
 {

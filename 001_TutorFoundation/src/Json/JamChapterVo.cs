@@ -70,7 +70,7 @@ namespace Tutor.Foundation.Json
                 if (_calculatedRealScore < 0)
                 {
                     var score = 0f;
-                    foreach (var answer in AnswerReports)
+                    foreach (var answer in AnswerReports ?? new JamAnswerReportVo[0])
                         score += answer.Score;
                     _calculatedRealScore = score > 0 ? score : 0;
                 }

@@ -117,7 +117,7 @@ namespace Tutor.Foundation.Json
             {
                 // The comparison ignores letter case, so a stored "AB12" matches a computed
                 // "ab12".
-                if (!string.Equals(Md5Digest.ComputeFile(fileName), Md5, StringComparison.CurrentCultureIgnoreCase))
+                if (!string.Equals(Crypt.Md5.ComputeFile(fileName), Md5, StringComparison.CurrentCultureIgnoreCase))
                 {
                     return false;
                 }

@@ -184,7 +184,7 @@ namespace Tutor.Foundation.Json
     public class TutorialEpisodeDetailVo : EpisodeDetailVo
     {
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "studentRoomStatus")]
-        public RoomStatusVo StudentRoomStatus { get; set; }
+        public json.RoomStatusVO StudentRoomStatus { get; set; }
 
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "student")]
         public StudentVo Student { get; set; }
@@ -225,7 +225,7 @@ namespace Tutor.Foundation.Json
         private RegionVo Region { get; set; }
 
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "KeypointCatalogVO")]
-        private KeypointCatalogVo KeypointCatalogVo { get; set; }
+        private json.KeypointCatalogVO KeypointCatalogVo { get; set; }
     }
 
 
@@ -286,7 +286,7 @@ namespace Tutor.Foundation.Json
 
 
     [JsonObject(MemberSerialization.OptIn)]
-    public class TutorialEpisodeListItemVo : EpisodeListItemVo
+    public class TutorialEpisodeListItemVo : json.EpisodeListItemVO
     {
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "student")]
         private StudentVo Student { get; set; }
@@ -295,7 +295,7 @@ namespace Tutor.Foundation.Json
         private TeacherStudentStat TeacherStudentStat { get; set; }
 
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "studentRoomStatus")]
-        private RoomStatusVo StudentRoomStatus { get; set; }
+        private json.RoomStatusVO StudentRoomStatus { get; set; }
 
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "type")]
         private EpisodeRequestType Type { get; set; }

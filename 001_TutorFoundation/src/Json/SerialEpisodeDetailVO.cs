@@ -1,4 +1,4 @@
-using Tutor.Shared.json;
+using Tutor.Foundation.Json;
 using Newtonsoft.Json;
 
 namespace Tutor.Foundation.json

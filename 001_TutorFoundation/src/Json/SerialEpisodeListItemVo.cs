@@ -6,7 +6,7 @@ namespace Tutor.Foundation.Json
     /// 情境列表项（系列课）
     /// </summary>
     [JsonObject(MemberSerialization = MemberSerialization.OptIn)]
-    public class SerialEpisodeListItemVo : EpisodeListItemVo
+    public class SerialEpisodeListItemVo : json.EpisodeListItemVO
     {
     }
 }

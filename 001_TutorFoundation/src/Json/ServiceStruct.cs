@@ -9,7 +9,7 @@ namespace Tutor.Foundation.Json {
     [JsonObject(MemberSerialization.OptIn)]
     public class ExerciseQuestionVos {
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "questions")]
-        public List<ExerciseQuestionVo> Questions { get; set; }
+        public List<json.ExerciseQuestionVO> Questions { get; set; }
     }
 
     [JsonObject(MemberSerialization.OptIn)]
@@ -155,7 +155,7 @@ namespace Tutor.Foundation.Json {
     }
 
     [JsonObject(MemberSerialization.OptIn)]
-    public class LectureEpisodeListItemVo : EpisodeListItemVo {
+    public class LectureEpisodeListItemVo : json.EpisodeListItemVO {
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "lecture")]
         public LectureVo Lecture { get; set; }
     }
@@ -163,7 +163,7 @@ namespace Tutor.Foundation.Json {
     [JsonObject(MemberSerialization.OptIn)]
     public class EpisodeList {
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "list")]
-        public IEnumerable<EpisodeListItemVo> Episodes {
+        public IEnumerable<json.EpisodeListItemVO> Episodes {
             get; set;
         }
     }
@@ -449,6 +449,13 @@ namespace Tutor.Foundation.Json {
 
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "url")]
         public string Url { get; set; }
+
+        [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "entry")]
+        public string NativeEntry { get; set; }
+
+        public ZippedWebViewEntryVo Entry => _entry ?? (_entry = ZippedWebViewEntryVo.FromNativeUrl(NativeEntry));
+
+        private ZippedWebViewEntryVo _entry;
 
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "analysisUrl")]
         public string AnalysisUrl { get; set; }

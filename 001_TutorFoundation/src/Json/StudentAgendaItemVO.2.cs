@@ -1,4 +1,4 @@
-using Tutor.Shared.json;
+using Tutor.Foundation.Json;
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;

@@ -13,8 +13,6 @@ using Newtonsoft.Json;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Ioc;
-using Belrezo.Tutor.Utils;
-using Tutor.Foundation.Sql;
 using Tutor.Foundation.Interface;
 
 namespace Tutor.Foundation.Json {
@@ -107,6 +105,12 @@ namespace Tutor.Foundation.Json {
             get { return _webAppResources; }
             set { Set(ref _webAppResources, value); }
         }
+
+        /// <summary>
+        /// 与episode无关，后端用来下载speedWords、Writing的appconfig
+        /// </summary>
+        [JsonProperty(PropertyName = "roomScopeWebAppResources", NullValueHandling = NullValueHandling.Ignore)]
+        public List<WebAppResourceVo> RoomScopeWebAppResources { get; set; }
     }
 
     /// <summary>

@@ -11,8 +11,6 @@ using Newtonsoft.Json;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Ioc;
-using Belrezo.Tutor.Utils;
-using Tutor.Foundation.Misc;
 
 namespace Tutor.Foundation.Json {
     [JsonObject(MemberSerialization.OptIn)]

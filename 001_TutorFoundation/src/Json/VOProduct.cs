@@ -14,8 +14,6 @@ using Newtonsoft.Json;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Ioc;
-using Belrezo.Tutor.Utils;
-using Tutor.Foundation.Misc;
 using Tutor.Foundation.Interface;
 
 

@@ -16,11 +16,9 @@ using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using Tutor.Foundation.Camera;
 using Tutor.Foundation.Proto.CommonProto;
 using Tutor.Foundation.Proto.Engine;
 using Tutor.Foundation.Proto.Interface;
-using Tutor.Foundation.Ui;
 using Tutor.Foundation.Util;
 using Point = System.Windows.Point;
 

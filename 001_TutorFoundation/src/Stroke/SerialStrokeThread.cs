@@ -11,7 +11,6 @@ using System.Collections.Concurrent;
 using System.Threading;
 using System.Windows;
 using Tutor.Foundation.ThreadManager;
-using Tutor.Foundation.Utility;
 
 namespace Tutor.Foundation.Stroke {
     /// <summary>
@@ -46,9 +45,9 @@ namespace Tutor.Foundation.Stroke {
         public SerialStrokeThread() {
             _latencyList = new BlockingCollection<StrokeAciton>();
             _serialStrokeCollection = new ConcurrentQueue<StrokeAciton>();
-            Thread _serialStrokeThread = new Thread(() => {
+            System.Threading.Thread _serialStrokeThread = new System.Threading.Thread(() => {
                 var exitEvent = new ManualResetEvent(false);
-                _threadManager.RegisterThread(Thread.CurrentThread, (Action)(() => {
+                _threadManager.RegisterThread(System.Threading.Thread.CurrentThread, (Action)(() => {
                     _stopping = true;
                 }), exitEvent);
                 while (!_stopping) {

@@ -6,7 +6,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using DateTime = System.DateTime;
 
 namespace Tutor.Foundation.Thread

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using Tutor.Foundation.NativeApi;
 using Tutor.Foundation.Util;
 using static Tutor.Foundation.Util.Logger;
 

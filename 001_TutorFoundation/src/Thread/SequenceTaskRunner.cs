@@ -122,7 +122,7 @@ namespace Tutor.Foundation.Thread
                 }
             }
 
-            ThreadPool.UnsafeQueueUserWorkItem((_) =>
+            System.Threading.ThreadPool.UnsafeQueueUserWorkItem((_) =>
                                                 {
                                                     RunAllQueuedTasks();
                                                 }, null);
@@ -183,7 +183,7 @@ namespace Tutor.Foundation.Thread
                         }
                         // Once the awaited task has run, the remaining tasks go to a fresh pool
                         // drain so the waiting caller can return at once.
-                        ThreadPool.UnsafeQueueUserWorkItem((_) =>
+                        System.Threading.ThreadPool.UnsafeQueueUserWorkItem((_) =>
                         {
                             RunAllQueuedTasks();
                         }, null);

@@ -8,7 +8,7 @@
 using System;
 using System.Threading;
 using Tutor.Foundation.ThreadManager.Interface;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 
 namespace Tutor.Foundation.ThreadManager
 {

@@ -52,6 +52,8 @@ namespace Tutor.Foundation.Util
 
         public static bool ForceSoftwareRender => BackDoor.ForceSoftwareRender ?? false;
 
+        public static bool LogExtraInfo => BackDoor.LogExtraInfo ?? false;
+
         public static string WebViewServer => BackDoor.WebViewServer;
 
         public static int WebViewServerPort => BackDoor.WebViewServerPort ?? 0;

@@ -11,7 +11,8 @@ using System.Management;
 using System.Net.NetworkInformation;
 using System.Text;
 using System.Windows.Input;
-using Logger;
+using static Tutor.Foundation.Util.Logger;
+using NativeWifi;
 using Tutor.Foundation.NativeApi;
 
 namespace Tutor.Foundation.Util

@@ -6,6 +6,7 @@
  */
 using System;
 using System.Runtime.InteropServices;
+using Tutor.Foundation.NativeApi;
 
 namespace Tutor.Foundation.Util
 {
@@ -62,7 +63,7 @@ namespace Tutor.Foundation.Util
         /// <param name="obj">引用类型</param>
         public IntPtrGuard(object obj)
         {
-            Ptr = IntPtrHelper.AllocObjectToIntPtr(obj, false);
+            Ptr = InteropHelper.AllocObject(obj, false);
             // The runtime type of obj is recorded, not a declared type, so release uses the layout
             // of the object actually passed; obj must not be null, since GetType is called on it.
             _type = obj.GetType();

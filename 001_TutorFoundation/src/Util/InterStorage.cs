@@ -10,6 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using Tutor.Foundation.NativeApi;
 
 namespace Tutor.Foundation.Util
 {

@@ -22,6 +22,10 @@ namespace Tutor.Foundation.Util
         private const string ConsoleTargetLayout =
             @"${time} [${level:uppercase=true}] [${threadid:padding=3}] [${callsite:className=False:fileName=True:methodName=True:includeSourcePath=False}]: ${message}  ${exception:format=tostring}";
 
+        public const string Formatter2 = "{0}: {1}";
+        public const string Formatter3 = "{0}: {1} {2}";
+        public const string Formatter4 = "{0}: {1} {2} {3}";
+
         private const string FileTargetLayout =
             @"${longdate}    -${threadid}    -${callsite:className=False:fileName=True:methodName=True:includeSourcePath=False}    -${level:uppercase=true}    -${message}  ${exception:format=tostring}";
 

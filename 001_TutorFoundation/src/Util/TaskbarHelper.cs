@@ -36,7 +36,7 @@ namespace Tutor.Foundation.Util
             };
             // FlashWindowEx reads cbSize to check the structure layout, so it must equal the
             // marshalled size of the struct.
-            flashInfo.cbSize = Convert.ToUInt32(Marshal.SizeOf(flashInfo));
+            flashInfo.cbSize = System.Convert.ToUInt32(Marshal.SizeOf(flashInfo));
             User32Api.FlashWindowEx(ref flashInfo);
         }
 
@@ -45,7 +45,7 @@ namespace Tutor.Foundation.Util
             var interop = new WindowInteropHelper(win);
             var flashInfo = new User32Api.Flashwinfo();
             flashInfo.hwnd = interop.Handle;
-            flashInfo.cbSize = Convert.ToUInt32(Marshal.SizeOf(flashInfo));
+            flashInfo.cbSize = System.Convert.ToUInt32(Marshal.SizeOf(flashInfo));
             flashInfo.dwFlags = (uint)User32Api.Flashw.Stop;
             flashInfo.uCount = uint.MaxValue;
             flashInfo.dwTimeout = 0;

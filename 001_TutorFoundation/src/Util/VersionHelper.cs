@@ -199,7 +199,7 @@ namespace Tutor.Foundation.Util
                     {
                         // The Release DWORD is converted to int. If the conversion fails, the
                         // exception ends in the general catch below.
-                        return CheckFor45DotVersion(Convert.ToInt32(value));
+                        return CheckFor45DotVersion(System.Convert.ToInt32(value));
                     }
                 }
             }

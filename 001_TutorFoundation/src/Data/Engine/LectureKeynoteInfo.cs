@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Tutor.Foundation.Proto.LectureProto;
+using Tutor.Foundation.Proto.LargeProto;
 using Tutor.Foundation.Const;
 
 namespace Tutor.Foundation.Data.Engine

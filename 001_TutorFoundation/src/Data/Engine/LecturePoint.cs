@@ -1,4 +1,4 @@
-using Tutor.Foundation.Proto.LectureProto;
+using Tutor.Foundation.Proto.CommonProto;
 
 namespace Tutor.Foundation.Data.Engine
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Tutor.Foundation.Proto.LectureProto;
+using ExerciseStatisticsProto = Tutor.Foundation.Proto.LargeProto.ExerciseStatisticsProto;
 using Tutor.Foundation.Const;
 
 namespace Tutor.Foundation.Data.Engine

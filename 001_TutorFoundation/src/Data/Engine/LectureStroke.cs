@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using Tutor.Foundation.Proto.LectureProto;
+using Tutor.Foundation.Proto.LargeProto;
+using Tutor.Foundation.Proto.CommonProto;
 
 namespace Tutor.Foundation.Data.Engine
 {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Tutor.Foundation.Proto.LectureProto;
+using Tutor.Foundation.Proto.LargeProto;
 
 namespace Tutor.Foundation.Data.Engine
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Tutor.Foundation.Proto.TutorProto;
+using PointProto = Tutor.Foundation.Proto.CommonProto.PointProto;
 
 namespace Tutor.Foundation.Data.Engine
 {

@@ -1,4 +1,4 @@
-using Tutor.Foundation.Proto.LectureProto;
+using Tutor.Foundation.Proto.LargeProto;
 
 namespace Tutor.Foundation.Data.Engine
 {

@@ -43,7 +43,7 @@ namespace Tutor.Foundation.Proto.Extension
         /// last four digits, zero-padded: id 1234567 gives 4567 and id 10005 gives 0005. int.Parse
         /// throws if id is not an integer in int range.
         /// </summary>
-        public static string FormatUserName(string name, string id)
+        public static string FormatUserName(this string name, string id)
         {
             if (!string.IsNullOrWhiteSpace(name))
             {

@@ -341,6 +341,18 @@ namespace Tutor.Foundation.Proto.LargeProto
             }
         }
 
+        IKeynoteInfoProto IRoomInfoProto.KeynoteInfo
+        {
+            get
+            {
+                return _keynoteInfo;
+            }
+            set
+            {
+                _keynoteInfo = (KeynoteInfoProto)value;
+            }
+        }
+
     }
 
     [ProtoContract(Name = @"RoomConfigProto")]
@@ -405,6 +417,13 @@ namespace Tutor.Foundation.Proto.LargeProto
         {
             get { return _speakingCardConfig; }
             set { _speakingCardConfig = value; }
+        }
+
+        private System.Collections.Generic.List<WidgetConfigProto> _stubGlobalWidgetConfig;
+
+        System.Collections.Generic.List<WidgetConfigProto> IRoomConfigProto.GlobalWidgetConfig
+        {
+            get { return _stubGlobalWidgetConfig ?? (_stubGlobalWidgetConfig = new System.Collections.Generic.List<WidgetConfigProto>()); }
         }
 
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)

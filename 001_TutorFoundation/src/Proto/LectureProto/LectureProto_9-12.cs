@@ -12,8 +12,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml.Serialization;
-using Tutor.Base.NetEngine;
-using Tutor.Foundation.Proto.Common;
+using Tutor.Foundation.Proto.CommonProto;
 using Tutor.Foundation.Proto.LectureProto;
 
 namespace Tutor.Foundation.Proto.LectureProto

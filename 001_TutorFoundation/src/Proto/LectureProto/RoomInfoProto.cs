@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml.Serialization;
+using Tutor.Foundation.Proto.LargeProto;
 
 namespace Tutor.Foundation.Proto.LectureProto
 {

@@ -1,7 +1,7 @@
 namespace Tutor.Foundation.Proto.SmallProto {
   
     [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"BanProto")]
-    [Tutor.Foundation.Common.Service.Logging.ProtoLogging("UserId")]
+    [ProtoLogging("UserId")]
     [global::System.Diagnostics.DebuggerDisplay("UserId = {UserId}, Nickname = {Nickname}")]
     public class BanProto : global::ProtoBuf.IExtensible, Tutor.Foundation.Proto.Interface.IBanProto
     {

@@ -1,7 +1,7 @@
 namespace Tutor.Foundation.Proto.SmallProto {
   
     [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"BanResultProto")]
-    [Tutor.Foundation.Common.Service.Logging.ProtoLogging("UserId", "Result")]
+    [ProtoLogging("UserId", "Result")]
     [global::System.Diagnostics.DebuggerDisplay("UserId = {UserId}")]
     public class BanResultProto : global::ProtoBuf.IExtensible, Tutor.Foundation.Proto.Interface.IBanResultProto
     {

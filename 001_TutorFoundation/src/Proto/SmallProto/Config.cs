@@ -39,6 +39,13 @@ namespace Tutor.Foundation.Proto.SmallProto
             set { _fullAttendanceConfig = value; }
         }
 
+        private System.Collections.Generic.List<WidgetConfigProto> _stubGlobalWidgetConfig;
+
+        System.Collections.Generic.List<WidgetConfigProto> IRoomConfigProto.GlobalWidgetConfig
+        {
+            get { return _stubGlobalWidgetConfig ?? (_stubGlobalWidgetConfig = new System.Collections.Generic.List<WidgetConfigProto>()); }
+        }
+
         private global::ProtoBuf.IExtension extensionObject;
 
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)

@@ -405,6 +405,7 @@ namespace Tutor.Foundation.Proto.SmallProto
   Tutor.Foundation.Proto.Interface.IPageProto Tutor.Foundation.Proto.Interface.IInsertPageAfterProto.Page
   {
     get { return Page; }
+    set { Page = (PageProto)value; }
   }
 	private int _requestId;
 		[global::ProtoBuf.ProtoMember(3, IsRequired = true, Name=@"request_id", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]

@@ -155,6 +155,12 @@ namespace Tutor.Foundation.Proto.SmallProto
       set { this._pageState = (PageStateProto) value; }
     }
 
+    IKeynoteInfoProto IRoomInfoProto.KeynoteInfo
+    {
+      get { return this._keynoteInfo; }
+      set { this._keynoteInfo = (KeynoteInfoProto) value; }
+    }
+
     #endregion
 
     public SectionProto CurrentSection
@@ -162,7 +168,7 @@ namespace Tutor.Foundation.Proto.SmallProto
       get
       {
         return KeynoteInfo.PageToSections.ContainsKey(this.CurrentPageId)
-                   ? KeynoteInfo.PageToSections[this.CurrentPageId]
+                   ? (SectionProto)KeynoteInfo.PageToSections[this.CurrentPageId]
                    : null;
       }
     }

@@ -1,7 +1,7 @@
 namespace Tutor.Foundation.Proto.SmallProto {
   
     [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"UnbanProto")]
-    [Tutor.Foundation.Common.Service.Logging.ProtoLogging("UserId")]
+    [ProtoLogging("UserId")]
     [global::System.Diagnostics.DebuggerDisplay("UserId = {UserId}, Nickname = {Nickname}")]
     public class UnbanProto : global::ProtoBuf.IExtensible, Tutor.Foundation.Proto.Interface.IUnbanProto
     {

@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using ProtoBuf;
 using System.Diagnostics.CodeAnalysis;
 using System.Diagnostics;
-using Tutor.Foundation.Common;
 using Tutor.Foundation.Proto.Interface;
 
 namespace Tutor.Foundation.Proto.TutorProto {
@@ -526,7 +525,12 @@ namespace Tutor.Foundation.Proto.TutorProto {
       get {
         return _page;
       }
+      set {
+        _page = (PageProto)value;
+      }
     }
+
+    bool IInsertPageAfterProto.WithStroke { get { return false; } set { } }
 
     public InsertPageAfterProto() {}
 

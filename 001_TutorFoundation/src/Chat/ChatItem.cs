@@ -1,11 +1,11 @@
-namespace Tutor.Logic.Chat
+namespace Tutor.Foundation.Chat
 {
     /// <summary>
     /// One row per chat message or ban event. The IsAllBanInfo and IsAllBan fields are not set by
     /// ChatHelper.
     /// </summary>
     [System.Data.Linq.Mapping.Table(Name = "chat")]
-    public class ChatItem
+    public class ChatItem : System.ICloneable
     {
         /// <summary>
         ///     消息ID
@@ -67,5 +67,25 @@ namespace Tutor.Logic.Chat
         /// </summary>
         [System.Data.Linq.Mapping.Column(Name = "isAllBan", CanBeNull = false)]
         public bool IsAllBan { get; set; }
+
+        /// <summary>
+        /// 小组ID
+        /// </summary>
+        public int TeamId { get; set; }
+
+        public int StyleType { get; set; }
+
+        public int RichMessageType { get; set; }
+
+        public string ImageResourceId { get; set; }
+
+        public int ImageWidth { get; set; }
+
+        public int ImageHeight { get; set; }
+
+        public object Clone()
+        {
+            return MemberwiseClone();
+        }
     }
 }

@@ -1,0 +1,11 @@
+/*
+ * Roles of a question section, as carried in SectionProto.QuestionRole.
+ */
+namespace Tutor.Foundation.Const
+{
+    public enum QuestionRole
+    {
+        QuestionUnknown = 0,
+        Question = 4
+    }
+}

@@ -1,0 +1,15 @@
+/*
+ * Kind of a homework, sent by the server as a string.
+ */
+using Newtonsoft.Json;
+using Tutor.Foundation.Json.Converter;
+
+namespace Tutor.Foundation.Json
+{
+    [JsonConverter(typeof(TolerantEnumConverter))]
+    public enum HomeworkType
+    {
+        Unknown,
+        Form
+    }
+}

@@ -1,0 +1,14 @@
+/*
+ * Kind of a lesson, sent by the server as a string.
+ */
+using Newtonsoft.Json;
+using Tutor.Foundation.Json.Converter;
+
+namespace Tutor.Foundation.Json
+{
+    [JsonConverter(typeof(TolerantEnumConverter))]
+    public enum LessonCategory
+    {
+        Unknown
+    }
+}

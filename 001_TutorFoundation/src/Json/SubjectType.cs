@@ -1,0 +1,14 @@
+/*
+ * School subject of an episode, sent by the server as a string.
+ */
+using Newtonsoft.Json;
+using Tutor.Foundation.Json.Converter;
+
+namespace Tutor.Foundation.Json
+{
+    [JsonConverter(typeof(TolerantEnumConverter))]
+    public enum SubjectType
+    {
+        Unknown
+    }
+}

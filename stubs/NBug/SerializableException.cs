@@ -1,0 +1,7 @@
+// Stand-in for NBug (outside code no registry serves): only the members this project calls.
+namespace NBug.Core.Util.Serialization
+{
+    public class SerializableException
+    {
+    }
+}

@@ -1,0 +1,125 @@
+using System;
+using System.IO;
+using Newtonsoft.Json;
+using Tutor.Foundation.Crypt;
+using Tutor.Foundation.HTTP;
+using Tutor.Foundation.Json;
+using Tutor.Foundation.Json.Converter;
+using Tutor.Foundation.Proto;
+using Xunit;
+using Large = Tutor.Foundation.Proto.LargeProto;
+
+namespace Tutor.Tests.Foundation
+{
+    public class ProtoTupleTests
+    {
+        [Fact]
+        public void A_large_room_chat_message_survives_serialize_and_parse_through_the_command_map()
+        {
+            // 142 needs two code bytes, so the multi-byte command header is exercised too.
+            var tuple = ProtoTuple.FromProtoType((int)CommandType.LargeSendMessage);
+            var message = (Large.SendMessageProto)tuple.Proto;
+            message.UserId = 42;
+            message.Nickname = "小明";
+
+            byte[] data = tuple.Serialize();
+            Assert.Equal(new byte[] { 0xC2, 0x8E }, new[] { data[0], data[1] });
+
+            var parsed = ProtoTuple.FromBinaryData(data);
+            Assert.Equal((int)CommandType.LargeSendMessage, parsed.TypeValue);
+            var back = Assert.IsType<Large.SendMessageProto>(parsed.Proto);
+            Assert.Equal(42, back.UserId);
+            Assert.Equal("小明", back.Nickname);
+        }
+
+        [Fact]
+        public void Unknown_codes_and_empty_input_are_refused()
+        {
+            Assert.Null(ProtoTuple.FromProtoType(0x1FFF0));
+            Assert.Throws<InvalidDataException>(() => ProtoTuple.FromBinaryData(new byte[0]));
+            Assert.Throws<InvalidDataException>(() => ProtoTuple.FromBinaryData(new byte[] { 0xE1, 0x80 }));
+        }
+    }
+
+    public class CookieManagerTests
+    {
+        [Fact]
+        public void A_saved_cookie_is_found_read_back_and_cleared()
+        {
+            CookieManager.ClearCookie();
+            var cleared = false;
+            CookieManager.CookieClearedAction = () => cleared = true;
+            try
+            {
+                CookieManager.SaveCookie(new[] { "sid=\"abc123\"; Domain=.tutor.example; Path=/" });
+
+                Assert.True(CookieManager.IsCookieExists());
+                Assert.Equal("abc123", CookieManager.GetCookieValue("sid", ".tutor.example"));
+                Assert.Equal(string.Empty, CookieManager.GetCookieValue("sid", ".other.example"));
+
+                CookieManager.ClearCookie();
+                Assert.True(cleared);
+                Assert.False(CookieManager.IsCookieExists());
+                Assert.Equal(string.Empty, CookieManager.GetCookieValue("sid", ".tutor.example"));
+            }
+            finally
+            {
+                CookieManager.CookieClearedAction = null;
+            }
+        }
+    }
+
+    public class JsonConverterTests
+    {
+        public enum Colour { Unknown, Red, DarkBlue }
+
+        public class Holder
+        {
+            [JsonConverter(typeof(MillisecondEpochUtcTimeConverter))]
+            public DateTime? Time { get; set; }
+
+            [JsonConverter(typeof(TolerantEnumConverter))]
+            public Colour Colour { get; set; }
+
+            [JsonConverter(typeof(TolerantEnumConverter))]
+            public Colour? MaybeColour { get; set; }
+        }
+
+        [Fact]
+        public void Epoch_milliseconds_become_dates_and_unknown_enum_names_fall_back()
+        {
+            var holder = JsonHelper.StringToObject<Holder>(
+                "{\"Time\":1500000000123,\"Colour\":\"darkBlue\",\"MaybeColour\":\"green\"}");
+
+            Assert.Equal(new DateTime(2017, 7, 14, 2, 40, 0, 123, DateTimeKind.Utc), holder.Time.Value.ToUniversalTime());
+            Assert.Equal(Colour.DarkBlue, holder.Colour);
+            Assert.Null(holder.MaybeColour);
+
+            Assert.Equal(Colour.Unknown, JsonHelper.StringToObject<Holder>("{\"Colour\":\"purple\"}").Colour);
+            Assert.Null(JsonHelper.StringToObject<Holder>("{\"Time\":null}").Time);
+        }
+    }
+
+    public class Md5Tests
+    {
+        [Fact]
+        public void Digests_are_lowercase_hex_for_strings_streams_and_files()
+        {
+            const string abcDigest = "900150983cd24fb0d6963f7d28e17f72";
+            Assert.Equal(abcDigest, Md5.ComputeString("abc"));
+            Assert.Equal(abcDigest, Md5.ComputeStream(new MemoryStream(new byte[] { 0x61, 0x62, 0x63 })));
+
+            var file = Path.GetTempFileName();
+            File.WriteAllText(file, "abc");
+            try
+            {
+                Assert.Equal(abcDigest, Md5.ComputeFile(file));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+            Assert.Equal(string.Empty, Md5.ComputeFile(file));
+        }
+    }
+}
