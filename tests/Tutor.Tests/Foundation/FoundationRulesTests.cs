@@ -1,11 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using Newtonsoft.Json;
 using Tutor.Foundation.Crypt;
 using Tutor.Foundation.HTTP;
 using Tutor.Foundation.Json;
 using Tutor.Foundation.Json.Converter;
 using Tutor.Foundation.Proto;
+using Tutor.Foundation.ThreadManager;
+using Tutor.Foundation.ThreadManager.Interface;
 using Xunit;
 using Large = Tutor.Foundation.Proto.LargeProto;
 
@@ -120,6 +124,42 @@ namespace Tutor.Tests.Foundation
                 File.Delete(file);
             }
             Assert.Equal(string.Empty, Md5.ComputeFile(file));
+        }
+    }
+
+    public class TierThreadPoolTests
+    {
+        [Fact]
+        public void A_freed_worker_takes_the_waiting_item_of_the_highest_tier_first()
+        {
+            var started = new List<string>();
+            var startedOne = new SemaphoreSlim(0);
+            var gates = new List<ManualResetEventSlim>();
+            using (var pool = new TierThreadPool<Tier>())
+            {
+                // Four running first-tier items fill every worker; what is queued next waits.
+                for (var i = 0; i < pool.Concurrency; i++)
+                {
+                    var gate = new ManualResetEventSlim(false);
+                    gates.Add(gate);
+                    pool.QueueWorkItem(() => gate.Wait(5000), () => { }, Tier.First, "blocker" + i);
+                }
+                Thread.Sleep(300);
+
+                foreach (var (name, tier) in new[] { ("third", Tier.Third), ("first", Tier.First), ("second", Tier.Second) })
+                {
+                    pool.QueueWorkItem(() => { lock (started) started.Add(name); startedOne.Release(); }, () => { }, tier, name);
+                }
+
+                for (var i = 0; i < 3; i++)
+                {
+                    gates[i].Set();
+                    Assert.True(startedOne.Wait(5000));
+                }
+                gates[3].Set();
+            }
+
+            Assert.Equal(new[] { "first", "second", "third" }, started);
         }
     }
 }
