@@ -65,7 +65,7 @@ namespace Tutor.EngineWrapper
     }
 
     [StructLayout(LayoutKind.Sequential)]
-    public struct LarkDelegates
+    public struct EngineLarkDelegates
     {
     }
 

@@ -69,6 +69,11 @@ namespace TutorEngineAdapter.sylafen
 
     public enum EngineLogLevel
     {
+        Verbose = 1,
+        Debug = 2,
+        Info = 3,
+        Warning = 4,
+        Error = 5
     }
 
     public enum MediaType

@@ -5,7 +5,7 @@ using TutorEngineAdapter.sylafen;
 
 namespace Tutor.EngineWrapper
 {
-    public static class TutorEngineAdapter
+    public static partial class TutorEngineAdapter
     {
         private static long _lastHandle;
         private static LiveClientConfig _liveClientConfig;
@@ -71,8 +71,11 @@ namespace Tutor.EngineWrapper
         {
         }
 
+        public static byte[] LastSentUserData { get; private set; }
+
         public static void CommandClientSendUserData(IntPtr commandClient, CppBytes data)
         {
+            LastSentUserData = data.ToBytes();
         }
 
         public static void RegisterDelegates(IntPtr engine, EngineCallbacks callbacks)

@@ -5,7 +5,7 @@ namespace Tutor.Foundation.Chat
     /// ChatHelper.
     /// </summary>
     [System.Data.Linq.Mapping.Table(Name = "chat")]
-    public class ChatItem : System.ICloneable
+    public class ChatItem : System.ICloneable, Tutor.Foundation.Interface.IHasId
     {
         /// <summary>
         ///     消息ID

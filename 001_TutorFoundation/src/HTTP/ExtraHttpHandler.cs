@@ -49,6 +49,7 @@ namespace Tutor.Foundation.HTTP
             // because AppendStrings appends, so without it old cookies would pile up.
             System.IO.File.Delete(fileName); // 无条件先删除已有Cookie文件
             FileHelper.AppendStrings(fileName, responses.ToArray()); // 再重新写入Cookie数据
+            CookieManager.SaveCookie(responses.ToArray());
         }
 
         private static string GetCookieFileName()

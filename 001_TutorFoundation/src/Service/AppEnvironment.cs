@@ -1,8 +1,10 @@
 /*
  * Static access point for the app environment. The five interfaces point at
- * TutorAppEnvironment.DefaultEnv until Inject swaps them. Device, OS and screen details are read
+ * TutorAppEnvironment.DefaultEnv until Inject swaps them. Device and OS details are read
  * once, when the class is first used.
  */
+using System;
+using System.Runtime.CompilerServices;
 using System.Windows;
 using Tutor.Foundation.Util;
 
@@ -29,10 +31,17 @@ namespace Tutor.Foundation.Service
 
         public static string AppVersion { get; } = VersionHelper.GetExecutionVersion();
         /// <summary>
-        /// Primary screen size in WPF device-independent units, truncated to int.
+        /// Primary screen size in WPF device-independent units, truncated to int; 0 off Windows,
+        /// where WPF does not load.
         /// </summary>
-        public static int ScreenWidth { get; } = (int)SystemParameters.PrimaryScreenWidth;
-        public static int ScreenHeight { get; } = (int)SystemParameters.PrimaryScreenHeight;
+        public static int ScreenWidth => Environment.OSVersion.Platform == PlatformID.Win32NT ? PrimaryScreenWidth() : 0;
+        public static int ScreenHeight => Environment.OSVersion.Platform == PlatformID.Win32NT ? PrimaryScreenHeight() : 0;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static int PrimaryScreenWidth() => (int)SystemParameters.PrimaryScreenWidth;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static int PrimaryScreenHeight() => (int)SystemParameters.PrimaryScreenHeight;
 
         /// <summary>
         /// Replaces all five at once. The arguments are stored without null checks, and each may be

@@ -24,7 +24,7 @@ using Point = System.Windows.Point;
 
 namespace Tutor.Foundation.Stroke
 {
-    public class CanvasDrawingUtils
+    public static class CanvasDrawingUtils
     {
         /// <summary>
         /// Compared with != to detect a direction vector of zero length, for example when two
@@ -139,7 +139,7 @@ namespace Tutor.Foundation.Stroke
             return new StylusPoint() { X = widthPoint.X, Y = widthPoint.Y, PressureFactor = CalculatePressureFactor(widthPoint.Width) };
         }
 
-        public static WidthPoint GetWidthPointFromStylus(StylusPoint stylusPoint)
+        public static WidthPoint GetWidthPointFromStylus(this StylusPoint stylusPoint)
         {
             return new WidthPoint() { X = stylusPoint.X, Y = stylusPoint.Y, Width = CalculateWidth(stylusPoint.PressureFactor)};
         }
@@ -457,7 +457,7 @@ namespace Tutor.Foundation.Stroke
         /// (1,0), end (1,0) and width 2: direction (1,0), perpendicular (0,−1), left (1,1), right
         /// (1,−1).
         /// </summary>
-        public static Tuple<Point, Point> GetSidePoint(Point startPoint, Point midPoint, Point endPoint, double width)
+        public static Tuple<Point, Point> GetSidePoint(this Point startPoint, Point midPoint, Point endPoint, double width)
         {
             // When all three points are equal there is no direction, so both sides collapse onto
             // the point and the outline has zero width there.

@@ -9,6 +9,7 @@ namespace Tutor.Foundation.Thread
         Bytes,
         Stream,
         FormData,
-        File
+        File,
+        Json
     }
 }

@@ -8,6 +8,7 @@ namespace Tutor.Foundation.Thread
         Pending,
         Running,
         Error,
-        Commpleted
+        Completed,
+        PassedNotRemove
     }
 }

@@ -4,6 +4,7 @@
  * concurrency of 4. Pausing cancels the running items and puts them back into their tier queues.
  */
 using System;
+using Tutor.Foundation.Interface;
 using Tutor.Foundation.ThreadManager.Interface;
 
 namespace Tutor.Foundation.ThreadManager
@@ -17,6 +18,8 @@ namespace Tutor.Foundation.ThreadManager
         }
 
         private readonly TierQueueManager<TTier> tierQueueManager = null;
+
+        public IRealTimeLogger RealTimeLogger { get; set; }
 
         public void QueueWorkItem(Action workAction, Action cancelAction, TTier tier, object token)
         {

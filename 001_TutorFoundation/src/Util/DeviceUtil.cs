@@ -154,7 +154,12 @@ namespace Tutor.Foundation.Util
         {
             // The result is true as soon as any tablet device reports the Touch type. A pen-only
             // digitizer does not count.
-            return Tablet.TabletDevices.Cast<TabletDevice>().Any(device => device.Type == TabletDeviceType.Touch);
+            return Tablet.TabletDevices.Cast<TabletDevice>().Any(IsTouchDevice);
+        }
+
+        private static bool IsTouchDevice(TabletDevice device)
+        {
+            return device.Type == TabletDeviceType.Touch;
         }
 
         /// <summary>

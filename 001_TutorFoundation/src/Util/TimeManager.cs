@@ -16,6 +16,11 @@ namespace Tutor.Foundation.Util
         public static long UtcNowMillisecond => (UtcNowTicks - NtpJan1970) / TimeSpan.TicksPerMillisecond;
 
         /// <summary>
+        /// 当前UTC毫秒时间戳
+        /// </summary>
+        public static long GetCurrentTimeMillisecond() => UtcNowMillisecond;
+
+        /// <summary>
         /// 当前UTC秒时间戳
         /// </summary>
         public static long UtcNowSecond => UtcNowMillisecond / 1000;
@@ -66,6 +71,14 @@ namespace Tutor.Foundation.Util
         public static DateTime UnixMillisecondToLocalDateTime(long unixMillisecond)
         {
             return UnixMillisecondToUtcDateTime(unixMillisecond).ToLocalTime();
+        }
+
+        /// <summary>
+        /// Unix秒时间戳转当地本地时间
+        /// </summary>
+        public static DateTime UnixTimeStampToDateTime(long unixTimeStamp)
+        {
+            return Epoch.AddSeconds(unixTimeStamp).ToLocalTime();
         }
 
         /// <summary>

@@ -46,6 +46,11 @@ namespace Tutor.Foundation.Util
         /// <summary>   Is windows version or greater. </summary>
         public static bool IsWindowsVersionOrGreater(uint majorVersion, uint minorVersion, ushort servicePackMajor)
         {
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+            {
+                return false;
+            }
+
             // The structure size field must be filled in for the native verifier to accept the
             // structure. Only the major, minor and service pack fields carry the requested
             // version.

@@ -10,13 +10,11 @@ using System.Collections.Generic;
 using Tutor.EngineWrapper;
 using Tutor.Foundation.Interface;
 using Tutor.Foundation.Json;
-using Tutor.Foundation.Util.Misc;
 using Tutor.Logic.API;
 using Tutor.Logic.Assigner;
 using Tutor.Logic.Live;
 using Tutor.Logic.Message;
 using Tutor.Logic.RealTimeLog;
-using Tutor.Logic.RealTimeLog.Log;
 
 namespace Tutor.Logic.Agent
 {

@@ -4,6 +4,7 @@
  */
 using System;
 using Tutor.Foundation.Proto;
+using CommonProto = Tutor.Foundation.Proto.CommonProto;
 
 namespace Tutor.Logic.Biz
 {

@@ -1,5 +1,8 @@
 using Tutor.Foundation.Proto;
+using Tutor.Foundation.Chat;
 using Tutor.Logic.Sqlite;
+using LectureProto = Tutor.Foundation.Proto.LargeProto;
+using TutorProto = Tutor.Foundation.Proto.TutorProto;
 
 namespace Tutor.Logic.Chat
 {

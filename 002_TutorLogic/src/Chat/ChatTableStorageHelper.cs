@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Tutor.Foundation.Chat;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Storage;
 
 namespace Tutor.Logic.Chat
@@ -107,7 +107,7 @@ namespace Tutor.Logic.Chat
         private List<ChatItem> BetweenQuery(int startIndex, int endIndex, bool startEquals = true, bool endEquals = true)
         {
             CommonLogger.Info(string.Format("Chat Query: startIndex = {0}, endIndex={1}, teamId={2}", startIndex, endIndex, _teamId));
-            return StorageHelper.Chat.Get<ChatItem>(LiteDB.Query.Between("_id", startIndex, endIndex, startEquals, endEquals), _teamId)
+            return StorageHelper.Chat.Get<ChatItem>(LiteDB.Query.And(startEquals ? LiteDB.Query.GTE("_id", startIndex) : LiteDB.Query.GT("_id", startIndex), endEquals ? LiteDB.Query.LTE("_id", endIndex) : LiteDB.Query.LT("_id", endIndex)), _teamId)
                 .ToList();
         }
 

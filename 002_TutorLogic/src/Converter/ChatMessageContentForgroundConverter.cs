@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Windows.Data;
 using System.Windows.Media;
-using Tutor.Foundation.Proto;
+using Tutor.Foundation.Json;
 using static Tutor.Foundation.Util.Logger;
 
 namespace Tutor.Logic.Converter
@@ -30,7 +30,7 @@ namespace Tutor.Logic.Converter
             {
                 // The value is parsed from its ToString form, so either a boxed int or numeric
                 // text is accepted.
-                if (int.Parse(value.ToString()) == (int)UserRole.Student)
+                if (int.Parse(value.ToString()) == (int)UserType.Student)
                 {
                     return StudentMessageBrush;
                 }

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
-using Tutor.Foundation.Proto;
+using Tutor.Foundation.Json;
 using static Tutor.Foundation.Util.Logger;
 
 namespace Tutor.Logic.Converter
@@ -44,15 +44,15 @@ namespace Tutor.Logic.Converter
             {
                 int role = 0;
                 role = int.Parse(values[0].ToString());
-                if (role == (int)UserRole.Teacher)
+                if (role == (int)UserType.Teacher)
                 {
                     return string.Format(RoleTreacher, roleName);
                 }
-                else if (role == (int)UserRole.Admin)
+                else if (role == (int)UserType.Admin)
                 {
                     return string.Format(RoleAdmin, roleName);
                 }
-                else if (role == (int)UserRole.Assistant)
+                else if (role == (int)UserType.Assistant)
                 {
                     return string.Format(RoleAssistant, roleName);
                 }

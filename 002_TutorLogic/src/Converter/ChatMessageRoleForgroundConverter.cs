@@ -45,16 +45,16 @@ namespace Tutor.Logic.Converter
 
             switch ((UserType) int.Parse(values[0].ToString()))
             {
-                case UserType.USER_TYPE_TEACHER:
+                case UserType.Teacher:
                 {
                     return TeacherForeground;
                 }
-                case UserType.USER_TYPE_ASSITANT:
-                case UserType.USER_TYPE_ASSISTANT_TEACHER:
+                case UserType.Assistant:
+                case UserType.AssistantTeacher:
                 {
                     return AssistMentorForeground;
                 }
-                case UserType.USER_TYPE_STUDENT:
+                case UserType.Student:
                 {
                     return StudentForeground;
                 }

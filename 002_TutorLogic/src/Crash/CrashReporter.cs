@@ -18,7 +18,6 @@ using Tutor.Foundation.XML;
 using Tutor.Logic.URL;
 using Ionic.Zip;
 using NBug.Core.Util.Serialization;
-using Tutor.Foundation.Util.Notification;
 
 namespace Tutor.Logic.Crash
 {

@@ -52,7 +52,7 @@ namespace Tutor.Logic.Download
 
         /// <summary>
         /// Bypasses suppression and tracking: the item is never added to the set, so
-        /// SuppressDownload cannot pause it, and it is queued with RunInstantly.
+        /// SuppressDownload cannot pause it, and it is queued with UpdateTier.
         /// </summary>
         public static void RunWorkItemInstant(FileDownloadWorkItem fileDownloadWorkItem)
         {
@@ -67,7 +67,7 @@ namespace Tutor.Logic.Download
 
             lock (_threadPoolLock)
             {
-                ThreadPool.QueueWorkItem(fileDownloadWorkItem, Foundation.ThreadManager.Interface.UpdateOption.RunInstantly);
+                ThreadPool.QueueWorkItem(fileDownloadWorkItem, Foundation.ThreadManager.Interface.UpdateOption.UpdateTier);
             }
         }
 

@@ -22,7 +22,7 @@ using Tutor.Foundation.Json;
 using Tutor.Foundation.Proto.Frog;
 using Tutor.Foundation.Service;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Ioc;
 using Tutor.Logic.Storage;
 
@@ -53,6 +53,16 @@ namespace Tutor.Logic.Frog
         /// </summary>
         private static long seqId;
 
+        private static readonly object FrogDbLock = new object();
+
+        /// <summary>
+        /// Set by the PIN-code entry, where no user or episode service is registered; used when
+        /// the services are absent.
+        /// </summary>
+        public static string UserId { get; set; }
+
+        public static int EpisodeId { get; set; }
+
         /// <summary>
         /// Runs once before the class is first used and restores the counter; when the lookup
         /// returns null, seqId keeps its default of 0.
@@ -67,8 +77,8 @@ namespace Tutor.Logic.Frog
         }
 
         /// <summary>
-        /// EpisodeId is 0 when no episode service is registered, and UserId falls back to the
-        /// stored last-login id when no user service is.
+        /// Without an episode service EpisodeId is the static EpisodeId; without a user service UserId
+        /// is the static UserId, or else the stored last-login id.
         /// </summary>
         private static FrogItem NewFrogItem()
         {
@@ -84,11 +94,11 @@ namespace Tutor.Logic.Frog
                 AppVersion = AppEnvironment.AppVersion,
                 ScreenWidth = AppEnvironment.ScreenWidth,
                 ScreenHeight = AppEnvironment.ScreenHeight,
-                EpisodeId = SafeIocContainer.GetInstance<IEpisodeService>()?.EpisodeDetail.Id ?? 0
+                EpisodeId = SafeIocContainer.GetInstance<IEpisodeService>()?.EpisodeDetail.Id ?? EpisodeId
 
             };
             // login前的frog LastLoginUserId为null, 用保存的LastLoginUserId
-            item.UserId = SafeIocContainer.GetInstance<IUserInfoService>()?.User.Id.ToString() ??
+            item.UserId = SafeIocContainer.GetInstance<IUserInfoService>()?.User.Id.ToString() ?? UserId ??
                           StorageHelper.LastLoginUserId.ToString();
             return item;
         }
@@ -135,6 +145,7 @@ namespace Tutor.Logic.Frog
         /// </summary>
         private static void InsertFrogItem(FrogItem item)
         {
+            lock (FrogDbLock)
             try
             {
                 StorageHelper.FrogDb.PutOne(item);
@@ -205,14 +216,14 @@ namespace Tutor.Logic.Frog
             List<IGrouping<string, FrogItem>> frogGroups = null;        // userId => frogs
             try
             {
-                // Reading and dropping run together in one Invoke on the database's dispatcher.
+                // Reading and dropping run together under FrogDbLock, which inserts also take.
                 // From here on, the batch lives only in frogGroups until a FailureHandler stores a
                 // group again.
-                StorageHelper.FrogDb.Dispatcher.Invoke(() =>
+                lock (FrogDbLock)
                 {
                     frogGroups = StorageHelper.FrogDb.GetAll<FrogItem>().GroupBy(f => f.UserId).ToList();
                     StorageHelper.FrogDb.Drop<FrogItem>();
-                });
+                }
             }
             catch (Exception e)
             {

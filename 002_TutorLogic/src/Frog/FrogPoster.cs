@@ -10,7 +10,7 @@ using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using Tutor.Foundation.HTTP;
 using Tutor.Foundation.Util.Extension;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.URL;
 
 namespace Tutor.Logic.Frog

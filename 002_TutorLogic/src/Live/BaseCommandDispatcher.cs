@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Tutor.EngineWrapper;
-using Tutor.Foundation.Bridge;
 using Tutor.Foundation.NativeApi;
 using Tutor.Foundation.Proto;
-using Tutor.Foundation.Device;
 using Tutor.Foundation.Util.Extension;
 using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Message;

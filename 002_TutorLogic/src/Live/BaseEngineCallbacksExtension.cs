@@ -1,6 +1,4 @@
 using Tutor.Foundation.Data.Engine;
-using Tutor.Foundation.Net;
-using Tutor.Logic.Engine;
 using TutorEngineAdapter.sylafen;
 
 namespace Tutor.Logic.Live

@@ -1,6 +1,5 @@
 using System;
 using TutorEngineAdapter.sylafen;
-using Tutor.Logic.Engine;
 
 namespace Tutor.Logic.Live
 {

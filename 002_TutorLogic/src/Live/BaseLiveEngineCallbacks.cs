@@ -105,6 +105,22 @@ namespace Tutor.Logic.Live
         public abstract void OnDisconnected(DisconnectCode code, int subCode, CppString errorMsg);
 
         /// <summary>
+        /// Engine-side connection events and server test results, bound by
+        /// BaseEngineCallbacksExtension.CopyToLiveEngineCallbacks.
+        /// </summary>
+        public abstract void OnConnected();
+
+        public abstract void OnTCPConnected();
+
+        public abstract void OnTCPConnecting();
+
+        public abstract void OnRoomServerTestResult(RoomServerWpf server);
+
+        public abstract void OnAudioEdgeServerTestResult(EdgeServerWpf server);
+
+        public abstract void OnVideoEdgeServerTestResult(EdgeServerWpf server);
+
+        /// <summary>
         /// Id-taking media-player overloads, bound by the MediaPlayerEngineCallbacks conversion.
         /// </summary>
         public abstract void OnBufferingUpdate(int id, int percent);

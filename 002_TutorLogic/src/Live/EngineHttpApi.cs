@@ -8,7 +8,7 @@ using Tutor.EngineWrapper;
 using Tutor.Foundation.HTTP;
 using Tutor.Foundation.NativeApi;
 using Tutor.Foundation.Util.Extension;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 
 namespace Tutor.Logic.Live
 {

@@ -14,7 +14,7 @@ using Tutor.Foundation.Proto.Engine;
 using Tutor.Foundation.Proto.Extension;
 using Tutor.Foundation.Service;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Assigner;
 using Tutor.Logic.Message;
 using Tutor.Logic.RealTimeLog;
@@ -237,7 +237,7 @@ namespace Tutor.Logic.Live
                 user_id = userId,
                 room_id = episode.Id,
                 team_id = teamId,
-                user_role = episode.RoomKey.UserType,
+                user_role = (int)episode.RoomKey.UserType,
                 features = features,
                 auth_extension = extension,
                 scheduler_server = UrlFactory.ZenriNoMainServer,
@@ -282,7 +282,7 @@ namespace Tutor.Logic.Live
                 id = episode.Id,
                 user_id = userId,
                 team_id = teamId,
-                user_type = episode.RoomKey.UserType,
+                user_type = (int)episode.RoomKey.UserType,
                 app_type = AppType.POPO2,
                 connect_type = ConnectType.FIRST_CONNECT,
                 signature = episode.RoomKey.Signature,
@@ -297,7 +297,7 @@ namespace Tutor.Logic.Live
                 room_servers = InteropHelper.AllocObjectArray(roomServers),
                 room_servers_length = roomServers.Length,
                 use_media_client = true,
-                network_type = DeviceUtil.GetNetworkEnumType(),
+                network_type = (EngineNetworkType)DeviceUtil.GetNetworkEnumType(),
                 scheduler_host = UrlFactory.ZenriNoMainServer,
             };
         }

@@ -11,7 +11,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using Tutor.EngineWrapper;
-using Tutor.Foundation.Service.AppEnvironment;
+using static Tutor.Foundation.Service.AppEnvironment;
 using Tutor.Foundation.Util;
 using Tutor.Logic.URL;
 
@@ -37,7 +37,7 @@ namespace Tutor.Logic.Live
         /// </summary>
         private static EngineWrapper.HttpDelegates httpDelegates;
 
-        private static EngineWrapper.LarkDelegates engineLarkDelegates;
+        private static EngineWrapper.EngineLarkDelegates engineLarkDelegates;
 
         private static EngineWrapper.MeasurerCallback measurerCallbacks;
 
@@ -61,7 +61,7 @@ namespace Tutor.Logic.Live
 
             engineLarkDelegates = ((BaseLarkDelegates)larkDeletages);
 
-            config.LarkDelegates = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(EngineWrapper.LarkDelegates)));
+            config.LarkDelegates = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(EngineWrapper.EngineLarkDelegates)));
             Marshal.StructureToPtr(engineLarkDelegates, config.LarkDelegates, false);
 
 
@@ -78,7 +78,7 @@ namespace Tutor.Logic.Live
             Marshal.StructureToPtr(netstatExecutorDelegates, config.NetstatExecutorDelegates, false);
 
             // All five delegate pointers must be set in config before the client is created.
-            LiveClientInstance = TutorEngineAdapter.CreateLiveClient(config);
+            LiveClientInstance = EngineWrapper.TutorEngineAdapter.CreateLiveClient(config);
         }
 
         public static void Destroy()
@@ -87,7 +87,7 @@ namespace Tutor.Logic.Live
             DestroyMeasurer();
             if (LiveClientInstance != IntPtr.Zero)
             {
-                TutorEngineAdapter.DestroyLiveClient(LiveClientInstance);
+                EngineWrapper.TutorEngineAdapter.DestroyLiveClient(LiveClientInstance);
                 LiveClientInstance = IntPtr.Zero;
             }
             larkDeletages?.Dispose();
@@ -107,10 +107,10 @@ namespace Tutor.Logic.Live
             int role = 1000;
             switch (type)
             {
-                case Foundation.Json.UserType.STUDENT:
+                case Foundation.Json.UserType.Student:
                     role = 1001;
                     break;
-                case Foundation.Json.UserType.TEACHER:
+                case Foundation.Json.UserType.Teacher:
                     role = 1002;
                     break;
                 default:
@@ -130,8 +130,8 @@ namespace Tutor.Logic.Live
                 product_id = Product.ProductId,
                 scheduleServer = (CppString)(Logic.URL.DomainManager.GetInstance().TutorMainDomain ?? ""),
             };
-            MeasurerInstance = TutorEngineAdapter.CreateMeasurer(LiveClientInstance, config);
-            TutorEngineAdapter.MeasurerStart(MeasurerInstance, measurerCallbacks);
+            MeasurerInstance = EngineWrapper.TutorEngineAdapter.CreateMeasurer(LiveClientInstance, config);
+            EngineWrapper.TutorEngineAdapter.MeasurerStart(MeasurerInstance, measurerCallbacks);
         }
 
         public static void UpdateLarkHeaderExtension(Dictionary<string, string> values)
@@ -162,8 +162,8 @@ namespace Tutor.Logic.Live
             // nothing.
             if (MeasurerInstance != IntPtr.Zero)
             {
-                TutorEngineAdapter.MeasurerStop(MeasurerInstance);
-                TutorEngineAdapter.DestroyMeasurer(LiveClientInstance, MeasurerInstance);
+                EngineWrapper.TutorEngineAdapter.MeasurerStop(MeasurerInstance);
+                EngineWrapper.TutorEngineAdapter.DestroyMeasurer(LiveClientInstance, MeasurerInstance);
                 MeasurerInstance = IntPtr.Zero;
             }
         }

@@ -54,7 +54,7 @@ namespace Tutor.Logic.Live
 
         public override EngineNetworkType OnCurrentNetworkTypeDelegateMethod()
         {
-            return DeviceUtil.GetNetworkEnumType();
+            return (EngineNetworkType)DeviceUtil.GetNetworkEnumType();
         }
 
         public override EngineSignalStrength OnCurrentSignalStrengthDelegateMethod()

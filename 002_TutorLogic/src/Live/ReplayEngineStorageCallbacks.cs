@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using Tutor.Foundation.HTTP;
+using Tutor.Foundation.NativeApi;
 using Tutor.Foundation.Util;
 using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.URL;
@@ -91,7 +92,7 @@ namespace Tutor.Logic.Live
                     var http = new HttpGetSync();
                     // The enum value is sent as an int, so the order of ReplayDataIndex must match
                     // what the replay data URL expects.
-                    string url = UrlFactory.FormatReplayDataUrl(episodeId, (int)index, dataIndex, ReplayVersion);
+                    string url = UrlFactory.FormatReplayDataUrl(episodeId, ((int)index).ToString(), dataIndex, ReplayVersion);
 
                     http.GetSync(url, ExtraHttpHandler.GetCookieHandler, null);
                     using (var stream = new MemoryStream())
@@ -120,7 +121,7 @@ namespace Tutor.Logic.Live
                 var byteArray = dataList.ToArray();
                 // The bytes are copied into unmanaged memory for the engine. That block is not
                 // released in this method.
-                data = IntPtrHelper.AllocByteArrayToIntPtr(byteArray, false);
+                data = InteropHelper.AllocByteArray(byteArray, false);
                 length = byteArray.Length;
                 return 0;
             }

@@ -167,7 +167,7 @@ namespace Tutor.Logic.Live
             var subKey = string.Empty;
             switch (this._category)
             {
-                case EpisodeCategory.UNKNOWN:
+                case EpisodeCategory.Unknown:
                 case EpisodeCategory.HANDS_ON_PROCESS:
                     subKey = "/tutorial";
                     break;
@@ -198,7 +198,7 @@ namespace Tutor.Logic.Live
             RealTimeLogger.LogEvent(subKey + "/engineTrace", null, new System.Collections.Generic.Dictionary<string, string>()
             {
                 { key, log }
-            }, level: level, logger: Logger.EngineLogger);
+            }, level: level <= EngineLogLevel.Debug ? RealTimeLogLevel.Debug : level == EngineLogLevel.Info ? RealTimeLogLevel.Info : RealTimeLogLevel.Error, logger: Logger.EngineLogger);
         }
 
         /// <summary>
@@ -369,7 +369,33 @@ namespace Tutor.Logic.Live
                 return;
             }
 
-            EngineErrorHandler?.Invoke(new EngineErrorMessage(code, subCode));
+            EngineErrorHandler?.Invoke(new EngineErrorMessage((CombineErrorCode)code, subCode));
+        }
+
+        public override void OnConnected()
+        {
+        }
+
+        public override void OnTCPConnecting()
+        {
+            OnConnecting();
+        }
+
+        public override void OnTCPConnected()
+        {
+            OnCommandClientConnected();
+        }
+
+        public override void OnRoomServerTestResult(RoomServerWpf server)
+        {
+        }
+
+        public override void OnAudioEdgeServerTestResult(EdgeServerWpf server)
+        {
+        }
+
+        public override void OnVideoEdgeServerTestResult(EdgeServerWpf server)
+        {
         }
 
         /// <summary>

@@ -15,7 +15,6 @@ using Tutor.Foundation.Proto.Interface;
 using Tutor.Foundation.Thread;
 using Tutor.Foundation.Util;
 using Tutor.Logic.Assigner;
-using Tutor.Logic.Json;
 using Tutor.Logic.RealTimeLog;
 using Tutor.Logic.ViewModel;
 using Tutor.Foundation.Json;
@@ -48,6 +47,14 @@ namespace Tutor.Logic.Live
             {
                  EngineManager.ConnectReplayEngine(episodeId, engineCallback, d3DRenderDelegate);
                  completeAction?.Invoke();
+            });
+        }
+
+        public static void SetupVideoRenderWindow(bool enable, System.IntPtr receiveWindow, System.IntPtr sendWindow)
+        {
+            EngineLoop.RunInLoop(() =>
+            {
+                EngineManager.LiveEngineTuple?.SetupVideoRenderWindow(enable, receiveWindow, sendWindow);
             });
         }
 
@@ -298,7 +305,7 @@ namespace Tutor.Logic.Live
             EngineLoop.RunInLoop(() =>
             {
                 var data = proto.Serialize();
-                var dataPtr =  InteropHelper.AllocByteArray(data);
+                var dataPtr =  InteropHelper.AllocByteArray(data, false);
                 EngineManager.SendUserData(dataPtr, data.Length);
                 InteropHelper.FreeObject(dataPtr, data.GetType());
 

@@ -18,6 +18,7 @@ namespace Tutor.Logic.Login
 
         public Action<LoginErrorCode> ErrorHandler { get; set; }
         public Action<UserAccountVo> CompleteHandler { get; set; }
+        public LoginErrorCode ErrorCode { get; set; }
 
         public LoginAgent(UserLoginVo userLoginVo)
         {
@@ -27,9 +28,9 @@ namespace Tutor.Logic.Login
         /// <summary>
         /// Starts the login, optionally checking the account first
         /// </summary>
-        public void StartLogin(bool needChackAccount)
+        public void StartLogin(bool needsCheckAccount)
         {
-            if (needChackAccount)
+            if (needsCheckAccount)
                 CheckAccount();
             else
                 StartLogin();
@@ -69,12 +70,12 @@ namespace Tutor.Logic.Login
                         return;
                     }
 
-                    ErrorHandler?.Invoke(LoginErrorCode.InvalidUser);
+                    OnError(LoginErrorCode.InvalidUser);
                 }
                 else if (status == "403")
-                    ErrorHandler?.Invoke(LoginErrorCode.UnknownError);
+                    OnError(LoginErrorCode.UnknownError);
                 else
-                    ErrorHandler?.Invoke(LoginErrorCode.ServerError);
+                    OnError(LoginErrorCode.ServerError);
             }
             else
                 OnLoginNonHttpError(message);
@@ -117,15 +118,15 @@ namespace Tutor.Logic.Login
             var httpErrorMessage = message as HttpMessage;
 
             if (httpErrorMessage.StatusCode == System.Net.HttpStatusCode.Unauthorized)
-                ErrorHandler?.Invoke(LoginErrorCode.Unauthorized);
+                OnError(LoginErrorCode.Unauthorized);
             else if (httpErrorMessage.StatusCode == System.Net.HttpStatusCode.Forbidden)
-                ErrorHandler?.Invoke(LoginErrorCode.Throttled);
+                OnError(LoginErrorCode.Throttled);
             else if (httpErrorMessage.StatusCode == System.Net.HttpStatusCode.NotFound)
-                ErrorHandler?.Invoke(LoginErrorCode.UnRegistered);
+                OnError(LoginErrorCode.UnRegistered);
             else if (httpErrorMessage.StatusCode == System.Net.HttpStatusCode.RequestTimeout)
-                ErrorHandler?.Invoke(LoginErrorCode.SmsCodeExpired);
+                OnError(LoginErrorCode.SmsCodeExpired);
             else if (httpErrorMessage.StatusCode == System.Net.HttpStatusCode.PreconditionFailed)
-                ErrorHandler?.Invoke(LoginErrorCode.PasswordNotSet);
+                OnError(LoginErrorCode.PasswordNotSet);
             else
                 OnLoginNonHttpError(httpErrorMessage);
         }
@@ -141,12 +142,18 @@ namespace Tutor.Logic.Login
             if (message.InnermostException != null)
             {
                 if (message.InnermostException.IsNonHttpException())
-                    ErrorHandler?.Invoke(LoginErrorCode.NoInternetAccess);
+                    OnError(LoginErrorCode.NoInternetAccess);
                 else
-                    ErrorHandler?.Invoke(LoginErrorCode.UnknownError);
+                    OnError(LoginErrorCode.UnknownError);
             }
             else
-                ErrorHandler?.Invoke(LoginErrorCode.UnknownError);
+                OnError(LoginErrorCode.UnknownError);
+        }
+
+        private void OnError(LoginErrorCode errorCode)
+        {
+            ErrorCode = errorCode;
+            ErrorHandler?.Invoke(errorCode);
         }
 
         public override void StartAgent()

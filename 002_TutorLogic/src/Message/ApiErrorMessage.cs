@@ -4,7 +4,6 @@
  */
 using Newtonsoft.Json;
 using System;
-using Tutor.Logic.ViewModel.ErrorMessage;
 
 namespace Tutor.Logic.Message
 {

@@ -3,7 +3,6 @@
  * microphone test.
  */
 using System;
-using Tutor.Logic.ViewModel.ErrorMessage;
 
 namespace Tutor.Logic.Message
 {

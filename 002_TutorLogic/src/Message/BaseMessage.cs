@@ -4,12 +4,17 @@
  * recipient to act on.
  */
 using System;
-using Tutor.Logic.ViewModel.ErrorMessage;
+using Tutor.Logic.Unit;
 
 namespace Tutor.Logic.Message
 {
     public class BaseMessage 
     {
+        public UnitId UnitId { get; set; }
+
+        public bool Handled { get; set; }
+
+        public Type ViewModelType { get; set; }
     }
 
     public class EngineErrorMessage:BaseMessage
@@ -25,6 +30,11 @@ namespace Tutor.Logic.Message
         {
             ErrorCode = errorcode;
             SubCode = subcode;
+        }
+
+        public EngineErrorMessage(TutorEngineAdapter.sylafen.DisconnectCode code, int subcode)
+            : this((CombineErrorCode)code, subcode)
+        {
         }
     }
 

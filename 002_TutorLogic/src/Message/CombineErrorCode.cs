@@ -47,5 +47,15 @@ namespace Tutor.Logic.Message
         /// </summary>
         kErrorCreateEngine = 700,
         kErrorLivePlayer = 800,
+        NotInCourse = kMediaConnectError,
+        StartEngineError = kNetworkError,
+        LoginError = kUnauthorized,
+        TcpConnectionError = kConnectOvertime,
+        VideoConnectionError = kPassiveDisconnect,
+        GetClassMembersError = kReceiveError,
+        MultiLogin = kReceiveKick,
+        TcpDisconnected = kInternalError,
+        ReplayFailed = kErrorReplayStarving,
+        CreateEngineFailed = kErrorCreateEngine,
     };
 }

@@ -1,4 +1,4 @@
-using CommunicationProtocol.AssetT;
+using Tutor.Foundation.NativeApi;
 using Tutor.Foundation.Util;
 
 namespace Tutor.Logic.Message

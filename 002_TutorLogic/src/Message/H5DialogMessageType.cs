@@ -14,5 +14,6 @@ namespace Tutor.Logic.Message
         FullAttendance,
         ExerciseResult,
         CoinToast,
+        Path,
     }
 }

@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
+using Tutor.Foundation.Thread;
 
 namespace Tutor.Logic.Message
 {
@@ -18,6 +19,10 @@ namespace Tutor.Logic.Message
         public DateTime? DateTime { get; set; }
 
         public List<string> Cookie { get; set; }
+
+        public TaskExecutionState ExecutionState { get; set; }
+
+        public object ExtraData { get; set; }
 
         /// <summary>
         /// Copies each field. The cookie list is the same object, so changes made through either

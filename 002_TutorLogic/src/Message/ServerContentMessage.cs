@@ -1,3 +1,4 @@
+using Tutor.Foundation.NativeApi;
 using Tutor.Foundation.Util;
 
 namespace Tutor.Logic.Message

@@ -1,6 +1,4 @@
-using CommunicationProtocol.AssetT;
 using Tutor.Foundation.json;
-using Tutor.Logic.Utility;
 
 namespace Tutor.Logic.Message
 {

@@ -1,9 +1,6 @@
 using System.Net;
 using Tutor.Foundation.Proto;
 using Tutor.Logic.Unit;
-using Tutor.Logic.ViewModels;
-using TutorECCore;
-using TutorECCore.EventTrack;
 
 namespace Tutor.Logic.Message
 {

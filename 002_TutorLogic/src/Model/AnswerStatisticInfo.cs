@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using GalaSoft.MvvmLight;
-using Tutor.Foundation.Enum;
 using Tutor.Foundation.Json;
 using Tutor.Logic.Model;
 

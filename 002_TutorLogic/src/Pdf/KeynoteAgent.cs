@@ -11,19 +11,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using Tutor.Foundation.Enum;
+using Tutor.Foundation.Const;
 using Tutor.Foundation.File.Simple;
 using Tutor.Foundation.Interface;
 using Tutor.Foundation.Json;
-using Tutor.Foundation.Latex.Cache;
 using Tutor.Foundation.Proto.Interface;
 using Tutor.Foundation.ThreadManager;
 using Tutor.Foundation.Util;
 using Tutor.Foundation.Util.Extension;
 using Tutor.Logic.Pdf;
 using Tutor.Logic.ViewModel;
-using Tutor.Logic.ViewModel.Agent;
-using Tutor.Logic.ViewModel.KeynotePlayer;
 
 namespace Tutor.Logic.Pdf
 {
@@ -84,13 +81,13 @@ namespace Tutor.Logic.Pdf
         #region public methods
 
         /// <summary>
-        /// Queues the given ids at OtherPages priority. Unlike DownloadKeynoteWithKeynoteInfo, it
+        /// Queues the given ids at Keynote priority. Unlike DownloadKeynoteWithKeynoteInfo, it
         /// does not rebuild the page map.
         /// </summary>
         public void DownloadKeynoteWithResouceIds(List<string> resourceIds)
         {
             _keynoteDownloadAgent.TryDownloadKeynoteAfterFetchingMetaInfo(resourceIds,
-                                                                          EpisodeResourcePriority.OtherPages,
+                                                                          EpisodeResourcePriority.Keynote,
                                                                           false);
         }
         public void DownloadKeynoteWithKeynoteInfo(IKeynoteInfoProto keynoteInfo)
@@ -105,7 +102,7 @@ namespace Tutor.Logic.Pdf
                 UpdateResourcePageMap(keynoteInfo, _episodeId);
 
             _keynoteDownloadAgent.TryDownloadKeynoteAfterFetchingMetaInfo(keynoteResourceIds,
-                                                                          EpisodeResourcePriority.OtherPages,
+                                                                          EpisodeResourcePriority.Keynote,
                                                                           false);
         }
 
@@ -151,13 +148,13 @@ namespace Tutor.Logic.Pdf
             // last flag true, unlike the bulk download calls. The null-conditional calls make this
             // a no-op after Cleanup.
             _keynoteDownloadAgent?.TryDownloadKeynoteAfterFetchingMetaInfo(just,
-                                                                           EpisodeResourcePriority.CurrentPage, true);
+                                                                           EpisodeResourcePriority.CurrentKeynote, true);
 
             _keynoteDownloadAgent?.TryDownloadKeynoteAfterFetchingMetaInfo(closed,
-                                                                           EpisodeResourcePriority.NearbyPages, true);
+                                                                           EpisodeResourcePriority.AdjacentKeynote, true);
 
             _keynoteDownloadAgent?.TryDownloadKeynoteAfterFetchingMetaInfo(close20,
-                                                                           EpisodeResourcePriority.OtherPages, true);
+                                                                           EpisodeResourcePriority.Keynote, true);
         }
 
         #endregion
@@ -213,17 +210,17 @@ namespace Tutor.Logic.Pdf
             var map = new Dictionary<string, List<KeynotePageResource>>();
             foreach (var page in keynoteInfo.PagesCopy)
             {
-                var type = page.Type;
+                var type = (PageType)page.Type;
                 switch (type)
                 {
-                    case KeynotePageType.WhitePage:
+                    case PageType.WhitePage:
                         {
                             PdfCacheManager.SaveImage(ImageUtility.CreateWhitePage(173, 130),
-                                                      FileHelper.GetPdfThumbnailCache(episodeId, page.Id));
+                                                      FileHelper.GetPdfThumbnailCache(episodeId, page.Id), false);
                             break;
                         }
-                    case KeynotePageType.Image:
-                    case KeynotePageType.Pdf:
+                    case PageType.Image:
+                    case PageType.Pdf:
                         {
                             // continue moves on to the next page of the foreach, so Image or Pdf
                             // pages without a resource id never enter the map. Other page types

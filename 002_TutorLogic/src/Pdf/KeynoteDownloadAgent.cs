@@ -98,7 +98,7 @@ namespace Tutor.Logic.Pdf
             var baseUrl = UrlFactory.FormatPdfResourceUrl(resourceServer, episodeId, resourceId);
             // Logged only on the first attempt, so each resource produces one start event however
             // many servers are tried.
-            if (retryCount == 0) RealTimeLog.RealTimeLogger.LogEvent("/liveInfo/derived/pdfDownloadStart", new Dictionary<string, string>() { { "resId", resourceId } }, localLogger: CommonLogger);
+            if (retryCount == 0) RealTimeLog.RealTimeLogger.LogEvent("/liveInfo/derived/pdfDownloadStart", new Dictionary<string, string>() { { "resId", resourceId } }, logger: CommonLogger);
 
             if (_canceled) return;
             // Each attempt uses a new downloader, so the one from the previous attempt is disposed
@@ -128,8 +128,8 @@ namespace Tutor.Logic.Pdf
                     // The event name records whether the server that answered is a CDN or the
                     // origin.
                     var cdnSucceedPath = resourceServer.IsCdnServer ? "/liveInfo/derived/pdfCDNValidateSucceed" : "/liveInfo/derived/pdfBackOriginValidateSucceed";
-                    RealTimeLog.RealTimeLogger.LogEvent(cdnSucceedPath, new Dictionary<string, string>() { { "resId", resourceId }, { "baseUrl", baseUrl }, { "retry", retryCount.ToString() } }, localLogger: CommonLogger);
-                    RealTimeLog.RealTimeLogger.LogEvent("/liveInfo/derived/pdfDownloadSucceed", new Dictionary<string, string>() { { "resId", resourceId } }, localLogger: CommonLogger);
+                    RealTimeLog.RealTimeLogger.LogEvent(cdnSucceedPath, new Dictionary<string, string>() { { "resId", resourceId }, { "baseUrl", baseUrl }, { "retry", retryCount.ToString() } }, logger: CommonLogger);
+                    RealTimeLog.RealTimeLogger.LogEvent("/liveInfo/derived/pdfDownloadSucceed", new Dictionary<string, string>() { { "resId", resourceId } }, logger: CommonLogger);
                     CommonLogger.Info("Keynote Download OK: " + resourceId);
                     CompleteDownloadKeynote(fileName, resourceId);
                     break;
@@ -138,13 +138,13 @@ namespace Tutor.Logic.Pdf
                 // server nor reported through FailedHandler.
                 case DownloadResult.InvalidContent:
                     var cidnFailedPath = resourceServer.IsCdnServer ? "/liveInfo/derived/pdfCDNValidateFailed" : "/liveInfo/derived/pdfBackOriginValidateFailed";
-                    RealTimeLog.RealTimeLogger.LogEvent(cidnFailedPath, new Dictionary<string, string>() { { "resId", resourceId }, { "baseUrl", baseUrl }, { "retry", retryCount.ToString() }, { "length", contentLength.ToString() }, { "header", responseHeader } }, localLogger: CommonLogger);
+                    RealTimeLog.RealTimeLogger.LogEvent(cidnFailedPath, new Dictionary<string, string>() { { "resId", resourceId }, { "baseUrl", baseUrl }, { "retry", retryCount.ToString() }, { "length", contentLength.ToString() }, { "header", responseHeader } }, logger: CommonLogger);
                     break;
 
                 // A timeout is logged and then handled by the retry logic in default.
                 case DownloadResult.TimedOut:
                     var cdnTimeoutPath = resourceServer.IsCdnServer ? "/liveInfo/derived/pdfCDNTimeout" : "/liveInfo/derived/pdfBackOriginTimeout";
-                    RealTimeLog.RealTimeLogger.LogEvent(cdnTimeoutPath, new Dictionary<string, string>() { { "resId", resourceId }, { "baseUrl", baseUrl }, { "retry", retryCount.ToString() } }, localLogger: CommonLogger);
+                    RealTimeLog.RealTimeLogger.LogEvent(cdnTimeoutPath, new Dictionary<string, string>() { { "resId", resourceId }, { "baseUrl", baseUrl }, { "retry", retryCount.ToString() } }, logger: CommonLogger);
                     goto default;
 
                 // A canceled download ends quietly, with no handler invoked.
@@ -160,14 +160,14 @@ namespace Tutor.Logic.Pdf
                         // tried.
                         if (!resourceServer.IsCdnServer)
                             Thread.Sleep(500); // wait 500 ms if it is Not CDN
-                        RealTimeLog.RealTimeLogger.LogEvent("/liveInfo/derived/pdfDownloadRetry", new Dictionary<string, string>() { { "resId", resourceId }, { "retry", retryCount.ToString() }, { "url", baseUrl } }, localLogger: CommonLogger);
+                        RealTimeLog.RealTimeLogger.LogEvent("/liveInfo/derived/pdfDownloadRetry", new Dictionary<string, string>() { { "resId", resourceId }, { "retry", retryCount.ToString() }, { "url", baseUrl } }, logger: CommonLogger);
                         // The recursion depth is limited by the number of servers, because
                         // CanRetry stops at the last index.
                         DownloadOnePdf(resourceId, episodeId, validator, retryCount + 1);
                     }
                     else
                     {
-                        RealTimeLog.RealTimeLogger.LogEvent("/liveInfo/derived/pdfDownloadFailed", new Dictionary<string, string>() { { "resId", resourceId }, { "url", baseUrl } }, localLogger: CommonLogger);
+                        RealTimeLog.RealTimeLogger.LogEvent("/liveInfo/derived/pdfDownloadFailed", new Dictionary<string, string>() { { "resId", resourceId }, { "url", baseUrl } }, logger: CommonLogger);
                         FailToDownloadKeynote(fileName, resourceId);
                     }
                     break;
@@ -256,7 +256,7 @@ namespace Tutor.Logic.Pdf
         /// b's metadata is then requested: on success it is saved and b is queued with a validator,
         /// and on failure b is queued with no validator.
         /// </summary>
-        public void TryDownloadKeynoteAfterFetchingMetaInfo(IEnumerable<string> resourceIds, EpisodeResourcePriority tier = EpisodeResourcePriority.Normal, bool updateTier = true)
+        public void TryDownloadKeynoteAfterFetchingMetaInfo(IEnumerable<string> resourceIds, EpisodeResourcePriority tier = EpisodeResourcePriority.Keynote, bool updateTier = true)
         {
             var satisfied = resourceIds.ToList();
             var withMetaIds = satisfied.Where(x => _resourceMetaMap.ContainsKey(x)).ToList();
@@ -338,8 +338,8 @@ namespace Tutor.Logic.Pdf
                 }
             };
 
-            // updateTier selects UpdateOption.FromQueued instead of None when the item is queued.
-            ThreadPool.QueueWorkItem(item, updateTier ? UpdateOption.FromQueued : UpdateOption.None);
+            // updateTier selects UpdateOption.UpdateTier instead of NoUpdate when the item is queued.
+            ThreadPool.QueueWorkItem(item, updateTier ? UpdateOption.UpdateTier : UpdateOption.NoUpdate);
         }
 
         #region legacy

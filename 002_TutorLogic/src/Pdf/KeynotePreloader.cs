@@ -161,7 +161,7 @@ namespace Tutor.Logic.Pdf
                 foreach (var webAppResource in preloadKeynoteInfo.RoomScopeWebAppResources)
                 {
                     var webAppZipDownloadWorkItem = new WebAppZipDownloadWorkItem(
-                        webAppResource, EpisodeResourcePriority.Other)
+                        webAppResource, EpisodeResourcePriority.Keynote)
                     {
                         UnzipLock = WebAppAgent.H5UnzipLock
                     };
@@ -180,7 +180,7 @@ namespace Tutor.Logic.Pdf
                         var keynoteDownloadWorkItem = new KeynoteDownloadWorkItem(
                             resourceItem.ResourceId,
                             episodePreloadInfo.EpisodeId,
-                            EpisodeResourcePriority.Other,
+                            EpisodeResourcePriority.Keynote,
                             fileName => resourceItem.ValidateKeynoteResource(fileName));
 
                         this._tierThreadPool.QueueWorkItem(keynoteDownloadWorkItem);
@@ -192,7 +192,7 @@ namespace Tutor.Logic.Pdf
                     foreach (var webAppResource in episodePreloadInfo.WebAppResources)
                     {
                         var webAppZipDownloadWorkItem = new WebAppZipDownloadWorkItem(
-                            webAppResource, EpisodeResourcePriority.Other)
+                            webAppResource, EpisodeResourcePriority.Keynote)
                         {
                             UnzipLock = WebAppAgent.H5UnzipLock
                         };

@@ -6,5 +6,6 @@ namespace Tutor.Logic.Pdf
         ConvertImageError = 1,
         ConvertBitMapError = 2,
         ReadCacheFileError = 3,
+        ReadPdfFileError = 4,
     }
 }

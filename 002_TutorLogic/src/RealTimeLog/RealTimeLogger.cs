@@ -50,7 +50,14 @@ namespace Tutor.Logic.RealTimeLog
         private ConcurrentBag<Action> _completeHandlers = new ConcurrentBag<Action>();
 
         public static void LogEvent(string url, Dictionary<string, string> parameters = null,
-            Dictionary<string, string> valueParameters = null, Dictionary<string, string> webAppParameters = null,
+            Dictionary<string, string> valueParameters = null, RealTimeLogLevel level = RealTimeLogLevel.Info,
+            NLog.Logger logger = null, Dictionary<string, string> payload = null, NLog.Logger sourceType = null, Action completeHandler = null)
+        {
+            Instance.InstanceLogEvent(url, parameters, valueParameters, payload, level, logger ?? sourceType, completeHandler);
+        }
+
+        public static void LogEvent(string url, Dictionary<string, string> parameters,
+            Dictionary<string, string> valueParameters, Dictionary<string, string> webAppParameters,
             RealTimeLogLevel level = RealTimeLogLevel.Info, NLog.Logger localLogger = null, Action completeHandler = null)
         {
             Instance.InstanceLogEvent(url, parameters, valueParameters, webAppParameters, level, localLogger, completeHandler);
@@ -148,9 +155,9 @@ namespace Tutor.Logic.RealTimeLog
                 Interlocked.Increment(ref _pendingLogCount);
                 if (_pendingLogCount >= _logUploadThreshold || shouldForceUpload)
                 {
-                    // The counter is reduced by the threshold instead of being reset. For example,
-                    // reaching 100 pending brings it back to 0.
-                    Interlocked.Add(ref _pendingLogCount, -_logUploadThreshold); //to support threshold change
+                    // The counter is reduced by the threshold instead of being reset, but not below
+                    // 0 after a timed upload. For example, reaching 100 pending brings it back to 0.
+                    Interlocked.Add(ref _pendingLogCount, -Math.Min(_pendingLogCount, _logUploadThreshold)); //to support threshold change
                     InstanceUpload();
                 }
             }, WorkItemPriority.Lowest);

@@ -3,11 +3,10 @@ using System.Data.Linq;
 using System.Data.SQLite;
 using System.Linq;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Debug;
 using Tutor.Logic.Assigner;
+using Tutor.Foundation.Chat;
 using Tutor.Logic.Chat;
 using Tutor.Logic.Frog;
-using Tutor.Logic.LoginInfo;
 
 
 namespace Tutor.Logic.Sqlite

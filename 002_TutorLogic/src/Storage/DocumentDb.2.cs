@@ -8,7 +8,7 @@ using Newtonsoft.Json;
 using Tutor.Foundation.File.Simple;
 using Tutor.Foundation.Interface;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using LiteDB;
 
 namespace Tutor.Logic.Storage
@@ -29,7 +29,7 @@ namespace Tutor.Logic.Storage
         {
         }
 
-        protected DocumentDb(string dbName)
+        public DocumentDb(string dbName)
         {
             if (!string.IsNullOrEmpty(dbName))
             {
@@ -77,6 +77,7 @@ namespace Tutor.Logic.Storage
                 }
 
                 FileHelper.TryDeleteFile(GetDatabasePath());
+                FileHelper.TryDeleteFile(Path.ChangeExtension(GetDatabasePath(), null) + "-log.db");
                 isSuccess = !File.Exists(GetDatabasePath());
             }
 
@@ -164,7 +165,7 @@ namespace Tutor.Logic.Storage
             return table.Find(predicate, limit: limit);
         }
 
-        public IEnumerable<T> Get<T>(Query query, int? documentIndex = null) where T : IHasId
+        public IEnumerable<T> Get<T>(BsonExpression query, int? documentIndex = null) where T : IHasId
         {
             var table = Db.GetCollection<T>(GetDocumentName<T>(documentIndex));
             table.EnsureIndex(x => x.Id);
@@ -180,7 +181,7 @@ namespace Tutor.Logic.Storage
 
         public long Count<T>(int? documentIndex = null) where T : IHasId
         {
-            return Db.Engine.Count(GetDocumentName<T>(documentIndex));
+            return Db.GetCollection(GetDocumentName<T>(documentIndex)).LongCount();
         }
 
         public bool Drop<T>(int? documentIndex = null) where T : IHasId
@@ -200,14 +201,14 @@ namespace Tutor.Logic.Storage
         {
             var table = Db.GetCollection<T>(GetDocumentName<T>(documentIndex));
             table.EnsureIndex(x => x.Id);
-            return table.Delete(Query.All());
+            return table.DeleteAll();
         }
 
         public int Delete<T>(Expression<Func<T, bool>> predicate, int? documentIndex = null) where T : IHasId
         {
             var table = Db.GetCollection<T>(GetDocumentName<T>(documentIndex));
             table.EnsureIndex(x => x.Id);
-            return table.Delete(predicate);
+            return table.DeleteMany(predicate);
         }
 
         public T FindById<T>(int docId, int? documentIndex = null) where T : IHasId
@@ -294,14 +295,14 @@ namespace Tutor.Logic.Storage
         {
             var table = Db.GetCollection<KeyValueEntity>(GetKeyValueDocumentName(tableName));
             table.EnsureIndex(x => x.Key, false);
-            table.Delete(x => keys.Contains(x.Key));
+            table.DeleteMany(x => keys.Contains(x.Key));
         }
 
         public int DropTable(string tableName)
         {
             var table = Db.GetCollection<KeyValueEntity>(GetKeyValueDocumentName(tableName));
             table.EnsureIndex(x => x.Id, true);
-            return table.Delete(Query.All());
+            return table.DeleteAll();
         }
 
         public void DeleteExpiredObjects(string tableName, TimeSpan expire)
@@ -309,7 +310,7 @@ namespace Tutor.Logic.Storage
             var expiredTime = TimeManager.Now - expire;
             var table = Db.GetCollection<KeyValueEntity>(GetKeyValueDocumentName(tableName));
             table.EnsureIndex(x => x.TimeStamp, true);
-            table.Delete(x => x.TimeStamp < expiredTime);
+            table.DeleteMany(x => x.TimeStamp < expiredTime);
         }
     }
 }

@@ -6,7 +6,7 @@
  */
 using System.Linq;
 using Tutor.Foundation.Json;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Storage;
 
 namespace Tutor.Logic.Table

@@ -1,6 +1,7 @@
 using Tutor.Foundation.Thread;
+using Tutor.Foundation.NativeApi;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using System.Threading;
 
 namespace Tutor.Logic.ThreadTask

@@ -5,7 +5,7 @@ using System.Threading;
 using Tutor.Foundation.HTTP;
 using Tutor.Foundation.Thread;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Message;
 
 namespace Tutor.Logic.ThreadTask
@@ -16,7 +16,7 @@ namespace Tutor.Logic.ThreadTask
     /// </summary>
     public class HttpGetTask : QueuedTask
     {
-        public HttpGetTask(string url, HttpGetResponseType type)
+        public HttpGetTask(string url, HttpGetResponseType type = HttpGetResponseType.String)
         {
             TaskName = "HTTP GET";
             Getter = new HttpGetSync();
@@ -36,7 +36,7 @@ namespace Tutor.Logic.ThreadTask
                         // A string body starts empty; a response type matching neither case leaves
                         // Response null and StatusCode at its default.
                         var text = "";
-                        StatusCode = myTask.Getter.GetResponse(ref text,ref responseMessage);
+                        StatusCode = myTask.Getter.GetResponse(ref text,out responseMessage);
                         Response = text;
                         break;
                     case HttpGetResponseType.Stream:
@@ -86,7 +86,7 @@ namespace Tutor.Logic.ThreadTask
                     // thrown exception leads to ErrorHandler.
                     var msg = new HttpMessage()
                     {
-                        ExecutionState = TaskExecutionState.Success,
+                        ExecutionState = TaskExecutionState.Completed,
                         StatusCode = StatusCode,
                         Response = Response,
                         DateTime = Getter?.Task?.Result?.Headers?.Date?.DateTime,

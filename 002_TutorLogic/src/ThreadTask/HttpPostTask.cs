@@ -4,10 +4,11 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading;
+using Newtonsoft.Json;
 using Tutor.Foundation.HTTP;
 using Tutor.Foundation.Thread;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Message;
 
 namespace Tutor.Logic.ThreadTask
@@ -22,7 +23,7 @@ namespace Tutor.Logic.ThreadTask
         /// contentType is used only for String and Bytes bodies; resultType chooses between a
         /// string response and a byte-array response.
         /// </summary>
-        public HttpPostTask(string url, HttpPostRequestType type, string contentType = null, PostResultType resultType = PostResultType.String)
+        public HttpPostTask(string url, HttpPostRequestType type = HttpPostRequestType.String, string contentType = null, PostResultType resultType = PostResultType.String)
         {
             TaskName = "HTTP POST";
             Poster = new HttpPostSync();
@@ -39,7 +40,7 @@ namespace Tutor.Logic.ThreadTask
                         // properties are ignored for this type.
                         myTask.Poster.PostFileSync(url, FileName, FormData, ClientHandler, ExtraHeader, HeaderHandler, true);
                         break;
-                    case HttpPostRequestType.MutilPartFormData:
+                    case HttpPostRequestType.FormData:
                         myTask.Poster.PostFormDataSync(url,FormData,ClientHandler,ExtraHeader,HeaderHandler);
                         break;
                     case HttpPostRequestType.Stream:
@@ -48,6 +49,9 @@ namespace Tutor.Logic.ThreadTask
                         break;
                     case HttpPostRequestType.String:
                         myTask.Poster.PostStringSync(url, PostString, ClientHandler, ExtraHeader, HeaderHandler, contentType);
+                        break;
+                    case HttpPostRequestType.Json:
+                        myTask.Poster.PostStringSync(url, JsonConvert.SerializeObject(FormData), ClientHandler, ExtraHeader, HeaderHandler, contentType ?? "application/json; charset=utf-8");
                         break;
                     case HttpPostRequestType.Bytes:
                         myTask.Poster.PostBytesSync(url, Bytes, ClientHandler, ExtraHeader, HeaderHandler, contentType);
@@ -63,7 +67,7 @@ namespace Tutor.Logic.ThreadTask
                 {
                     case PostResultType.String:
                         var text = "";
-                        StatusCode = myTask.Poster.GetResponse(ref text,ref responseMessage);
+                        StatusCode = myTask.Poster.GetResponse(ref text,out responseMessage);
                         Response = text;
                         break;
                     // Any result type other than String yields a byte array in Response.
@@ -126,7 +130,7 @@ namespace Tutor.Logic.ThreadTask
                 {
                     var msg = new HttpMessage()
                     {
-                        ExecutionState = TaskExecutionState.Success,
+                        ExecutionState = TaskExecutionState.Completed,
                         StatusCode = StatusCode,
                         Response = Response,
                         DateTime = Poster?.Task?.Result?.Headers?.Date?.DateTime,

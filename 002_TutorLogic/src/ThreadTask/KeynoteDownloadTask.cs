@@ -7,7 +7,7 @@ using Tutor.Foundation.HTTP;
 using Tutor.Foundation.json;
 using Tutor.Foundation.Thread;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Message;
 using Tutor.Logic.URL;
 
@@ -72,7 +72,7 @@ namespace Tutor.Logic.ThreadTask
         bool isDownLoaded = false;
         foreach (var server in _servers)
         {
-          using (var downloader = new FileDownloader(UrlFactory.FormatPdfResourceUrl(server.ServerUrl, _episodeId, _item.ResourceId), _fileName, _item))
+          using (var downloader = new FileDownloader(UrlFactory.FormatPdfResourceUrl(new ResourceServerItem { BaseUrl = server.ServerUrl, IsCdnServer = server.IsCdnServer }, _episodeId, _item.ResourceId), _fileName, _item))
           {
             if (downloader.Download())
             {

@@ -55,7 +55,7 @@ namespace Tutor.Logic.ThreadTask
                 // run after the complete handler.
                 Logger.CommonLogger.Error(Logger.Formatter4, "QueuedTask", ex.Message, ex.StackTrace, ex.InnerException?.Message);
                 if (ErrorHandler != null)
-                    ErrorHandler.Invoke(new TaskMessage { ExecutionState = TaskExecutionState.Faulted });
+                    ErrorHandler.Invoke(new TaskMessage { ExecutionState = TaskExecutionState.Error });
             }
             finally
             {

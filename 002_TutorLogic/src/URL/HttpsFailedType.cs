@@ -11,7 +11,6 @@ using LogManager = NLog.LogManager;
 using Tutor.Foundation.Thread;
 using System.Net.Http;
 using System.Security.Authentication;
-using Tutor.Logic.Net;
 using Tutor.Logic.Crash;
 
 namespace Tutor.Logic.URL

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 
 using Newtonsoft.Json;
@@ -101,7 +102,7 @@ namespace Tutor.Logic.URL
         private static void InitUrl()
         {
             domainManager = DomainManager.GetInstance();
-            if (BackDoorConfig.ServerType == ServerTypeEnum.PressTest)
+            if (BackDoorConfig.ServerType == ServerTypeEnum.Dev)
             {
                 ZenriNoDomain = ".classroom-test.example";
 
@@ -139,7 +140,7 @@ namespace Tutor.Logic.URL
                     }
                 };
             }
-            else if (BackDoorConfig.ServerType == ServerTypeEnum.Normal)
+            else if (BackDoorConfig.ServerType == ServerTypeEnum.Online)
             {
                 ZenriNoDomain = ".classroom.example";
 
@@ -1726,6 +1727,107 @@ namespace Tutor.Logic.URL
         {
             return BaseUri(TutorMainServer)
                         .AppendPathComponents(TutorEpisodeGateway, Client, $"replay-stats/episodes/{episodeId}/watch-stats")
+                        .AppendQueryParams(CommonQueryParams)
+                        .ToString();
+        }
+
+        public static ServerItem[] LessonCdnServers => ToServerItems(ResourceServers);
+
+        public static ServerItem[] TutorialCdnServers => ToServerItems(ResourceServers);
+
+        private static ServerItem[] ToServerItems(ResourceServerItem[] servers)
+        {
+            return servers.Select((server, index) => new ServerItem
+            {
+                ServerUrl = server.BaseUrl,
+                IsCdnServer = server.IsCdnServer,
+                IsLastServer = index == servers.Length - 1
+            }).ToArray();
+        }
+
+        public static string FormatPincodeUrl(string pincode)
+        {
+            return BaseUri(TutorMainServer)
+                        .AppendPathComponents(TutorStudentEpisode, Client, "pincode")
+                        .AppendQueryParams(CommonQueryParams)
+                        .AppendQueryParam("pincode", pincode)
+                        .ToString();
+        }
+
+        public static string FormatEpisodeGetterUrl(int episodeId)
+        {
+            return FormatStudentEpisodeGetterUrl(episodeId);
+        }
+
+        public static string FormatCheckSumUrl(int episodeId, string resourceIds)
+        {
+            return BaseUri(TutorMainServer)
+                        .AppendPathComponents(TutorKeynote, Client, $"episodes/{episodeId}/resources/checksum")
+                        .AppendQueryParams(CommonQueryParams)
+                        .AppendQueryParam("resourceIds", resourceIds)
+                        .ToString();
+        }
+
+        public static string FormatAllCorrentKeynoteInfoUrl(int episodeId)
+        {
+            return BaseUri(TutorMainServer)
+                        .AppendPathComponents(TutorKeynote, Client, $"episodes/{episodeId}/keynote/all-correct")
+                        .AppendQueryParams(CommonQueryParams)
+                        .ToString();
+        }
+
+        public static string FormatExerciseUrl(int episodeId)
+        {
+            return BaseUri(TutorMainServer)
+                        .AppendPathComponents(TutorExercise, Client, $"episodes/{episodeId}/exercises")
+                        .AppendQueryParams(CommonQueryParams)
+                        .ToString();
+        }
+
+        public static string FormatAnswerUrl(int episodeId, long exerciseId, int questionId)
+        {
+            return BaseUri(TutorMainServer)
+                        .AppendPathComponents(TutorExercise, Client, $"episodes/{episodeId}/exercises/{exerciseId}/questions/{questionId}/answer")
+                        .AppendQueryParams(CommonQueryParams)
+                        .ToString();
+        }
+
+        public static string FormatAnswerRankUrl(int episodeId, int questionId)
+        {
+            return BaseUri(TutorMainServer)
+                        .AppendPathComponents(TutorExercise, Client, $"episodes/{episodeId}/questions/{questionId}/rank")
+                        .AppendQueryParams(CommonQueryParams)
+                        .ToString();
+        }
+
+        public static string FormatEpisodeLabelsUrl()
+        {
+            return BaseUri(TutorMainServer)
+                        .AppendPathComponents(TutorStudentEpisode, Client, "labels/current")
+                        .AppendQueryParams(CommonQueryParams)
+                        .ToString();
+        }
+
+        public static string FormatGetLessonCardRecordsUrl(int lessonId)
+        {
+            return BaseUri(TutorMainServer)
+                        .AppendPathComponents(TutorStudentEpisode, Client, $"lessons/{lessonId}/lesson-cards")
+                        .AppendQueryParams(CommonQueryParams)
+                        .ToString();
+        }
+
+        public static string FormatUnreadLessonCardRecordsUrl(int lessonId)
+        {
+            return BaseUri(TutorMainServer)
+                        .AppendPathComponents(TutorStudentEpisode, Client, $"lessons/{lessonId}/lesson-cards/unread")
+                        .AppendQueryParams(CommonQueryParams)
+                        .ToString();
+        }
+
+        public static string FormatPostLessonCardReadUrl(int lessonId)
+        {
+            return BaseUri(TutorMainServer)
+                        .AppendPathComponents(TutorStudentEpisode, Client, $"lessons/{lessonId}/lesson-cards/read")
                         .AppendQueryParams(CommonQueryParams)
                         .ToString();
         }

@@ -71,7 +71,7 @@ namespace Tutor.Logic.Unit
         {
             Logger.CommonLogger.Info(Logger.Formatter2, "logic", "get episode list");
 
-            ThreadPool.QueueOneTask(new HttpGetTask(UrlFactory.FormatEpisodeListGetterUrl(id.ToString(), Parameter.Status, Parameter.Limit, Parameter.Cursor))
+            ThreadPool.QueueOneTask(new HttpGetTask(UrlFactory.FormatEpisodeListGetterUrl(Parameter.Status, Parameter.Limit, Parameter.Cursor))
             {
                 StartHandler = () => {}, CompleteHandler = OnComplete, ErrorHandler = OnError,
                 ClientHandler = ExtraHttpHandler.GetCookieHandler

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Tutor.Foundation.HTTP;
 using Tutor.Foundation.json;
 using Tutor.Foundation.Thread;
+using Tutor.Foundation.NativeApi;
 using Tutor.Foundation.Util;
 using Tutor.Logic.Message;
 using Tutor.Logic.ThreadTask;

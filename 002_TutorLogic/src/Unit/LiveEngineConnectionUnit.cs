@@ -3,30 +3,26 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http.Headers;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using System.Net.Http;
 
-using Tutor.Logic.Datastore;
-using Tutor.Logic.Http;
 using Tutor.Logic.Message;
 using Tutor.Logic.Sqlite;
-using Tutor.Foundation.VO;
 using Tutor.Foundation.XML;
 using Tutor.Foundation.Crypt;
 using Tutor.Foundation.Thread;
 using Tutor.Logic.ThreadTask;
+using Tutor.Foundation.NativeApi;
 using Tutor.Foundation.Util;
 using Tutor.Foundation.HTTP;
 using Tutor.Foundation.json;
-using Tutor.Foundation.Net;
 using Tutor.Logic.URL;
 using Newtonsoft.Json.Linq;
-using Tutor.Foundation.UTIL;
 using Tutor.Logic.Live;
 using Tutor.Logic.Assigner;
 using TutorEngineAdapter.sylafen;
 using Tutor.EngineWrapper;
-using Tutor.Logic.StateMachine;
+using EngineManager = Tutor.EngineWrapper.EngineManager;
 
 namespace Tutor.Logic.Unit
 {
@@ -100,10 +96,10 @@ namespace Tutor.Logic.Unit
 
                 // The arrays are copied into unmanaged memory for the engine and must be freed
                 // with the same element type and length after Connect returns.
-                ticket.audio_edge_servers = IntPtrHelper.AllocObjectArrayToIntPtr(audioEdgeServers);
+                ticket.audio_edge_servers = InteropHelper.AllocObjectArray(audioEdgeServers);
                 ticket.audio_edge_servers_length = audioEdgeServers.Count();
 
-                ticket.video_edge_servers = IntPtrHelper.AllocObjectArrayToIntPtr(videoEdgeServers);
+                ticket.video_edge_servers = InteropHelper.AllocObjectArray(videoEdgeServers);
                 ticket.video_edge_servers_length = videoEdgeServers.Count();
 
                 // 加载room服务器
@@ -114,7 +110,7 @@ namespace Tutor.Logic.Unit
                     wpfItems[i] = roomServers[i].CopyTo();
                 }
 
-                ticket.room_servers = IntPtrHelper.AllocObjectArrayToIntPtr(wpfItems);
+                ticket.room_servers = InteropHelper.AllocObjectArray(wpfItems);
                 ticket.room_servers_length = roomServers.Count();
 
                 var tuple = EngineManager.GetEngine();
@@ -130,9 +126,9 @@ namespace Tutor.Logic.Unit
                 });
 
                 // 释放内存
-                IntPtrHelper.FreeIntPtrOfObjectArray(ticket.audio_edge_servers, typeof(EdgeServerWpf), ticket.audio_edge_servers_length);
-                IntPtrHelper.FreeIntPtrOfObjectArray(ticket.video_edge_servers, typeof(EdgeServerWpf), ticket.video_edge_servers_length);
-                IntPtrHelper.FreeIntPtrOfObjectArray(ticket.room_servers, typeof(RoomServerWpf), roomServers.Count());
+                InteropHelper.FreeObjectArray(ticket.audio_edge_servers, typeof(EdgeServerWpf), ticket.audio_edge_servers_length);
+                InteropHelper.FreeObjectArray(ticket.video_edge_servers, typeof(EdgeServerWpf), ticket.video_edge_servers_length);
+                InteropHelper.FreeObjectArray(ticket.room_servers, typeof(RoomServerWpf), roomServers.Count());
 
                 // Device choices are applied to the device engine only after connecting. An
                 // exception here still reaches the catch and raises ErrorHandler, even though

@@ -1,14 +1,11 @@
 using System;
 using System.Net;
 using System.Net.Http.Headers;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using System.Net.Http;
 
-using Tutor.Logic.Datastore;
-using Tutor.Logic.Http;
 using Tutor.Logic.Message;
 using Tutor.Logic.Sqlite;
-using Tutor.Foundation.VO;
 using Tutor.Foundation.XML;
 using Tutor.Foundation.Crypt;
 using Tutor.Foundation.Thread;
@@ -16,15 +13,13 @@ using Tutor.Logic.ThreadTask;
 using Tutor.Foundation.Util;
 using Tutor.Foundation.HTTP;
 using Tutor.Foundation.json;
-using Tutor.Foundation.Net;
 using Tutor.Logic.URL;
 using Newtonsoft.Json.Linq;
-using Tutor.Foundation.UTIL;
 using Tutor.Logic.Live;
 using Tutor.Logic.Assigner;
 using TutorEngineAdapter.sylafen;
 using Tutor.EngineWrapper;
-using Tutor.Logic.StateMachine;
+using EngineManager = Tutor.EngineWrapper.EngineManager;
 
 namespace Tutor.Logic.Unit
 {

@@ -11,7 +11,7 @@ using Tutor.Foundation.Crypt;
 using Tutor.Foundation.HTTP;
 using Tutor.Foundation.json;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Foundation.Thread;
 using Newtonsoft.Json.Linq;
 
@@ -249,7 +249,7 @@ namespace Tutor.Logic.Unit
 
             // The failure is reported as no internet access when there is no connectivity,
             // otherwise as a login failure.
-            if (!Util.InternetConnected())
+            if (!DeviceUtil.InternetConnected())
             {
                 ErrorHandler?.Invoke(new UnitErrorMessage
                 {
@@ -412,7 +412,7 @@ namespace Tutor.Logic.Unit
         {
             var httpMessage = message as HttpMessage;
 
-            if (!Util.InternetConnected())
+            if (!DeviceUtil.InternetConnected())
             {
                 ErrorHandler?.Invoke(new UnitErrorMessage
                 {

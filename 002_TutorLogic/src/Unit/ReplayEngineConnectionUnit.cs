@@ -2,10 +2,11 @@ using System;
 using Tutor.Foundation.HTTP;
 using Tutor.Foundation.json;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Live;
 using Tutor.Logic.Message;
 using Tutor.EngineWrapper;
+using EngineManager = Tutor.EngineWrapper.EngineManager;
 
 namespace Tutor.Logic.Unit
 {
@@ -41,8 +42,8 @@ namespace Tutor.Logic.Unit
         // The cast yields null unless the owner is a ReplayEngineStorageCallbacks; the assignments
         // below then throw and land in the catch.
         var callbackObj = tuple.EngineStorageCallbacksOwner as ReplayEngineStorageCallbacks;
-        bool has;
-        var json = InterStorage.Get<string>(ReplayInfoUnit.ReplayInfoReceipt, out has);
+        bool has = false;
+        var json = InterStorage.Get<string>(ReplayInfoUnit.ReplayInfoReceipt, ref has);
 
         // Without stored replay info the callbacks keep their previous media info and version, and
         // the media is opened anyway.
@@ -56,8 +57,8 @@ namespace Tutor.Logic.Unit
 
         // Storage delegates are registered before the media is opened, so the engine can call them
         // while opening.
-        TutorEngineAdapter.RegisterStoragelegates(tuple.LiveReplayEngine, tuple.EngineStorageCallbacks);
-        TutorEngineAdapter.OpenReplayMedia(tuple.LiveReplayEngine, EpisodeId,false);
+        Tutor.EngineWrapper.TutorEngineAdapter.RegisterStoragelegates(tuple.LiveReplayEngine, tuple.EngineStorageCallbacks);
+        Tutor.EngineWrapper.TutorEngineAdapter.OpenReplayMedia(tuple.LiveReplayEngine, EpisodeId,false);
         // Completion is signalled before the speaker is chosen; an exception in the device step
         // still reaches ErrorHandler after CompleteHandler has run.
         CompleteHandler?.Invoke(new HttpMessage { ExecutionState = Foundation.Thread.TaskExecutionState.Completed, StatusCode = System.Net.HttpStatusCode.OK, UnitId = UnitId });

@@ -1,8 +1,10 @@
 using System;
-using Tutor.Foundation.Util.Logger;
+using Tutor.Foundation.Util;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Live;
 using Tutor.Logic.Message;
 using Tutor.EngineWrapper;
+using EngineManager = Tutor.EngineWrapper.EngineManager;
 
 namespace Tutor.Logic.Unit
 {
@@ -41,7 +43,7 @@ namespace Tutor.Logic.Unit
         tuple.LiveEngineCallbacks = EngineCallback.CopyToLiveEngineCallbacks();
         tuple.EngineStorageCallbacks = StorageCallback.CopyToEngineStorageCallbacks();
 
-        TutorEngineAdapter.RegisterDelegates(tuple.LiveEngine, tuple.LiveEngineCallbacks);
+        Tutor.EngineWrapper.TutorEngineAdapter.RegisterDelegates(tuple.LiveEngine, tuple.LiveEngineCallbacks);
 
         CompleteHandler?.Invoke(new HttpMessage { ExecutionState = Foundation.Thread.TaskExecutionState.Completed, StatusCode = System.Net.HttpStatusCode.OK, UnitId = UnitId });
 

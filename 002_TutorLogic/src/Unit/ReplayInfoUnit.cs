@@ -1,8 +1,9 @@
 using System;
 using System.Threading.Tasks;
 using Tutor.Foundation.Thread;
+using Tutor.Foundation.NativeApi;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Message;
 using Tutor.Logic.ThreadTask;
 using Tutor.Logic.URL;

@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 using Tutor.Foundation.Thread;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Message;
 using Tutor.Logic.ThreadTask;
 using Tutor.Logic.URL;
@@ -27,6 +27,8 @@ namespace Tutor.Logic.Unit
       UnitId = UnitId.ServerContentUnit;
     }
 
+    public string Category { get; set; }
+
     public override void Enter(object args, object extra = null)
     {
       // A non-null Context takes priority over args as the id, so args is ignored whenever Context
@@ -41,7 +43,7 @@ namespace Tutor.Logic.Unit
     private void GetServerContent(object id)
     {
       CommonLogger.Info(Logger.Formatter2, "logic", "get server content");
-      ThreadPool.QueueOneTask(new HttpGetTask(UrlFactory.FormatRoomServerAndEdgeServerUrl(int.Parse(id.ToString())), HttpGetResponseType.String) { StartHandler = () => { }, CompleteHandler = OnComplete, ErrorHandler = OnError, ClientHandler = Foundation.HTTP.ExtraHttpHandler.GetCookieHandler });
+      ThreadPool.QueueOneTask(new HttpGetTask(UrlFactory.FormatRoomServerAndEdgeServerUrl(int.Parse(id.ToString()), Category), HttpGetResponseType.String) { StartHandler = () => { }, CompleteHandler = OnComplete, ErrorHandler = OnError, ClientHandler = Foundation.HTTP.ExtraHttpHandler.GetCookieHandler });
     }
 
     private void OnError(BaseMessage message)

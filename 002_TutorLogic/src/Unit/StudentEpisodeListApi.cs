@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using Tutor.Foundation.json;
 using Tutor.Foundation.Thread;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Message;
 using Tutor.Logic.ThreadTask;
 using Tutor.Logic.URL;

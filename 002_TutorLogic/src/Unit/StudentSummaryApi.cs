@@ -6,9 +6,8 @@ using Tutor.Foundation.HTTP;
 using Tutor.Foundation.json;
 using Tutor.Foundation.Thread;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Message;
-using Tutor.Logic.StateMachine;
 using Tutor.Logic.ThreadTask;
 using Tutor.Logic.URL;
 
@@ -28,7 +27,7 @@ namespace Tutor.Logic.Unit
 
         private void GetUserSummary()
         {
-            CommonLogger.Info(BaseLogicUnit.Formatter2, "logic", "get user profile");
+            CommonLogger.Info(Formatter2, "logic", "get user profile");
             var task = new HttpGetTask(UrlFactory.GetUserSummaryUrl(), HttpGetResponseType.String)
             {
                 StartHandler = () => { },
@@ -59,7 +58,7 @@ namespace Tutor.Logic.Unit
                 {
                     Messenger.Default.Send(new UnitErrorMessage { ErrorCode = TutorErrorCode.AccountBlackListed });
                 }
-                else if (data.UserType == UserType.Teacher)
+                else if (data.UserType == Foundation.Json.UserType.Teacher)
                 {
                     Messenger.Default.Send(new UnitErrorMessage { ErrorCode = TutorErrorCode.InvalidAccountType });
                 }

@@ -60,7 +60,7 @@ namespace Tutor.Logic.Update
             else
             {
                 updateCheckInfo.UpdateState = CompareFileVersion(executionVersion, versionInfo.CurrentVersion) < 0
-                    ? UpdateState.HaveUpdate
+                    ? UpdateState.AskUpdate
                     : UpdateState.NoUpdate;
             }
 

@@ -25,4 +25,9 @@ namespace Tutor.Logic.ViewModel
 		/// </summary>
 		void OnProtoMessage(ProtoMessage proto);
 	}
+
+	public interface IMediaPlayerEngineMessageHandler
+	{
+		void OnMediaPlayerEngineMessage(MediaPlayerEngineMessage message);
+	}
 }

@@ -9,7 +9,7 @@ using GalaSoft.MvvmLight.Command;
 using Tutor.Foundation.Json;
 using Tutor.Foundation.Service;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.API;
 using Tutor.Logic.API.Base;
 using Tutor.Logic.Login;

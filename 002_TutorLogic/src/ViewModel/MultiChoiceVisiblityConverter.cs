@@ -14,7 +14,7 @@ namespace Tutor.Logic.ViewModel
                 return System.Windows.Visibility.Hidden;
             }
 
-            return (QuestionType)value == QuestionType.MultiChoice
+            return (QuestionType)value == QuestionType.MultipleChoice
                 ? System.Windows.Visibility.Visible
                 : System.Windows.Visibility.Hidden;
         }

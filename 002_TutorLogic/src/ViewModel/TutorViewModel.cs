@@ -9,7 +9,6 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
 using Tutor.Foundation.Util;
 using Tutor.Logic.Message;
-using Tutor.Logic.State;
 using Tutor.Logic.UnitManager;
 
 #endregion

@@ -1,7 +1,6 @@
 using GalaSoft.MvvmLight;
 using Tutor.Foundation.Interface;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Helper;
 
 namespace Tutor.Logic.ViewModel
 {

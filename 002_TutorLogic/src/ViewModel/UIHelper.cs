@@ -3,8 +3,7 @@ using GalaSoft.MvvmLight.Threading;
 using System.Threading;
 using Tutor.Foundation;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
-using Tutor.Foundation.Helper;
+using static Tutor.Foundation.Util.Logger;
 using System.Threading.Tasks;
 using System.ComponentModel;
 

@@ -19,7 +19,7 @@ namespace Tutor.Student.Logic.Unit
 
         public AnswerRankUnit()
         {
-            UnitId = Tutor.Logic.Unit.UnitId.AnswerRankUnitId;
+            UnitId = Tutor.Logic.Unit.UnitId.AnswerRankUnit;
         }
 
         public override void Enter(object args, object extra)
@@ -38,7 +38,7 @@ namespace Tutor.Student.Logic.Unit
             CommonLogger.Info("answer rank");
 
             var task = new HttpGetTask(UrlFactory.FormatAnswerRankUrl(episodeId,questionId),
-                HttpGetResponseType.Data)
+                HttpGetResponseType.String)
             {
                 CompleteHandler = OnComplete,
                 ErrorHandler = OnError,

@@ -14,7 +14,7 @@ namespace Tutor.Student.Logic.Unit
 
         public CommentQualificationUnit()
         {
-            UnitId = Tutor.Logic.Unit.UnitId.CommentQualificationUnitId;
+            UnitId = Tutor.Logic.Unit.UnitId.CommentQualificationUnit;
         }
     }
 }

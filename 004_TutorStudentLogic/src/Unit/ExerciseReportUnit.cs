@@ -19,7 +19,7 @@ namespace Tutor.Student.Logic.Unit
 
         public ExerciseReportUnit()
         {
-            UnitId = Tutor.Logic.Unit.UnitId.ExerciseReportUnitId;
+            UnitId = Tutor.Logic.Unit.UnitId.ExerciseReportUnit;
         }
 
         public override void Enter(object args, object extra = null)
@@ -38,10 +38,10 @@ namespace Tutor.Student.Logic.Unit
         {
             CommonLogger.Info(Logger.Formatter2, "logic", "exercise report");
 
-            // The result type is FileLocation, and the response is cast to byte[] below, so that
+            // The result type is Binary, and the response is cast to byte[] below, so that
             // result type must yield a byte array.
             var task = new HttpPostTask(UrlFactory.FormatExerciseReportUrl(episodeId),
-                HttpPostRequestType.Stream, "application/json; charset=utf-8",PostResultType.FileLocation)
+                HttpPostRequestType.Stream, "application/json; charset=utf-8",PostResultType.Binary)
             {
                 CompleteHandler = OnComplete,
                 ErrorHandler = OnError,

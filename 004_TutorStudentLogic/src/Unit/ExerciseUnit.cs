@@ -21,7 +21,7 @@ namespace Tutor.Student.Logic.Unit
 
         public ExerciseUnit()
         {
-            UnitId = Tutor.Logic.Unit.UnitId.ExerciseUnitId;
+            UnitId = Tutor.Logic.Unit.UnitId.ExerciseUnit;
         }
 
         public override void Enter(object args, object extra = null)

@@ -23,7 +23,7 @@ namespace Tutor.Student.Logic.Unit
 
         public PincodeUnit()
         {
-            UnitId = Tutor.Logic.Unit.UnitId.PincodeUnitId;
+            UnitId = Tutor.Logic.Unit.UnitId.PincodeUnit;
         }
 
         public override void Enter(object args, object extra = null)
@@ -40,7 +40,7 @@ namespace Tutor.Student.Logic.Unit
         {
             CommonLogger.Info(Logger.Formatter2, "logic", "pincode");
 
-            var task = new HttpGetTask(UrlFactory.FormatPincodeUrl(pincode), HttpGetResponseType.Data)
+            var task = new HttpGetTask(UrlFactory.FormatPincodeUrl(pincode), HttpGetResponseType.String)
                       {
                           CompleteHandler = OnComplete,
                           ErrorHandler = OnError,

@@ -20,7 +20,7 @@ namespace Tutor.Student.Logic.Unit
 
         public QuestionsUnit()
         {
-            UnitId = Tutor.Logic.Unit.UnitId.QuestionsUnitId;
+            UnitId = Tutor.Logic.Unit.UnitId.QuestionsUnit;
         }
 
         public override void Enter(object args, object extra = null)
@@ -40,7 +40,7 @@ namespace Tutor.Student.Logic.Unit
         {
             CommonLogger.Info(Logger.Formatter2, "logic", "questions");
 
-            var task = new HttpGetTask(UrlFactory.FormatQuestionsUrl(episodeId,ids), HttpGetResponseType.Data)
+            var task = new HttpGetTask(UrlFactory.FormatQuestionsUrl(episodeId,ids), HttpGetResponseType.String)
                            {
                                CompleteHandler = OnComplete,
                                ErrorHandler = OnError,

@@ -21,7 +21,7 @@ namespace Tutor.Student.Logic.Unit
 
         public SubmitAnswerUnit()
         {
-            UnitId = Tutor.Logic.Unit.UnitId.SubmitAnswerUnitId;
+            UnitId = Tutor.Logic.Unit.UnitId.SubmitAnswerUnit;
         }
 
         public override void Enter(object args, object extra = null)

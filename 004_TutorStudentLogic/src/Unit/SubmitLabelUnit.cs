@@ -25,7 +25,7 @@ namespace Tutor.Student.Logic.Unit
 
         public SubmitLabelUnit()
         {
-            UnitId = Tutor.Logic.Unit.UnitId.SubmitLabelUnitId;
+            UnitId = Tutor.Logic.Unit.UnitId.SubmitLabelUnit;
         }
 
         public override void Enter(object args, object extra)
@@ -48,7 +48,7 @@ namespace Tutor.Student.Logic.Unit
             // Form-encoded post that carries the session cookie, so the pincode check has to have
             // saved it first.
             var task = new HttpPostTask(UrlFactory.FormatEpisodeLabelsUrl(),
-                HttpPostRequestType.FormEncodedData)
+                HttpPostRequestType.FormData)
             {
                 FormData = new Dictionary<string, string>()
                 {

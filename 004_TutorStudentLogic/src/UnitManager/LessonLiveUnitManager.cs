@@ -20,27 +20,27 @@ namespace Tutor.Student.Logic.UnitManager
         public LessonLiveUnitManager(EpisodeDetailVO episode)
         {
             _episodeId = episode.Id;
-            LogicUnits[UnitId.ServerContent]                     = null;
-            LogicUnits[UnitId.LiveRoomCreate]                    = null;
-            LogicUnits[UnitId.LiveRoomConnection]                = null;
-            LogicUnits[UnitId.SchoolStatisticsComment]           = null;
-            LogicUnits[UnitId.KeynoteMetadata]                   = null;
-            LogicUnits[UnitId.CommentQualification]              = null;
-            LogicUnits[UnitId.Question]                          = null;
-            LogicUnits[UnitId.ExercisesQuestion]                 = null;
-            LogicUnits[UnitId.SubmitAnswer]                      = null;
-            LogicUnits[UnitId.AnswerRank]                        = null;
+            LogicUnits[UnitId.ServerContentUnit]                     = null;
+            LogicUnits[UnitId.LiveEngineCreateUnit]                    = null;
+            LogicUnits[UnitId.LiveEngineConnectionUnit]                = null;
+            LogicUnits[UnitId.KeynoteCheckSumUnit]           = null;
+            LogicUnits[UnitId.KeynoteUnit]                   = null;
+            LogicUnits[UnitId.CommentQualificationUnit]              = null;
+            LogicUnits[UnitId.QuestionsUnit]                          = null;
+            LogicUnits[UnitId.ExerciseUnit]                 = null;
+            LogicUnits[UnitId.SubmitAnswerUnit]                      = null;
+            LogicUnits[UnitId.AnswerRankUnit]                        = null;
 
-            LogicUnitFactory[UnitId.ServerContent]               = LoadServerContent;
-            LogicUnitFactory[UnitId.LiveRoomCreate]              = LoadLiveRoomCreate;
-            LogicUnitFactory[UnitId.LiveRoomConnection]          = LoadLiveRoomConnection;
-            LogicUnitFactory[UnitId.SchoolStatisticsComment]     = LoadSchoolStatisticsComment;
-            LogicUnitFactory[UnitId.KeynoteMetadata]             = LoadKeynoteMetadata;
-            LogicUnitFactory[UnitId.CommentQualification]        = LoadCommentQualification;
-            LogicUnitFactory[UnitId.Question]                    = LoadQuestions;
-            LogicUnitFactory[UnitId.ExercisesQuestion]           = LoadExercisesQuestion;
-            LogicUnitFactory[UnitId.SubmitAnswer]                = LoadSubmitAnswer;
-            LogicUnitFactory[UnitId.AnswerRank]                  = LoadAnswerRank;
+            LogicUnitFactory[UnitId.ServerContentUnit]               = LoadServerContent;
+            LogicUnitFactory[UnitId.LiveEngineCreateUnit]              = LoadLiveRoomCreate;
+            LogicUnitFactory[UnitId.LiveEngineConnectionUnit]          = LoadLiveRoomConnection;
+            LogicUnitFactory[UnitId.KeynoteCheckSumUnit]     = LoadSchoolStatisticsComment;
+            LogicUnitFactory[UnitId.KeynoteUnit]             = LoadKeynoteMetadata;
+            LogicUnitFactory[UnitId.CommentQualificationUnit]        = LoadCommentQualification;
+            LogicUnitFactory[UnitId.QuestionsUnit]                    = LoadQuestions;
+            LogicUnitFactory[UnitId.ExerciseUnit]           = LoadExercisesQuestion;
+            LogicUnitFactory[UnitId.SubmitAnswerUnit]                = LoadSubmitAnswer;
+            LogicUnitFactory[UnitId.AnswerRankUnit]                  = LoadAnswerRank;
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace Tutor.Student.Logic.UnitManager
             {
                 // The ticket comes from the stored episode detail; _episodeId only picks out the
                 // room.
-                Enter(_episodeId, UnitId.LiveRoomConnection, CreateTicket(episode));
+                Enter(_episodeId, UnitId.LiveEngineConnectionUnit, CreateTicket(episode));
             }
         }
 
@@ -95,6 +95,7 @@ namespace Tutor.Student.Logic.UnitManager
         {
             return new ServerContentUnit()
             {
+                Category = "lecture",
                 CompleteHandler = OnServerContentComplete,
                 ErrorHandler    = NotifyError
             };

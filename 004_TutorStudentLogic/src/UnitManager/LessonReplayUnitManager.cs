@@ -20,19 +20,19 @@ namespace Tutor.Student.Logic.UnitManager
         public LessonReplayUnitManager(int episodeId)
         {
             _episodeId = episodeId;
-            LogicUnits[UnitId.ReplayCompatibleVersion]      = null;
-            LogicUnits[UnitId.ReplayInfo]                   = null;
-            LogicUnits[UnitId.ReplayEngineCreate]           = null;
-            LogicUnits[UnitId.ReplayEngineConnection]       = null;
-            LogicUnits[UnitId.KeynoteMetadata]              = null;
+            LogicUnits[UnitId.CompatibleVersionUnit]      = null;
+            LogicUnits[UnitId.ReplayInfoUnit]                   = null;
+            LogicUnits[UnitId.ReplayEngineCreateUnit]           = null;
+            LogicUnits[UnitId.ReplayEngineConnectionUnit]       = null;
+            LogicUnits[UnitId.KeynoteUnit]              = null;
             
-            LogicUnitFactory[UnitId.ReplayCompatibleVersion]     = LoadReplayCompatibleVersion;
-            LogicUnitFactory[UnitId.ReplayInfo]                  = LoadReplayInfo;
-            LogicUnitFactory[UnitId.ReplayEngineCreate]          = LoadReplayEngineCreate;
-            LogicUnitFactory[UnitId.ReplayEngineConnection]      = LoadReplayEngineConnection;
-            LogicUnitFactory[UnitId.KeynoteMetadata]             = LoadKeynoteMetadata;
+            LogicUnitFactory[UnitId.CompatibleVersionUnit]     = LoadReplayCompatibleVersion;
+            LogicUnitFactory[UnitId.ReplayInfoUnit]                  = LoadReplayInfo;
+            LogicUnitFactory[UnitId.ReplayEngineCreateUnit]          = LoadReplayEngineCreate;
+            LogicUnitFactory[UnitId.ReplayEngineConnectionUnit]      = LoadReplayEngineConnection;
+            LogicUnitFactory[UnitId.KeynoteUnit]             = LoadKeynoteMetadata;
 
-            LogicUnitIndex = UnitId.ReplayCompatibleVersion;
+            LogicUnitIndex = UnitId.CompatibleVersionUnit;
         }
 
         /// <summary>
@@ -54,11 +54,11 @@ namespace Tutor.Student.Logic.UnitManager
                 {
                     // int.Parse throws when the token is not a whole number, for example "2.1".
                     int version = int.Parse(versionToken.ToString());
-                    LogicUnitIndex = UnitId.ReplayInfo;
+                    LogicUnitIndex = UnitId.ReplayInfoUnit;
 
                     // The index is set before Enter, so the manager already points at ReplayInfo
                     // while that step starts.
-                    Enter(_episodeId, UnitId.ReplayInfo, version);
+                    Enter(_episodeId, UnitId.ReplayInfoUnit, version);
                 }
             }
             NotifyCompleted(msg);
@@ -73,12 +73,12 @@ namespace Tutor.Student.Logic.UnitManager
         {
             EngineTuple engine = EngineManager.GetEngine();
             engine.CommandDispathcer = CommandDispatcher;
-            ReplayEngineCreateUnit createUnit = LogicUnits[UnitId.ReplayEngineCreate] as ReplayEngineCreateUnit;
+            ReplayEngineCreateUnit createUnit = LogicUnits[UnitId.ReplayEngineCreateUnit] as ReplayEngineCreateUnit;
             engine.EngineCallbacksOwner = createUnit.EngineCallback;
             engine.EngineStorageCallbacksOwner = createUnit.StorageCallback;
             
-            LogicUnitIndex = UnitId.ReplayEngineConnection;
-            Enter(_episodeId, UnitId.ReplayEngineConnection, null);
+            LogicUnitIndex = UnitId.ReplayEngineConnectionUnit;
+            Enter(_episodeId, UnitId.ReplayEngineConnectionUnit, null);
 
             NotifyCompleted(msg);
         }

@@ -12,12 +12,12 @@ namespace Tutor.Student.Logic.UnitManager
     {
         public PincodePageUnitManager()
         {
-            LogicUnits[UnitId.Pincode] = new PincodeUnit()
+            LogicUnits[UnitId.PincodeUnit] = new PincodeUnit()
             {
                 ErrorHandler = NotifyError,
                 CompleteHandler = NotifyCompleted,
             };
-            LogicUnitIndex = UnitId.Pincode;
+            LogicUnitIndex = UnitId.PincodeUnit;
         }
 
         /// <summary>

@@ -24,24 +24,24 @@ namespace Tutor.Student.Logic.UnitManager
         /// </summary>
         public TutorialLiveUnitManager(EpisodeDetailVO episode)
         {
-            LogicUnits[UnitId.ServerContent] = null;
-            LogicUnits[UnitId.LiveRoomCreate] = null;
-            LogicUnits[UnitId.LiveRoomConnection] = null;
-            LogicUnits[UnitId.SchoolStatisticsComment] = null;
-            LogicUnits[UnitId.KeynoteMetadata] = null;
-            LogicUnits[UnitId.CommentQualification] = null;
-            LogicUnits[UnitId.Question] = null;
-            LogicUnits[UnitId.ExercisesReport] = null;
+            LogicUnits[UnitId.ServerContentUnit] = null;
+            LogicUnits[UnitId.LiveEngineCreateUnit] = null;
+            LogicUnits[UnitId.LiveEngineConnectionUnit] = null;
+            LogicUnits[UnitId.KeynoteCheckSumUnit] = null;
+            LogicUnits[UnitId.KeynoteUnit] = null;
+            LogicUnits[UnitId.CommentQualificationUnit] = null;
+            LogicUnits[UnitId.QuestionsUnit] = null;
+            LogicUnits[UnitId.ExerciseReportUnit] = null;
 
             EpisodeId = episode.Id;
-            LogicUnitFactory[UnitId.ServerContent]            = LoadServerContent;
-            LogicUnitFactory[UnitId.LiveRoomCreate]           = LoadLiveRoomCreate;
-            LogicUnitFactory[UnitId.LiveRoomConnection]       = LoadLiveRoomConnection;
-            LogicUnitFactory[UnitId.SchoolStatisticsComment]  = LoadSchoolStatisticsComment;
-            LogicUnitFactory[UnitId.KeynoteMetadata]          = LoadKeynoteMetadata;
-            LogicUnitFactory[UnitId.CommentQualification]     = LoadCommentQualification;
-            LogicUnitFactory[UnitId.Question]                 = LoadQuestion;
-            LogicUnitFactory[UnitId.ExercisesReport]          = LoadExercisesReport;
+            LogicUnitFactory[UnitId.ServerContentUnit]            = LoadServerContent;
+            LogicUnitFactory[UnitId.LiveEngineCreateUnit]           = LoadLiveRoomCreate;
+            LogicUnitFactory[UnitId.LiveEngineConnectionUnit]       = LoadLiveRoomConnection;
+            LogicUnitFactory[UnitId.KeynoteCheckSumUnit]  = LoadSchoolStatisticsComment;
+            LogicUnitFactory[UnitId.KeynoteUnit]          = LoadKeynoteMetadata;
+            LogicUnitFactory[UnitId.CommentQualificationUnit]     = LoadCommentQualification;
+            LogicUnitFactory[UnitId.QuestionsUnit]                 = LoadQuestion;
+            LogicUnitFactory[UnitId.ExerciseReportUnit]          = LoadExercisesReport;
         }
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace Tutor.Student.Logic.UnitManager
             {
                 // The connection ticket is built from the stored episode, not from the one passed
                 // to the constructor.
-                Enter(EpisodeId, UnitId.LiveRoomConnection, CreateTicket(episode));
+                Enter(EpisodeId, UnitId.LiveEngineConnectionUnit, CreateTicket(episode));
             }
         }
 
@@ -100,6 +100,7 @@ namespace Tutor.Student.Logic.UnitManager
         {
             return new ServerContentUnit()
             {
+                Category = "tutorial",
                 CompleteHandler = OnServerContentComplete,
                 ErrorHandler = NotifyError
             };

@@ -20,19 +20,19 @@ namespace Tutor.Student.Logic.UnitManager
         public TutorialReplayUnitManager(int episodeId)
         {
             _episodeId = episodeId;
-            LogicUnits[UnitId.ReplayCompatibleVersion]      = null;
-            LogicUnits[UnitId.ReplayInfo]                   = null;
-            LogicUnits[UnitId.ReplayEngineCreate]           = null;
-            LogicUnits[UnitId.ReplayEngineConnection]       = null;
-            LogicUnits[UnitId.KeynoteMetadata]              = null;
+            LogicUnits[UnitId.CompatibleVersionUnit]      = null;
+            LogicUnits[UnitId.ReplayInfoUnit]                   = null;
+            LogicUnits[UnitId.ReplayEngineCreateUnit]           = null;
+            LogicUnits[UnitId.ReplayEngineConnectionUnit]       = null;
+            LogicUnits[UnitId.KeynoteUnit]              = null;
             
-            LogicUnitFactory[UnitId.ReplayCompatibleVersion]     = LoadReplayCompatibleVersion;
-            LogicUnitFactory[UnitId.ReplayInfo]                  = LoadReplayInfo;
-            LogicUnitFactory[UnitId.ReplayEngineCreate]          = LoadReplayEngineCreate;
-            LogicUnitFactory[UnitId.ReplayEngineConnection]      = LoadReplayEngineConnection;
-            LogicUnitFactory[UnitId.KeynoteMetadata]             = LoadKeynoteMetadata;
+            LogicUnitFactory[UnitId.CompatibleVersionUnit]     = LoadReplayCompatibleVersion;
+            LogicUnitFactory[UnitId.ReplayInfoUnit]                  = LoadReplayInfo;
+            LogicUnitFactory[UnitId.ReplayEngineCreateUnit]          = LoadReplayEngineCreate;
+            LogicUnitFactory[UnitId.ReplayEngineConnectionUnit]      = LoadReplayEngineConnection;
+            LogicUnitFactory[UnitId.KeynoteUnit]             = LoadKeynoteMetadata;
 
-            LogicUnitIndex = UnitId.ReplayCompatibleVersion;
+            LogicUnitIndex = UnitId.CompatibleVersionUnit;
         }
 
         /// <summary>
@@ -51,9 +51,9 @@ namespace Tutor.Student.Logic.UnitManager
                 {
                     // Throws on a token that is not a whole number.
                     int version = int.Parse(versionToken.ToString());
-                    LogicUnitIndex = UnitId.ReplayInfo;
+                    LogicUnitIndex = UnitId.ReplayInfoUnit;
 
-                    Enter(_episodeId, UnitId.ReplayInfo, version);
+                    Enter(_episodeId, UnitId.ReplayInfoUnit, version);
                 }
             }
             NotifyCompleted(msg);
@@ -67,14 +67,14 @@ namespace Tutor.Student.Logic.UnitManager
         {
             EngineTuple engine = EngineManager.GetEngine();
             engine.CommandDispathcer = CommandDispatcher;
-            ReplayEngineCreateUnit createUnit = LogicUnits[UnitId.ReplayEngineCreate] as ReplayEngineCreateUnit;
+            ReplayEngineCreateUnit createUnit = LogicUnits[UnitId.ReplayEngineCreateUnit] as ReplayEngineCreateUnit;
             engine.EngineCallbacksOwner = createUnit.EngineCallback;
             engine.EngineStorageCallbacksOwner = createUnit.StorageCallback;
             
             // The index is moved forward before Enter, so the connection step is current while it
             // runs.
-            LogicUnitIndex = UnitId.ReplayEngineConnection;
-            Enter(_episodeId, UnitId.ReplayEngineConnection, null);
+            LogicUnitIndex = UnitId.ReplayEngineConnectionUnit;
+            Enter(_episodeId, UnitId.ReplayEngineConnectionUnit, null);
 
             NotifyCompleted(msg);
         }

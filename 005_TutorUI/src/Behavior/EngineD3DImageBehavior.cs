@@ -211,7 +211,7 @@ namespace Tutor.UI.Behavior
 
             _isReseted = false;
 
-            int renderId = TutorEngineAdapter.GetRenderId(UserId, StreamType);
+            int renderId = EngineWrapper.TutorEngineAdapter.GetRenderId(UserId, StreamType);
             var image = this.AssociatedObject.Source as D3DImage;
 
             // After Reset clears the fallback flag, a leftover WriteableBitmap source is not a
@@ -233,17 +233,17 @@ namespace Tutor.UI.Behavior
             // The engine decides per render id whether fallback is needed; the bitmap is created
             // once at the current size, and SetSize keeps the engine's output at that size on
             // every tick.
-            if(TutorEngineAdapter.GetNeedSoftwareFallback(renderId)){
+            if(EngineWrapper.TutorEngineAdapter.GetNeedSoftwareFallback(renderId)){
                 if(!_usingSoftwareFallback){
                     this.AssociatedObject.Source = new WriteableBitmap(width, height, Tutor.Foundation.Util.DpiUtils.DpiX, Tutor.Foundation.Util.DpiUtils.DpiY, PixelFormats.Pbgra32, null);
                     image = null;
                     _usingSoftwareFallback = true;
                 }
 
-                TutorEngineAdapter.SetSize(renderId, (UInt32)width, (UInt32)height);
+                EngineWrapper.TutorEngineAdapter.SetSize(renderId, (UInt32)width, (UInt32)height);
             }
 
-            if(!TutorEngineAdapter.IsFrameUpdated(renderId)){
+            if(!EngineWrapper.TutorEngineAdapter.IsFrameUpdated(renderId)){
                 return;
             }
 
@@ -254,10 +254,10 @@ namespace Tutor.UI.Behavior
                     IntPtr pBits;
                     // Every exit after getting the raw buffer calls UnlockRawBuffer and then
                     // RenderOffFrame, also when the pointer is null.
-                    TutorEngineAdapter.GetRawBufferNoRef(renderId, out pBits);
+                    EngineWrapper.TutorEngineAdapter.GetRawBufferNoRef(renderId, out pBits);
                     if(pBits == IntPtr.Zero) {
-                        TutorEngineAdapter.UnlockRawBuffer(renderId);
-                        TutorEngineAdapter.RenderOffFrame(renderId);
+                        EngineWrapper.TutorEngineAdapter.UnlockRawBuffer(renderId);
+                        EngineWrapper.TutorEngineAdapter.RenderOffFrame(renderId);
                         return;
                     }
                         
@@ -266,8 +266,8 @@ namespace Tutor.UI.Behavior
                         var h = bitmap.Height;
 
                         if(w <= 0 || h <= 0) {
-                            TutorEngineAdapter.UnlockRawBuffer(renderId);
-                            TutorEngineAdapter.RenderOffFrame(renderId);
+                            EngineWrapper.TutorEngineAdapter.UnlockRawBuffer(renderId);
+                            EngineWrapper.TutorEngineAdapter.RenderOffFrame(renderId);
                             return;
                         }
 
@@ -277,8 +277,8 @@ namespace Tutor.UI.Behavior
                         BlockCopy(pBits, 0, bitmap, 0, len);
                     }
 
-                    TutorEngineAdapter.UnlockRawBuffer(renderId);
-                    TutorEngineAdapter.RenderOffFrame(renderId);
+                    EngineWrapper.TutorEngineAdapter.UnlockRawBuffer(renderId);
+                    EngineWrapper.TutorEngineAdapter.RenderOffFrame(renderId);
                     _lastRender = args.RenderingTime;
                     KeyFrameRendered = true;
                 }
@@ -292,7 +292,7 @@ namespace Tutor.UI.Behavior
                 
                 // Status 1 (logged as device lost) waits; 2 (logged as not reset) asks the engine
                 // to reset the device and waits; -1 waits; 0 and any other value go on to draw.
-                var result = TutorEngineAdapter.CheckDeviceStatus(renderId);
+                var result = EngineWrapper.TutorEngineAdapter.CheckDeviceStatus(renderId);
                 if (result == 0)
                 {
                     _isDeviceError = false;
@@ -313,7 +313,7 @@ namespace Tutor.UI.Behavior
                     _isDeviceError = false;
                     _isLostDevice = false;
                     Tutor.Foundation.Util.Logger.CommonLogger.Info("D3d device D3DERR_DEVICENOTRESET");
-                    TutorEngineAdapter.ResetDevice(renderId);
+                    EngineWrapper.TutorEngineAdapter.ResetDevice(renderId);
 					return;
                 }
                 else if (result == -1)
@@ -328,16 +328,16 @@ namespace Tutor.UI.Behavior
                 
                 try
                 {
-                    TutorEngineAdapter.SetSize(renderId, (uint)width, (uint)height);
+                    EngineWrapper.TutorEngineAdapter.SetSize(renderId, (uint)width, (uint)height);
                     IntPtr pSurface;
-                    TutorEngineAdapter.GetBackBufferNoRef(renderId, out pSurface);
+                    EngineWrapper.TutorEngineAdapter.GetBackBufferNoRef(renderId, out pSurface);
                     if (pSurface != IntPtr.Zero)
                     {
                         // Between Lock and Unlock the back buffer is set, the engine renders into
                         // it, and the whole image is marked dirty so WPF presents the new frame.
                         image.Lock();
                         image.SetBackBuffer(D3DResourceType.IDirect3DSurface9, pSurface);
-                        TutorEngineAdapter.Render(renderId);
+                        EngineWrapper.TutorEngineAdapter.Render(renderId);
 
                         image.AddDirtyRect(new Int32Rect(0, 0, image.PixelWidth, image.PixelHeight));
                         image.Unlock();

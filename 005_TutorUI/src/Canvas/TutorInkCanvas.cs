@@ -22,7 +22,7 @@ using System.Windows.Threading;
 using GalaSoft.MvvmLight.Messaging;
 using Tutor.Foundation.Stroke;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.ViewModel;
 using Tutor.UI.Control;
 using WidthPoint = Tutor.Foundation.Stroke.WidthPoint;
@@ -850,7 +850,7 @@ namespace Tutor.UI.Canvas
         
         
         
-        private void OnStrokeMove(System.Windows.Media.Geometry g, RawStylusInput input)
+        private void OnStrokeMove(List<WidthPoint> widthPoints, System.Windows.Media.Geometry g, RawStylusInput input)
         {
             UIHelper.RunInUIThread(() =>
             {
@@ -993,7 +993,7 @@ namespace Tutor.UI.Canvas
         /// <param name="e"></param>
         protected override void OnStrokeCollected(InkCanvasStrokeCollectedEventArgs e)
         {
-            if (BackDoorConfig.ServerType == ServerTypeEnum.DoubleBlind)
+            if (BackDoorConfig.ServerType == ServerTypeEnum.Test)
             {
                 CommonLogger.Info($"OnStrokeCollected: Mode: {Mode}, AfterDrag: {_afterDrag}");
             }

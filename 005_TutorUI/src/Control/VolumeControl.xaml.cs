@@ -77,7 +77,7 @@ namespace Tutor.UI.Control
             IsVolumeVisible = !IsVolumeVisible;
             VolumePopup.IsOpen = IsVolumeVisible;
             uint volume = 0;
-            TutorEngineAdapter.GetSpeakerVolume(DeviceEngine, ref volume);
+            EngineWrapper.TutorEngineAdapter.GetSpeakerVolume(DeviceEngine, ref volume);
             VolumeValue = volume;
             // Setting the slider raises ValueChanged, which writes the same volume back to the
             // device.
@@ -88,7 +88,7 @@ namespace Tutor.UI.Control
 
         private void OnVolumeValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
-            TutorEngineAdapter.SetSpeakerVolume(DeviceEngine, (uint)VolumeSlider.Value);
+            EngineWrapper.TutorEngineAdapter.SetSpeakerVolume(DeviceEngine, (uint)VolumeSlider.Value);
             VolumeValue = e.NewValue;
         }
 

@@ -8,7 +8,7 @@ using CefSharp.Wpf;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.RealTimeLog;
 using Tutor.Logic.URL;
 using Tutor.Logic.ViewModel;
@@ -203,7 +203,7 @@ namespace Tutor.UI.Control
         /// <param name="function">JS回调方法名</param>
         /// <param name="argument">参数</param>
         /// <param name="errorMessage">错误信息</param>
-        public void ExecuteCallBackJavascriptFunction(string function, object argument, string errorMessage)
+        public void ExecuteCallBackJavascriptFunction(string function, object argument, string errorMessage = null)
         {
             ExecuteCallBackJavascriptFunction(function, new List<object> { argument }, errorMessage);
         }
@@ -229,7 +229,7 @@ namespace Tutor.UI.Control
             jsonParam.AddRange(arguments);
 
             string json = JsonConvert.SerializeObject(jsonParam, JsonSerializerSettings);
-            string base64 = Convert.ToBase64String(Encoding.UTF8.GetBytes(json));
+            string base64 = System.Convert.ToBase64String(Encoding.UTF8.GetBytes(json));
             ExecuteJsAsync($"window.{function}(\"{base64}\")");
         }
     }

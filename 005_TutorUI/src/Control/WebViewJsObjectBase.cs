@@ -45,7 +45,7 @@ namespace Tutor.UI.Control
             string jsonParam = string.Empty;
             if (paramData != null)
             {
-                jsonParam = Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new object[]
+                jsonParam = System.Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new object[]
                 {
                     err,
                     paramData
@@ -64,7 +64,7 @@ namespace Tutor.UI.Control
         /// <returns></returns>
         protected virtual T ParseJsCallBackArgument<T>(string base64String)
         {
-            return JsonConvert.DeserializeObject<T>(Encoding.UTF8.GetString(Convert.FromBase64String(base64String)));
+            return JsonConvert.DeserializeObject<T>(Encoding.UTF8.GetString(System.Convert.FromBase64String(base64String)));
         }
     }
 }

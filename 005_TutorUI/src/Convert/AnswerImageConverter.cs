@@ -51,7 +51,7 @@ namespace Tutor.UI.Convert
 
             switch ((AnswerImageType) value)
             {
-                case AnswerImageType.NoStatus:
+                case AnswerImageType.Unknown:
                     return Brushes.Transparent;
                 case AnswerImageType.CheckRight:
                     return CheckRight;

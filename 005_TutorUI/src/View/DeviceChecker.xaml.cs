@@ -52,7 +52,7 @@ namespace Tutor.UI.View
         private IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
         {
             WindowMessage windowMessage = (WindowMessage) msg;
-            if (windowMessage == WindowMessage.DEVICECHANGE)
+            if (windowMessage == WindowMessage.WM_DEVICECHANGE)
             {
                 Context.OnDeviceChanged();
                 // Copies the tab control's current index back into the view model's

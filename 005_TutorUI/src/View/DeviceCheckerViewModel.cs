@@ -18,11 +18,12 @@ using Tutor.EngineWrapper;
 using Tutor.Foundation.File.Simple;
 using Tutor.Foundation.Thread;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Live;
 using Tutor.Logic.Message;
 using Tutor.Logic.Table;
 using Tutor.Logic.ViewModel;
+using EngineManager = Tutor.Logic.Live.EngineManager;
 
 namespace Tutor.UI.View
 {

@@ -6,7 +6,7 @@ namespace Tutor.UI.View
     using System.Windows;
     using Logic.API;
     using Logic.Message;
-    using Foundation.Util.Logger;
+    using static Foundation.Util.Logger;
 
     public class ErrorCenter
     {
@@ -141,7 +141,7 @@ namespace Tutor.UI.View
                 case CombineErrorCode.TcpDisconnected:
                 case CombineErrorCode.CreateEngineFailed:
                 default:
-                    return TutorMessageBoxType.YesCancelWithRedButton;
+                    return TutorMessageBoxType.ReconnectQuit;
             }
         }
 
@@ -177,14 +177,14 @@ namespace Tutor.UI.View
             var result = MessageBoxResult.None;
             if (msg.ApiType == typeof(ServerContentApi))
             {
-                result = _messageBoxService.ShowMessageBox(StringResource.EngineConnectionError, string.Empty, string.Empty, string.Empty, null, null, TutorMessageBoxType.YesAndRedButton, TutorMessageBoxPriority.Medium);
+                result = _messageBoxService.ShowMessageBox(StringResource.EngineConnectionError, string.Empty, string.Empty, string.Empty, null, null, TutorMessageBoxType.RetryQuit, TutorMessageBoxPriority.Normal);
                 if (result == MessageBoxResult.None) return ErrorNeedTodo.Ignore;
                 return result != MessageBoxResult.OK ? ErrorNeedTodo.Goback : ErrorNeedTodo.ReConnect;
             }
 
             if (msg.ApiType == typeof(ReplayCompatibleInfoApi) || msg.ApiType == typeof(ReplayInfoApi))
             {
-                result = _messageBoxService.ShowMessageBox(StringResource.ReplayDataFailed, string.Empty, string.Empty, string.Empty, null, null, TutorMessageBoxType.YesAndRedButton, TutorMessageBoxPriority.Low);
+                result = _messageBoxService.ShowMessageBox(StringResource.ReplayDataFailed, string.Empty, string.Empty, string.Empty, null, null, TutorMessageBoxType.RetryQuit, TutorMessageBoxPriority.Low);
                 if (result == MessageBoxResult.None) return ErrorNeedTodo.Ignore;
                 return result != MessageBoxResult.OK ? ErrorNeedTodo.Goback : ErrorNeedTodo.ReConnect;
             }
@@ -201,14 +201,14 @@ namespace Tutor.UI.View
         {
             switch (message.Type)
             {
-                case EngineMessageType.TcpReconnecting:
+                case EngineMessageType.EngineTcpConnecting:
                     if (this.EngineConnected) this.OnTcpReconnecting();
                     break;
-                case EngineMessageType.UdpReconnecting:
+                case EngineMessageType.EngineUdpConnecting:
                     if (this.EngineConnected) this.OnUdpReconnecting();
                     break;
-                case EngineMessageType.TcpConnected:
-                case EngineMessageType.UdpConnected:
+                case EngineMessageType.EngineTcpConnected:
+                case EngineMessageType.EngineUdpConnected:
                     _toastService.HideToast();
                     break;
             }
@@ -232,7 +232,7 @@ namespace Tutor.UI.View
                 case CombineErrorCode.TcpDisconnected:
                 case CombineErrorCode.CreateEngineFailed:
                 default:
-                    return TutorMessageBoxPriority.Medium;
+                    return TutorMessageBoxPriority.Normal;
             }
         }
 

@@ -20,9 +20,7 @@ using Tutor.Foundation.Proto.Interface;
 using Tutor.Foundation.Util;
 using Tutor.Logic.RealTimeLog;
 using Tutor.UI.Control;
-using Tutor.UI.Logic;
 using Tutor.UI.View;
-using Tutor.UI.VM;
 
 namespace Tutor.UI.Web
 {
@@ -82,9 +80,9 @@ namespace Tutor.UI.Web
             var jsonSettings = JsonSerializerSettings;
             var json = JsonConvert.SerializeObject(arg, jsonSettings);
             var jsonByteArr = Encoding.UTF8.GetBytes(json);
-            var argBase64 = Convert.ToBase64String(jsonByteArr);
+            var argBase64 = System.Convert.ToBase64String(jsonByteArr);
             var js = String.Format("window.WebAppApi.{0}(\"{1}\")", methodName, argBase64);
-            this.BeginExecuteJs(js);
+            this.ExecuteJsAsync(js);
         }
 
         /// <summary>
@@ -101,7 +99,7 @@ namespace Tutor.UI.Web
             var jsonSettings = JsonSerializerSettings;
             var json = JsonConvert.SerializeObject(arg, jsonSettings);
             var jsonByteArr = Encoding.UTF8.GetBytes(json);
-            var argBase64 = Convert.ToBase64String(jsonByteArr);
+            var argBase64 = System.Convert.ToBase64String(jsonByteArr);
             var js = string.Format("window.WebAppApi.hitTest(\"{0}\")", argBase64);
 
             var task = this.GetMainFrame()?.EvaluateScriptAsync(js);
@@ -125,7 +123,7 @@ namespace Tutor.UI.Web
                 EventData = new Params.BizCreatedEventArg
                 {
                     Key = biz.Key,
-                    Payload = Convert.ToBase64String(biz.Data)
+                    Payload = System.Convert.ToBase64String(biz.Data)
                 }
             });
             // If GetKeynotePageIndexFunc is unset, the null-conditional chain yields null, and the

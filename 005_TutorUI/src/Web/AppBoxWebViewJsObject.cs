@@ -17,9 +17,7 @@ using Tutor.Foundation.Json;
 using Tutor.Foundation.Util;
 using Tutor.Logic.RealTimeLog;
 using Tutor.UI.Control;
-using Tutor.UI.Logic;
 using Tutor.UI.View;
-using Tutor.UI.VM;
 using Tutor.UI.Web.Params;
 using Tutor.Foundation.Thread;
 

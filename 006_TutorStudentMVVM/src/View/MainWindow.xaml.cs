@@ -143,6 +143,7 @@ namespace Tutor.Student.MVVM.View
             // Code that resolves IMainViewModel from the container gets ViewModelLocator.Main
             // through this factory.
             SimpleIoc.Default.Register<IMainViewModel>(() => ViewModelLocator.Main);
+            SimpleIoc.Default.Register<Tutor.Logic.API.Mockup.IApiService, Tutor.Logic.API.Mockup.ApiService>();
 
             _diskSpaceCheckingAgent = new DiskSpaceCheckingAgent
             {

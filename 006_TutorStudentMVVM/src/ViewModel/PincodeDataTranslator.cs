@@ -33,19 +33,19 @@ namespace Tutor.Student.MVVM.ViewModel
 
             switch (message.UnitId)
             {
-                case Tutor.Logic.Unit.UnitId.VideoTest:
+                case Tutor.Logic.Unit.UnitId.VideoEdgeServerTestUnit:
                     {
                         DbHelper.UpdateVideoEdgeServer((message as EngineTestMessage)?.Server as TutorEngineAdapter.sylafen.EdgeServerWpf);
                         message.Handled = true;
                         break;
                     }
-                case Tutor.Logic.Unit.UnitId.AudioTest:
+                case Tutor.Logic.Unit.UnitId.AudioEdgeServerTestUnit:
                     {
                         DbHelper.UpdateAudioEdgeServer((message as EngineTestMessage)?.Server as TutorEngineAdapter.sylafen.EdgeServerWpf);
                         message.Handled = true;
                         break;
                     }
-                case Tutor.Logic.Unit.UnitId.RoomTest:
+                case Tutor.Logic.Unit.UnitId.RoomServerTestUnit:
                     {
                         DbHelper.UpdateRoomServer((message as EngineTestMessage)?.Server as TutorEngineAdapter.sylafen.RoomServerWpf);
                         message.Handled = true;

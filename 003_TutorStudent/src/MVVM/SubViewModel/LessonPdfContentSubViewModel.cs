@@ -46,7 +46,7 @@ namespace Tutor.Student.MVVM.SubViewModel
         /// </summary>
         public override void OnCompleteMessage(BaseMessage message)
         {
-            if(message.UnitId == UnitId.BASE_RESOURCE_DONE)
+            if(message.UnitId == UnitId.KeynoteUnit)
             {
                 // The message arrives off the UI thread. Page rendering sets bound properties, so
                 // it is marshalled to the UI thread.

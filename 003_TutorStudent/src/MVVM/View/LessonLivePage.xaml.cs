@@ -120,7 +120,7 @@ namespace Tutor.Student.MVVM.View
             Context.EpisodeTitle = model.EpisodeDetail.Name;
             // Starting the enter-room unit is what later produces RoomInfo, engine and error
             // messages through the messenger.
-            Context.UnitManager.Enter(model.EpisodeDetail.Id, UnitId.EnterRoom);
+            Context.UnitManager.Enter(model.EpisodeDetail.Id, UnitId.ServerContentUnit);
             var mainViewmodel = (System.Windows.Application.Current.MainWindow as IMainWindow).GetMainViewModel();
             mainViewmodel.SetCanGoback(NavigationService.CanGoBack);
             mainViewmodel.SetEpisodeTitle(model.EpisodeDetail.Name);
@@ -274,7 +274,7 @@ namespace Tutor.Student.MVVM.View
                             {
                                 break;
                             }
-                            Context.UnitManager.Enter(model.EpisodeDetail.Id, UnitId.EnterRoom);
+                            Context.UnitManager.Enter(model.EpisodeDetail.Id, UnitId.ServerContentUnit);
                             break;
                         }
                     default:
@@ -306,7 +306,7 @@ namespace Tutor.Student.MVVM.View
 
         private void OnUnitError(UnitErrorMessage message)
         {
-            if (message.UnitId == UnitId.EnterRoom)
+            if (message.UnitId == UnitId.ServerContentUnit)
             {
                 RealTimeLogger.LogEvent(
                     string.Format("{0}{1}", StudentRealTimeLog.LessonEventPrefix, StudentRealTimeLog.EnterRoom),
@@ -460,7 +460,7 @@ namespace Tutor.Student.MVVM.View
                          .Select(section => section.QuestionId).ToList();
                 if (_questionIds.Any())
                 {
-                    Context.UnitManager.Enter(model.KeynoteInfo.Id, UnitId.GetQuestion, _questionIds);
+                    Context.UnitManager.Enter(model.KeynoteInfo.Id, UnitId.QuestionsUnit, _questionIds);
                 }
                 return;
             }
@@ -522,10 +522,10 @@ namespace Tutor.Student.MVVM.View
         {
             switch (message.UnitId)
             {
-                case UnitId.Submit:
+                case UnitId.SubmitAnswerUnit:
                     OnSubmitAnswer();
                     break;
-                case UnitId.GetExercise:
+                case UnitId.ExerciseUnit:
                     // The http reply may come on another thread, so the option panel is built on
                     // the UI thread.
                     Tutor.Logic.ViewModel.UIHelper.RunInUIThread(new Action(OnShowExerciseOption));
@@ -628,7 +628,7 @@ namespace Tutor.Student.MVVM.View
                         // 0 to count minus 1.
                         model.Exercise.UserAnswers[model.Exercise.UserAnswers.Count] = answer;
                     }
-                    Context.UnitManager.Enter(answer, UnitId.Submit, param);
+                    Context.UnitManager.Enter(answer, UnitId.SubmitAnswerUnit, param);
                 }
             };
 

@@ -138,7 +138,7 @@ namespace Tutor.Student.MVVM.View
             // Index 1 is the 1.0X entry in _speeds. This runs before the unit is entered so the
             // button shows the normal speed from the start.
             CurSpeedIndex = 1;
-            Context.UnitManager.Enter(model.EpisodeDetail.Id, UnitId.UnitId_LiveReplay, 2);
+            Context.UnitManager.Enter(model.EpisodeDetail.Id, UnitId.CompatibleVersionUnit, 2);
 
             Context.ReplayAssist.Messages.PerPageDelegate += OnRequestPerPage;
 
@@ -201,7 +201,7 @@ namespace Tutor.Student.MVVM.View
                         {
                             break;
                         }
-                        Context.UnitManager.Enter(model.EpisodeDetail.Id, UnitId.UnitId_LiveReplay, 2);
+                        Context.UnitManager.Enter(model.EpisodeDetail.Id, UnitId.CompatibleVersionUnit, 2);
                         break;
 
                     case ErrorNeedTodo.Nothing:

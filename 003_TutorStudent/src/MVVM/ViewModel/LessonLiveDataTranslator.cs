@@ -37,13 +37,13 @@ namespace Tutor.Student.MVVM.ViewModel
 
             switch (message.UnitId)
             {
-                case UnitId.Server:
+                case UnitId.ServerContentUnit:
                     message.Handled = UpdateServers();
                     break;
-                case UnitId.KeynoteCheckSum:
+                case UnitId.KeynoteCheckSumUnit:
                     this.UpdateKeynoteCheckSum(KeynoteCheckSumUnit.KeynoteCheckSumReceipt);
                     break;
-                case UnitId.Exercise:
+                case UnitId.ExerciseUnit:
                     this.OnExercise();
                     break;
             }

@@ -266,15 +266,15 @@ namespace Tutor.Student.MVVM.ViewModel
         {
             switch (message.UnitId)
             {
-                case Tutor.Logic.Unit.UnitId.LivePollResponse:
-                case Tutor.Logic.Unit.UnitId.LivePoll:
+                case Tutor.Logic.Unit.UnitId.LiveEngineCreateUnit:
+                case Tutor.Logic.Unit.UnitId.ServerContentUnit:
                     message.Handled = true;
                     break;
-                case Tutor.Logic.Unit.UnitId.LivePollSubmit:
+                case Tutor.Logic.Unit.UnitId.LiveEngineConnectionUnit:
                     UIHelper.RunInUIThread(new Action(OnEngineConnected));
                     message.Handled = true;
                     break;
-                case Tutor.Logic.Unit.UnitId.KeynoteChecksumUnit:
+                case Tutor.Logic.Unit.UnitId.KeynoteCheckSumUnit:
                     OnKeynoteChecksum();
                     message.Handled = true;
                     break;
@@ -290,7 +290,7 @@ namespace Tutor.Student.MVVM.ViewModel
                 case Tutor.Logic.Unit.UnitId.SubmitAnswerUnit:
                     OnSubmitAnswer();
                     break;
-                case Tutor.Logic.Unit.UnitId.QueryLiveResponseUnit:
+                case Tutor.Logic.Unit.UnitId.AnswerRankUnit:
                     OnAnswerRank();
                     break;
             }
@@ -454,7 +454,7 @@ namespace Tutor.Student.MVVM.ViewModel
                 return;
 
             var resIds = model.Pages.Select(page => page.ResourceId);
-            UnitManager.Enter(resIds, Tutor.Logic.Unit.UnitId.KeynoteChecksumUnit, model.EpisodeDetail.Id);
+            UnitManager.Enter(resIds, Tutor.Logic.Unit.UnitId.KeynoteCheckSumUnit, model.EpisodeDetail.Id);
         }
 
         private void OnMemberShip(MembershipProto proto)
@@ -504,7 +504,7 @@ namespace Tutor.Student.MVVM.ViewModel
             // The download unit receives the episode id and the priority flag as strings, in that
             // order.
             var strParams = new List<string> { model.EpisodeDetail.Id.ToString(), prioritize.ToString() };
-            UnitManager.Enter(resources, Tutor.Logic.Unit.UnitId.DownloadLocalUnit, strParams);
+            UnitManager.Enter(resources, Tutor.Logic.Unit.UnitId.KeynoteUnit, strParams);
         }
 
         public void DownloadKeynote(string resId, bool prioritize = false)
@@ -520,7 +520,7 @@ namespace Tutor.Student.MVVM.ViewModel
                                 new KeynoteResourceItem {ResourceId = resId}
                             };
             var strParams = new List<string> { model.EpisodeDetail.Id.ToString(), prioritize.ToString() };
-            UnitManager.Enter(resources, Tutor.Logic.Unit.UnitId.DownloadLocalUnit, strParams);
+            UnitManager.Enter(resources, Tutor.Logic.Unit.UnitId.KeynoteUnit, strParams);
         }
 
         private void OnQuestions()
@@ -541,7 +541,7 @@ namespace Tutor.Student.MVVM.ViewModel
                 return;
             // The rank query targets the keynote's current question at the time the exercise unit
             // completes.
-            UnitManager.Enter(model.EpisodeDetail.Id, Tutor.Logic.Unit.UnitId.QueryLiveResponseUnit, model.KeynoteInfo.CurrentQuestionId);
+            UnitManager.Enter(model.EpisodeDetail.Id, Tutor.Logic.Unit.UnitId.AnswerRankUnit, model.KeynoteInfo.CurrentQuestionId);
         }
 
         private void OnAnswerRank()

@@ -366,14 +366,14 @@ namespace Tutor.Student.MVVM.ViewModel
             // The download unit receives the episode id and the priority flag as strings, in that
             // order.
             var p = new List<string>() { model.EpisodeDetail.Id.ToString(), prioritize.ToString() };
-            UnitManager.Enter(resources, UnitId.DOWNLOAD_UR_ID, p);
+            UnitManager.Enter(resources, UnitId.KeynoteUnit, p);
         }
         
         private void DownloadKeynote(IEnumerable<KeynoteResourceItem> resources, bool prioritize = false)
         {
             LessonRoomPageModel model = DataModel as LessonRoomPageModel;
             var p = new List<string>() { model.EpisodeDetail.Id.ToString(), prioritize.ToString() };
-            UnitManager.Enter(resources, UnitId.DOWNLOAD_UR_ID, p);
+            UnitManager.Enter(resources, UnitId.KeynoteUnit, p);
         }
         
         /// <summary>

@@ -1,0 +1,279 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
+using Tutor.Foundation.HTTP;
+using Tutor.Foundation.Json;
+using Tutor.Foundation.Util;
+using Tutor.Logic.API;
+using Tutor.Logic.Assigner;
+using Tutor.Logic.Login;
+using Tutor.Logic.Message;
+using Tutor.Logic.Update;
+using Tutor.Tests.Support;
+using Xunit;
+
+namespace Tutor.Tests.Logic.Api
+{
+    /// <summary>
+    /// The client's *.example hosts reach the local server as the system proxy; the tests share
+    /// one collection because the proxy setting is process-wide.
+    /// </summary>
+    [Collection("Local HTTP server as system proxy")]
+    public class ApiLayerTests
+    {
+        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(20);
+
+        /// <summary>
+        /// Mono's HttpClientHandler sends through SocketsHttpHandler, which takes the system proxy
+        /// from http_proxy rather than WebRequest.DefaultWebProxy, so both are set.
+        /// </summary>
+        internal static IDisposable AsSystemProxy(LocalHttpServer server)
+        {
+            var defaultProxy = server.AsDefaultProxy();
+            var previous = Environment.GetEnvironmentVariable("http_proxy");
+            Environment.SetEnvironmentVariable("http_proxy", server.BaseUrl);
+            return new Restore(() =>
+            {
+                Environment.SetEnvironmentVariable("http_proxy", previous);
+                defaultProxy.Dispose();
+            });
+        }
+
+        private sealed class Restore : IDisposable
+        {
+            private readonly Action _action;
+            public Restore(Action action) { _action = action; }
+            public void Dispose() { _action(); }
+        }
+
+        internal static T Await<T>(TaskCompletionSource<T> source)
+        {
+            Assert.True(source.Task.Wait(Timeout), "no answer from the code under test");
+            return source.Task.Result;
+        }
+
+        [Theory]
+        [InlineData(401)]
+        [InlineData(404)]
+        [InlineData(500)]
+        public void A_failed_status_reaches_the_error_handler_with_status_body_and_api_type(int status)
+        {
+            using (var server = new LocalHttpServer(_ => LocalHttpServer.Response.Text("{\"message\":\"nope\"}", status)))
+            using (AsSystemProxy(server))
+            {
+                var error = new TaskCompletionSource<ApiErrorMessage>();
+                var api = new PreloadKeynoteResourcesApi
+                {
+                    CompleteHandler = _ => error.TrySetException(new Exception("completed")),
+                    ErrorHandler = e => error.TrySetResult(e),
+                };
+                api.StartRequest();
+
+                var message = Await(error);
+                Assert.Equal((HttpStatusCode)status, message.StatusCode);
+                Assert.Equal(typeof(PreloadKeynoteResourcesApi), message.ApiType);
+                Assert.Equal("nope", message.ErrorMessage);
+                Assert.EndsWith("/tutor-episode-keynote/win/users/current/preload-info", server.Requests.Single().Url.AbsolutePath);
+            }
+        }
+
+        [Fact]
+        public void A_json_body_becomes_the_typed_result()
+        {
+            var json = "{\"engineParams\":{\"a\":1},\"roomServers\":[{}],\"audioEdgeServers\":[{},{}],\"videoEdgeServers\":[{}]}";
+            using (var server = new LocalHttpServer(_ => LocalHttpServer.Response.Text(json)))
+            using (AsSystemProxy(server))
+            {
+                var result = new TaskCompletionSource<ServerParams>();
+                var api = new ServerContentApi(77, EpisodeCategory.Tutorial)
+                {
+                    CompleteHandler = p => result.TrySetResult(p),
+                    ErrorHandler = e => result.TrySetException(new Exception("status " + e.StatusCode, e.InnermostException)),
+                };
+                api.StartRequest();
+
+                var serverParams = Await(result);
+                Assert.Single(serverParams.RoomServers);
+                Assert.Equal(2, serverParams.AudioEdgeServers.Length);
+                Assert.Contains("\"a\":1", serverParams.EngineParams);
+                var url = server.Requests.Single().Url;
+                Assert.EndsWith("/tutor-live-traffic-scheduler/win/assign/all", url.AbsolutePath);
+                Assert.Contains("roomId=77", url.Query);
+                Assert.Contains("category=tutorial", url.Query);
+            }
+        }
+
+        [Fact]
+        public void Set_cookie_lines_of_a_login_are_saved_where_the_main_window_looks()
+        {
+            ClearCookies();
+            using (var server = new LocalHttpServer(_ =>
+            {
+                var response = LocalHttpServer.Response.Text("{\"id\":9}");
+                response.SetCookies.Add("sess=s3ss; Domain=.edu-online.example; Path=/; HttpOnly");
+                return response;
+            }))
+            using (AsSystemProxy(server))
+            {
+                var account = new TaskCompletionSource<UserAccountVo>();
+                var api = new LoginApi
+                {
+                    Parameters = new Dictionary<string, string> { { "phone", "x" } },
+                    CompleteHandler = a => account.TrySetResult(a),
+                    ErrorHandler = e => account.TrySetException(new Exception("status " + e.StatusCode, e.InnermostException)),
+                };
+                api.StartPost();
+
+                try
+                {
+                    Assert.Equal(9, Await(account).Id);
+                    Assert.True(CookieManager.IsCookieExists());
+                    Assert.Equal("s3ss", CookieManager.GetCookieValue("sess", ".edu-online.example"));
+                    Assert.Equal("s3ss", ExtraHttpHandler.GetCookie("sess"));
+                }
+                finally
+                {
+                    ClearCookies();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Mono cannot read back the SOAP cookie file in a later run, so no test leaves one behind.
+        /// </summary>
+        internal static void ClearCookies()
+        {
+            CookieManager.ClearCookie();
+            ExtraHttpHandler.ClearCookie();
+        }
+    }
+
+    [Collection("Local HTTP server as system proxy")]
+    public class LoginAgentTests
+    {
+        private static UserLoginVo PhoneAndPassword() => new UserLoginVo { Phone = "13800000000", Password = "secret1" };
+
+        [Theory]
+        [InlineData(401, LoginErrorCode.Unauthorized)]
+        [InlineData(403, LoginErrorCode.Throttled)]
+        [InlineData(404, LoginErrorCode.UnRegistered)]
+        [InlineData(408, LoginErrorCode.SmsCodeExpired)]
+        [InlineData(412, LoginErrorCode.PasswordNotSet)]
+        public void A_login_status_maps_to_its_login_error(int status, LoginErrorCode expected)
+        {
+            using (var server = new LocalHttpServer(_ => LocalHttpServer.Response.Text("{}", status)))
+            using (ApiLayerTests.AsSystemProxy(server))
+            {
+                var error = new TaskCompletionSource<LoginErrorCode>();
+                var agent = new LoginAgent(PhoneAndPassword())
+                {
+                    ErrorHandler = code => error.TrySetResult(code),
+                    CompleteHandler = _ => error.TrySetException(new Exception("logged in")),
+                };
+                agent.StartLogin(needsCheckAccount: false);
+
+                Assert.Equal(expected, ApiLayerTests.Await(error));
+                Assert.Equal(expected, agent.ErrorCode);
+            }
+        }
+
+        [Fact]
+        public void Phone_and_password_sign_in_checks_the_account_sends_encrypted_fields_and_keeps_the_cookie()
+        {
+            ApiLayerTests.ClearCookies();
+            using (var server = new LocalHttpServer(request =>
+            {
+                var response = LocalHttpServer.Response.Text("{\"id\":5,\"phone\":\"13800000000\"}");
+                if (request.Url.AbsolutePath.EndsWith("/accounts/win/login"))
+                {
+                    response.SetCookies.Add("persistent=p3rs; Domain=.edu-online.example; Path=/");
+                }
+                return response;
+            }))
+            using (ApiLayerTests.AsSystemProxy(server))
+            {
+                var account = new TaskCompletionSource<UserAccountVo>();
+                var agent = new LoginAgent(PhoneAndPassword())
+                {
+                    ErrorHandler = code => account.TrySetException(new Exception(code.ToString())),
+                    CompleteHandler = a => account.TrySetResult(a),
+                };
+                agent.StartLogin(needsCheckAccount: true);
+
+                try
+                {
+                    Assert.Equal(5, ApiLayerTests.Await(account).Id);
+                    Assert.Equal("p3rs", CookieManager.GetCookieValue("persistent", ".edu-online.example"));
+
+                    var requests = WaitForRequests(server, 3);
+                    Assert.EndsWith("/tutor-teacher/win/registrations/check-account", requests[0].Url.AbsolutePath);
+                    Assert.Contains("phone=13800000000", requests[0].Url.Query);
+
+                    var login = requests[1];
+                    Assert.Equal("POST", login.Method);
+                    Assert.EndsWith("/accounts/win/login", login.Url.AbsolutePath);
+                    var form = login.BodyText.Split('&').Select(p => p.Split('='))
+                        .ToDictionary(p => p[0], p => WebUtility.UrlDecode(p[1]));
+                    Assert.Equal("false", form["autoRegister"]);
+                    Assert.Equal("true", form["persistent"]);
+                    foreach (var key in new[] { "phone", "password" })
+                    {
+                        // RSA-1024 with PKCS#1 padding gives 128 bytes of cipher text, in base64.
+                        Assert.Equal(128, System.Convert.FromBase64String(form[key]).Length);
+                    }
+                    Assert.DoesNotContain("13800000000", login.BodyText);
+                    Assert.DoesNotContain("secret1", login.BodyText);
+
+                    Assert.EndsWith("/tutor-student-app/win/logged-in", requests[2].Url.AbsolutePath);
+                    Assert.Contains("persistent=p3rs", requests[2].Headers["Cookie"]);
+                }
+                finally
+                {
+                    ApiLayerTests.ClearCookies();
+                }
+            }
+        }
+
+        private static List<LocalHttpServer.Request> WaitForRequests(LocalHttpServer server, int count)
+        {
+            var deadline = DateTime.UtcNow.AddSeconds(20);
+            while (server.Requests.Count < count && DateTime.UtcNow < deadline)
+            {
+                System.Threading.Thread.Sleep(20);
+            }
+            return server.Requests.ToList();
+        }
+    }
+
+    [Collection("Local HTTP server as system proxy")]
+    public class UpdateCheckTests
+    {
+        [Theory]
+        [InlineData(0, 1, UpdateState.AskUpdate)]
+        [InlineData(1, 2, UpdateState.ForceUpdate)]
+        [InlineData(0, 0, UpdateState.NoUpdate)]
+        public void The_running_version_against_the_server_versions_gives_the_update_state(int minAhead, int currentAhead, UpdateState expected)
+        {
+            var running = new Version(VersionHelper.GetExecutionVersion());
+            string Ahead(int n) => new Version(running.Major + n, 0, 0, 0).ToString();
+            var min = minAhead == 0 ? "0.0.0.1" : Ahead(minAhead);
+            var current = currentAhead == 0 ? running.ToString() : Ahead(currentAhead);
+            var body = "{\"currentVersion\":\"" + current + "\",\"minVersion\":\"" + min + "\",\"url\":\"http://dl.example/setup.exe\"}";
+            using (var server = new LocalHttpServer(_ => LocalHttpServer.Response.Text(body)))
+            using (ApiLayerTests.AsSystemProxy(server))
+            {
+                var result = new TaskCompletionSource<UpdateCheckInfoItem>();
+                var agent = new UpdateCheckAgent { UpdateCheckFinishHandler = item => result.TrySetResult(item) };
+                agent.StartAgent();
+
+                var info = ApiLayerTests.Await(result);
+                Assert.Equal(expected, info.UpdateState);
+                Assert.Equal(current, info.Version);
+                Assert.Equal("http://dl.example/setup.exe", info.Url);
+                Assert.Contains("/tutor-app-version/win/apps/products/", server.Requests.Single().Url.AbsolutePath);
+            }
+        }
+    }
+}
