@@ -6,6 +6,7 @@ using Tutor.Foundation.Util;
 using static Tutor.Foundation.Util.Logger;
 using System.Threading.Tasks;
 using System.ComponentModel;
+using System.Windows.Threading;
 
 namespace Tutor.Logic.ViewModel
 {
@@ -56,6 +57,11 @@ namespace Tutor.Logic.ViewModel
                 timer?.Dispose();
                 DispatcherHelper.CheckBeginInvokeOnUI(action);
             }, null, delay, TimeSpan.FromMilliseconds(Timeout.Infinite));
+        }
+
+        public static void BeginRunInUIThread(DispatcherPriority priority, Action method)
+        {
+            DispatcherHelper.UIDispatcher.BeginInvoke(method, priority);
         }
 
         public static void RunInUIThread(Action method)
