@@ -12,13 +12,13 @@ namespace Tutor.Foundation.json
     /// </summary>
     public static class JsonHelper
     {
-        public static string ObjectToString(Object jsonObject)
+        public static string ObjectToString(this Object jsonObject)
         {
             // Indented output, so the string contains line breaks.
             return JsonConvert.SerializeObject(jsonObject, Formatting.Indented);
         }
         
-        public static T StringToObject<T>(string jsonString)
+        public static T StringToObject<T>(this string jsonString)
         {
             return JsonConvert.DeserializeObject<T>(jsonString);
         }
@@ -30,7 +30,7 @@ namespace Tutor.Foundation.json
             return JsonConvert.DeserializeObject(jsonString) as JObject;
         }
         
-        public static List<T> StringToListObject<T>(string jsonString)
+        public static List<T> StringToListObject<T>(this string jsonString)
         {
             JsonSerializer serializer = new JsonSerializer();
             StringReader sr = new StringReader(jsonString);

@@ -3,7 +3,7 @@ using System.Linq;
 using Tutor.Foundation.Data.Engine;
 using Tutor.Foundation.json;
 using Tutor.Logic.Model;
-using Tutor.Student.Foundation.json;
+using Tutor.Foundation.json;
 using Tutor.Foundation;
 
 namespace Tutor.Student.Logic.Model

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Tutor.Foundation.Data.Engine;
 using Tutor.Foundation.json;
 using Tutor.Logic.Model;
-using Tutor.Student.Foundation.json;
+using Tutor.Foundation.json;
 using Tutor.Foundation;
 
 namespace Tutor.Student.Logic.Model

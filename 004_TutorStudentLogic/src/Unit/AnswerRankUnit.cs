@@ -1,7 +1,8 @@
+using Tutor.Foundation.NativeApi;
 using Tutor.Foundation.HTTP;
 using Tutor.Foundation.Thread;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Message;
 using Tutor.Logic.ThreadTask;
 using Tutor.Logic.URL;

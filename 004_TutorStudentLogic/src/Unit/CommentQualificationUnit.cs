@@ -1,5 +1,6 @@
+using Tutor.Foundation.NativeApi;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.ThreadTask;
 using Tutor.Logic.Unit;
 

@@ -1,13 +1,14 @@
+using Tutor.Foundation.NativeApi;
 using Tutor.Foundation.HTTP;
 using Tutor.Foundation.Thread;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Foundation.json;
 using Tutor.Logic.Message;
 using Tutor.Logic.ThreadTask;
 using Tutor.Logic.URL;
 using Tutor.Logic.Unit;
-using Tutor.Student.Foundation.json;
+using Tutor.Foundation.json;
 
 namespace Tutor.Student.Logic.Unit
 {

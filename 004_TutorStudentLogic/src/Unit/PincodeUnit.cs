@@ -1,3 +1,4 @@
+using Tutor.Foundation.NativeApi;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
@@ -5,7 +6,7 @@ using System.Net.Http.Headers;
 using Tutor.Foundation.HTTP;
 using Tutor.Foundation.Thread;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Message;
 using Tutor.Logic.ThreadTask;
 using Tutor.Logic.URL;
@@ -73,7 +74,7 @@ namespace Tutor.Student.Logic.Unit
             if (handler == null) return;
 
             handler(new UnitErrorMessage()
-                       {UnitId = UnitId, ErrorCode = TutorErrorCode.PincodeInvalid ,StatusCode = msg.StatusCode});
+                       {UnitId = UnitId, ErrorCode = TutorErrorCode.InvalidPincode ,StatusCode = msg.StatusCode});
         }
 
         private void OnComplete(BaseMessage message)
@@ -111,7 +112,7 @@ namespace Tutor.Student.Logic.Unit
                 if (handler == null) return;
 
                 handler(new UnitErrorMessage()
-                           {UnitId = UnitId, ErrorCode = TutorErrorCode.PincodeInvalid, StatusCode= msg.StatusCode});
+                           {UnitId = UnitId, ErrorCode = TutorErrorCode.InvalidPincode, StatusCode= msg.StatusCode});
             }
         }
     }

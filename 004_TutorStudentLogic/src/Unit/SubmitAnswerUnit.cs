@@ -1,9 +1,10 @@
+using Tutor.Foundation.NativeApi;
 using System;
 using System.IO;
 using Tutor.Foundation.HTTP;
 using Tutor.Foundation.Thread;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Foundation.json;
 using Tutor.Logic.ThreadTask;
 using Tutor.Logic.URL;

@@ -79,7 +79,7 @@ namespace Tutor.Student.Logic.UnitManager
             {
                 id             = response.Id,
                 user_id        = response.Ticket.User.Id,
-                user_type      = response.RoomKey.UserType,
+                user_type      = (int)response.RoomKey.UserType,
                 app_type       = AppType.WPF_CLIENT,
                 signature      = response.RoomKey.Signature,
                 app_version    = VersionHelper.GetExecutionVersion(),
