@@ -6,6 +6,8 @@ namespace Tutor.Foundation.Const
     public enum QuestionRole
     {
         QuestionUnknown = 0,
-        Question = 4
+        Question = 4,
+        // Value guessed: the page that holds a question's worked solution.
+        Solution = 5
     }
 }

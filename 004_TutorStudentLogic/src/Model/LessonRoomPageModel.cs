@@ -5,6 +5,7 @@ using Tutor.Foundation.json;
 using Tutor.Logic.Model;
 using Tutor.Foundation.json;
 using Tutor.Foundation;
+using Tutor.Foundation.Const;
 
 namespace Tutor.Student.Logic.Model
 {
@@ -90,13 +91,13 @@ namespace Tutor.Student.Logic.Model
                 solutionPageId = GetNextPageId(tempPageId);
                 tempSection = KeynoteInfo.GetSectionByPageId(solutionPageId);
                 // The fallback check ends the loop when no further page exists.
-                if ((int)tempSection.QuestionRole == (int)QuestionRoleEnum.Solution || solutionPageId == KeynoteInfo.CurrentPageId)
+                if ((int)tempSection.QuestionRole == (int)QuestionRole.Solution || solutionPageId == KeynoteInfo.CurrentPageId)
                 {
                     break;
                 }
                 tempPageId++;
             }
-            while ((int)tempSection.QuestionRole != (int)QuestionRoleEnum.Solution);
+            while ((int)tempSection.QuestionRole != (int)QuestionRole.Solution);
         }
 
         /// <summary>
