@@ -250,8 +250,16 @@ namespace Tutor.EngineWrapper
         {
         }
 
+        /// <summary>
+        /// The replay packets handed to the engine, in arrival order: payload and kind.
+        /// </summary>
+        public static ConcurrentQueue<Tuple<byte[], PacketInfo>> ReceivedPackets { get; } = new ConcurrentQueue<Tuple<byte[], PacketInfo>>();
+
         public static void ReceivePacket(IntPtr engine, Packet packet, PacketInfo info)
         {
+            var payload = new byte[packet.size];
+            System.Runtime.InteropServices.Marshal.Copy(packet.data, payload, 0, payload.Length);
+            ReceivedPackets.Enqueue(Tuple.Create(payload, info));
         }
 
         public static void RequestReset(IntPtr engine)

@@ -5,6 +5,7 @@
  */
 using System;
 using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Tutor.Foundation.HTTP
@@ -12,6 +13,8 @@ namespace Tutor.Foundation.HTTP
     public abstract class HttpRequestorBase : IDisposable
     {
         private bool _disposed;
+
+        private readonly CancellationTokenSource _cancellation = new CancellationTokenSource();
 
         protected HttpRequestorBase(HttpRequestorConfiguration configuration)
         {
@@ -36,7 +39,15 @@ namespace Tutor.Foundation.HTTP
             // The handler outlives the client, so requests still running on an earlier client are
             // not cut off; Dispose releases the handler.
             var client = new HttpClient(ClientHandler, false);
-            return client.SendAsync(request, completionOption);
+            return client.SendAsync(request, completionOption, _cancellation.Token);
+        }
+
+        /// <summary>
+        /// Cancels the requests in flight and every later send of this requestor.
+        /// </summary>
+        public void Cancel()
+        {
+            _cancellation.Cancel();
         }
 
         public void Dispose()

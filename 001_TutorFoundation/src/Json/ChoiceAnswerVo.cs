@@ -2,6 +2,8 @@
  * Answer form for choice questions. It adds the chosen option as a string to the AnswerVo base and
  * uses that base's Set for change notices.
  */
+using System;
+using System.Linq;
 using Newtonsoft.Json;
 
 namespace Tutor.Foundation.Json
@@ -17,5 +19,11 @@ namespace Tutor.Foundation.Json
             get { return _choice; }
             set { Set(ref _choice, value, "Choice"); }
         }
+
+        /// <summary>
+        /// The chosen option indexes: Choice is comma-separated ("0,2").
+        /// </summary>
+        public int[] AnswerChoice =>
+            (Choice ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
     }
 }

@@ -20,6 +20,8 @@ namespace Tutor.Foundation.Json
         TA,
         Tutee,
         MultiUser,
-        TYPE_WEB_STU_FE
+        TYPE_WEB_STU_FE,
+        // Value guessed: the role the client gives its own system lines in the chat (MemberType.SYSTEM).
+        System = 100
     }
 }

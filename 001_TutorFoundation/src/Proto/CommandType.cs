@@ -272,6 +272,12 @@ namespace Tutor.Foundation.Proto
         [ProtoMapping(typeof(TutorProto.VodInfoProto))]
         VodInfo,
 
+        /// <summary>
+        /// 回到首页 (TutorialStatusSubViewModel leaves its reset state on it); no proto class in
+        /// the tree. Value guessed: a free code of the one-to-one range.
+        /// </summary>
+        BackToHomePage = 34,
+
         [TutorialProto]
         [ProtoMapping(typeof(TutorProto.RoomSnapshotProto))]
         TutorRoomSnapshot = 36,

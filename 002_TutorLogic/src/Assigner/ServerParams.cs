@@ -37,5 +37,10 @@ namespace Tutor.Logic.Assigner
 
         [JsonProperty(PropertyName = "videoEdgeServers", NullValueHandling = NullValueHandling.Ignore)]
         public EdgeServerVo[] VideoEdgeServers { get; set; }
+
+        /// <summary>
+        /// When the server lists should be fetched again (the older units keep it with the row).
+        /// </summary>
+        public long ExpiredTime { get; set; }
     }
 }

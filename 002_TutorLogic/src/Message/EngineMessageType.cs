@@ -34,5 +34,11 @@ namespace Tutor.Logic.Message
         AVServiceStatusChanged,
 
         EngineStatisticsUpdated,
+
+        // The older lecture page's reconnect states, which no other member carries; nothing
+        // raises them yet.
+        ReconnectSlow,
+
+        ReconnectFailed,
     }
 }

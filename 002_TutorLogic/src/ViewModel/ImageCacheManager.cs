@@ -5,6 +5,7 @@
 using System;
 using System.IO;
 using System.Threading.Tasks;
+using System.Windows.Media.Imaging;
 using Tutor.Foundation.Crypt;
 using Tutor.Foundation.File.Simple;
 using Tutor.Foundation.HTTP;
@@ -40,6 +41,28 @@ namespace Tutor.Logic.ViewModel
             else
             {
                 failedHandler?.Invoke();
+            }
+        }
+
+        /// <summary>
+        /// Stores an image the program already has (for example one it uploaded) as the cached copy
+        /// of url at that size, so it is not downloaded again. False when it cannot be written.
+        /// </summary>
+        public static bool TrySaveImageCache(BitmapSource image, string url, int width, int height)
+        {
+            try
+            {
+                using (var stream = System.IO.File.Create(GetCacheFileName(url, width, height)))
+                {
+                    var encoder = new PngBitmapEncoder();
+                    encoder.Frames.Add(BitmapFrame.Create(image));
+                    encoder.Save(stream);
+                }
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
             }
         }
 

@@ -14,7 +14,7 @@ namespace Tutor.Student.API
     {
         private readonly int _lessonId;
 
-        public PostLessonCardReadApi(int lessonId) : base(HttpRequestBodyContentType.Form, "application/json; charset=utf-8")
+        public PostLessonCardReadApi(int lessonId) : base(HttpRequestBodyContentType.FormUrlEncoded, "application/json; charset=utf-8")
         {
             _lessonId = lessonId;
         }

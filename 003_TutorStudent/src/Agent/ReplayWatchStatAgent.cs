@@ -119,7 +119,7 @@ namespace Tutor.Student.Agent
                             }
                     };
                 AddToCleanupList(api);
-                api.StartPost(param, HttpResponseContentType.Json);
+                api.StartPost(param, HttpResponseContentType.String);
             }
         }
 

@@ -21,7 +21,6 @@ using Tutor.EngineWrapper;
 using Tutor.Foundation.Interface;
 using Tutor.Foundation.Json;
 using Tutor.Foundation.NativeApi;
-using Tutor.Foundation.Proto.Lark;
 using Tutor.Foundation.Proto.Speaking;
 using Tutor.Foundation.Service;
 using Tutor.Foundation.Thread;
@@ -30,7 +29,7 @@ using Tutor.Foundation.Util.Extension;
 using Tutor.Logic.Live;
 using Tutor.Logic.RealTimeLog;
 using TutorEngineAdapter.sylafen;
-using WebSocketSharp;
+using EngineManager = Tutor.Logic.Live.EngineManager;
 
 namespace Tutor.Student.Audio
 {
@@ -210,13 +209,13 @@ namespace Tutor.Student.Audio
                 if (Interlocked.CompareExchange(ref _socketClosed, true.ToInt(), false.ToInt()).ToBool())
                     return;
                 var level = RealTimeLogLevel.INFO;
-                LarkLogLevel larkLevel = LarkLogLevel.INFO;
+                LarkLogLevel larkLevel = LarkLogLevel.Default;
                 // 1000 is the WebSocket normal-closure code and 1005 means no status code was
                 // received. Any other code is logged at error level in both logs.
                 if (args.Code != 1000 && args.Code != 1005)
                 { // not normal close
                     level = RealTimeLogLevel.ERROR;
-                    larkLevel = LarkLogLevel.ERROR;
+                    larkLevel = LarkLogLevel.Error;
                 }
                 RealTimeLogger.LogEvent("/debug/speakingEvaluator/OnClose",
                     new Dictionary<string, string>
@@ -256,7 +255,7 @@ namespace Tutor.Student.Audio
                     {"cardId", CardId.ToString()},
                     {"errorMessage", args.Message},
                     {"type",_speakingLarkDescription}
-                }, null, LarkLogLevel.ERROR);
+                }, null, LarkLogLevel.Error);
                 OnEvaluateFail?.Invoke();
                 // let the server know it doesn't care
                 ForceStop(false);
@@ -347,7 +346,7 @@ namespace Tutor.Student.Audio
                     {
                         {"cardId", CardId.ToString()},
                         {"type", _speakingLarkDescription}
-                    }, null, LarkLogLevel.ERROR);
+                    }, null, LarkLogLevel.Error);
                 }
             });
 
@@ -439,7 +438,7 @@ namespace Tutor.Student.Audio
                 {
                     {"cardId", CardId.ToString()},
                     {"type", _speakingLarkDescription}
-                }, null, LarkLogLevel.ERROR);
+                }, null, LarkLogLevel.Error);
                 // Recording never started, so if the socket is open this sends the Stop message
                 // (when client data is enabled), reporting error code 101 or 102, and then closes
                 // the socket.
@@ -497,7 +496,7 @@ namespace Tutor.Student.Audio
             // messages carry just the index and the packet.
             SendCommand(new SpeakingUpstreamMessage
             {
-                Type = SpeakingUpstreamMessage.SpeakingUpstreamMessageType.Init,
+                Type = SpeakingUpstreamMessage.SpeakingUpstreamMessageType.INIT,
                 Text = content,
                 Params = SpeakingUpstreamMessageParamsBuilder()
             });
@@ -512,7 +511,7 @@ namespace Tutor.Student.Audio
         {
             SendCommand(new SpeakingUpstreamMessage
             {
-                Type = SpeakingUpstreamMessage.SpeakingUpstreamMessageType.Data,
+                Type = SpeakingUpstreamMessage.SpeakingUpstreamMessageType.DATA,
                 PacketIndex = _packetIndex,
                 Packet = data
             });
@@ -613,7 +612,7 @@ namespace Tutor.Student.Audio
                     : new List<KeyValue> { ClientDataParamBuilder() };
                 SendCommand(new SpeakingUpstreamMessage
                 {
-                    Type = SpeakingUpstreamMessage.SpeakingUpstreamMessageType.Stop,
+                    Type = SpeakingUpstreamMessage.SpeakingUpstreamMessageType.STOP,
                     Params = keyValues
                 });
                 if (ShouldSendClientData)

@@ -26,7 +26,7 @@ namespace Tutor.Student.Model
 
         public IEnumerable<QuestionVo> Questions { get; set; }
 
-        public ExerciseVo Exercise { get; set; }
+        public Tutor.Foundation.json.ExerciseVO Exercise { get; set; }
 
         public IEnumerable<IPageProto> PagesCopy
         {

@@ -1,4 +1,3 @@
-using Tutor.Foundation.Engine;
 using Tutor.Logic;
 using Tutor.Logic.Live;
 using System;

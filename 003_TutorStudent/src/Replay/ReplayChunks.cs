@@ -120,7 +120,7 @@ namespace Tutor.Student.Replay
                 values.Add("chunkIndex", Index.ToString());
                 values.Add("ChunkType", ChunkType.ToString());
                 values.Add("packetCount", count.ToString());
-                RealTimeLogger.LogEvent(key, values, null, null, Foundation.Interface.RealTimeLogLevel.Error, Logger.CommonLogger);
+                RealTimeLogger.LogEvent(key, values, null, null, RealTimeLogLevel.Error, Logger.CommonLogger);
                 throw;
             }
         }

@@ -8,8 +8,8 @@
  */
 using System;
 using System.IO;
+using System.Linq;
 using Tutor.Foundation.Crypt;
-using Tutor.Foundation.Exception;
 using Tutor.Foundation.File.Simple;
 using Tutor.Foundation.Json;
 using Tutor.Foundation.Util;
@@ -91,19 +91,19 @@ namespace Tutor.Student.Replay
                 switch (chunkType)
                 {
                     case ReplayDataChunkType.AudioRtp:
-                        expectMd5 = replayInfo.AudioRtpChunkChv[chunkIndex];
+                        expectMd5 = replayInfo.AudioRtpChunkChv.ElementAt(chunkIndex);
                         break;
                     case ReplayDataChunkType.AudioRtcp:
-                        expectMd5 = replayInfo.AudioRtcpChunkChv[chunkIndex];
+                        expectMd5 = replayInfo.AudioRtcpChunkChv.ElementAt(chunkIndex);
                         break;
                     case ReplayDataChunkType.VideoRtp:
-                        expectMd5 = replayInfo.VideoRtpChunkChv[chunkIndex];
+                        expectMd5 = replayInfo.VideoRtpChunkChv.ElementAt(chunkIndex);
                         break;
                     case ReplayDataChunkType.VideoRtcp:
-                        expectMd5 = replayInfo.VideoRtcpChunkChv[chunkIndex];
+                        expectMd5 = replayInfo.VideoRtcpChunkChv.ElementAt(chunkIndex);
                         break;
                     case ReplayDataChunkType.UserData:
-                        expectMd5 = replayInfo.UserDataChunkChv[chunkIndex];
+                        expectMd5 = replayInfo.UserDataChunkChv.ElementAt(chunkIndex);
                         break;
                     default:
                         expectMd5 = string.Empty;
@@ -132,7 +132,7 @@ namespace Tutor.Student.Replay
                 // Failures are logged and swallowed, and DownloadReplayChunkSync then sees a miss
                 // when it rereads the cache.
                 File.WriteAllBytes(chunkDataPath, value);
-                var md5 = Md5Digest.ComputeBytes(value);
+                var md5 = Md5.ComputeStream(new MemoryStream(value));
                 File.WriteAllText(GetCachedChunkDataMd5Path(chunkDataPath), md5);
             }
             catch (Exception e)

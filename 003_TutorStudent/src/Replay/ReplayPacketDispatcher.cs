@@ -5,7 +5,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using sylafen = TutorEngineAdapter.sylafen;
 using Tutor.Foundation.Proto;
-using Tutor.Foundation.Proto.Serialization;
 using NLog;
 using Tutor.Foundation.NativeApi;
 using Tutor.Logic;

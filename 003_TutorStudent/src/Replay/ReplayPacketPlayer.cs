@@ -187,7 +187,7 @@ namespace Tutor.Student.Replay
                         if (simulateRoom != null)
                         {
                             ConfirmSeek(seekId);
-                            NotifiedReplayPlayerMessage(ReplayPlayerMessageType.Seek, npt, simulateRoom);
+                            NotifiedReplayPlayerMessage(ReplayPlayerMessageType.SeekFinished, npt, simulateRoom);
                         }
                     });
 
@@ -358,7 +358,7 @@ namespace Tutor.Student.Replay
             _timerThread = new Thread(PlayPacket);
             _timerThread.IsBackground = true;
 
-            NotifiedReplayPlayerMessage(ReplayPlayerMessageType.Prepare, initNpt);
+            NotifiedReplayPlayerMessage(ReplayPlayerMessageType.InitializeFinished, initNpt);
 
             _timerThread.Start();
         }
@@ -373,7 +373,7 @@ namespace Tutor.Student.Replay
             try
             {
                 Monitor.Enter(_playerWorker);
-                NotifiedReplayPlayerMessage(ReplayPlayerMessageType.Play, GetCurrentNpt());
+                NotifiedReplayPlayerMessage(ReplayPlayerMessageType.Started, GetCurrentNpt());
                 if (!IsPaused) { return; }
 
                 IsPaused = false;
@@ -397,7 +397,7 @@ namespace Tutor.Student.Replay
             try
             {
                 Monitor.Enter(_playerWorker);
-                NotifiedReplayPlayerMessage(ReplayPlayerMessageType.Pause, GetCurrentNpt());
+                NotifiedReplayPlayerMessage(ReplayPlayerMessageType.Paused, GetCurrentNpt());
                 if (IsPaused) { return; }
 
                 IsPaused = true;
@@ -421,7 +421,7 @@ namespace Tutor.Student.Replay
             try
             {
                 Monitor.Enter(_playerWorker);
-                NotifiedReplayPlayerMessage(ReplayPlayerMessageType.PreSeek, npt);
+                NotifiedReplayPlayerMessage(ReplayPlayerMessageType.SeekStarted, npt);
 
                 id = _selfIncId++;
                 if (_pendingSeek != null && !_pendingSeek.IsConfirm())

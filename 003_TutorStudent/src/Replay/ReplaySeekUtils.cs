@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using Tutor.Foundation.Proto;
 using Tutor.Foundation.Util;
 
-using Tutor.Student.MVVM.Helper;
 using Tutor.Student.MVVM.Model;
 
 namespace Tutor.Student.Replay

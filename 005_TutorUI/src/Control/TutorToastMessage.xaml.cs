@@ -114,6 +114,11 @@ namespace Tutor.UI.Control
             }
         }
 
+        public static void Show(Panel container, string content, Tutor.UI.View.ToastMessageId id, bool isAutoHide = true, double opacity = 0.85)
+        {
+            Show(container, content, isAutoHide, opacity);
+        }
+
         public static void Hide(Panel container)
         {
             var toastMessageSet = new List<TutorToastMessage>();

@@ -6,5 +6,8 @@ namespace Tutor.UI.View
         /// Set to long.MinValue so no real message id can match it.
         /// </summary>
         Undefined = long.MinValue,
+
+        // Guess: a toast that names no particular message.
+        AnonymousMessage = 0,
     }
 }

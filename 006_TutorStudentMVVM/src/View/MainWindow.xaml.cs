@@ -24,7 +24,7 @@ using Tutor.Foundation.Service;
 using Tutor.Foundation.ThreadManager;
 using Tutor.Foundation.Util;
 using Tutor.Foundation.Util.Extension;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Agent;
 using Tutor.Logic.Crash;
 using Tutor.Logic.Message;
@@ -38,6 +38,7 @@ using Tutor.Student.MVVM.Control;
 using Tutor.Student.MVVM.Interface;
 using Tutor.Student.MVVM.ViewModel;
 using Tutor.Student.Properties;
+using Tutor.UI.Control;
 using Tutor.UI.View;
 
 namespace Tutor.Student.MVVM.View
@@ -175,6 +176,10 @@ namespace Tutor.Student.MVVM.View
             KeynotePreloader.GetInstance().Start();
         }
 
+        public System.Windows.Controls.Panel GetTopContainer() => GlobalContainer;
+
+        public MainViewModel GetMainViewModel() => ViewModelLocator.Main;
+
         private void OnAutoLoginError()
         {
             UIHelper.RunInUIThread(() =>
@@ -245,7 +250,7 @@ namespace Tutor.Student.MVVM.View
             UIHelper.RunInUIThreadAsyncWaitOn(SplashScreenDismissed, () =>
             {
                 TutorMessageBox.Show(Application.Current.GetActiveWindow(), "磁盘空间不足，请删除部分文件",
-                    "", "", "", null, null, TutorMessageBoxType.OkMessageBox);
+                    "", "", "", null, null, TutorMessageBoxType.Ok);
             });
         }
 
@@ -410,7 +415,7 @@ namespace Tutor.Student.MVVM.View
         {
             switch ((WindowMessage)msg)
             {
-                case WindowMessage.SysCommand:
+                case WindowMessage.WM_SYSCOMMAND:
                     {
                         if ((int)wParam == ScRestore)
                         {

@@ -12,12 +12,14 @@ using Tutor.Logic.Message;
 using Tutor.UI.View;
 using Tutor.Student.MVVM.ViewModel;
 using Tutor.UI.Control;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Foundation.Util;
 using Tutor.Student.MVVM.Interface;
 using Tutor.Logic.Crash;
 using Tutor.Logic.Frog;
 using Tutor.Foundation.json;
+using EpisodeCategory = Tutor.Foundation.Json.EpisodeCategory;
+using EpisodeStatus = Tutor.Foundation.Json.EpisodeStatus;
 using System.Net;
 
 namespace Tutor.Student.MVVM.View
@@ -138,18 +140,19 @@ namespace Tutor.Student.MVVM.View
             Tutor.Logic.Frog.FrogHelper.EpisodeId = eid;
 
             //record uid and eid
-            Tutor.Logic.RealTimeLog.RealTimeLogger.UserId = uid.ToString();
-            Tutor.Logic.RealTimeLog.RealTimeLogger.EpisodeId = eid;
+            // RealTimeLogger reads the user and episode from the registered services.
+            //Tutor.Logic.RealTimeLog.RealTimeLogger.UserId = uid.ToString();
+            //Tutor.Logic.RealTimeLog.RealTimeLogger.EpisodeId = eid;
 
             // Only ONGOING and COMPLETED lead anywhere; other statuses and unknown categories
             // leave the student on this page with no toast.
-            if (episode.Status == EpisodeStatus.ONGOING)
+            if (episode.Status == EpisodeStatus.Live)
             {
                 //如果是直播，检查能否进入房间
                 if (CheckOnTime(episode) == false)
                 {
                     //不能进入
-                    OnUnitError(new UnitErrorMessage() { ErrorCode = TutorErrorCode.EpisodeAheadTimeError, Data = episode.Category });
+                    OnUnitError(new UnitErrorMessage() { ErrorCode = TutorErrorCode.PincodeTooAhead, Data = episode.Category });
                     return;
                 }
                 switch (episode.Category)
@@ -173,11 +176,11 @@ namespace Tutor.Student.MVVM.View
                         }
                 }
             }
-            else if (episode.Status == EpisodeStatus.COMPLETED)
+            else if (episode.Status == EpisodeStatus.Completed)
             {
                 if (episode.ReplayInfo == null)
                 {
-                    OnUnitError(new UnitErrorMessage() { ErrorCode = TutorErrorCode.EpisodeReplayNotReady });
+                    OnUnitError(new UnitErrorMessage() { ErrorCode = TutorErrorCode.ReplayNotReady });
                 }
                 else
                 {
@@ -282,7 +285,7 @@ namespace Tutor.Student.MVVM.View
 
             switch (message.ErrorCode)
             {
-                case TutorErrorCode.EpisodeCodeEmpty:
+                case TutorErrorCode.PincodeFailed:
                     {
                         message.Handled = true;
 
@@ -297,7 +300,7 @@ namespace Tutor.Student.MVVM.View
                             );
                         break;
                     }
-                case TutorErrorCode.EpisodeCodeResponseError:
+                case TutorErrorCode.InvalidPincode:
                     {
                         message.Handled = true;
 
@@ -326,7 +329,7 @@ namespace Tutor.Student.MVVM.View
                         }
                         break;
                     }
-                case TutorErrorCode.EpisodeAheadTimeError:
+                case TutorErrorCode.PincodeTooAhead:
                     {
                         message.Handled = true;
 
@@ -364,7 +367,7 @@ namespace Tutor.Student.MVVM.View
                         }
                         break;
                     }
-                case TutorErrorCode.EpisodeReplayNotReady:
+                case TutorErrorCode.ReplayNotReady:
                     {
                         message.Handled = true;
 

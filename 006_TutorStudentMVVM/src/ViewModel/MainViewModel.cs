@@ -83,6 +83,25 @@ namespace Tutor.Student.MVVM.ViewModel
             } 
         }
 
+        private int _userCount;
+        public int UserCount
+        {
+            get { return _userCount; }
+            set { Set(() => UserCount, ref _userCount, value); }
+        }
+
+        // The red point and the update flag are the settings' ones, which the update check fills.
+        public bool NeedDisplayRedPoint
+        {
+            get { return ViewModelLocator.Settings.NeedDisplayRedPoint; }
+            set { ViewModelLocator.Settings.NeedDisplayRedPoint = value; }
+        }
+
+        public bool GetUpdateAvailable()
+        {
+            return ViewModelLocator.Settings.UpdateAvailable;
+        }
+
         public void SetCanGoback(bool canGoBack)
         {
             CanGoback = canGoBack;

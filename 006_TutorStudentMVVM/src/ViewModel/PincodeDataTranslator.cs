@@ -2,7 +2,6 @@ using Tutor.Logic.Message;
 using Tutor.Foundation.json;
 using Tutor.Logic.Sqlite;
 using Tutor.Logic.Model;
-using Tutor.Logic.ECreate;
 using Tutor.Logic.ViewModel;
 
 namespace Tutor.Student.MVVM.ViewModel

@@ -107,7 +107,7 @@ namespace Tutor.Student.MVVM.ViewModel
             {
                 Messenger.Default.Send(new UnitErrorMessage()
                 {
-                    ErrorCode = TutorErrorCode.EpisodeCodeEmpty
+                    ErrorCode = TutorErrorCode.PincodeFailed
                 });
                 return false;
             } 
@@ -122,7 +122,7 @@ namespace Tutor.Student.MVVM.ViewModel
             {
                 Messenger.Default.Send(new UnitErrorMessage()
                 {
-                    ErrorCode = TutorErrorCode.EpisodeCodeEmpty
+                    ErrorCode = TutorErrorCode.PincodeFailed
                 });
                 return false;
             }

@@ -31,6 +31,8 @@ namespace Tutor.Logic.API.Base
 
         public Action<ApiErrorMessage> ErrorHandler { get; set; }
 
+        public bool IsExecuting { get; private set; }
+
         protected static HttpRequestorConfiguration Configuration { get; } = new HttpRequestorConfiguration { VerboseLogging = true };
 
         protected virtual HttpClientHandler CreateClientHandler()
@@ -41,6 +43,7 @@ namespace Tutor.Logic.API.Base
         protected async Task HandleResponse(Func<Task<HttpResponseMessage>> send, HttpRequestorBase requestor, HttpResponseContentType responseContentType)
         {
             _cancelled = false;
+            IsExecuting = true;
             HttpMessage message;
             try
             {
@@ -61,6 +64,7 @@ namespace Tutor.Logic.API.Base
                 HttpsFailureAnalysor.Analysis(innermost);
                 message = new HttpMessage { InnermostException = innermost };
             }
+            IsExecuting = false;
 
             if (_cancelled)
             {

@@ -9,7 +9,6 @@ namespace Tutor.Student.MVVM.Control
     using Tutor.Foundation.Proto.SmallProto;
     using Tutor.Foundation.Util;
     using Tutor.Logic.ViewModel;
-    using Tutor.Student.QuizInteractive.ViewModel.Component;
 
 
     /// <summary>

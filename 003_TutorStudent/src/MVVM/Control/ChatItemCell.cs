@@ -143,7 +143,7 @@ namespace Tutor.Student.MVVM.Control
                     RealTimeLogger.LogEvent(
                         eventName,
                         eventData,
-                        logLevel: RealTimeLogLevel.Warn,
+                        level: RealTimeLogLevel.Warn,
                         logger: Logger.CommonLogger
                     );
                     throw;
@@ -158,7 +158,7 @@ namespace Tutor.Student.MVVM.Control
             var viewModel = (ChatItemCellViewModel)DataContext;
             int userRole = viewModel.Item.Item.UserRole;
             bool isSelfMessage = viewModel.Item.IsSelfMessage;
-            var brush = StyleAgent.GetNickNameColor(viewModel.StyleVersion, viewModel.Item.Item.StyleType);
+            var brush = StyleAgent.GetNickNameColor(viewModel.StyleVersion, viewModel.Item.Item.StyleType) as SolidColorBrush;
             if (brush != null)
             {
                 return brush;

@@ -6,7 +6,7 @@ using Tutor.Foundation.Convert;
 using Tutor.Foundation.Json;
 using Tutor.Foundation.Util;
 using Tutor.Foundation.Util.Extension;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Model;
 
 namespace Tutor.Student.MVVM.Control

@@ -8,8 +8,7 @@ namespace Tutor.Student.MVVM.Control
 {
     using Foundation.Json;
     using Foundation.Util;
-    using Logic.API.Base;
-    using Logic.ViewModel;
+    using Tutor.Logic.ViewModel;
     using UI.Control;
 
     public partial class DisplayCommentWindow

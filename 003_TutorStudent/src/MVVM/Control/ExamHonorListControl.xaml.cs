@@ -13,6 +13,7 @@ using Tutor.Student.API;
 using Tutor.Logic.Message;
 using Tutor.Logic.ViewModel;
 using Tutor.UI.View;
+using Tutor.UI.Control;
 
 namespace Tutor.Student.MVVM.Control
 {
@@ -40,7 +41,7 @@ namespace Tutor.Student.MVVM.Control
                     var result = TutorMessageBox.Show(
                         Application.Current.MainWindow, "网络加载失败，请重试", "", "", "",
                         null, null,
-                        TutorMessageBoxType.YesNoFailed,
+                        TutorMessageBoxType.RetryCancel,
                         TutorMessageBoxPriority.Normal);
                     // 重试
                     if (result == MessageBoxResult.OK) {

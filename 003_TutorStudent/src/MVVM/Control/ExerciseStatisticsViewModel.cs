@@ -2,9 +2,9 @@ using System;
 using System.Linq;
 using System.Collections.ObjectModel;
 using GalaSoft.MvvmLight;
-using Tutor.Foundation.Data.Entry;
 using Tutor.Foundation.json;
-using Tutor.Foundation.Util.Logger;
+using Tutor.Foundation.Json;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Model;
 
 namespace Tutor.Student.MVVM.Control
@@ -134,30 +134,30 @@ namespace Tutor.Student.MVVM.Control
                     // not sum to 100.
                     rate = statistics.AnswerStatistics.ToList().ElementAt(i).UserCount*100/statistics.AnswerCount;
                 }
-                string answer = QuestionHelper.FormatAnswer(i, question.Type);
+                string answer = QuestionHelper.FormatAnswer(i, (QuestionType) question.Type);
                 var s = new AnswerStatisticInfo()
                 {
                     Answer = question.Type == (int) QuestionType.TrueOrFalse ? String.Empty : answer,
-                    IsRightAnswer = QuestionHelper.IsRightAnswer(Convert.ToChar(i + 48), question.CorrectAnswer.Choice),
+                    IsRightAnswer = QuestionHelper.IsRightAnswer(System.Convert.ToChar(i + 48), question.CorrectAnswer.Choice),
                     Rate = rate,
-                    QuestionType = question.Type,
-                    AnswerImageType = AnswerImageType.NoneTrueOrFalse
+                    QuestionType = (QuestionType) question.Type,
+                    AnswerImageType = AnswerImageType.Unknown
                 };
                 // True/false rows show an image instead of text, chosen by whether the option is
                 // right and whether it is the "√" option.
-                if (s.QuestionType == (int)QuestionType.TrueOrFalse)
+                if (s.QuestionType == QuestionType.TrueOrFalse)
                 {
                     if (s.IsRightAnswer)
                     {
                         s.AnswerImageType = String.Equals(answer, "√", StringComparison.CurrentCultureIgnoreCase)
-                            ? AnswerImageType.RightTrueOrFalse
-                            : AnswerImageType.RightNoneTrueOrFalse;
+                            ? AnswerImageType.CrossRight
+                            : AnswerImageType.CrossWrong;
                     }
                     else
                     {
                         s.AnswerImageType = String.Equals(answer, "√", StringComparison.CurrentCultureIgnoreCase)
-                            ? AnswerImageType.NoneRightTrueOrFalse
-                            :AnswerImageType.NoneRightNoneTrueOrFalse;
+                            ? AnswerImageType.CheckRight
+                            :AnswerImageType.CheckWrong;
                     }
                 }
                 AnswerStatisticInfos.Add(s);

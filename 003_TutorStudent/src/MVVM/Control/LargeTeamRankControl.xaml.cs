@@ -7,7 +7,6 @@ using System.Windows.Media;
 using Tutor.Foundation.Convert;
 using Tutor.Foundation.Json;
 using Tutor.UI;
-using Tutor.UI.Resource;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using System.Windows.Controls;

@@ -9,8 +9,6 @@ using Tutor.Foundation.Service;
 using Tutor.Foundation.Util;
 using Tutor.Logic.API;
 using Tutor.Logic.Collection;
-using Tutor.Logic.Extensions;
-using Tutor.Logic.Nav.Bug;
 using Tutor.Logic.ViewModel;
 using Tutor.Student.Const;
 
@@ -135,7 +133,7 @@ namespace Tutor.Student.MVVM.Control
       {
         if (_currentSelectedSubject != null)
         {
-          Logic.Frog.FrogHelper.AddFrogItem(StudentFrog.MyLesson.Click("subjectFilter"));
+          Tutor.Logic.Frog.FrogHelper.AddFrogItem(StudentFrog.MyLesson.Click("subjectFilter"));
         }
         
         Set(() => CurrentSelectedSubject, ref _currentSelectedSubject, value);
@@ -151,7 +149,7 @@ namespace Tutor.Student.MVVM.Control
       {
         if (_currentSelectedType != null)
         {
-          Logic.Frog.FrogHelper.AddFrogItem(StudentFrog.MyLesson.Click("categoryFilter"));
+          Tutor.Logic.Frog.FrogHelper.AddFrogItem(StudentFrog.MyLesson.Click("categoryFilter"));
         }
         Set(() => CurrentSelectedType, ref _currentSelectedType, value);
         RaisePropertyChanged("CurrentDisplayFilterName");

@@ -3,7 +3,7 @@ using System.Windows.Media;
 using System.Windows.Media.Effects;
 using System.Windows.Shapes;
 using GalaSoft.MvvmLight.Ioc;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Student.MVVM.Model;
 using System.Windows;
 using Path = System.Windows.Shapes.Path;

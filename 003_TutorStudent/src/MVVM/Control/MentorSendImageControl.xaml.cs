@@ -7,9 +7,8 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using DCSoft.RTF;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.UI.Control;
-using Tutor.Logic.ViewModel.Mentor;
 using Clipboard = System.Windows.Clipboard;
 
 namespace Tutor.Student.MVVM.Control

@@ -15,7 +15,8 @@ namespace Tutor.Student.MVVM.Control
     /// </summary>
     public partial class MentorSingleQuestionQuizStatisticsControl
     {
-        public MentorSingleQuestionQuizViewModel Context => DataContext as MentorSingleQuestionQuizViewModel;
+        // guess: MentorSingleQuestionQuizViewModel exists nowhere; the mentor quiz view model has the three members used here
+        public MentorLiveQuizStatisticsViewModel Context => DataContext as MentorLiveQuizStatisticsViewModel;
 
         public MentorSingleQuestionQuizStatisticsControl()
         {

@@ -9,7 +9,6 @@ using GalaSoft.MvvmLight.Ioc;
 using System.Windows.Input;
 using Tutor.Foundation.Service;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Model;
 using Tutor.Foundation.Util.Extension;
 
 namespace Tutor.Student.MVVM.Control
@@ -98,6 +97,13 @@ namespace Tutor.Student.MVVM.Control
             }
 
             this.PageToHelpCenter();
+        }
+
+        public event RoutedEventHandler ClickAboutUs;
+
+        private void OnAboutUs(object sender, RoutedEventArgs e)
+        {
+            ClickAboutUs?.Invoke(sender, e);
         }
 
         private void OnLogout(object sender, RoutedEventArgs e)

@@ -16,7 +16,6 @@ using Tutor.Foundation.Util;
 using Tutor.Foundation.Util.Extension;
 using Tutor.Logic.ViewModel;
 using Tutor.Student.API;
-using Tutor.Student.Json.Struct;
 
 namespace Tutor.Student.MVVM.Control
 {

@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using Tutor.Foundation.Interface;
 using Tutor.Foundation.Service;
 using Tutor.Foundation.Util.Extension;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.View;
 using Tutor.Student.MVVM.View;
 using Xceed.Wpf.Toolkit.Core.Utilities;

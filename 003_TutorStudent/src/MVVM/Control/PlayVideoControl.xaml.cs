@@ -17,7 +17,7 @@ namespace Tutor.Student.MVVM.Control
     /// </summary>
     public partial class PlayVideoControl
     {
-        public static readonly DependencyProperty PlayingTypeProperty = DependencyProperty.Register("PlayingType", typeof(Foundation.Proto.CommonProto.PlayingType), typeof(PlayVideoControl), new PropertyMetadata(Foundation.Proto.CommonProto.PlayingType.AudioVideo));
+        public static readonly DependencyProperty PlayingTypeProperty = DependencyProperty.Register("PlayingType", typeof(Foundation.Proto.CommonProto.PlayingType), typeof(PlayVideoControl), new PropertyMetadata(Foundation.Proto.CommonProto.PlayingType.Video));
         public Foundation.Proto.CommonProto.PlayingType PlayingType
         {
             get => (Foundation.Proto.CommonProto.PlayingType)GetValue(PlayingTypeProperty);
@@ -55,12 +55,12 @@ namespace Tutor.Student.MVVM.Control
             Foundation.Proto.CommonProto.PlayingType playingType = (Foundation.Proto.CommonProto.PlayingType)value;
             switch (playingType)
             {
-                case Foundation.Proto.CommonProto.PlayingType.Standby:
+                case Foundation.Proto.CommonProto.PlayingType.Unknown:
                     return StreamType.STREAM_UPSTREAM;
-                case Foundation.Proto.CommonProto.PlayingType.AudioVideo:
-                case Foundation.Proto.CommonProto.PlayingType.WPSOnlyAV:
+                case Foundation.Proto.CommonProto.PlayingType.Video:
+                case Foundation.Proto.CommonProto.PlayingType.Screen:
                     return StreamType.STREAM_DOWNSTREAM;
-                case Foundation.Proto.CommonProto.PlayingType.TutorialVideo:
+                case Foundation.Proto.CommonProto.PlayingType.Foreign:
                     return StreamType.STREAM_VIDEO;
                 default:
                     return StreamType.STREAM_UPSTREAM;

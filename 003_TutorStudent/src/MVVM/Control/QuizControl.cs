@@ -14,7 +14,6 @@ using Tutor.Foundation.Json;
 using Tutor.Logic.RealTimeLog;
 using Tutor.Student.Logic;
 using Tutor.Student.MVVM.ViewModel;
-using Tutor.Student.MVVM.ViewModel.Quiz;
 using Tutor.UI.Control;
 
 namespace Tutor.Student.MVVM.Control
@@ -216,7 +215,7 @@ namespace Tutor.Student.MVVM.Control
 					break;
 
 				// Judge options change nothing here and are not logged.
-				case QuestionType.Judge:
+				case QuestionType.TrueOrFalse:
 					break;
 			}
 			// 实时日志接口

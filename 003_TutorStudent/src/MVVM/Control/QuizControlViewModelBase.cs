@@ -13,12 +13,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Tutor.Student.MVVM.Interface;
 using GalaSoft.MvvmLight;
-using Tutor.Logic.Services;
 using System.Collections.ObjectModel;
 using Tutor.Logic.ViewModel;
 using Tutor.Foundation.Json;
-using Tutor.Student.Services;
-using Tutor.Student.Utility;
 using Tutor.Foundation.Service;
 using Tutor.Foundation.Proto.Interface;
 using Tutor.Foundation.Proto.LargeProto;
@@ -72,7 +69,7 @@ namespace Tutor.Student.MVVM.Control
         public virtual List<int> AllQuestionPageIds { get; set; }
 
         protected List<SectionProto> Sections { get; set; }
-        protected UnifiedQuizType QuizType { get; set; }
+        protected Tutor.Foundation.Const.ContinuousQuizType QuizType { get; set; }
 
         public bool ShowOptionControl
         {

@@ -13,7 +13,7 @@ using System.Windows.Interop;
 using Tutor.Foundation.NativeApi;
 using Tutor.Foundation.Service;
 using Tutor.Foundation.Thread;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.URL;
 using Tutor.Logic.ViewModel;
 using Tutor.Student.MVVM.Control;
@@ -66,7 +66,7 @@ namespace Tutor.Student.MVVM.Control
             WindowMessage message = (WindowMessage) msg;
             switch (message)
             {
-                case WindowMessage.DeviceChange:
+                case WindowMessage.WM_DEVICECHANGE:
                 {
                     // The device checker re-reads devices on the engine loop, then the tab index
                     // is copied back on the UI thread, because reading DeviceCheckerTabControl

@@ -11,7 +11,7 @@ using Tutor.UI.View;
 using Tutor.Foundation.HTTP;
 using Tutor.Foundation.Json;
 using Tutor.Foundation.Service;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.API;
 using Tutor.Logic.API.Base;
 using Tutor.Logic.Message;
@@ -230,13 +230,13 @@ namespace Tutor.Student.MVVM.Control
 
         private void OnUpdateCheckFinished(UpdateCheckInfoItem item)
         {
-            var updateAvailable = item.UpdateState == UpdateState.NeedUpdate ||
-                                  item.UpdateState == UpdateState.NeedForceUpdate;
+            var updateAvailable = item.UpdateState == UpdateState.AskUpdate ||
+                                  item.UpdateState == UpdateState.ForceUpdate;
             Settings.UpdateAvailable = updateAvailable;
             Settings.NeedDisplayRedPoint = updateAvailable;
             Settings.DownloadUrl = item.Url;
             Settings.UpdateVersion = item.Version;
-            Settings.ForceUpdate = item.UpdateState == UpdateState.NeedForceUpdate;
+            Settings.ForceUpdate = item.UpdateState == UpdateState.ForceUpdate;
         }
 
         public override void Cleanup()

@@ -5,12 +5,10 @@ using Tutor.Foundation.Interface;
 using Tutor.Foundation.Json;
 using Tutor.Foundation.Proto.Extension;
 using Tutor.Foundation.Service;
-using Tutor.Foundation.TutorService;
 using Tutor.Foundation.Util;
 using Tutor.Foundation.Util.Extension;
 using Tutor.Logic.API;
 using Tutor.Logic.Model;
-using Tutor.Logic.Statistic;
 using Tutor.Logic.ViewModel;
 
 namespace Tutor.Student.MVVM.Control

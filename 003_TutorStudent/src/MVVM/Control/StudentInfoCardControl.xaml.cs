@@ -3,9 +3,7 @@ using GalaSoft.MvvmLight.Ioc;
 using Tutor.Foundation.Service;
 using Tutor.Foundation.Json;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.ViewModel;
 using Tutor.Logic.API;
-using Tutor.Logic.Utility;
 using Tutor.Logic.ViewModel;
 
 namespace Tutor.Student.MVVM.Control

@@ -3,7 +3,6 @@
  */
 using System.ComponentModel;
 using Tutor.Logic;
-using Tutor.Logic.RtAgent;
 
 namespace Tutor.Student.MVVM.Control
 {

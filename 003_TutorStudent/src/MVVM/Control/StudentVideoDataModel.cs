@@ -12,8 +12,7 @@ using System.Collections.Generic;
 using System.Timers;
 using Tutor.Foundation.Proto.SmallProto;
 using Tutor.Foundation.Thread;
-using Tutor.Foundation.Util.Logger;
-using Tutor.Logic.Ext;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Live;
 using Tutor.Logic.ViewModel;
 using TutorEngineAdapter.sylafen;
@@ -55,7 +54,7 @@ namespace Tutor.Student.MVVM.Control
             IsReplay = isReplay;
             AvatarId = avatorId;
             SessionType = sessionType;
-            if (SessionType == StudentSessionType.LiveTestCameraConnect)
+            if (SessionType == StudentSessionType.Video)
             {
                 VideoDebugInfo = new VideoDebugInfoSubViewModel(senderId);
                 SubViewModels = new List<GaldaVanViewModelBase>
@@ -94,7 +93,7 @@ namespace Tutor.Student.MVVM.Control
 
         public bool ShouldShowVideo
         {
-            get { return SessionType == StudentSessionType.LiveTestCameraConnect; }
+            get { return SessionType == StudentSessionType.Video; }
         }
 
         public bool IsReplay { get; }

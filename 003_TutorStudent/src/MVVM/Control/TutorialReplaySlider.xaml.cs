@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
-using Tutor.Foundation.Helper;
 using Tutor.Foundation.Json;
 using MouseEventArgs = System.Windows.Input.MouseEventArgs;
 

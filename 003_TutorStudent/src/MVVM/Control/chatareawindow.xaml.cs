@@ -116,7 +116,7 @@ namespace Tutor.Student.MVVM.Control
                 chatSubViewModel.IsVisible = true;
                 chatSubViewModel.Messages.CanAddToCollection = true;
                 chatSubViewModel.ResetChatFilter();
-                chatSubViewModel.ShowLast20Item();
+                chatSubViewModel.ShowLastItemIfNeeded(true);
             }
         }
     }

@@ -7,7 +7,7 @@ using GalaSoft.MvvmLight.Command;
 using Tutor.Foundation.HTTP;
 using Tutor.Foundation.Json;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.API;
 using Tutor.Logic.Message;
 using Tutor.Logic.ViewModel;

@@ -12,7 +12,6 @@ namespace Tutor.Student.MVVM.Control
     using System.Windows.Media.Imaging;
     using System.ComponentModel;
     using Foundation.Convert;
-    using Foundation.Enum;
     using Foundation.Util;
     using Foundation.Util.Extension;
 
@@ -151,7 +150,7 @@ namespace Tutor.Student.MVVM.Control
         public DateTime EndTime { get; set; }
 
         public string TooltipText => $"{OnlineStatus.GetEnumDescription()}{TimeLength()}";
-        public string TooltipTime => $"{StartTime.ShortTimeStringIn24()}~{EndTime.ShortTimeStringIn24()}";
+        public string TooltipTime => $"{DateUtil.ShortTimeStringIn24(StartTime)}~{DateUtil.ShortTimeStringIn24(EndTime)}";
         public StudentOnlineStatus OnlineStatus { get; }
 
         public bool InRoom => OnlineStatus == StudentOnlineStatus.Online;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using GalaSoft.MvvmLight;
-using Tutor.Foundation.FSM;
 using Tutor.Foundation.Json;
 using Tutor.Foundation.Util;
 using Tutor.Foundation.Util.Extension;

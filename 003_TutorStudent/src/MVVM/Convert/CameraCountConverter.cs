@@ -2,7 +2,8 @@ using System;
 using System.Windows.Data;
 using System.Windows;
 using Tutor.UI.View;
-using Tutor.Foundation.Util.Logger;
+using Tutor.Foundation.Util;
+using static Tutor.Foundation.Util.Logger;
 
 namespace Tutor.Student.MVVM.Convert
 {

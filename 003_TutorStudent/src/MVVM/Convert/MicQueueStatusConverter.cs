@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using Tutor.Foundation.Convert;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 
 namespace Tutor.Student.MVVM.Convert
 {

@@ -62,7 +62,7 @@ namespace Tutor.Student.MVVM.Mixin
                 return;
 
             // 只有学员发送的消息才能被禁言
-            if (item.Item.UserRole != GRole.Student)
+            if (item.Item.UserRole != (int) Tutor.Foundation.Json.UserType.Student)
                 return;
 
             if (Context.DataModel.RoomInfo.AllBan.AllBan)

@@ -1,6 +1,5 @@
 using Tutor.Logic.Model;
 using Tutor.Logic.ViewModel;
-using Tutor.Foundation.Json.Enum;
 using Tutor.Foundation.Service;
 
 namespace Tutor.Student.MVVM.Model

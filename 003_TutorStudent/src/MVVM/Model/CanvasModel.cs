@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
-using Tutor.Foundation.Extension;
+using Tutor.Foundation.Util.Extension;
 using Tutor.Foundation.Proto.CommonProto;
 using Tutor.Foundation.Proto.Interface;
 using Tutor.Foundation.Stroke;
@@ -104,7 +104,7 @@ namespace Tutor.Student.MVVM.Model
             var deletedStrokeIdSet = new HashSet<long>();
             foreach (var eachStroke in strokeList)
             {
-                if (eachStroke.StrokeType == (int) StrokeType.DeleteRegion &&
+                if (eachStroke.StrokeType == (int) StrokeType.EraseStroke &&
                     eachStroke.RelatedStrokeId.Any())
                 {
                     deletedStrokeIdSet.UnionWith(eachStroke.RelatedStrokeId);
@@ -117,7 +117,7 @@ namespace Tutor.Student.MVVM.Model
             int indexErase = -1;
             for (var index = strokeList.Count - 1; index > 0; index--)
             {
-                if (strokeList[index].StrokeType == (int)StrokeType.EraseAll)
+                if (strokeList[index].StrokeType == (int)StrokeType.CleanScreen)
                 {
                     indexErase = index;
                     break;
@@ -134,7 +134,7 @@ namespace Tutor.Student.MVVM.Model
                 }
                 switch (eachStroke.StrokeType)
                 {
-                    case (int)StrokeType.EraseAll:
+                    case (int)StrokeType.CleanScreen:
                         Strokes.Clear();
                         break;
                     default:
@@ -153,16 +153,16 @@ namespace Tutor.Student.MVVM.Model
         {
             switch ((StrokeType)stroke.StrokeType)
             {
-                case StrokeType.Ball:
-                case StrokeType.EraseAll:
-                case StrokeType.DeleteRegion:
-                case StrokeType.MoveRegion:
+                case StrokeType.Pen:
+                case StrokeType.CleanScreen:
+                case StrokeType.EraseStroke:
+                case StrokeType.Lasso:
                     AddPenCommand(stroke,refresh);
                     break;
                 case StrokeType.Undo:
                     AddUndoCommand(refresh);
                     break;
-                case StrokeType.Recover:
+                case StrokeType.Redo:
                     AddRedoCommand(refresh);
                     break;
                 default:
@@ -187,13 +187,13 @@ namespace Tutor.Student.MVVM.Model
         {
             switch (stroke.StrokeType)
             {
-                case (int)StrokeType.DeleteRegion:
+                case (int)StrokeType.EraseStroke:
                     ResetStrokes();
                     break;
-                case (int)StrokeType.EraseAll:
+                case (int)StrokeType.CleanScreen:
                     Strokes.Clear();
                     break;
-                case (int)StrokeType.MoveRegion:
+                case (int)StrokeType.Lasso:
                     ResetStrokes();
                     break;
                 default:
@@ -217,7 +217,7 @@ namespace Tutor.Student.MVVM.Model
                     _paintCommandList.Remove(undoStroke);
                     if (refresh)
                     {
-                        if (undoStroke.StrokeType == (int) StrokeType.Ball)
+                        if (undoStroke.StrokeType == (int) StrokeType.Pen)
                         {
                             Strokes.RemoveAt(Strokes.Count - 1);
                         }
@@ -250,7 +250,7 @@ namespace Tutor.Student.MVVM.Model
         private void GenerateMoveVectorDic(List<IStrokeProto> strokes) {
             foreach (var eachStroke in strokes)
             {
-                if (eachStroke.StrokeType == (int)StrokeType.MoveRegion)
+                if (eachStroke.StrokeType == (int)StrokeType.Lasso)
                 {
                     var strokeIdList = eachStroke.RelatedStrokeId;
                     if (strokeIdList.Any())

@@ -22,7 +22,7 @@ namespace Tutor.Student.MVVM.Model
         private string _teacherName;
         private string _category;
 
-        public EpisodeListItemVo EpisodeItem { get; set; }
+        public Tutor.Foundation.json.EpisodeListItemVO EpisodeItem { get; set; }
         public EpisodeDetailVo EpisodeDetail { get; set; }
 
         public string LessonTitle

@@ -35,19 +35,19 @@ namespace Tutor.Student.MVVM.Model
                 case CommandType.LargeRoomInfo:
                     OnRoomInfo((RoomInfoProto)proto);
                     break;
-                case CommandType.LargeMembership:
+                case CommandType.LargeMemberShip:
                     OnMemberShip((MembershipProto)proto);
                     break;
                 case CommandType.LargeStartClass:
                     OnStartClass((StartClassProto)proto);
                     break;
-                case CommandType.KeynoteInfo:
+                case CommandType.LargeKeynoteInfo:
                     OnKeynoteInfo((KeynoteInfoProto) proto);
                     break;
                 case CommandType.LargePageTo:
                     OnPageTo((PageToProto)proto);
                     break;
-                case CommandType.PageState:
+                case CommandType.LargePageState:
                     OnPageState((PageStateProto)proto);
                     break;
                 case CommandType.LargeInsertPageAfter:
@@ -62,62 +62,62 @@ namespace Tutor.Student.MVVM.Model
                 case CommandType.LargeCloseDevice:
                     OnCloseDevice((CloseDeviceProto)proto);
                     break;
-                case CommandType.StartSend:
+                case CommandType.LargeStartSend:
                     OnStartSend((StartSendProto)proto);
                     break;
-                case CommandType.StopSend:
+                case CommandType.LargeStopSend:
                     OnStopSend((StopSendProto)proto);
                     break;
                 case CommandType.LargeUpdateSection:
                     OnUpdateSection((UpdateSectionProto)proto);
                     break;
-                case CommandType.InsertSection:
+                case CommandType.LargeInsertSection:
                     OnInsertSection((InsertSectionProto)proto);
                     break;
-                case CommandType.StageInfo:
+                case CommandType.LargeStageInfo:
                     OnStageInfo((StageInfoProto)proto);
                     break;
-                case CommandType.UpdateStage:
+                case CommandType.LargeUpdateStage:
                     OnUpdateStage((UpdateStageProto)proto);
                     break;
-                case CommandType.ActiveStage:
+                case CommandType.LargeActiveStage:
                     OnActiveStage((ActiveStageProto)proto);
                     break;
-                case CommandType.StartBallot:
+                case CommandType.LargeStartBallot:
                     OnStartBallot((StartBallotProto)proto);
                     break;
-                case CommandType.BallotStatistics:
+                case CommandType.LargeBallotStatistics:
                     OnBallotStatistics((BallotStatisticsProto) proto);
                     break;
-                case CommandType.EndBallot:
+                case CommandType.LargeEndBallot:
                     OnEndBallot((EndBallotProto)proto);
                     break;
-                case CommandType.RoomOnMicState:
+                case CommandType.LargeRoomOnMicState:
                     OnRoomOnMicState((RoomOnMicStateProto)proto);
                     break;
-                case CommandType.RoomApplyMicState:
+                case CommandType.LargeRoomApplyMicState:
                     OnRoomApplyMicState((RoomApplyMicStateProto)proto);
                     break;
-                case CommandType.LiveQuizState:
+                case CommandType.LargeLiveQuizState:
                     OnLiveQuizState((LiveQuizStateProto)proto);
                     break;
-                case CommandType.SingleQuestionQuizState:
+                case CommandType.LargeSingleQuestionQuizStateProto:
                     OnSingleQuestionQuizState((SingleQuestionQuizStateProto)proto);
                     break;
                 case CommandType.FullAttendanceState:
                     OnFullAttendanceState((FullAttendanceStateProto) proto);
                     break;
-                case CommandType.TeamScoreState:
+                case CommandType.LargeTeamScoreState:
                     OnTeamScoreState((TeamScoreStateProto)proto);
                     break;
                 case CommandType.WidgetState:
                     OnWidgetState((WidgetStateProto) proto);
                     break;
-                case CommandType.SendMessage:
+                case CommandType.LargeSendMessage:
                     OnSendMessage((ISendMessageProto) proto);
                     break;
                 #region UnSupport
-                case CommandType.PlayingState:
+                case CommandType.PlayVideoState:
                     OnPlayVideoState((PlayingStateProto) proto);
                     break;
                 case CommandType.SpeakingState:

@@ -1,8 +1,6 @@
 using Tutor.Logic.Model;
 using Tutor.Logic.ViewModel;
-using Tutor.Foundation.Json.Enum;
 using Tutor.Foundation.Service;
-using Tutor.Student.Logic.ViewModel;
 using Tutor.Foundation.Proto.LargeProto;
 using Tutor.Foundation.Proto.Extension;
 

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Tutor.Foundation.Proto.Interface;
 using Tutor.Foundation.Proto.SmallProto;
-using Tutor.Logic.Call;
 using Tutor.Logic.Model;
-using Tutor.Student.MVVM.SubModel;
 using Tutor.Logic.Message;
 using Tutor.Logic.Live;
 using Tutor.Foundation.Proto;
@@ -21,7 +19,7 @@ namespace Tutor.Student.MVVM.Model
 
         public override void OnProtoMessage(ProtoMessage message)
         {
-            if(message.CommandType != CommandType.RoomSnapshot &&
+            if(message.CommandType != CommandType.SmallRoomSnapshot &&
                 _roomSnapshot == null)
             {
                 return;
@@ -29,43 +27,43 @@ namespace Tutor.Student.MVVM.Model
             var proto = message.ProtoTuple.Proto;
             switch (message.CommandType)
             {
-                case CommandType.RoomSnapshot:
+                case CommandType.SmallRoomSnapshot:
                     OnRoomSnapshot((RoomSnapshotProto)proto);
                     break;
-                case CommandType.RoomInfo:
+                case CommandType.SmallRoomInfo:
                     OnRoomInfo((RoomInfoProto)proto);
                     break; 
-                case CommandType.TeacherInfo:
+                case CommandType.SmallTeacherInfo:
                     OnTeacherInfo((TeacherInfoProto)proto);
                     break;
-                case CommandType.Membership:
+                case CommandType.SmallMembership:
                     OnMembership((MembershipProto)proto);
                     break;
-                case CommandType.PageState:
+                case CommandType.SmallPageState:
                     OnPageState((PageStateProto)proto);
                     break;
-                case CommandType.InsertPageAfter:
+                case CommandType.SmallInsertPageAfter:
                     OnInsertPageAfter((InsertPageAfterProto)proto);
                     break;
-                case CommandType.Stroke:
+                case CommandType.SmallStroke:
                     OnStroke((StrokeProto)proto);
                     break;
-                case CommandType.RoomMicState:
+                case CommandType.SmallRoomMicState:
                     OnRoomMicState((RoomMicStateProto)proto);
                     break;
                 case CommandType.SpeakingState:
                     OnSpeakingStage((SpeakingStateProto)proto);
                     break;
-                case CommandType.RewardState:
+                case CommandType.SmallRewardState:
                     OnRewardState((RewardStateProto)proto);
                     break;
-                case CommandType.SingleQuestionQuizState:
+                case CommandType.SmallSingleQuestionQuizState:
                     OnSingleQuestionQuizState((SingleQuestionQuizStateProto)proto);
                     break;
-                case CommandType.SendMessage:
+                case CommandType.SmallSendMessage:
                     OnSendMessage((ISendMessageProto)proto);
                     break;
-                case CommandType.PlayingState:
+                case CommandType.PlayVideoState:
                     OnPlayVideoState((PlayingStateProto)proto);
                     break;
                 case CommandType.AppBoxState:
@@ -74,7 +72,7 @@ namespace Tutor.Student.MVVM.Model
                 case CommandType.LassoState:
                     OnLassoState((LassoStateProto)proto);
                     break;
-                case CommandType.RolePlayState:
+                case CommandType.SmallRolePlayState:
                     OnRolePlayState((RolePlayStateProto)proto);
                     break;
                 case CommandType.WidgetState:

@@ -26,7 +26,7 @@ namespace Tutor.Student.MVVM.Model
             var proto = message.ProtoTuple.Proto;
             switch (message.CommandType)
             {
-                case CommandType.RoomSnapshot:
+                case CommandType.TutorRoomSnapshot:
                     OnRoomSnapshot((RoomSnapshotProto)proto);
                     break;
                 case CommandType.RoomInfo:
@@ -35,7 +35,7 @@ namespace Tutor.Student.MVVM.Model
                 case CommandType.PageTo:
                     OnPageTo((PageToProto)proto);
                     break;
-                case CommandType.Membership:
+                case CommandType.MemberShip:
                     OnMembership((MembershipProto) proto);
                     break;
                 case CommandType.StartClass:

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using GalaSoft.MvvmLight.Messaging;
 using ProtoBuf;
-using Tutor.Foundation.Log;
 using Tutor.Foundation.Proto;
 using Tutor.Foundation.Proto.CommonProto;
 using Tutor.Foundation.Proto.Interface;
@@ -226,46 +225,47 @@ namespace Tutor.Student.MVVM.SubViewModel
             IExtensible protoInstance = message.ProtoTuple.Proto;
             switch (message.CommandType)
             {
-                case CommandType.SMALL_ENTER_RESULT:
+                case CommandType.SmallStudentEnterResult:
                     OnSmallEnterResult((SmallProto.StudentEnterResultProto)protoInstance);
                     break;
-                case CommandType.LARGE_ENTER_RESULT:
+                case CommandType.LargeStudentEnterResult:
                     OnLessonEnterResult((LargeProto.StudentEnterResultProto)protoInstance);
                     break;
-                case CommandType.MENTOR_ENTER_RESULT:
+                case CommandType.LargeMentorEnterResult:
                     SaveStrokeInfoInPageState(((LargeProto.MentorEnterResultProto)protoInstance).RoomInfo.PageState);
                     break;
-                case CommandType.SMALL_PAGE_STATE:
+                case CommandType.SmallPageState:
                     SaveStrokeInfoInPageState((SmallPageStateProto)protoInstance);
                     break;
-                case CommandType.STROKE:
+                case CommandType.LargeStrokeInfo:
+                case CommandType.SmallStrokeInfo:
                     SaveStrokeInfo((IStrokeInfoProto)protoInstance);
                     break;
-                case CommandType.LARGE_PAGE_STATE:
+                case CommandType.LargePageState:
                     SaveStrokeInfoInPageState((LargePageStateProto)protoInstance);
                     break;
-                case CommandType.SMALL_STROKE:
-                case CommandType.SMALL_BROADCAST_STROKE:
+                case CommandType.SmallStroke:
+                case CommandType.LargeStroke:
                     OnStroke((IStrokeProto)protoInstance);
                     break;
-                case CommandType.SMALL_ROOM_INFO:
+                case CommandType.SmallRoomInfo:
                     SaveStrokeInfoInPageState(((SmallProto.RoomInfoProto)protoInstance).PageState);
                     break;
-                case CommandType.STROKE_HEADER:
-                case CommandType.SMALL_BROADCAST_STROKE_HEADER:
+                case CommandType.LargeRealTimeStrokeHeader:
+                case CommandType.SmallRealTimeStrokeHeader:
                     OnRealtimeStrokeHeader((IRealtimeStrokeHeaderProto)protoInstance);
                     break;
-                case CommandType.STROKE_POINT:
-                case CommandType.SMALL_BROADCAST_STROKE_POINT:
+                case CommandType.LargeRealTimeStroke:
+                case CommandType.SmallRealTimeStroke:
                     OnRealtimeStroke((IRealtimeStrokeProto)protoInstance);
                     break;
-                case CommandType.LASSO_STATE:
+                case CommandType.LassoState:
                     OnLassoState((LassoStateProto)protoInstance);
                     break;
-                case CommandType.LARGE_ROOM_SNAPSHOT:
+                case CommandType.LargeRoomSnapshot:
                     OnRoomSnapshot((LargeProto.RoomSnapshotProto)protoInstance);
                     break;
-                case CommandType.SMALL_ROOM_SNAPSHOT:
+                case CommandType.SmallRoomSnapshot:
                     OnRoomSnapshot((SmallProto.RoomSnapshotProto)protoInstance);
                     break;
             }

@@ -5,18 +5,15 @@ using Tutor.Foundation.Util;
 using Tutor.Student.Agent;
 using Tutor.Logic.ViewModel;
 using Tutor.Student.Model;
-using Tutor.Foundation.Beans.Extensions;
 using Tutor.Foundation.Proto;
 using Tutor.Foundation.Proto.LargeProto;
 using Tutor.Logic.Frog;
 using Tutor.Logic.Message;
-using Tutor.Student.MVVM.Message;
 using Tutor.Student.MVVM.Model;
 using Tutor.Student.MVVM.Interface;
 using Newtonsoft.Json;
 using Tutor.Foundation.Proto.CommonProto;
 using Tutor.Foundation.Service;
-using Tutor.UI.User.CustomWindow;
 
 namespace Tutor.Student.MVVM.SubViewModel
 {
@@ -127,55 +124,55 @@ namespace Tutor.Student.MVVM.SubViewModel
             var proto = message.ProtoTuple.Proto;
             switch (message.CommandType)
             {
-                case CommandType.StudentEnterResult:
+                case CommandType.LargeStudentEnterResult:
                     OnStudentEnterResult((StudentEnterResultProto)proto);
                     break;
 
-                case CommandType.MentorEnterResult:
+                case CommandType.LargeMentorEnterResult:
                     OnMentorEnterResult((MentorEnterResultProto)proto);
                     break;
 
-                case CommandType.RoomSnapshot:
+                case CommandType.LargeRoomSnapshot:
                     OnRoomSnapshot((RoomSnapshotProto)proto);
                     break;
 
-                case CommandType.RoomInfo:
+                case CommandType.LargeRoomInfo:
                     OnRoomInfo((RoomInfoProto)proto);
                     break;
 
-                case CommandType.Membership:
+                case CommandType.LargeMemberShip:
                     OnMemberShip((MembershipProto)proto);
                     break;
 
-                case CommandType.StageInfo:
+                case CommandType.LargeStageInfo:
                     OnStageInfo((StageInfoProto)proto);
                     break;
 
-                case CommandType.StartClass:
+                case CommandType.LargeStartClass:
                     OnStartClass((StartClassProto)proto);
                     break;
 
-                case CommandType.EndClass:
+                case CommandType.LargeEndClass:
                     OnEndClass((EndClassProto)proto);
                     break;
 
-                case CommandType.ActiveStage:
+                case CommandType.LargeActiveStage:
                     OnActiveStage((ActiveStageProto)proto);
                     break;
 
-                case CommandType.UpdateStage:
+                case CommandType.LargeUpdateStage:
                     OnUpdateStage((UpdateStageProto)proto);
                     break;
 
-                case CommandType.ServerNotify:
+                case CommandType.LargeServerNotify:
                     OnServerNotify((ServerNotifyProto)proto);
                     break;
 
-                case CommandType.RoomApplyMicState:
+                case CommandType.LargeRoomApplyMicState:
                     OnRoomApplyMicState((RoomApplyMicStateProto)proto);
                     break;
 
-                case CommandType.PageState:
+                case CommandType.LargePageState:
                     OnPageState((PageStateProto)proto);
                     break;
 
@@ -183,11 +180,11 @@ namespace Tutor.Student.MVVM.SubViewModel
                     OnFullAttendenceState((FullAttendanceStateProto)proto);
                     break;
 
-                case CommandType.RoomOnMicState:
+                case CommandType.LargeRoomOnMicState:
                     OnRoomOnMicState((RoomOnMicStateProto)proto);
                     break;
 
-                case CommandType.AllBan:
+                case CommandType.LargeAllBan:
                     OnAllBan((AllBanProto)proto);
                     break;
 
@@ -279,7 +276,7 @@ namespace Tutor.Student.MVVM.SubViewModel
                 return;
             }
 
-            if (proto.Type == ServerNotifyProto.ServerNotifyType.DestroyRoom)
+            if (proto.Type == ServerNotifyProto.ServerNotifyType.DESTROYROOMALERT)
             {
                 long destroyTime = proto.DestroyRoomWaitSpecified ? (proto.DestroyRoomWait / 60L / 1000L) : 2L;
                 ServerNotifyContent = $"教室将在{(destroyTime)}分钟后自动关闭";

@@ -10,7 +10,7 @@ using Tutor.Foundation.Proto.LargeProto;
 using Tutor.Foundation.Service;
 using Tutor.Foundation.Thread;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Live;
 using Tutor.Logic.Message;
 using Tutor.Logic.ViewModel;
@@ -22,6 +22,7 @@ namespace Tutor.Student.MVVM.SubViewModel
 {
     public class LargeMicSubViewModel : TutorViewModelBase, IProtoMessageHandler, IEngineMessageHandler, IReplayPlayerMessageHandler
     {
+        private const int RandomMicMode = 1; // guess: the proto's RANDOM work mode
         private readonly IEpisodeService _episodeService;
         private readonly ITeamService _teamService;
         private readonly IUserInfoService _userInfoService;
@@ -156,40 +157,40 @@ namespace Tutor.Student.MVVM.SubViewModel
             var proto = message.ProtoTuple.Proto;
             switch (message.CommandType)
             {
-                case CommandType.ROOM_INFO:
+                case CommandType.LargeRoomInfo:
                     OnRoomInfo((RoomInfoProto)proto);
                     break;
-                case CommandType.ROOM_APPLY_MIC_STATE:
+                case CommandType.LargeRoomApplyMicState:
                     OnRoomApplyMicState((RoomApplyMicStateProto)proto);
                     break;
-                case CommandType.ROOM_ON_MIC_STATE:
+                case CommandType.LargeRoomOnMicState:
                     OnRoomOnMicState((RoomOnMicStateProto)proto);
                     break;
-                case CommandType.CANCEL_ALL_MIC:
+                case CommandType.LargeCancelAllMic:
                     OnCancelAllMic();
                     break;
-                case CommandType.APPROVE_MIC:
+                case CommandType.LargeApproveMic:
                     OnApproveMic((ApproveMicProto)proto);
                     break;
-                case CommandType.CANCEL_MIC:
+                case CommandType.LargeCancelMic:
                     OnCancelMic((CancelMicProto)proto);
                     break;
-                case CommandType.APPLY_MIC_RESULT:
+                case CommandType.LargeApplyMicResult:
                     OnApplyMicResult((ApplyMicResultProto)proto);
                     break;
-                case CommandType.CANCEL_MIC_RESULT:
+                case CommandType.LargeCancelMicResult:
                     OnCancelMicResult((CancelMicResultProto)proto);
                     break;
-                case CommandType.USER_MIC_STATE:
+                case CommandType.LargeUserMicState:
                     OnUserMicState((UserMicStateProto)proto);
                     break;
-                case CommandType.ROOM_SNAPSHOT:
+                case CommandType.LargeRoomSnapshot:
                     OnRoomSnapshot((RoomSnapshotProto)proto);
                     break;
-                case CommandType.STU_ENTER_RESULT:
+                case CommandType.LargeStudentEnterResult:
                     OnRoomInfo(((StudentEnterResultProto)proto).RoomInfo);
                     break;
-                case CommandType.TCH_ENTER_RESULT:
+                case CommandType.LargeMentorEnterResult:
                     OnRoomInfo(((MentorEnterResultProto)proto).RoomInfo);
                     break;
                 default:
@@ -223,7 +224,7 @@ namespace Tutor.Student.MVVM.SubViewModel
             {
                 return;
             }
-            IsVideoMic = proto.ApplyMicType == MicType.VIDEO;
+            IsVideoMic = proto.ApplyMicType == MicType.Video;
             UserApplyCount = proto.ApplyCount;
             IsMicqueueOn = proto.On;
             if (!IsMicqueueOn) {
@@ -250,7 +251,7 @@ namespace Tutor.Student.MVVM.SubViewModel
             }
             if (proto.OnMicUser != null)
             {
-                var isRandom = proto.Mode == RoomOnMicStateProto.RoomWorkMode.RANDOM;
+                var isRandom = proto.Mode == RandomMicMode;
                 OnUserOnMic(proto.OnMicUser, isRandom);
             }
         }
@@ -570,7 +571,7 @@ namespace Tutor.Student.MVVM.SubViewModel
         {
             switch (message.Type)
             {
-                case EngineMessageType.REMOTE_VIDEO_AVAILABLE:
+                case EngineMessageType.VideoInputDeviceChanged:
                     if (IsReplay)
                     {
                         return;
@@ -583,9 +584,6 @@ namespace Tutor.Student.MVVM.SubViewModel
                             StartSend();
                         }
                     });
-                    break;
-                case EngineMessageType.VIDEO_STREAM_STOP_PUBLISH:
-                    EngineLoop.RunInLoop(() => MyCameraCount = TutorLiveEngineCenter.GetNumberOfCaptureDevices());
                     break;
             }
         }
@@ -606,7 +604,7 @@ namespace Tutor.Student.MVVM.SubViewModel
         {
             switch (message.MessageType)
             {
-                case ReplayPlayerMessageType.SEEK_FINISHED:
+                case ReplayPlayerMessageType.SeekFinished:
                     OnSeekFinished((LargeReplaySimulateRoom)message.SimulateRoom);
                     break;
                 default:

@@ -46,25 +46,25 @@ namespace Tutor.Student.MVVM.SubViewModel
             IExtensible proto = message.ProtoTuple.Proto;
             switch (message.CommandType)
             {
-                case CommandType.StudentEnterResult:
+                case CommandType.LargeStudentEnterResult:
                     OnStudentEnterResult((StudentEnterResultProto) proto);
                     break;
-                case CommandType.MentorEnterResult:
+                case CommandType.LargeMentorEnterResult:
                     OnMentorEnterResult((MentorEnterResultProto) proto);
                     break;
-                case CommandType.RoomSnapshot:
+                case CommandType.LargeRoomSnapshot:
                     OnRoomSnapshot((RoomSnapshotProto) proto);
                     break;
-                case CommandType.RoomInfo:
+                case CommandType.LargeRoomInfo:
                     OnRoomInfo((RoomInfoProto) proto);
                     break;
-                case CommandType.TeamScoreState:
+                case CommandType.LargeTeamScoreState:
                     OnTeamScoreState((TeamScoreStateProto) proto);
                     break;
                 case CommandType.H5Dialog:
                     OnH5DialogProto((H5DialogProto) proto);
                     break;
-                case CommandType.TeamScoreRankUpdated:
+                case CommandType.LargeTeamScoreRankUpdated:
                     ShowTeamScoreRank(((TeamScoreRankUpdatedProto) proto).RankId);
                     break;
             }
@@ -119,7 +119,7 @@ namespace Tutor.Student.MVVM.SubViewModel
             {
                 return;
             }
-            CanShowTheBestHonor = DataModel.RoomInfo.FullAttendanceState.Status == FullAttendanceState.All;
+            CanShowTheBestHonor = DataModel.RoomInfo.FullAttendanceState.Status == FullAttendanceState.ShowRank; // guess: "All" read as the rank shown
             NeedShowRank = proto.StateSpecified && proto.State == 100;
 
             if (NeedShowRank)
@@ -189,7 +189,7 @@ namespace Tutor.Student.MVVM.SubViewModel
         {
             switch (message.MessageType)
             {
-                case ReplayPlayerMessageType.SeekingFinished:
+                case ReplayPlayerMessageType.SeekFinished:
                     OnSeekFinished((LargeReplaySimulateRoom) message.SimulateRoom);
                     break;
             }

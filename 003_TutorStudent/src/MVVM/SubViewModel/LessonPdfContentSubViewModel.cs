@@ -8,10 +8,11 @@ using Tutor.Logic.Message;
 using Tutor.Logic.Unit;
 using Tutor.Foundation.Proto;
 using Tutor.Foundation.Proto.LectureProto;
+using Tutor.Foundation.Proto.LargeProto;
 using Tutor.Student.MVVM.ViewModel;
 using Tutor.Foundation.File.Simple;
 using PdfiumViewer;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Foundation.Util;
 using Tutor.Student.Logic.Model;
 using System.Drawing;
@@ -64,10 +65,10 @@ namespace Tutor.Student.MVVM.SubViewModel
             ProtoBuf.IExtensible proto = tuple.Proto;
             switch(message.CommandType)
             {
-                case CommandType.LECTURE_PAGE_TO:
+                case CommandType.LargePageTo:
                     UIHelper.RunInUIThread(new Action<PageToProto>(OnPageTo), new object[] { (PageToProto)proto });
                     break;
-                case CommandType.LECTURE_INSERT_PAGE_AFTER:
+                case CommandType.LargeInsertPageAfter:
                     UIHelper.RunInUIThread(new Action<InsertPageAfterProto>(OnInsertPageAfter), new object[] { (InsertPageAfterProto)proto });
                     break;
             }

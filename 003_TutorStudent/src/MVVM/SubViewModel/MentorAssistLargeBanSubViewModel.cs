@@ -4,7 +4,6 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Newtonsoft.Json;
 using Tutor.Foundation.Chat;
-using Tutor.Foundation.Extension;
 using Tutor.Foundation.Json;
 using Tutor.Foundation.Proto;
 using Tutor.Foundation.Proto.Extension;
@@ -82,19 +81,19 @@ namespace Tutor.Student.MVVM.SubViewModel
 
             switch (message.CommandType)
             {
-                case CommandType.BAN_SNAPSHOT:
+                case CommandType.LargeBanSnapshot:
                     OnBanSnapshot((BanSnapshotProto)proto);
                     break;
-                case CommandType.BAN:
+                case CommandType.LargeBan:
                     OnBan((BanProto)proto);
                     break;
-                case CommandType.UNBAN:
+                case CommandType.LargeUnBan:
                     OnUnBan((UnbanProto)proto);
                     break;
-                case CommandType.BAN_RESULT:
+                case CommandType.LargeBanResult:
                     OnBanResult((BanResultProto)proto);
                     break;
-                case CommandType.UNBAN_RESULT:
+                case CommandType.LargeUnBanResult:
                     OnUnBanResult((UnbanResultProto)proto);
                     break;
             }

@@ -110,7 +110,7 @@ namespace Tutor.Student.MVVM.SubViewModel
         {
             IExtensible proto = message.ProtoTuple.Proto;
             CommandType commandType = message.CommandType;
-            if (commandType == CommandType.MentorEnterResult)
+            if (commandType == CommandType.LargeMentorEnterResult)
             {
                 OnMentorEnterResult((MentorEnterResultProto) proto);
             }

@@ -154,8 +154,8 @@ namespace Tutor.Student.MVVM.SubViewModel
             KeynoteInfo = keynoteInfo;            
             if (KeynoteInfo == null || KeynoteInfo.PagesCopy.Count == 0)
             {
-                LiveInitIndicator.Finish(LiveInitPhaseType.GetCurrentKeynote);
-                LiveInitIndicator.Finish(LiveInitPhaseType.DownloadKeynoteFile);
+                LiveInitIndicator.Finish(LiveInitPhaseType.Live);
+                LiveInitIndicator.Finish(LiveInitPhaseType.Live);
                 LiveInitIndicator.Cleanup();
                 _loadingService.HideLoading();                
                 return;
@@ -182,8 +182,8 @@ namespace Tutor.Student.MVVM.SubViewModel
             }
 
             //课件加载优化 - 进度指示
-            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.GetCurrentKeynote, "当前课件...");
-            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.DownloadKeynoteFile, "获取课件...");
+            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "当前课件...");
+            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "获取课件...");
             RealTimeLogger.LogEvent("/debug/startGetCurrentKeynote", new Dictionary<string, string>() { { "pageId", currentPageId.ToString() } });
 
             ShowPage(currentPageId);
@@ -264,11 +264,11 @@ namespace Tutor.Student.MVVM.SubViewModel
             IsPageDowngrade = _isPageDowngradeCache;
 
             //课件加载优化 - 进度指示
-            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.GetCurrentKeynote, "当前课件  ✓");
-            LiveInitIndicator.Finish(LiveInitPhaseType.GetCurrentKeynote);
+            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "当前课件  ✓");
+            LiveInitIndicator.Finish(LiveInitPhaseType.Live);
             
-            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.DownloadKeynoteFile, "当前课件  ✓");
-            LiveInitIndicator.Finish(LiveInitPhaseType.DownloadKeynoteFile);
+            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "当前课件  ✓");
+            LiveInitIndicator.Finish(LiveInitPhaseType.Live);
             
             LiveInitIndicator.Cleanup();
         }
@@ -309,34 +309,34 @@ namespace Tutor.Student.MVVM.SubViewModel
             var data = message.ProtoTuple.Proto;
             switch (message.CommandType)
             {
-                case CommandType.StudentEnterResult:
+                case CommandType.LargeStudentEnterResult:
                     //http server下发
                     OnStudentEnterResult((StudentEnterResultProto)data);
                     break;
                 case CommandType.SmallStudentEnterResult:
                     OnStudentEnterResult((Tutor.Foundation.Proto.SmallProto.StudentEnterResultProto)data);
                     break;
-                case CommandType.MentorEnterResult:
+                case CommandType.LargeMentorEnterResult:
                     OnMentorEnterResult((MentorEnterResultProto)data);
                     break;
-                case CommandType.RoomInfo:
+                case CommandType.LargeRoomInfo:
                     OnRoomInfo((RoomInfoProto)data);
                     break;
                 case CommandType.SmallRoomInfo:
                     OnRoomInfo((Tutor.Foundation.Proto.SmallProto.RoomInfoProto)data);
                     break;
-                case CommandType.PageState:
+                case CommandType.LargePageState:
                     //handle downgrade data
                     OnPageStateDowngradeProto((data as PageStateProto)?.Downgrade);
-                    goto case CommandType.PageTo;
-                case CommandType.PageTo:
+                    goto case CommandType.LargePageTo;
+                case CommandType.LargePageTo:
                     if (!InQuiz)
                     {
                         OnPageTo((IPageToProto)data);
                     }
                     break;
-                case CommandType.InsertPageAfterReq:
-                case CommandType.InsertPageAfterNotification:
+                case CommandType.LargeInsertPageAfter:
+                case CommandType.SmallInsertPageAfter:
                     OnInsertPageAfter((IInsertPageAfterProto)data);
                     break;
                 case CommandType.SmallPageState:
@@ -347,10 +347,10 @@ namespace Tutor.Student.MVVM.SubViewModel
                         OnPageTo(pageInfo);
                         break;
                     }                    
-                case CommandType.KeynoteInfo:
+                case CommandType.LargeKeynoteInfo:
                     OnKeynoteInfo((KeynoteInfoProto)data);
                     break;
-                case CommandType.RoomSnapshot:
+                case CommandType.LargeRoomSnapshot:
                     OnRoomSnapshot((RoomSnapshotProto)data);
                     break;
                 case CommandType.SmallRoomSnapshot:
@@ -380,7 +380,7 @@ namespace Tutor.Student.MVVM.SubViewModel
                     }
                     var isWhitePage = (PageType)page.Type == PageType.WhitePage;
                     var filePath = string.Empty;
-                    PdfRenderStatusCode retCode = PdfRenderStatusCode.SUCCEED;
+                    PdfRenderStatusCode retCode = PdfRenderStatusCode.Success;
                     ImageSource result = null;
                     if (!isWhitePage)
                     {
@@ -405,7 +405,7 @@ namespace Tutor.Student.MVVM.SubViewModel
                     if (isWhitePage)
                     {
                         result = PdfDocumentRenderer.RenderWhitePage(false);
-                        retCode = PdfRenderStatusCode.SUCCEED;
+                        retCode = PdfRenderStatusCode.Success;
                     }
                     else
                     {

@@ -8,8 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using Tutor.Foundation.Agent;
-using Tutor.Foundation.API;
 using Tutor.Foundation.HTTP;
 using Tutor.Foundation.Interface;
 using Tutor.Foundation.Json;
@@ -22,7 +20,6 @@ using Tutor.Logic.Frog;
 using Tutor.Logic.ViewModel;
 using Tutor.Student.Agent;
 using Tutor.Student.MVVM.Interface;
-using Tutor.UI.UserControls;
 
 namespace Tutor.Student.MVVM.SubViewModel
 {
@@ -392,7 +389,7 @@ namespace Tutor.Student.MVVM.SubViewModel
             }
 
             ImageCacheManager.GetCachedImageUriAsync(
-                Logic.URL.UrlFactory.FormatPublicImageOssDownloadUrl(imageId),
+                Tutor.Logic.URL.UrlFactory.FormatPublicImageOssDownloadUrl(imageId),
                 200,
                 200,
                 cachedUrl =>
@@ -416,8 +413,7 @@ namespace Tutor.Student.MVVM.SubViewModel
                             Logger.CommonLogger.Warn(e);
                         }
                     });
-                }
-                );
+                }, null, 10);
         }
 
         private void AddReplayMarkNotifyOk()

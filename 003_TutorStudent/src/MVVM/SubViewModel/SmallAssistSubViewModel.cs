@@ -1,7 +1,7 @@
 using System.Linq;
 using Tutor.Foundation.Proto;
 using Tutor.Foundation.Proto.SmallProto;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Message;
 using Tutor.Logic.ViewModel;
 using Tutor.Student.Model;
@@ -41,28 +41,28 @@ namespace Tutor.Student.MVVM.SubViewModel
             var proto = message.ProtoTuple.Proto;
             switch ((CommandType) message.CommandType)
             {
-                case CommandType.CT_SmallClass_StudentEnterResult:
+                case CommandType.SmallStudentEnterResult:
                     OnStudentEnterResult((StudentEnterResultProto) proto);
                     break;
-                case CommandType.CT_SmallClass_RoomSnapshot:
+                case CommandType.SmallRoomSnapshot:
                     OnRoomSnapshot((RoomSnapshotProto) proto);
                     break;
-                case CommandType.CT_SmallClass_RoomInfo:
+                case CommandType.SmallRoomInfo:
                     OnRoomInfo((RoomInfoProto) proto);
                     break;
-                case CommandType.CT_SmallClass_Membership:
+                case CommandType.SmallMembership:
                     OnMemberShip((MembershipProto) proto);
                     break;
-                case CommandType.CT_SmallClass_StageInfo:
+                case CommandType.SmallStageInfo:
                     OnStageInfo((StageInfoProto) proto);
                     break;
-                case CommandType.CT_SmallClass_ActiveStage:
+                case CommandType.SmallActiveStage:
                     OnActiveStage((ActiveStageProto) proto);
                     break;
-                case CommandType.CT_SmallClass_UpdateStage:
+                case CommandType.SmallUpdateStage:
                     OnUpdateStage((UpdateStageProto) proto);
                     break;
-                case CommandType.CT_SmallClass_ServerNotify:
+                case CommandType.SmallServerNotify:
                     OnServerNotify((ServerNotifyProto) proto);
                     break;
             }
@@ -108,10 +108,10 @@ namespace Tutor.Student.MVVM.SubViewModel
             stageInfo.CurrentTime = proto.ActiveTime;
             switch (stage.Type)
             {
-                case StageType.T_MAIN:
+                case StageType.LESSON:
                     OnStartClass(proto.ActiveTime);
                     break;
-                case StageType.T_END:
+                case StageType.POSTCLASS:
                     OnEndClass(proto.ActiveTime);
                     break;
             }
@@ -144,7 +144,7 @@ namespace Tutor.Student.MVVM.SubViewModel
                 return;
             }
             string content;
-            if (proto.Type == ServerNotifyType.SNT_DESTROY)
+            if (proto.Type == ServerNotifyType.DESTROYROOMALERT)
             {
                 var minutes = proto.DestroyRoomWaitSpecified
                     ? proto.DestroyRoomWait / 60L / 1000L

@@ -3,19 +3,15 @@ using System.Linq;
 using System.Windows;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Ioc;
-using Tutor.Foundation.Log;
 using Tutor.Foundation.Proto;
 using Tutor.Foundation.Proto.SmallProto;
 using Tutor.Foundation.Service;
-using Tutor.Logic.Dispatcher;
 using Tutor.Logic.Frog;
 using Tutor.Logic.Live;
-using Tutor.Logic.Log;
 using Tutor.Logic.Message;
-using Tutor.Logic.Signal;
 using Tutor.Logic.ViewModel;
 using Tutor.Student.Agent;
-using Tutor.Student.Const.StudentFrog;
+using static Tutor.Student.Const.StudentFrog;
 using Tutor.Student.MVVM.Control;
 using Tutor.Student.MVVM.Model;
 using TutorEngineAdapter.sylafen;
@@ -139,7 +135,7 @@ namespace Tutor.Student.MVVM.SubViewModel
             get
             {
                 var padding = StudentVideoList.FirstOrDefault()?.SessionType ==
-                        StudentSessionType.Type1V1
+                        StudentSessionType.Video
                     ? new Thickness(12, 19, 12, 19)
                     : new Thickness(7, 7, 7, 7);
                 return padding;
@@ -179,16 +175,16 @@ namespace Tutor.Student.MVVM.SubViewModel
             var proto = message.ProtoTuple.Proto;
             switch (message.CommandType)
             {
-                case CommandType.StudentEnterRes:
+                case CommandType.SmallStudentEnterResult:
                     OnStudentEnterRoomResult((StudentEnterResultProto)proto);
                     break;
-                case CommandType.RoomMicState:
+                case CommandType.SmallRoomMicState:
                     OnRoomMicState((RoomMicStateProto)proto);
                     break;
-                case CommandType.StudentState:
+                case CommandType.SmallStudentState:
                     OnStudentState((StudentStateProto)proto);
                     break;
-                case CommandType.RoomSnapshot:
+                case CommandType.SmallRoomSnapshot:
                     OnRoomSnapshot((RoomSnapshotProto)proto);
                     break;
             }
@@ -428,7 +424,7 @@ namespace Tutor.Student.MVVM.SubViewModel
             else
             {
                 MicAreaVisibility = Visibility.Visible;
-                if (StudentVideoList.FirstOrDefault()?.SessionType == StudentSessionType.Type1V1)
+                if (StudentVideoList.FirstOrDefault()?.SessionType == StudentSessionType.Video)
                 {
                     ToggleMicButtonMargin = new Thickness(0, 0, 0, 68);
                 }

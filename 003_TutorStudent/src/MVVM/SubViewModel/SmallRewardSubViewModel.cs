@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using GalaSoft.MvvmLight.Command;
 using ProtoBuf;
-using Tutor.Foundation.Extensions;
 using Tutor.Foundation.Interface;
 using Tutor.Foundation.Json;
 using Tutor.Foundation.Proto;
@@ -14,8 +13,6 @@ using Tutor.Logic.Message;
 using Tutor.Logic.ViewModel;
 using Tutor.Student.Model;
 using Tutor.Student.MVVM.Model;
-using Tutor.UI.Operation;
-using Tutor.UI.UserService;
 
 namespace Tutor.Student.MVVM.SubViewModel
 {
@@ -80,19 +77,19 @@ namespace Tutor.Student.MVVM.SubViewModel
 
             switch (message.CommandType)
             {
-                case CommandType.StudentEnterResult:
+                case CommandType.SmallStudentEnterResult:
                     OnStudentEnterResult((StudentEnterResultProto)proto);
                     break;
-                case CommandType.RoomInfo:
+                case CommandType.SmallRoomInfo:
                     OnRoomInfo((RoomInfoProto)proto);
                     break;
-                case CommandType.RoomSnapshot:
+                case CommandType.SmallRoomSnapshot:
                     OnRoomSnapshot((RoomSnapshotProto)proto);
                     break;
                 case CommandType.UserRewardUpdated:
                     OnUserRewardUpdated((UserRewardUpdatedProto)proto);
                     break;
-                case CommandType.RewardState:
+                case CommandType.SmallRewardState:
                     OnRewardState((RewardStateProto)proto);
                     break;
             }

@@ -8,7 +8,7 @@ using Tutor.Foundation.Proto.SmallProto;
 using Tutor.Foundation.Service;
 using Tutor.Foundation.Thread;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Message;
 using Tutor.Logic.Live;
 using Tutor.Logic.ViewModel;
@@ -61,7 +61,7 @@ namespace Tutor.Student.MVVM.SubViewModel
         {
             switch (message.MessageType)
             {
-                case ReplayPlayerMessageType.SeekStart:
+                case ReplayPlayerMessageType.SeekStarted:
                     RolePlayItemsInSeeking();
                     break;
                 case ReplayPlayerMessageType.SeekFinished:
@@ -80,7 +80,7 @@ namespace Tutor.Student.MVVM.SubViewModel
         {
             switch (message.Type)
             {
-                case EngineMessageType.CaptureDeviceChanged:
+                case EngineMessageType.VideoInputDeviceChanged:
                     if (_isReplay) break;
                     EngineLoop.RunInLoop(() =>
                                              {
@@ -100,7 +100,7 @@ namespace Tutor.Student.MVVM.SubViewModel
                                                  }
                                              });
                     break;
-                case EngineMessageType.RecordDeviceChanged:
+                case EngineMessageType.AudioInputDeviceChanged:
                     if (_isReplay) break;
                     EngineLoop.RunInLoop(() =>
                                              {
@@ -115,7 +115,7 @@ namespace Tutor.Student.MVVM.SubViewModel
                                                  }
                                              });
                     break;
-                case EngineMessageType.EngineRresent:
+                case EngineMessageType.EngineConnected:
                     if (_isReplay) break;
                     EngineLoop.RunInLoop(() =>
                                              {
@@ -138,19 +138,19 @@ namespace Tutor.Student.MVVM.SubViewModel
             var proto = message.ProtoTuple.Proto;
             switch (message.CommandType)
             {
-                case CommandType.Command_Room_Snapshot:
+                case CommandType.SmallRoomSnapshot:
                     OnRoomSnapshot((RoomSnapshotProto)proto);
                     break;
-                case CommandType.Command_Room_Small_StudentEnterResult:
+                case CommandType.SmallStudentEnterResult:
                     OnStudentEnterResult((StudentEnterResultProto)proto);
                     break;
-                case CommandType.Command_Room_Small_RoomInfo:
+                case CommandType.SmallRoomInfo:
                     OnRoomInfo((RoomInfoProto)proto);
                     break;
-                case CommandType.Command_Room_Small_PageState:
+                case CommandType.SmallPageState:
                     OnPageState((PageStateProto)proto);
                     break;
-                case CommandType.Command_Room_Small_RolePlayState:
+                case CommandType.SmallRolePlayState:
                     OnRolePlayState((RolePlayStateProto)proto);
                     break;
             }

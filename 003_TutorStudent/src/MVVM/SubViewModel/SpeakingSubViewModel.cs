@@ -9,7 +9,6 @@ using Tutor.EngineWrapper;
 using Tutor.Foundation.File.Simple;
 using Tutor.Foundation.Interface;
 using Tutor.Foundation.Json;
-using Tutor.Foundation.Manager;
 using Tutor.Foundation.Proto;
 using Tutor.Foundation.Proto.CommonProto;
 using Tutor.Foundation.Proto.Interface;
@@ -19,8 +18,6 @@ using Tutor.Foundation.Service;
 using Tutor.Foundation.Util;
 using Tutor.Logic.API;
 using Tutor.Logic.API.Base;
-using Tutor.Logic.Constant;
-using Tutor.Logic.CountManager;
 using Tutor.Logic.Live;
 using Tutor.Logic.Message;
 using Tutor.Logic.RealTimeLog;
@@ -29,6 +26,7 @@ using Tutor.Student.Audio;
 using Tutor.Student.MVVM.Interface;
 using CommonProto = Tutor.Foundation.Proto.CommonProto;
 
+using EngineManager = Tutor.Logic.Live.EngineManager;
 namespace Tutor.Student.MVVM.SubViewModel
 {
     public class SpeakingSubViewModel : TutorViewModelBase, IProtoMessageHandler, IReplayPlayerMessageHandler, IEngineMessageHandler
@@ -241,7 +239,7 @@ namespace Tutor.Student.MVVM.SubViewModel
                             return;
                         }
                         LarkDelegates.SendEntry("speaking/OnRequestSpeakingScoreFail", new Dictionary<string, string> { { "cardId", cardIdCopy.ToString() } }, null, LarkLogLevel.Error);
-                        _messageBoxService.ShowMessageBox("发现未知错误，请重连教室", "", "", "", null, ReconnectAction, TutorMessageBoxType.Notice, TutorMessageBoxPriority.High);
+                        _messageBoxService.ShowMessageBox("发现未知错误，请重连教室", "", "", "", null, ReconnectAction, TutorMessageBoxType.Ok, TutorMessageBoxPriority.High);
                     }
                 }
             };
@@ -269,28 +267,28 @@ namespace Tutor.Student.MVVM.SubViewModel
 
             switch (message.CommandType)
             {
-                case CommandType.StudentEnterResultV2:
-                case CommandType.StudentEnterResult:
+                case CommandType.SmallStudentEnterResult:
+                case CommandType.LargeStudentEnterResult:
                     OnStudentEnterResult(message.ProtoTuple.Proto as IStudentEnterResultProto);
                     break;
-                case CommandType.MentorEnterResult:
+                case CommandType.LargeMentorEnterResult:
                     OnMentorEnterResult(message.ProtoTuple.Proto as MentorEnterResultProto);
                     break;
-                case CommandType.RoomInfo:
-                case CommandType.RoomInfoV2:
+                case CommandType.LargeRoomInfo:
+                case CommandType.SmallRoomInfo:
                     OnRoomInfo(message.ProtoTuple.Proto as IRoomInfoProto);
                     break;
-                case CommandType.PageState:
-                case CommandType.PageStateV2:
+                case CommandType.LargePageState:
+                case CommandType.SmallPageState:
                     OnPageState(message.ProtoTuple.Proto as IPageStateProto);
                     break;
                 case CommandType.SpeakingState:
                     OnSpeakingState(message.ProtoTuple.Proto as SpeakingStateProto);
                     break;
-                case CommandType.RoomSnapshot:
+                case CommandType.LargeRoomSnapshot:
                     OnRoomSnapshot(message.ProtoTuple.Proto as RoomSnapshotProto);
                     break;
-                case CommandType.RoomSnapshotV2:
+                case CommandType.SmallRoomSnapshot:
                     OnRoomSnapshot(message.ProtoTuple.Proto as Tutor.Foundation.Proto.SmallProto.RoomSnapshotProto);
                     break;
             }
@@ -355,7 +353,7 @@ namespace Tutor.Student.MVVM.SubViewModel
             Tutor.Foundation.Proto.Interface.ISpeakingSection speakingSection = (ISpeakingSection)_keynoteAware.CurrentSection;
             if (_userRoleService.IsMentor)
             {
-                SpeakingShowed = proto.Status == CommonProto.SpeakingCardStatus.Started || proto.Status == CommonProto.SpeakingCardStatus.Evaluating;
+                SpeakingShowed = proto.Status == CommonProto.SpeakingCardStatus.Started || proto.Status == CommonProto.SpeakingCardStatus.Started;
                 SpeakingText = speakingSection?.SpeakingText;
                 return;
             }
@@ -365,7 +363,7 @@ namespace Tutor.Student.MVVM.SubViewModel
                 return;
             }
             _speakingState = proto;
-            SpeakingShowed = proto.Status == CommonProto.SpeakingCardStatus.Started || proto.Status == CommonProto.SpeakingCardStatus.Evaluating;
+            SpeakingShowed = proto.Status == CommonProto.SpeakingCardStatus.Started || proto.Status == CommonProto.SpeakingCardStatus.Started;
 
             if (speakingSection is null)
             {
@@ -380,7 +378,7 @@ namespace Tutor.Student.MVVM.SubViewModel
             }
             SpeakingText = speakingSection.SpeakingText;
             TipVoicePlayEnd = false;
-            if (proto.Status == CommonProto.SpeakingCardStatus.Evaluating)
+            if (proto.Status == CommonProto.SpeakingCardStatus.Started)
             {
                 RequestSpeakingScore();
                 return;
@@ -394,7 +392,7 @@ namespace Tutor.Student.MVVM.SubViewModel
                 return;
             }
 
-            if (proto.Status == CommonProto.SpeakingCardStatus.Stopped || proto.Status == CommonProto.SpeakingCardStatus.NotStarted)
+            if (proto.Status == CommonProto.SpeakingCardStatus.Ended || proto.Status == CommonProto.SpeakingCardStatus.Showed)
             {
                 StopRecord(false);
             }
@@ -406,7 +404,7 @@ namespace Tutor.Student.MVVM.SubViewModel
             {
                 return;
             }
-            SpeakingShowed = proto.Status == CommonProto.SpeakingCardStatus.Started || proto.Status == CommonProto.SpeakingCardStatus.Evaluating;
+            SpeakingShowed = proto.Status == CommonProto.SpeakingCardStatus.Started || proto.Status == CommonProto.SpeakingCardStatus.Started;
             SpeakingText = speakingSection.SpeakingText;
 
             if (_preSectionId != speakingSection.Id && SpeakingText != null && SpeakingShowed)
@@ -458,7 +456,7 @@ namespace Tutor.Student.MVVM.SubViewModel
         {
             UIHelper.RunInUIThread(() =>
             {
-                if (_speakingEvaluator?.CardId != _speakingCardId || _speakingState.Status != SpeakingCardStatus.Evaluating)
+                if (_speakingEvaluator?.CardId != _speakingCardId || _speakingState.Status != SpeakingCardStatus.Started)
                 {
                     return;
                 }
@@ -478,20 +476,20 @@ namespace Tutor.Student.MVVM.SubViewModel
                 long? speakingCardId = _speakingEvaluator?.CardId;
                 _speakingEvaluator = null;
 
-                if (speakingCardId != _speakingCardId || _speakingState.Status == SpeakingCardStatus.NotStarted || _speakingState.Status == SpeakingCardStatus.Stopped)
+                if (speakingCardId != _speakingCardId || _speakingState.Status == SpeakingCardStatus.Showed || _speakingState.Status == SpeakingCardStatus.Ended)
                 {
                     LarkDelegates.SendEntry("speaking/YieldEvaluate", new Dictionary<string, string> { { "cardId", speakingCardId.ToString() } });
                     return;
                 }
 
                 _messageBoxService.ShowMessageBox(
-                    text: "跟读录音上传失败，请重读",
-                    submitText: "",
-                    cancelText: "",
-                    submitButtonAction: null,
-                    cancelButtonAction: () =>
+                    content: "跟读录音上传失败，请重读",
+                    leftBtnContent: "",
+                    rightBtnContent: "",
+                    leftBtnAction: null,
+                    rightBtnAction: () =>
                     {
-                        if (speakingCardId != _speakingCardId || _speakingState.Status != SpeakingCardStatus.Evaluating || !IsSpeaking || IsUploading)
+                        if (speakingCardId != _speakingCardId || _speakingState.Status != SpeakingCardStatus.Started || !IsSpeaking || IsUploading)
                         {
                             LarkDelegates.SendEntry("speaking/YieldEvaluate", new Dictionary<string, string> { { "cardId", speakingCardId.ToString() } });
                             return;
@@ -499,7 +497,7 @@ namespace Tutor.Student.MVVM.SubViewModel
                         IsSpeaking = false;
                         StartSpeaking();
                     },
-                    type: TutorMessageBoxType.Notice,
+                    type: TutorMessageBoxType.Ok,
                     priority: TutorMessageBoxPriority.High);
             });
         }
@@ -531,7 +529,7 @@ namespace Tutor.Student.MVVM.SubViewModel
             {
                 IsSpeaking = false;
                 _speakingEvaluator = null;
-                _messageBoxService.ShowMessageBox("录音初始化失败，请检查麦克风设备", type: TutorMessageBoxType.Notice, priority: TutorMessageBoxPriority.High);
+                _messageBoxService.ShowMessageBox("录音初始化失败，请检查麦克风设备", type: TutorMessageBoxType.Ok, priority: TutorMessageBoxPriority.High);
             });
         }
 
@@ -563,7 +561,7 @@ namespace Tutor.Student.MVVM.SubViewModel
             if (_speakingCardId == speakingScore.SpeakingCardId)
             {
                 IsSpeaking = false;
-                if (_speakingState.Status != SpeakingCardStatus.Evaluating)
+                if (_speakingState.Status != SpeakingCardStatus.Started)
                 {
                     return;
                 }
@@ -589,7 +587,7 @@ namespace Tutor.Student.MVVM.SubViewModel
             Logger.CommonLogger.Error($"speaking submit score failed. {msg}");
             IsUploading = false;
 
-            if (cardId != _speakingCardId || _speakingState.Status == SpeakingCardStatus.NotStarted || _speakingState.Status == SpeakingCardStatus.Stopped)
+            if (cardId != _speakingCardId || _speakingState.Status == SpeakingCardStatus.Showed || _speakingState.Status == SpeakingCardStatus.Ended)
             {
                 LarkDelegates.SendEntry("speaking/YieldSubmitScore", new Dictionary<string, string> { { "cardId", cardId.ToString() } });
                 return;
@@ -601,13 +599,13 @@ namespace Tutor.Student.MVVM.SubViewModel
             }
 
             _messageBoxService.ShowMessageBox(
-                text: "跟读录音上传失败，请重读",
-                submitText: "",
-                cancelText: "",
-                submitButtonAction: null,
-                cancelButtonAction: () =>
+                content: "跟读录音上传失败，请重读",
+                leftBtnContent: "",
+                rightBtnContent: "",
+                leftBtnAction: null,
+                rightBtnAction: () =>
                 {
-                    if (cardId != _speakingCardId || _speakingState.Status != SpeakingCardStatus.Evaluating || !IsSpeaking || IsUploading)
+                    if (cardId != _speakingCardId || _speakingState.Status != SpeakingCardStatus.Started || !IsSpeaking || IsUploading)
                     {
                         LarkDelegates.SendEntry("speaking/YieldSubmitScore", new Dictionary<string, string> { { "cardId", cardId.ToString() } });
                         return;
@@ -615,7 +613,7 @@ namespace Tutor.Student.MVVM.SubViewModel
                     IsSpeaking = false;
                     StartSpeaking();
                 },
-                type: TutorMessageBoxType.Notice,
+                type: TutorMessageBoxType.Ok,
                 priority: TutorMessageBoxPriority.High);
         }
 

@@ -10,32 +10,19 @@ using Tutor.Foundation.Proto.Interface;
 using Tutor.Foundation.Proto.SmallProto;
 using Tutor.Foundation.Service;
 using Tutor.Foundation.Util;
-using Tutor.Logic.Conn;
-using Tutor.Logic.Helper;
-using Tutor.Logic.Json;
-using Tutor.Logic.Logger;
 using Tutor.Logic.Message;
-using Tutor.Logic.Utils;
 using Tutor.Logic.Live;
 using Tutor.Logic.ViewModel;
-using Tutor.Logic.Rectify;
-using Tutor.Student.Event;
 using Tutor.Student.Model;
 using Brush = System.Drawing.Brush;
 using System.Windows.Media;
 using System.Timers;
-using Tutor.Foundation.ApplicationBase;
-using Tutor.Logic.WindowManager;
-using Tutor.Student.Resource;
 using Tutor.Student.MVVM.Interface;
 using Tutor.Student.MVVM.Model;
-using Tutor.Logic.Attribute;
 using GalaSoft.MvvmLight.Command;
-using Tutor.Logic.Command;
-using Tutor.Foundation.Player.Message;
 using Tutor.Foundation.Proto.LargeProto;
-using Tutor.Student.Helper;
 
+using ActiveStageProto = Tutor.Foundation.Proto.SmallProto.ActiveStageProto;
 namespace Tutor.Student.MVVM.SubViewModel
 {
     public class StatusSubViewModel : TutorViewModelBase<IRoomPageModel>, IProtoMessageHandler, IClassStatusAware, IReplayPlayerMessageHandler, IEngineMessageHandler
@@ -284,7 +271,7 @@ namespace Tutor.Student.MVVM.SubViewModel
         {
             switch (message.MessageType)
             {
-                case ReplayPlayerMessageType.Init:
+                case ReplayPlayerMessageType.InitializeFinished:
                     OnReplayPlayerInit();
                     break;
                 case ReplayPlayerMessageType.SeekFinished:
@@ -514,10 +501,10 @@ namespace Tutor.Student.MVVM.SubViewModel
 
             switch (stage.Type)
             {
-                case StageType.Courseware:
+                case StageType.LESSON:
                     OnStartClass();
                     break;
-                case StageType.End:
+                case StageType.POSTCLASS:
                     OnEndClass();
                     break;
             }
@@ -584,7 +571,7 @@ namespace Tutor.Student.MVVM.SubViewModel
         {
             switch (message.Type)
             {
-                case EngineMessageType.Connected:
+                case EngineMessageType.EngineConnected:
                     OnEngineConnected();
                     break;
             }
@@ -614,52 +601,52 @@ namespace Tutor.Student.MVVM.SubViewModel
             var proto = message.ProtoTuple.Proto;
             switch (message.CommandType)
             {
-                case CommandType.StudentEnterResultNotify:
+                case CommandType.LargeStudentEnterResult:
                     OnStudentEnterResult((Tutor.Foundation.Proto.LargeProto.StudentEnterResultProto)proto);
                     break;
-                case CommandType.StudentEnterResultNotifySmall:
+                case CommandType.SmallStudentEnterResult:
                     OnStudentEnterResult((Tutor.Foundation.Proto.SmallProto.StudentEnterResultProto)proto);
                     break;
-                case CommandType.MentorEnterResultNotify:
+                case CommandType.LargeMentorEnterResult:
                     OnMentorEnterResult((MentorEnterResultProto)proto);
                     break;
-                case CommandType.RoomInfoNotify:
+                case CommandType.LargeRoomInfo:
                     OnRoomInfo((Tutor.Foundation.Proto.LargeProto.RoomInfoProto)proto);
                     break;
-                case CommandType.RoomInfoNotifySmall:
+                case CommandType.SmallRoomInfo:
                     OnRoomInfo((Tutor.Foundation.Proto.SmallProto.RoomInfoProto)proto);
                     break;
-                case CommandType.MembershipNotify:
-                case CommandType.MembershipNotifySmall:
+                case CommandType.LargeMemberShip:
+                case CommandType.SmallMembership:
                     OnMemberShip((IMembershipProto)proto);
                     break;
-                case CommandType.TeamInfoNotify:
+                case CommandType.LargeTeamInfo:
                     OnTeamInfo((TeamInfoProto)proto);
                     break;
-                case CommandType.AllBanNotify:
+                case CommandType.LargeAllBan:
                     OnAllBan((AllBanProto)proto);
                     break;
-                case CommandType.BanNotify:
-                case CommandType.BanNotifySmall:
+                case CommandType.LargeBan:
+                case CommandType.SmallBan:
                     OnBan((IBanProto) proto);
                     break;
-                case CommandType.UnBanNotify:
-                case CommandType.UnBanNotifySmall:
+                case CommandType.LargeUnBan:
+                case CommandType.SmallUnban:
                     OnUnBan((IUnbanProto) proto);
                     break;
-                case CommandType.RoomSnapshotNotify:
+                case CommandType.LargeRoomSnapshot:
                     OnRoomSnapshot((Tutor.Foundation.Proto.LargeProto.RoomSnapshotProto)proto);
                     break;
-                case CommandType.RoomSnapshotNotifySmall:
+                case CommandType.SmallRoomSnapshot:
                      OnRoomSnapshot((Tutor.Foundation.Proto.SmallProto.RoomSnapshotProto)proto);
                     break;
-                case CommandType.StartClassNotify:
+                case CommandType.LargeStartClass:
                     OnStartClass();
                     break;
-                case CommandType.EndClassNotify:
+                case CommandType.LargeEndClass:
                     OnEndClass();
                     break;
-                case CommandType.ActiveStageNotifySmall:
+                case CommandType.SmallActiveStage:
                     OnActiveStage((ActiveStageProto) proto);
                     break;
             }

@@ -220,7 +220,7 @@ namespace Tutor.Student.MVVM.SubViewModel
             var type = message.CommandType;
             switch (type)
             {
-                case CommandType.STUDENT_ENTER_RESULT:
+                case CommandType.LargeStudentEnterResult:
                     OnStudentEnterResult((StudentEnterResultProto)proto);
                     break;
             }
@@ -348,7 +348,7 @@ namespace Tutor.Student.MVVM.SubViewModel
         /// <summary>
         /// 按班级全部累计积分
         /// </summary>
-        public List<AssistRankCellViewModel> RankListToVm(TeamScoreRankListVo list)
+        public List<AssistRankCellViewModel> RankListToVm(EpisodeTeamScoreRankListVo list)
         {
             return list.Items?.Select(item =>
             {

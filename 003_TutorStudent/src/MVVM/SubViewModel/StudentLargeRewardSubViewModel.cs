@@ -54,10 +54,10 @@ namespace Tutor.Student.MVVM.SubViewModel
             var proto = message.ProtoTuple.Proto;
             switch ((CommandType) message.CommandType)
             {
-                case CommandType.CT_StudentEnterResult:
+                case CommandType.LargeStudentEnterResult:
                     OnStudentEnterResult((StudentEnterResultProto) proto);
                     break;
-                case CommandType.CT_UserRewardUpdated:
+                case CommandType.UserRewardUpdated:
                     OnUserRewardUpdated((UserRewardUpdatedProto) proto);
                     break;
             }

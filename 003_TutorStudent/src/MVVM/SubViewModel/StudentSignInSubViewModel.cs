@@ -13,7 +13,6 @@ using Tutor.Logic.URL;
 using Tutor.Logic.ViewModel;
 using Tutor.Student.MVVM.Model;
 using Tutor.Student.Model;
-using Tutor.UI.Core.ViewModel;
 
 namespace Tutor.Student.MVVM.SubViewModel
 {
@@ -160,18 +159,18 @@ namespace Tutor.Student.MVVM.SubViewModel
             var proto = message.ProtoTuple.Proto;
             switch (message.CommandType)
             {
-                case CommandType.R_EnterRoom:
-                case CommandType.NEnterRoom:
+                case CommandType.LargeStudentEnterResult:
+                case CommandType.SmallStudentEnterResult:
                     OnStudentEnterResult((IStudentEnterResultProto)proto);
                     break;
-                case CommandType.R_RoomInfo:
-                case CommandType.RoomInfo:
+                case CommandType.LargeRoomInfo:
+                case CommandType.SmallRoomInfo:
                     OnRoomInfo((IRoomInfoProto)proto);
                     break;
-                case CommandType.SIGN_IN_STATE:
+                case CommandType.SignInState:
                     OnSignInStateProto((SignInStateProto)proto);
                     break;
-                case CommandType.TEAM_SIGN_IN:
+                case CommandType.TeamSignInUpdated:
                     OnTeamSignInUpdated();
                     break;
             }
@@ -215,26 +214,26 @@ namespace Tutor.Student.MVVM.SubViewModel
                 var state = (SignInState)proto.State;
                 switch (state)
                 {
-                    case SignInState.SIGN_IN_INVALID:
+                    case SignInState.Init:
                         ShowMask = false;
                         break;
-                    case SignInState.SIGN_IN_STARTED:
+                    case SignInState.Ing:
                         ShowMask = true;
                         RefreshSignInState();
                         break;
-                    case SignInState.SIGN_IN_COUNTING_STARTED:
+                    case SignInState.ShowRank:
                         ShowMask = true;
 
                         SignInStateSettled = true;
-                        RefreshSignInRank(_prevState == SignInState.SIGN_IN_STARTED);
+                        RefreshSignInRank(_prevState == SignInState.Ing);
                         break;
-                    case SignInState.SIGN_IN_STOPPED:
+                    case SignInState.NoRank:
                         ShowMask = true;
 
                         SignInStateSettled = true;
                         RefreshSignInState();
                         break;
-                    case SignInState.SIGN_IN_RESET:
+                    case SignInState.End:
                         ShowMask = false;
                         break;
                 }

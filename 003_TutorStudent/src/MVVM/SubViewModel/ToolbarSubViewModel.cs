@@ -26,7 +26,7 @@ namespace Tutor.Student.MVVM.SubViewModel
                     // The canvas pen is changed first. The state is then mirrored so the toolbar
                     // binding shows the selected pen.
                     ParentViewModel.GetProvider<MVVM.Interface.ICanvasProvider>().SetRedPen();
-                    CurrentPenType = PenType.RED_PEN;
+                    CurrentPenType = PenType.Red;
                 }));
             }
         }
@@ -42,7 +42,7 @@ namespace Tutor.Student.MVVM.SubViewModel
                 return _setBluePenCommand ?? (_setBluePenCommand = new GalaSoft.MvvmLight.Command.RelayCommand(() =>
                 {
                     ParentViewModel.GetProvider<MVVM.Interface.ICanvasProvider>().SetBluePen();
-                    CurrentPenType = PenType.BLUE_PEN;
+                    CurrentPenType = PenType.Blue;
                 }));
             }
         }
@@ -50,7 +50,7 @@ namespace Tutor.Student.MVVM.SubViewModel
         /// <summary>
         /// Blue is the initial pen, so the toolbar starts with blue selected.
         /// </summary>
-        private PenType _penType = PenType.BLUE_PEN;
+        private PenType _penType = PenType.Blue;
         public PenType CurrentPenType
         {
             get

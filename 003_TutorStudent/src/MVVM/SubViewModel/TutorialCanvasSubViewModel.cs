@@ -10,13 +10,13 @@ using Tutor.Foundation.Proto.Interface;
 using Tutor.Foundation.Proto.TutorProto;
 using Tutor.Foundation.Service;
 using Tutor.Foundation.Stroke;
-using Tutor.Foundation.WPF.Extensions;
 using Tutor.Logic.Live;
 using Tutor.Logic.Message;
 using Tutor.Logic.ViewModel;
 using Tutor.Student.Model;
 using Tutor.Student.MVVM.Model;
 
+using PointProto = Tutor.Foundation.Proto.CommonProto.PointProto;
 namespace Tutor.Student.MVVM.SubViewModel
 {
     public class TutorialCanvasSubViewModel : TutorViewModelBase<TutorialRoomPageModel>,
@@ -104,9 +104,9 @@ namespace Tutor.Student.MVVM.SubViewModel
                             Y = (float) (p.Y / _canvasHeight)
                         }).ToList();
 
-                        engineStorke.StrokeType = StrokeType.Pen;
+                        engineStorke.StrokeType = (int)StrokeType.Pen;
                         engineStorke.PenPoint = points;
-                        engineStorke.PenType = PenType.Student;
+                        engineStorke.PenType = (int)PenType.Student;
                         engineStorke.UserId = _userInfoService.User.Id;
 
                         engineStorke.CurrentPageId = model.CurrentPageId;
@@ -179,11 +179,11 @@ namespace Tutor.Student.MVVM.SubViewModel
 
             switch (command)
             {
-                case CommandType.ProjRoomInfo:
-                case CommandType.ProjSyncRoomInfo:
+                case CommandType.RoomInfo:
+                case CommandType.TutorRoomSnapshot:
                     OnRoomInfo();
                     break;
-                case CommandType.ProjSendStroke:
+                case CommandType.Stroke:
                     OnStroke((StrokeProto) proto);
                     break;
             }

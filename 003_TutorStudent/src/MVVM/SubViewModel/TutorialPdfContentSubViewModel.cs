@@ -14,6 +14,7 @@ using Tutor.Logic.Pdf;
 using Tutor.Logic.ViewModel;
 using Tutor.Student.Model;
 
+using TutorProto = Tutor.Foundation.Proto.TutorProto;
 namespace Tutor.Student.MVVM.SubViewModel
 {
     public class TutorialPdfContentSubViewModel : TutorViewModelBase<TutorialRoomPageModel>, IProtoMessageHandler
@@ -59,8 +60,8 @@ namespace Tutor.Student.MVVM.SubViewModel
             #region NoKeynotes
             if (keynoteInfo == null || keynoteInfo.PagesCopy.Count == 0)
             {
-                LiveInitIndicator.Finish(LiveInitPhaseType.CurrentKeynote);
-                LiveInitIndicator.Finish(LiveInitPhaseType.DownloadKeynote);
+                LiveInitIndicator.Finish(LiveInitPhaseType.Live);
+                LiveInitIndicator.Finish(LiveInitPhaseType.Live);
                 LiveInitIndicator.Cleanup();
                 _loadingService.HideLoading();
                 return;
@@ -68,8 +69,8 @@ namespace Tutor.Student.MVVM.SubViewModel
             #endregion
 
             _keynoteAgent.DownloadKeynoteWithKeynoteInfo(keynoteInfo);
-            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.CurrentKeynote, "当前课件...");
-            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.DownloadKeynote, "获取课件...");
+            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "当前课件...");
+            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "获取课件...");
             ShowPage(currentPageId);
         }
 
@@ -114,10 +115,10 @@ namespace Tutor.Student.MVVM.SubViewModel
                     case (int)PageType.Video:
                         {
                             PdfContent = PdfDocumentRenderer.RenderWhitePage(true);
-                            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.CurrentKeynote, "当前课件  ✓");
-                            LiveInitIndicator.Finish(LiveInitPhaseType.CurrentKeynote);
-                            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.DownloadKeynote, "当前课件  ✓");
-                            LiveInitIndicator.Finish(LiveInitPhaseType.DownloadKeynote);
+                            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "当前课件  ✓");
+                            LiveInitIndicator.Finish(LiveInitPhaseType.Live);
+                            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "当前课件  ✓");
+                            LiveInitIndicator.Finish(LiveInitPhaseType.Live);
                             LiveInitIndicator.Cleanup();
                         }
                         break;
@@ -125,10 +126,10 @@ namespace Tutor.Student.MVVM.SubViewModel
                         {
                             PdfRenderStatusCode status;
                             PdfContent = PdfDocumentRenderer.RenderPage(_pdfFilename, value, _pdfResourceId, KeynoteAreaWidth, KeynoteAreaHeight, out status);
-                            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.CurrentKeynote, "当前课件  ✓");
-                            LiveInitIndicator.Finish(LiveInitPhaseType.CurrentKeynote);
-                            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.DownloadKeynote, "当前课件  ✓");
-                            LiveInitIndicator.Finish(LiveInitPhaseType.DownloadKeynote);
+                            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "当前课件  ✓");
+                            LiveInitIndicator.Finish(LiveInitPhaseType.Live);
+                            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "当前课件  ✓");
+                            LiveInitIndicator.Finish(LiveInitPhaseType.Live);
                             LiveInitIndicator.Cleanup();
                         }
                         break;

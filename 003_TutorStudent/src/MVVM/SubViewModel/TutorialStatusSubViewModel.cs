@@ -147,7 +147,7 @@ namespace Tutor.Student.MVVM.SubViewModel
             var messageType = message.MessageType;
             switch (messageType)
             {
-                case ReplayPlayerMessageType.LoadAllFinished:
+                case ReplayPlayerMessageType.InitializeFinished:
                     OnReplayPlayerInit();
                     break;
             }

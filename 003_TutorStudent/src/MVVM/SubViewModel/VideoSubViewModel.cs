@@ -5,11 +5,9 @@ using GalaSoft.MvvmLight.Ioc;
 using ProtoBuf;
 using Tutor.Foundation.Proto;
 using Tutor.Foundation.Proto.CommonProto;
-using Tutor.UI.UserControls.Controls;
 using Tutor.Student.MVVM.Interface;
 using Tutor.Student.MVVM.Model;
 using Tutor.EngineWrapper;
-using Tutor.Foundation.Lib;
 using Tutor.Foundation.Proto.Interface;
 using Tutor.Foundation.Proto.LargeProto;
 using Tutor.Foundation.Service;
@@ -19,7 +17,6 @@ using Tutor.Logic.ViewModel;
 using Tutor.Logic.Live;
 using Tutor.Logic.Message;
 using Tutor.Logic.RealTimeLog;
-using Tutor.UI.UserControls.Windows;
 using TutorEngineAdapter.sylafen;
 using Xceed.Wpf.Toolkit;
 using ServiceIdentifier = Tutor.Student.Const.ServiceIdentifier;
@@ -28,6 +25,7 @@ using StudentEnterResultProto = Tutor.Foundation.Proto.SmallProto.StudentEnterRe
 using RoomMicStateProto = Tutor.Foundation.Proto.SmallProto.RoomMicStateProto;
 using LargeProto = Tutor.Foundation.Proto.LargeProto;
 
+using EngineManager = Tutor.Logic.Live.EngineManager;
 namespace Tutor.Student.MVVM.SubViewModel {
     public sealed class VideoSubViewModel : TutorViewModelBase, IProtoMessageHandler, IReplayPlayerMessageHandler, IEngineMessageHandler {
       
@@ -110,7 +108,7 @@ namespace Tutor.Student.MVVM.SubViewModel {
         }
       }
 
-      private PlayingType _playingType = PlayingType.pt_none;
+      private PlayingType _playingType = PlayingType.Unknown;
 
       public PlayingType PlayingType {
         get { return _playingType; }
@@ -154,7 +152,7 @@ namespace Tutor.Student.MVVM.SubViewModel {
         TeacherVideoSending = false;
         IsPlayingVideo = false;
         TeacherInRoom = false;
-        PlayingType = PlayingType.pt_none;
+        PlayingType = PlayingType.Unknown;
         _receivingType = ReceivingVideoType.None;
         _currentCameraAvailable = null;
         _isReceivingCameraVideo = false;
@@ -169,7 +167,7 @@ namespace Tutor.Student.MVVM.SubViewModel {
       #region IReplayPlayerMessageHandler
       public void OnReplayMessage(ReplayPlayerMessage message) {
         switch (message.MessageType) {
-        case ReplayPlayerMessageType.StartSeeking:
+        case ReplayPlayerMessageType.SeekStarted:
           InSeeking = true;
           StopReceiveVideo();
           break;
@@ -203,51 +201,52 @@ namespace Tutor.Student.MVVM.SubViewModel {
         IExtensible proto = message.ProtoTuple.Proto;
         bool updateVideoStatus = true;
         switch (message.CommandType) {
-        case Foundation.Proto.CommandType.Cmd_StudentEnterResult_Large:
+        case Foundation.Proto.CommandType.LargeStudentEnterResult:
           OnStudentEnterRoomResult((LargeProto.StudentEnterResultProto)proto);
           break;
-        case Foundation.Proto.CommandType.Cmd_MentorEnterResult:
+        case Foundation.Proto.CommandType.LargeMentorEnterResult:
           OnMentorEnterRoomResult((MentorEnterResultProto)proto);
           break;
-        case Foundation.Proto.CommandType.Cmd_StartSend:
+        case Foundation.Proto.CommandType.LargeStartSend:
           OnStartSend();
           break;
-        case Foundation.Proto.CommandType.Cmd_StopSend:
+        case Foundation.Proto.CommandType.LargeStopSend:
           OnStopSend();
           break;
-        case Foundation.Proto.CommandType.Cmd_OpenDevice_Large:
+        case Foundation.Proto.CommandType.LargeOpenDevice:
           OnOpenDevice((LargeProto.OpenDeviceProto)proto);
           break;
-        case Foundation.Proto.CommandType.Cmd_CloseDevice_Large:
+        case Foundation.Proto.CommandType.LargeCloseDevice:
           OnCloseDevice((LargeProto.CloseDeviceProto)proto);
           break;
-        case Foundation.Proto.CommandType.Cmd_RoomInfo_Large:
+        case Foundation.Proto.CommandType.LargeRoomInfo:
           OnRoomInfo((LargeProto.RoomInfoProto)proto);
           break;
-        case Foundation.Proto.CommandType.Cmd_StudentEnterResult:
+        case Foundation.Proto.CommandType.SmallStudentEnterResult:
           OnEnterRoomResult((StudentEnterResultProto)proto);
           break;
-        case Foundation.Proto.CommandType.Cmd_RoomMicState:
+        case Foundation.Proto.CommandType.SmallRoomMicState:
           OnRoomMicState((RoomMicStateProto)proto);
           break;
-        case Foundation.Proto.CommandType.Cmd_TeacherStatus:
+        case Foundation.Proto.CommandType.SmallTeacherInfo:
+        case Foundation.Proto.CommandType.LargeTeacherInfo:
           OnTeacherInfo((ITeacherInfo)proto);
           break;
-        case Foundation.Proto.CommandType.Cmd_PlayingState:
+        case Foundation.Proto.CommandType.PlayVideoState:
           OnPlayVideoState((PlayingStateProto)proto);
           break;
-        case Foundation.Proto.CommandType.Cmd_NotifyVideoRestart:
+        case Foundation.Proto.CommandType.NotifyVideoRestart:
           OnNotifyVideoRestart((NotifyVideoRestartProto)proto);
           updateVideoStatus = false;
           break;
-        case Foundation.Proto.CommandType.Cmd_Membership_Large:
-        case Foundation.Proto.CommandType.Cmd_Membership:
+        case Foundation.Proto.CommandType.LargeMemberShip:
+        case Foundation.Proto.CommandType.SmallMembership:
           OnMemberShip((IMembershipProto)proto);
           break;
-        case Foundation.Proto.CommandType.Cmd_RoomSnapshot_Large:
+        case Foundation.Proto.CommandType.LargeRoomSnapshot:
           OnRoomSnapshot((LargeProto.RoomSnapshotProto)proto);
           break;
-        case Foundation.Proto.CommandType.Cmd_RoomSnapshot:
+        case Foundation.Proto.CommandType.SmallRoomSnapshot:
           OnRoomSnapshot((Foundation.Proto.SmallProto.RoomSnapshotProto)proto);
           break;
         default:
@@ -262,10 +261,9 @@ namespace Tutor.Student.MVVM.SubViewModel {
 
       private StreamType GetStreamType() {
         switch (PlayingType) {
-        case PlayingType.pt_video:
-        case PlayingType.pt_vedio_yk:
+        case PlayingType.Video:
           return StreamType.kStreamAux;
-        case PlayingType.pt_courseware:
+        case PlayingType.Screen:
           return StreamType.kStreamAuxSecond;
         default:
           return StreamType.kStreamDefault;
@@ -357,7 +355,7 @@ namespace Tutor.Student.MVVM.SubViewModel {
           return;
         }
 
-        IsPlayingVideo = proto.Status == PlayVideoStatus.pvs_play;
+        IsPlayingVideo = proto.Status == PlayVideoStatus.Playing;
         PlayingType = proto.PlayingType;
       }
 
@@ -514,7 +512,7 @@ namespace Tutor.Student.MVVM.SubViewModel {
           case EngineMessageType.VideoInputDeviceChanged:
             OnVideoInputDeviceChanged();
             break;
-          case EngineMessageType.Connected:
+          case EngineMessageType.EngineConnected:
             OnEngineConnected();
             break;
         }

@@ -63,22 +63,22 @@ namespace Tutor.Student.MVVM.SubViewModel
         {
             switch (message.CommandType)
             {
-                case CommandType.RoomSnapshot:
+                case CommandType.LargeRoomSnapshot:
                     this.OnRoomSnapshot(message.ProtoTuple.Proto as RoomSnapshotProto);
                     break;
-                case CommandType.StudentEnterResult:
+                case CommandType.LargeStudentEnterResult:
                     this.OnStudentEnterResult(message.ProtoTuple.Proto as StudentEnterResultProto);
                     break;
-                case CommandType.MentorEnterResult:
+                case CommandType.LargeMentorEnterResult:
                     this.OnMentorEnterResult(message.ProtoTuple.Proto as MentorEnterResultProto);
                     break;
-                case CommandType.RoomInfo:
+                case CommandType.LargeRoomInfo:
                     OnRoomInfo(message.ProtoTuple.Proto as RoomInfoProto);
                     break;
                 case CommandType.WidgetState:
                     this.OnWidgetState(message.ProtoTuple.Proto as WidgetStateProto);
                     break;
-                case CommandType.PageState:
+                case CommandType.LargePageState:
                     this.OnPageState(message.ProtoTuple.Proto as PageStateProto);
                     break;
                 default:
@@ -97,13 +97,13 @@ namespace Tutor.Student.MVVM.SubViewModel
                 return;
             }
 
-            var needAnimation = _preSpeakingStatus == XiaoSpeakingWidgetState.Prepare && speaking.State == XiaoSpeakingWidgetState.Start;
+            var needAnimation = _preSpeakingStatus == XiaoSpeakingWidgetState.WaitingSpeaking && speaking.State == XiaoSpeakingWidgetState.StartSpeaking;
 
             _preSpeakingStatus = speaking.State;
-            NeedShowRank = speaking.State == XiaoSpeakingWidgetState.Start;
+            NeedShowRank = speaking.State == XiaoSpeakingWidgetState.StartSpeaking;
             if (NeedShowRank)
             {
-                BizType processBizType = BizType.XIAO_SPEAKING_STAR_RANK;
+                BizType processBizType = BizType.XiaoSpeakingRank;
                 int episodeId = _episodeService.EpisodeDetail.Id;
                 int orgId = WidgetHelper.XiaoSpeakingWidgetKey.OrgId;
                 int widgetId = WidgetHelper.XiaoSpeakingWidgetKey.WidgetId;

@@ -14,10 +14,9 @@ using Tutor.Foundation.Proto.Lark;
 using Tutor.Foundation.Proto.LargeProto;
 using Tutor.Foundation.Proto.SmallProto;
 using Tutor.Foundation.Service;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.API;
 using Tutor.Logic.API.Base;
-using Tutor.Logic.Audio;
 using Tutor.Logic.Live;
 using Tutor.Logic.Message;
 using Tutor.Logic.ViewModel;
@@ -176,7 +175,7 @@ namespace Tutor.Student.MVVM.SubViewModel
         {
             switch (message.Type)
             {
-                case EngineMessageType.PlayEnd:
+                case EngineMessageType.BellPlayEnded:
                     OnBellPlayEnded((int) message.Data);
                     break;
             }
@@ -188,26 +187,26 @@ namespace Tutor.Student.MVVM.SubViewModel
             if (data == null) return;
             switch (message.CommandType)
             {
-                case CommandType.StudentEnter:
-                case CommandType.StudentEnterResult:
+                case CommandType.SmallStudentEnterResult:
+                case CommandType.LargeStudentEnterResult:
                     OnStudentEnterResult((IStudentEnterResultProto) data);
                     break;
-                case CommandType.MentorEnterResult:
+                case CommandType.LargeMentorEnterResult:
                     OnMentorEnterResult((MentorEnterResultProto) data);
                     break;
-                case CommandType.RoomInfo:
-                case CommandType.RoomInfoNotify:
+                case CommandType.LargeRoomInfo:
+                case CommandType.SmallRoomInfo:
                     OnRoomInfo((IRoomInfoProto) data);
                     break;
-                case CommandType.PageState:
-                case CommandType.PageStateNotify:
+                case CommandType.LargePageState:
+                case CommandType.SmallPageState:
                     OnPageState((IPageStateProto) data);
                     break;
                 case CommandType.WidgetState:
                     OnWidgetState((WidgetStateProto) data);
                     break;
-                case CommandType.RoomSnapshot:
-                case CommandType.RoomSnapshotNotify:
+                case CommandType.LargeRoomSnapshot:
+                case CommandType.SmallRoomSnapshot:
                     OnRoomSnapshot((IRoomSnapshotProto) data);
                     break;
             }
@@ -446,7 +445,7 @@ namespace Tutor.Student.MVVM.SubViewModel
                 IsRecording = false;
                 _speakingEvaluator = null;
                 _messageBoxService.ShowMessageBox("录音初始化失败，请检查麦克风设备", "", "", "", null, null,
-                    TutorMessageBoxType.OnlyYesButton, TutorMessageBoxPriority.Highest);
+                    TutorMessageBoxType.Ok, TutorMessageBoxPriority.Highest);
             });
         }
 
@@ -512,7 +511,7 @@ namespace Tutor.Student.MVVM.SubViewModel
                     AddToCleanupList(submitScoreApi);
                     submitScoreApi.StartPost();
                 });
-            }, TutorMessageBoxType.OnlyYesButton, TutorMessageBoxPriority.Highest);
+            }, TutorMessageBoxType.Ok, TutorMessageBoxPriority.Highest);
         }
 
         private void OnSubmitSpeakingScoreComplete(SpeakingScoreVo speakingScore)
@@ -541,7 +540,7 @@ namespace Tutor.Student.MVVM.SubViewModel
             if (_isSpeakingVoiceTooLow && _starCount == 0)
             {
                 _messageBoxService.ShowMessageBox("没有听到你的声音，请靠近麦克风或大声一点", "", "", "", null, null,
-                    TutorMessageBoxType.OnlyYesButton, TutorMessageBoxPriority.Normal);
+                    TutorMessageBoxType.Ok, TutorMessageBoxPriority.Normal);
             }
         }
 
@@ -574,7 +573,7 @@ namespace Tutor.Student.MVVM.SubViewModel
                     IsRecording = false;
                     StartSpeaking();
 
-                }, TutorMessageBoxType.OnlyYesButton, TutorMessageBoxPriority.Highest);
+                }, TutorMessageBoxType.Ok, TutorMessageBoxPriority.Highest);
             });
         }
 
@@ -642,7 +641,7 @@ namespace Tutor.Student.MVVM.SubViewModel
 
                             RequestSpeakingScore(true);
 
-                        }, TutorMessageBoxType.OnlyYesButton, TutorMessageBoxPriority.Highest);
+                        }, TutorMessageBoxType.Ok, TutorMessageBoxPriority.Highest);
                     }
                 },
             };
@@ -707,7 +706,7 @@ namespace Tutor.Student.MVVM.SubViewModel
             
             H5DialogMessage message = new H5DialogMessage()
             {
-                Type = H5DialogMessageType.XiaoSpeaking,
+                Type = H5DialogMessageType.Speaking,
                 Data = new Tuple<int, int>(starCount, _inspiringOn ? coinCount : -1)
             };
             Messenger.Default.Send(message);

@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Student.MVVM.Control;
 
 namespace Tutor.Student.MVVM.View

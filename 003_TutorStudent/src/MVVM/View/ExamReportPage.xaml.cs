@@ -1,12 +1,8 @@
 using GalaSoft.MvvmLight.Messaging;
 using Tutor.Foundation.Json;
-using Tutor.Foundation.Log;
 using Tutor.Foundation.Service;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Message;
-using Tutor.Logic.WeChat;
-using Tutor.Student.AppBase;
-using Tutor.Student.AppBase.Control;
 using Tutor.Student.MVVM.Control;
 using Tutor.Student.MVVM.Model;
 using Tutor.Student.MVVM.ViewModel;
@@ -19,9 +15,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
-using Tutor.Logic.Stamp;
 using Tutor.Logic.ViewModel;
-using Tutor.Logic.UI;
 using Tutor.Foundation.Util.Extension;
 
 namespace Tutor.Student.MVVM.View
@@ -52,7 +46,7 @@ namespace Tutor.Student.MVVM.View
                 UIHelper.RunInUIThread(() =>
                 {
                     MessageBoxResult result = TutorMessageBox.Show(Application.Current.MainWindow, "网络加载失败，请重试", "", "", "",null,null,
-                        TutorMessageBoxType.不显示左右按钮);
+                        TutorMessageBoxType.None);
                     if (result == MessageBoxResult.OK)
                     {
                         Context.RequestJamReport();

@@ -1,12 +1,11 @@
 /*
- * Service with a single asynchronous call that updates the UI.
+ * Service with a single call that updates the UI.
  */
-using System.Threading.Tasks;
 
 namespace Tutor.Student.MVVM.View
 {
     public interface IUpdateUIService
     {
-        Task UpdateUIAsync();
+        void UpdateUI();
     }
 }

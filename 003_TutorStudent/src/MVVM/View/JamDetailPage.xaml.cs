@@ -1,20 +1,19 @@
 using GalaSoft.MvvmLight.Messaging;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.API;
 using Tutor.Logic.Message;
 using Tutor.Logic.ViewModel;
-using Tutor.Student.AppBase;
 using Tutor.Student.MVVM.Control;
 using Tutor.Student.MVVM.Model;
 using Tutor.Student.MVVM.ViewModel;
 using Tutor.UI.View;
+using Tutor.UI.Control;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
-using Tutor.Foundation.View;
 using Tutor.Foundation.Service;
 using Tutor.Logic.View;
 using System.Windows.Controls.Primitives;
@@ -73,7 +72,7 @@ namespace Tutor.Student.MVVM.View
             {
                 UIHelper.RunInUIThread(() =>
                 {
-                    MessageBoxResult result = this.ShowMessageBox("网络加载失败，请重试", "", "", "", null, null, TutorMessageBoxType.不显示左右按钮,TutorMessageBoxPriority.Warning);
+                    MessageBoxResult result = this.ShowMessageBox("网络加载失败，请重试", "", "", "", null, null, TutorMessageBoxType.None,TutorMessageBoxPriority.High);
                     if (result == MessageBoxResult.OK)
                     {
                         this._context.StartRequestJamDetail();
@@ -94,7 +93,7 @@ namespace Tutor.Student.MVVM.View
             // 如果是强分班系列课，但是没有分班
             if (this._context.ListItem.Lesson.WithMentor && this._context.ListItem.Lesson.Team == null)
             {
-                this.ShowMessageBox("分班后才可参加考试", "", "", "", null, null, TutorMessageBoxType.无左按钮, TutorMessageBoxPriority.Warning);
+                this.ShowMessageBox("分班后才可参加考试", "", "", "", null, null, TutorMessageBoxType.Ok, TutorMessageBoxPriority.High);
                 return;
             }
             this._context.IsCheckJamDetail = true;
@@ -123,7 +122,7 @@ namespace Tutor.Student.MVVM.View
 
         #region implement of IMessageBoxService / INavigationService
         public MessageBoxResult ShowMessageBox(string content, string title = "", string leftBtnContent = "", string rightBtnContent = "", Action leftBtnAction = null,
-            Action rightBtnAction = null, TutorMessageBoxType type = TutorMessageBoxType.Normal, TutorMessageBoxPriority priority = TutorMessageBoxPriority.Warning)
+            Action rightBtnAction = null, TutorMessageBoxType type = TutorMessageBoxType.Ok, TutorMessageBoxPriority priority = TutorMessageBoxPriority.High)
         {
             this.Dispatcher.Invoke(() =>
             {

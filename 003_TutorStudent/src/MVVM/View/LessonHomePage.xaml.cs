@@ -12,9 +12,7 @@ using Tutor.Foundation.Service;
 using Tutor.Foundation.Util;
 using Tutor.Foundation.Util.Extension;
 using Tutor.Logic.API;
-using Tutor.Logic.AR.Bridge;
 using Tutor.Logic.Crash;
-using Tutor.Logic.Exception;
 using Tutor.Logic.Frog;
 using Tutor.Logic.Message;
 using Tutor.Logic.ViewModel;
@@ -24,6 +22,7 @@ using Tutor.Student.MVVM.Interface;
 using Tutor.UI.Control;
 using Tutor.UI.View;
 using TeamVo = Tutor.Foundation.Json.TeamVo;
+using HttpUtility = Tutor.Foundation.HTTP.HttpUtility;
 
 namespace Tutor.Student.MVVM.View
 {
@@ -436,6 +435,18 @@ namespace Tutor.Student.MVVM.View
             });
         }
 
+        private void OnEpisodeComplete(EpisodeDetailVo episode, LessonHomePageAgendaItem item)
+        {
+            _episodeDetail = episode;
+            _teamInfoApi?.Cleanup();
+            _teamInfoApi = new TeamInfoApi(episode.Id)
+            {
+                ErrorHandler = OnEpisodeError,
+                CompleteHandler = teams => OnTeamRequestComplete(teams, item)
+            };
+            _teamInfoApi.StartRequest();
+        }
+
         private void OnTeamRequestComplete(List<TeamVo> teams, LessonHomePageAgendaItem item)
         {
             HideLoading();
@@ -476,10 +487,10 @@ namespace Tutor.Student.MVVM.View
                     case EpisodeLiveCategory.ZhongLarge:
                         page = new ZhongLargeLivePage(episode, team, teams, Context.SortedAgendaItems, false, Context.LessonDetail, false);
                         break;
-                    case EpisodeLiveCategory.XiaoLargeEng:
+                    case EpisodeLiveCategory.XiaoLargeEnglish:
                         page = new XiaoLargeEngLivePage(episode, team, teams, Context.SortedAgendaItems, false, Context.LessonDetail, false);
                         break;
-                    case EpisodeLiveCategory.XiaoLargeFore:
+                    case EpisodeLiveCategory.XiaoLargeForeign:
                         page = new XiaoLargeForeLivePage(episode, team, teams, Context.SortedAgendaItems, false, Context.LessonDetail, false);
                         break;
                     default:
@@ -523,10 +534,10 @@ namespace Tutor.Student.MVVM.View
                     case EpisodeLiveCategory.ZhongLarge:
                         page = new ZhongLargeReplayPage(episode, team, teams, progress, seekNpt);
                         break;
-                    case EpisodeLiveCategory.XiaoLargeEng:
+                    case EpisodeLiveCategory.XiaoLargeEnglish:
                         page = new XiaoLargeEngReplayPage(episode, team, teams, progress, seekNpt);
                         break;
-                    case EpisodeLiveCategory.XiaoLargeFore:
+                    case EpisodeLiveCategory.XiaoLargeForeign:
                         page = new XiaoLargeForeReplayPage(episode, team, teams, progress, seekNpt);
                         break;
                     default:

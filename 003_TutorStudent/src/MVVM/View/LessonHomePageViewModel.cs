@@ -8,15 +8,12 @@ using System.Windows;
 using GalaSoft.MvvmLight.Ioc;
 using Tutor.Foundation.Interface;
 using Tutor.Foundation.Json;
-using Tutor.Foundation.Logging;
 using Tutor.Foundation.Service;
 using Tutor.Foundation.Util;
 using Tutor.Logic.API;
 using Tutor.Logic.Message;
 using Tutor.Logic.ViewModel;
 using Tutor.Student.MVVM.Interface;
-using Tutor.Student.MVVM.Model.LessonChecking.VO;
-using Tutor.UI.ViewModel.Common;
 
 namespace Tutor.Student.MVVM.View
 {
@@ -466,7 +463,7 @@ namespace Tutor.Student.MVVM.View
             var agendaPhase = EpisodePhase.Live;
             switch (episode.Status)
             {
-                case EpisodeStatus.Canceled:
+                case EpisodeStatus.Cancelled:
                 case EpisodeStatus.Deleted:
                     agendaPhase = EpisodePhase.Finished;
                     break;

@@ -2,18 +2,16 @@ using Tutor.Foundation.HTTP;
 using Tutor.Foundation.Service;
 using Tutor.Foundation.Util.Extension;
 using Tutor.Logic.ViewModel;
-using Tutor.Logic.ViewModel.Interface;
 using Tutor.Student.MVVM.ViewModel;
 using Tutor.UI.Control;
 
 using System;
 using System.Windows;
 using System.Windows.Threading;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.View;
 using Tutor.Student.MVVM.Interface;
 using System.Windows.Controls;
-using Tutor.Logic.Util;
 
 namespace Tutor.Student.MVVM.View
 {

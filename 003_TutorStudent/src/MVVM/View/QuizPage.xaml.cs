@@ -10,7 +10,6 @@ using Tutor.Foundation.Util;
 using Tutor.Logic.View;
 using Tutor.Logic.ViewModel;
 using Tutor.Student.MVVM;
-using Tutor.Student.MVVM.Helper.AIForeignLanguage;
 using Tutor.Student.MVVM.ViewModel;
 using Tutor.Student.Web;
 using Tutor.UI.Control;
@@ -156,10 +155,10 @@ namespace Tutor.Student.MVVM.View
             {
                 TutorToastMessage.Hide(ToastContainer);
                 TutorToastMessage.Show(
-                    element: ToastContainer,
-                    message: message,
-                    autoHide: autoHide,
-                    maxOpacity: 0.85);
+                    ToastContainer,
+                    message,
+                    autoHide,
+                    0.85);
             });
         }
 

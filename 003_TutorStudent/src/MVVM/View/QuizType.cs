@@ -1,5 +1,5 @@
 /*
- * Kinds of quiz: exam or homework.
+ * Kinds of quiz: exam, homework or level test.
  */
 namespace Tutor.Student.MVVM.View
 {
@@ -8,5 +8,7 @@ namespace Tutor.Student.MVVM.View
         Exam = 0,
 
         Homework = 1,
+
+        LevelTest = 2, // guess: value not known
     }
 }

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using GalaSoft.MvvmLight.Ioc;
 using Tutor.Foundation.Json;
 using Tutor.Foundation.Service;
-using Tutor.Foundation.Guard;
 using Tutor.Logic.ViewModel;
 using Tutor.Logic.API;
 using Tutor.Logic.API.Base;

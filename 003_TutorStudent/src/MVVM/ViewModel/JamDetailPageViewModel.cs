@@ -369,8 +369,8 @@ namespace Tutor.Student.MVVM.ViewModel
                         "",
                         "",
                         "", null, null,
-                       TutorMessageBoxType.NoResultButtonPanel,
-                       TutorMessageBoxPriority.Hight);
+                       TutorMessageBoxType.None,
+                       TutorMessageBoxPriority.High);
                     return;
                 }
                 if (RoomStatus == JamRoomStatus.Continue && TimeManager.Now > endTime)
@@ -380,8 +380,8 @@ namespace Tutor.Student.MVVM.ViewModel
                         "",
                         "",
                         "", null, null,
-                        TutorMessageBoxType.NoResultButtonPanel,
-                        TutorMessageBoxPriority.Hight);
+                        TutorMessageBoxType.None,
+                        TutorMessageBoxPriority.High);
                     return;
                 }
                 if (

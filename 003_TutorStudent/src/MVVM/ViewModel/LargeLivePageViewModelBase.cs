@@ -11,9 +11,7 @@ using Tutor.Foundation.Proto;
 using Tutor.Foundation.Proto.LargeProto;
 using Tutor.Foundation.Service;
 using Tutor.Foundation.Thread;
-using Tutor.Foundation.Workflow;
 using Tutor.Logic.Agent;
-using Tutor.Logic.Helper;
 using Tutor.Logic.Live;
 using Tutor.Logic.Message;
 using Tutor.Logic.Model;
@@ -23,11 +21,8 @@ using Tutor.Student.Agent;
 using Tutor.Student.Const;
 using Tutor.Student.Model;
 using Tutor.Student.MVVM.Interface;
-using Tutor.Student.MVVM.Service;
 using Tutor.Student.MVVM.SubViewModel;
-using Tutor.Student.MVVM.Util;
 using Tutor.Student.MVVM.View;
-using VideoChannelInfo = Tutor.Logic.Live.VideoChannelInfo;
 using Tutor.Logic.Storage;
 using Tutor.Student.MVVM.SubViewModel.ChatSubViewModel;
 
@@ -118,7 +113,7 @@ namespace Tutor.Student.MVVM.ViewModel
                     SubViewModels.Add(BanInfo);
                     SubViewModels.Add(MentorTool);
                     break;
-                case UserType.Assist:
+                case UserType.Assistant:
                     BanInfo = new MentorAssistLargeBanSubViewModel(userInfoService, userRoleService, teamService);
                     SubViewModels.Add(BanInfo);
                     break;
@@ -155,7 +150,7 @@ namespace Tutor.Student.MVVM.ViewModel
 
             switch (episodeDetail.RoomKey.UserType)
             {
-            case UserType.Assist:
+            case UserType.Assistant:
                 var teamChat = new AssistLargeChatSubViewModel(this, teamService, BanInfo, false);
                 TeamList.Add(teamChat);
                 SubViewModels.Add(teamChat);
@@ -207,7 +202,7 @@ namespace Tutor.Student.MVVM.ViewModel
             var isContinue = true;
             switch (message.CommandType)
             {
-                case CommandType.LargeSend:
+                case CommandType.LargeSendMessage:
                     isContinue = !IsMessageBelongsToMe(((SendMessageProto)proto).UserId, ((SendMessageProto)proto).RequestId);
                     break;
                 case CommandType.LargeBan:

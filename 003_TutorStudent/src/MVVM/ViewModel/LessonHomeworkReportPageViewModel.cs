@@ -7,7 +7,6 @@ using Tutor.Foundation.Interface;
 using Tutor.Foundation.Json;
 using Tutor.Foundation.Service;
 using Tutor.Logic.API;
-using Tutor.Logic.ManagerCenter;
 using Tutor.Logic.Message;
 using Tutor.Student.MVVM.View;
 using Tutor.Logic.ViewModel;

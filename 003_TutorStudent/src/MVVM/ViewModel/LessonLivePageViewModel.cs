@@ -6,8 +6,8 @@ using GalaSoft.MvvmLight.Command;
 using Tutor.EngineWrapper;
 using Tutor.Foundation.Data.Engine;
 using Tutor.Foundation.json;
-using Tutor.Foundation.Logger;
 using Tutor.Foundation.Proto.LectureProto;
+using Tutor.Foundation.Proto.LargeProto;
 using Tutor.Foundation.Thread;
 using Tutor.Foundation.Util;
 using Tutor.Foundation.XML;
@@ -19,6 +19,8 @@ using Tutor.Student.MVVM.Interface;
 using Tutor.Student.MVVM.SubViewModel;
 using Tutor.Logic.ViewModel;
 
+using RoomInfoProto = Tutor.Foundation.Proto.LectureProto.RoomInfoProto;
+using MembershipProto = Tutor.Foundation.Proto.LectureProto.MembershipProto;
 namespace Tutor.Student.MVVM.ViewModel
 {
     /// <summary>
@@ -116,19 +118,19 @@ namespace Tutor.Student.MVVM.ViewModel
                 var proto = protoTuple.Proto;
                 switch (updateMessage.CommandType)
                 {
-                    case Tutor.Foundation.Proto.CommandType.ROOMINFO:
+                    case Tutor.Foundation.Proto.CommandType.LargeRoomInfo:
                         // RoomInfo builds UI-bound state, so it is handed to the UI thread. The
                         // page-id cases below run on the calling thread.
                         UIHelper.RunInUIThread(
                             new Action<RoomInfoProto>(OnRoomInfo),
                             (RoomInfoProto)proto);
                         break;
-                    case Tutor.Foundation.Proto.CommandType.GOTOPAGE:
+                    case Tutor.Foundation.Proto.CommandType.LargeKeynoteInfo:
                         var gotoPageProto = (KeynoteInfoProto)proto;
                         var model = (LessonRoomPageModel)this.DataModel;
                         model.CurrentPageId = gotoPageProto.CurrentPageId;
                         break;
-                    case Tutor.Foundation.Proto.CommandType.PAGE_TO:
+                    case Tutor.Foundation.Proto.CommandType.LargePageTo:
                         var nextPageProto = (PageToProto)proto;
                         ((LessonRoomPageModel)this.DataModel).CurrentPageId = nextPageProto.PageId;
                         break;
@@ -308,40 +310,40 @@ namespace Tutor.Student.MVVM.ViewModel
             var proto = protoTuple.Proto;
             switch (message.CommandType)
             {
-                case Tutor.Foundation.Proto.CommandType.STARTCLASS:
+                case Tutor.Foundation.Proto.CommandType.LargeStartClass:
                     UIHelper.RunInUIThread(new Action<StartClassProto>(OnStartClass), (StartClassProto)proto);
                     break;
-                case Tutor.Foundation.Proto.CommandType.ENDCLASS:
+                case Tutor.Foundation.Proto.CommandType.LargeEndClass:
                     UIHelper.RunInUIThread(new Action<EndClassProto>(OnEndClass), (EndClassProto)proto);
                     break;
-                case Tutor.Foundation.Proto.CommandType.GOTOPAGE:
+                case Tutor.Foundation.Proto.CommandType.LargeKeynoteInfo:
                     OnKeynoteInfo((KeynoteInfoProto)proto);
                     break;
-                case Tutor.Foundation.Proto.CommandType.MEMBERSHIP:
+                case Tutor.Foundation.Proto.CommandType.LargeMemberShip:
                     UIHelper.RunInUIThread(new Action<MembershipProto>(OnMemberShip), (MembershipProto)proto);
                     break;
-                case Tutor.Foundation.Proto.CommandType.STARTSEND:
+                case Tutor.Foundation.Proto.CommandType.LargeStartSend:
                     UIHelper.RunInUIThread(new Action(OnStartSend));
                     break;
-                case Tutor.Foundation.Proto.CommandType.STOPSEND:
+                case Tutor.Foundation.Proto.CommandType.LargeStopSend:
                     UIHelper.RunInUIThread(new Action(OnStopSend));
                     break;
-                case Tutor.Foundation.Proto.CommandType.OPENDEVICE:
+                case Tutor.Foundation.Proto.CommandType.LargeOpenDevice:
                     UIHelper.RunInUIThread(new Action<OpenDeviceProto>(OnOpenDevice), (OpenDeviceProto)proto);
                     break;
-                case Tutor.Foundation.Proto.CommandType.CLOSEDEVICE:
+                case Tutor.Foundation.Proto.CommandType.LargeCloseDevice:
                     UIHelper.RunInUIThread(new Action<CloseDeviceProto>(OnCloseDevice), (CloseDeviceProto)proto);
                     break;
-                case Tutor.Foundation.Proto.CommandType.EXERCISESTATISTICS:
+                case Tutor.Foundation.Proto.CommandType.LargeExerciseStatistics:
                     OnExerciseStatistics((ExerciseStatisticsProto)proto);
                     break;
-                case Tutor.Foundation.Proto.CommandType.ACTIVESTAGE:
+                case Tutor.Foundation.Proto.CommandType.LargeActiveStage:
                     OnActiveStage((ActiveStageProto)proto);
                     break;
-                case Tutor.Foundation.Proto.CommandType.UPDATESTAGE:
+                case Tutor.Foundation.Proto.CommandType.LargeUpdateStage:
                     OnUpdateStage((UpdateStageProto)proto);
                     break;
-                case Tutor.Foundation.Proto.CommandType.STAGEINFO:
+                case Tutor.Foundation.Proto.CommandType.LargeStageInfo:
                     OnStageInfo((StageInfoProto)proto);
                     break;
             }

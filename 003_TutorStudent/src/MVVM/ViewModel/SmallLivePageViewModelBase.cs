@@ -8,6 +8,7 @@ using Tutor.Foundation.Json;
 using Tutor.Foundation.Proto;
 using Tutor.Foundation.Proto.SmallProto;
 using Tutor.Foundation.Service;
+using Tutor.Foundation.Thread;
 
 using Tutor.Logic.Agent;
 using Tutor.Logic.Live;
@@ -21,7 +22,7 @@ using Tutor.Student.Model;
 
 namespace Tutor.Student.MVVM.ViewModel
 {
-    public class SmallLivePageViewModelBase : TutorRoomPageViewModel<SmallRoomPageModel>, ILivePageViewModel
+    public class SmallLivePageViewModelBase : TutorRoomPageViewModel<SmallRoomPageModel>, ILivePageViewModel, IChatMessageService
     {
         private readonly int _userId;
         private readonly LiveEnterRoomAgent _liveEnterRoomAgent;
@@ -47,7 +48,7 @@ namespace Tutor.Student.MVVM.ViewModel
             VideoDebugInfo = new VideoDebugInfoSubViewModel(episodeDetail.Teacher.Id);
             Backstage = new BackstageSubViewModel(episodeService);
             ReplayMark = new ReplayMarkSubViewModel(episodeService, LessonStatus);
-            Speaking = new SpeakingSubViewModel(episodeService, page, userRoleService, PdfContent);
+            Speaking = new SpeakingSubViewModel(episodeService, page, userRoleService, PdfContent, 0);
             RolePlay = new SmallRolePlaySubViewModel(PdfContent, page);
             Reward = new SmallRewardSubViewModel(episodeService, userRoleService, this);
             TeamFullAttendanceRank = new TeamFullAttendanceRankSubViewModel(this);
@@ -105,7 +106,7 @@ namespace Tutor.Student.MVVM.ViewModel
             bool notifyMessage = true;
             switch (message.CommandType)
             {
-                case CommandType.SendMessageProto: //IsCommandToMe  目前只需处理聊天消息，其他消息暂不需要处理
+                case CommandType.SmallSendMessage: //IsCommandToMe  目前只需处理聊天消息，其他消息暂不需要处理
                     var proto = (SendMessageProto) protoOrig;
                     notifyMessage = !IsMessageBelongsToMe(proto.UserId, proto.RequestId);
                     break;

@@ -12,14 +12,10 @@ using Tutor.Logic.Model;
 using Tutor.Logic.Sqlite;
 using Tutor.Logic.Unit;
 using Tutor.Logic.ViewModel;
-using Tutor.Student.Live.MVVM.Model;
-using Tutor.Student.Logic.Message;
 using Tutor.Student.Logic.Model;
-using Tutor.Student.Logic.Route;
 using System.Collections.Generic;
 using Tutor.Foundation.json;
 using Tutor.Student.Logic.Unit;
-using Tutor.Student.Foundation.json;
 using Tutor.Logic;
 
 

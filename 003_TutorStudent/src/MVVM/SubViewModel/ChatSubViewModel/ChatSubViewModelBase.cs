@@ -28,6 +28,8 @@ using Tutor.Student.Agent;
 using Tutor.Student.MVVM.Interface;
 using Tutor.Student.MVVM.Control;
 using Tutor.Student.Replay;
+using StudentEnterResultProto = Tutor.Foundation.Proto.LargeProto.StudentEnterResultProto;
+using RoomConfigProto = Tutor.Foundation.Proto.LargeProto.RoomConfigProto;
 namespace Tutor.Student.MVVM.SubViewModel.ChatSubViewModel
 {
     public abstract class ChatSubViewModelBase : TutorViewModelBase,
@@ -590,8 +592,8 @@ namespace Tutor.Student.MVVM.SubViewModel.ChatSubViewModel
 
                 var protoTuple = packet.ParseByteToProto();
                 // student talk or mentor talk
-                if (protoTuple?.TypeValue == (int)CommandType.TALK
-                    || protoTuple?.TypeValue == (int)CommandType.TALK_FUNCTION)
+                if (protoTuple?.TypeValue == CommandType.LargeSendMessage
+                    || protoTuple?.TypeValue == CommandType.SmallSendMessage)
                 {
                     OnAddHistoryMessage((ISendMessageProto)protoTuple?.Proto);
                 }
@@ -823,15 +825,15 @@ namespace Tutor.Student.MVVM.SubViewModel.ChatSubViewModel
             }
         }
 
-        private void OnSingleQuestionState(SingleQuestionQuizStateProto proto)
+        private void OnSingleQuestionState(ISingleQuestionQuizStateProto proto)
         {
             if (proto == null)
             {
                 return;
             }
-            var status = proto.Status;
-            if (status == SingleQuestionQuizStatus.STOP ||
-                status == SingleQuestionQuizStatus.CLOSE)
+            var status = proto.CommonEnglishQuizStatus;
+            if (status == CommonEnglishQuizStatus.Stopped ||
+                status == CommonEnglishQuizStatus.Ended)
             {
                 CleanChatMessage();
             }
@@ -924,52 +926,53 @@ namespace Tutor.Student.MVVM.SubViewModel.ChatSubViewModel
             var proto = message.ProtoTuple.Proto;
             switch (message.CommandType)
             {
-                case CommandType.STUDENT_ENTER_RESULT:
+                case CommandType.LargeStudentEnterResult:
                     OnStudentEnterResult((StudentEnterResultProto)proto);
                     break;
-                case CommandType.MENTOR_ENTER_RESULT:
+                case CommandType.LargeMentorEnterResult:
                     OnMentorEnterResult((MentorEnterResultProto)proto);
                     break;
-                case CommandType.USER_STYLE_STATE:
+                case CommandType.LargeUserStyleState:
                     OnUserStyleState((UserStyleStateProto)proto);
                     break;
-                case CommandType.TALK:
-                case CommandType.TALK_FUNCTION:
+                case CommandType.LargeSendMessage:
+                case CommandType.SmallSendMessage:
                     OnAddMessage((ISendMessageProto)proto);
                     break;
-                case CommandType.BAN:
-                case CommandType.BAN_FUNCTION:
+                case CommandType.LargeBan:
+                case CommandType.SmallBan:
                     OnBan((IBanProto)proto);
                     break;
-                case CommandType.BAN_RESULT:
-                case CommandType.BAN_FUNCTION_RESULT:
+                case CommandType.LargeBanResult:
+                case CommandType.SmallBanResult:
                     OnBanResult((IBanResultProto)proto);
                     break;
-                case CommandType.UNBAN:
-                case CommandType.UNBAN_FUNCTION:
+                case CommandType.LargeUnBan:
+                case CommandType.SmallUnban:
                     OnUnBan((IUnbanProto)proto);
                     break;
-                case CommandType.UNBAN_RESULT:
-                case CommandType.UNBAN_FUNCTION_RESULT:
+                case CommandType.LargeUnBanResult:
+                case CommandType.SmallUnbanResult:
                     OnUnBanResult((IUnbanResultProto)proto);
                     break;
-                case CommandType.ALL_BAN:
+                case CommandType.LargeAllBan:
                     OnAllBan((AllBanProto)proto);
                     break;
-                case CommandType.TEAM_INFO:
+                case CommandType.LargeTeamInfo:
                     OnTeamInfo((TeamInfoProto)proto);
                     break;
-                case CommandType.MEMBERSHIP:
-                case CommandType.MEMBERSHIP_ASSIST_MENTOR:
+                case CommandType.LargeMemberShip:
+                case CommandType.SmallMembership:
                     OnMemberShip((IMembershipProto)proto);
                     break;
-                case CommandType.SingleQuestionQuiz_STATE:
-                    OnSingleQuestionState((SingleQuestionQuizStateProto)proto);
+                case CommandType.LargeSingleQuestionQuizStateProto:
+                case CommandType.SmallSingleQuestionQuizState:
+                    OnSingleQuestionState((ISingleQuestionQuizStateProto)proto);
                     break;
-                case CommandType.SYSTEM_MESSAGE:
+                case CommandType.SystemMessage:
                     OnSystemMessage((SystemMessageProto)proto);
                     break;
-                case CommandType.POLL_VOTE:
+                case CommandType.LargePollVoteProto:
                     OnPollVoteProto((PollVoteProto)proto);
                     break;
             }
@@ -1003,10 +1006,10 @@ namespace Tutor.Student.MVVM.SubViewModel.ChatSubViewModel
                 case ReplayPlayerMessageType.SeekStarted:
                     OnSeekStarted();
                     break;
-                case ReplayPlayerMessageType.Pause:
+                case ReplayPlayerMessageType.Paused:
                     StopPollvoteTimer();
                     break;
-                case ReplayPlayerMessageType.Resume:
+                case ReplayPlayerMessageType.Started:
                     ResumePollvoteTimer();
                     break;
             }
@@ -1081,7 +1084,7 @@ namespace Tutor.Student.MVVM.SubViewModel.ChatSubViewModel
             {
                 MessageId = proto.GetHashCode(),
                 Content = proto.Message,
-                UserRole = (int)MemberType.SYSTEM,
+                UserRole = (int)UserType.System,
                 TeamId = proto.TeamId
             });
         }
@@ -1126,7 +1129,7 @@ namespace Tutor.Student.MVVM.SubViewModel.ChatSubViewModel
             //only teacher and assistant will be visible
             foreach (var chatItem in ChatItemCacheList)
             {
-                if (chatItem.UserRole != (int)MemberType.STUDENT || chatItem.UserId == UserInfoService.User.Id)
+                if (chatItem.UserRole != (int)UserType.Student || chatItem.UserId == UserInfoService.User.Id)
                 {
                     return false;
                 }
@@ -1176,7 +1179,7 @@ namespace Tutor.Student.MVVM.SubViewModel.ChatSubViewModel
 
         protected bool FromTeacher(int type)
         {
-            return type == (int)MemberType.TEACHER;
+            return type == (int)UserType.Teacher;
         }
 
         protected bool BelongsToMe(int userId)

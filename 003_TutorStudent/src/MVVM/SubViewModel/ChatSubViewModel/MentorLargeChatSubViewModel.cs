@@ -2,14 +2,12 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Tutor.Foundation.Chat;
-using Tutor.Foundation.Extension;
 using Tutor.Foundation.Json;
 using Tutor.Foundation.Proto;
 using Tutor.Foundation.Proto.CommonProto;
 using Tutor.Foundation.Proto.Interface;
 using Tutor.Foundation.Proto.LargeProto;
 using Tutor.Foundation.Service;
-using Tutor.Logic.Attribute;
 using Tutor.Logic.Live;
 using Tutor.Logic.Message;
 using Tutor.Logic.ViewModel;
@@ -65,8 +63,8 @@ namespace Tutor.Student.MVVM.SubViewModel.ChatSubViewModel
             var needUpdateTotalCount = false;
             switch (message.CommandType)
             {
-                case CommandType.UserTeamLarge:
-                case CommandType.UserInfoLarge:
+                case CommandType.LargeTeamInfo:
+                case CommandType.LargeUpdateUserInfo:
                     needUpdateTotalCount = true;
                     break;
             }

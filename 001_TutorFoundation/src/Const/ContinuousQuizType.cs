@@ -1,0 +1,14 @@
+/*
+ * Kinds of continuous quiz, as carried in SectionProto.QuizType.
+ */
+namespace Tutor.Foundation.Const
+{
+    // Values guessed: the server's numbers for these kinds are not in the tree.
+    public enum ContinuousQuizType
+    {
+        None = 0,
+        Entry = 1,
+        Exit = 2,
+        PostClass = 3
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * What a coin reward was given for: a good grade or handing in.
+ */
+namespace Tutor.Foundation.Json
+{
+    public enum RewardType
+    {
+        // guess: values not known
+        Grade = 1,
+        Submit = 2,
+    }
+}

@@ -1,0 +1,144 @@
+/*
+ * Services of the signed-in user and of the open room, kept in the MVVM Light container where
+ * the room view models resolve them.
+ */
+using System.Collections.Generic;
+using GalaSoft.MvvmLight.Ioc;
+using Tutor.Foundation.Json;
+using Tutor.Foundation.Service;
+using Tutor.Student.Const;
+using Tutor.Student.MVVM.Interface;
+
+namespace Tutor.Student.MVVM.ViewModel
+{
+    public static class LiveViewModelLocator
+    {
+        /// <summary>
+        /// Replaces any earlier registration of T with this instance.
+        /// </summary>
+        public static void Register<T>(T service) where T : class
+        {
+            if (SimpleIoc.Default.IsRegistered<T>())
+            {
+                SimpleIoc.Default.Unregister<T>();
+            }
+            SimpleIoc.Default.Register(() => service);
+        }
+
+        /// <summary>
+        /// Drops the services of the room that was open; the user's own info stays until logout.
+        /// </summary>
+        public static void Reset()
+        {
+            // Guess: the room services are the ones the room code resolves from the container.
+            Unregister<IEpisodeService>();
+            Unregister<ITeamService>();
+            Unregister<IUserRoleService>();
+            Unregister<ILessonService>();
+            Unregister<IToastService>();
+            Unregister<IMessageBoxService>();
+            SimpleIoc.Default.Unregister<IVideoLoadingService>(ServiceIdentifier.LivePagesVideoLoadingService);
+        }
+
+        /// <summary>
+        /// The one-to-one live room; the page shows its loading.
+        /// </summary>
+        public static TutorialLivePageViewModel CreateTutorialLivePageViewModel(EpisodeDetailVo episode,
+            ILegacyLivePage livePage, ILegacyPlayPage playPage)
+        {
+            var service = RegisterRoom(new EpisodeDataService(episode, false));
+            return new TutorialLivePageViewModel(service, SimpleIoc.Default.GetInstance<IUserInfoService>(), playPage);
+        }
+
+        public static XiaoSmallLivePageViewModel CreateXiaoSmallLivePageViewModel(EpisodeDetailVo episode, ISmallLivePage page)
+        {
+            var service = RegisterSmallRoom(episode, page);
+            return new XiaoSmallLivePageViewModel(service, service, SimpleIoc.Default.GetInstance<IUserInfoService>(), page);
+        }
+
+        public static ZhongSmallLivePageViewModel CreateZhongSmallLivePageViewModel(EpisodeDetailVo episode, ISmallLivePage page)
+        {
+            var service = RegisterSmallRoom(episode, page);
+            return new ZhongSmallLivePageViewModel(service, service, SimpleIoc.Default.GetInstance<IUserInfoService>(), page);
+        }
+
+        public static XiaoLargeForeLivePageViewModel CreateXiaoLargeForeLivePageViewModel(EpisodeDetailVo episode,
+            TeamVo team, List<TeamVo> teams, LessonDetailVo lessonDetail, ILessonLivePage page, ICountDownTimerService countDownTimerService)
+        {
+            var service = RegisterLargeRoom(episode, team, teams, lessonDetail, page);
+            return new XiaoLargeForeLivePageViewModel(service, service, service, SimpleIoc.Default.GetInstance<IUserInfoService>(),
+                page, page, countDownTimerService);
+        }
+
+        public static XiaoLargeLivePageViewModel CreateXiaoLargeLivePageViewModel(EpisodeDetailVo episode,
+            TeamVo team, List<TeamVo> teams, LessonDetailVo lessonDetail, ILessonLivePage page, ICountDownTimerService countDownTimerService)
+        {
+            var service = RegisterLargeRoom(episode, team, teams, lessonDetail, page);
+            return new XiaoLargeLivePageViewModel(service, service, service, SimpleIoc.Default.GetInstance<IUserInfoService>(),
+                page, page, countDownTimerService);
+        }
+
+        public static ZhongLargeLivePageViewModel CreateZhongLargeLivePageViewModel(EpisodeDetailVo episode,
+            TeamVo team, List<TeamVo> teams, LessonDetailVo lessonDetail, ILessonLivePage page)
+        {
+            var service = RegisterLargeRoom(episode, team, teams, lessonDetail, page);
+            return new ZhongLargeLivePageViewModel(service, service, service, SimpleIoc.Default.GetInstance<IUserInfoService>(),
+                page, page);
+        }
+
+        public static XiaoLargeEngLivePageViewModel CreateXiaoLargeEngLivePageViewModel(EpisodeDetailVo episode,
+            TeamVo team, List<TeamVo> teams, LessonDetailVo lessonDetail, ILessonLivePage page, ICountDownTimerService countDownTimerService)
+        {
+            var service = RegisterLargeRoom(episode, team, teams, lessonDetail, page);
+            return new XiaoLargeEngLivePageViewModel(service, service, service, SimpleIoc.Default.GetInstance<IUserInfoService>(),
+                page, page, countDownTimerService);
+        }
+
+        private static EpisodeDataService RegisterSmallRoom(EpisodeDetailVo episode, ISmallLivePage page)
+        {
+            // The small room's sub view models resolve a team service and a toast service too.
+            Register<ITeamService>(new LessonDataService(episode, false));
+            Register<IToastService>(page);
+            Register<IMessageBoxService>(page);
+            RegisterVideoLoading(page);
+            return RegisterRoom(new EpisodeDataService(episode, false));
+        }
+
+        private static LessonDataService RegisterLargeRoom(EpisodeDetailVo episode, TeamVo team, List<TeamVo> teams,
+            LessonDetailVo lessonDetail, ILessonLivePage page)
+        {
+            var service = new LessonDataService(episode, false, team, teams, lessonDetail);
+            Register<ITeamService>(service);
+            Register<ILessonService>(service);
+            Register<IToastService>(page);
+            Register<IMessageBoxService>(page);
+            RegisterVideoLoading(page);
+            RegisterRoom(service);
+            return service;
+        }
+
+        private static void RegisterVideoLoading(object page)
+        {
+            SimpleIoc.Default.Unregister<IVideoLoadingService>(ServiceIdentifier.LivePagesVideoLoadingService);
+            if (page is IVideoLoadingService videoLoadingService)
+            {
+                SimpleIoc.Default.Register(() => videoLoadingService, ServiceIdentifier.LivePagesVideoLoadingService);
+            }
+        }
+
+        private static T RegisterRoom<T>(T service) where T : class, IEpisodeService, IUserRoleService
+        {
+            Register<IEpisodeService>(service);
+            Register<IUserRoleService>(service);
+            return service;
+        }
+
+        private static void Unregister<T>() where T : class
+        {
+            if (SimpleIoc.Default.IsRegistered<T>())
+            {
+                SimpleIoc.Default.Unregister<T>();
+            }
+        }
+    }
+}

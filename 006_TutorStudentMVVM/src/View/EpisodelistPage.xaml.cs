@@ -1,0 +1,109 @@
+/*
+ * The episode list of one-to-one and multi-user students: pending or finished episodes, a page
+ * at a time, through EpisodeListPageViewModel. The paging control counts pages from 1.
+ */
+using System.Windows;
+using System.Windows.Controls;
+using GalaSoft.MvvmLight.Ioc;
+using Tutor.Foundation.Service;
+using Tutor.Logic.View;
+using Tutor.Logic.ViewModel;
+using Tutor.Student.MVVM.Control;
+using Tutor.Student.MVVM.ViewModel;
+using Tutor.UI.Control;
+
+namespace Tutor.Student.MVVM.View
+{
+    public partial class EpisodelistPage : Page, ILogicPage, ILoadingService, IScrollViewerService
+    {
+        private EpisodeListPageViewModel Context { get; }
+
+        public EpisodelistPage()
+        {
+            InitializeComponent();
+            DataContext = Context = new EpisodeListPageViewModel(SimpleIoc.Default.GetInstance<IUserInfoService>().User, this, this);
+            Paging.ClickFirstPage = (s, e) => RequestPage(1);
+            Paging.ClickPrevPage = (s, e) => RequestPage(Paging.CurrentPageIndex - 1);
+            Paging.ClickNextPage = (s, e) => RequestPage(Paging.CurrentPageIndex + 1);
+            Paging.ClickLastPage = (s, e) => RequestPage(Paging.TotalPageCount);
+            Paging.EnterKeyDown = (s, e) => RequestPage(Paging.CurrentPageIndex);
+        }
+
+        private void RequestPage(int page)
+        {
+            Paging.CurrentPageIndex = page;
+            Context.CurrentPageIndex = page;
+            // Guess: the server counts pages from 0, as the view model's first request does.
+            Context.RequestEpisode(page - 1);
+        }
+
+        private void OnPageLoaded(object sender, RoutedEventArgs e)
+        {
+            RequestPage(1);
+        }
+
+        private void OnPendingChecked(object sender, RoutedEventArgs e)
+        {
+            if (Context == null) return;
+            Context.IsPendingEpisode = true;
+            RequestPage(1);
+        }
+
+        private void OnFinishedChecked(object sender, RoutedEventArgs e)
+        {
+            Context.IsPendingEpisode = false;
+            RequestPage(1);
+        }
+
+        private void OnNetworkErrorRefresh(NetworkErrorHintControl sender)
+        {
+            RequestPage(Context.CurrentPageIndex);
+        }
+
+        private void OnPageUnloaded(object sender, RoutedEventArgs e)
+        {
+            Cleanup();
+        }
+
+        public void Cleanup()
+        {
+            Context.Cleanup();
+        }
+
+        public bool OnPageKillFocus()
+        {
+            return false;
+        }
+
+        public bool HitTest(Point pt)
+        {
+            return false;
+        }
+
+        public void ShowLoading()
+        {
+            UIHelper.RunInUIThread(() => TutorLoading.Show(LayoutRoot, TutorLoadingStyle.Foreground));
+        }
+
+        /// <summary>The view model hides the loading when a page has come in or failed.</summary>
+        public void HideLoading()
+        {
+            UIHelper.RunInUIThread(() =>
+            {
+                TutorLoading.Hide(LayoutRoot);
+                Paging.TotalPageCount = Context.TotalPageCount;
+                Paging.SetButtonEnable();
+            });
+        }
+
+        public void ScrollToTop()
+        {
+            EpisodeScrollViewer.ScrollToTop();
+        }
+
+        public void ScrollToBottom()
+        {
+            EpisodeScrollViewer.ScrollToBottom();
+        }
+    }
+}
