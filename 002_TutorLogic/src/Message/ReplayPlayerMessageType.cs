@@ -6,6 +6,8 @@ namespace Tutor.Logic.Message
         SeekStarted = 1,
         SeekFinished = 2,
         Paused = 3, 
-        Started = 4
+        Started = 4,
+        // Guess: the end of the replay (TutorialReplayPage stops its timer on it); value guessed.
+        EOF = 5
     }
 }

@@ -54,9 +54,7 @@ namespace Tutor.Logic.ViewModel
             {
                 using (var stream = System.IO.File.Create(GetCacheFileName(url, width, height)))
                 {
-                    var encoder = new PngBitmapEncoder();
-                    encoder.Frames.Add(BitmapFrame.Create(image));
-                    encoder.Save(stream);
+                    Foundation.Util.ImageUtility.SaveStreamFromBitmapSource(image, stream);
                 }
                 return true;
             }

@@ -10,6 +10,9 @@ namespace Tutor.Student.Const
         public static FrogBase MyLesson { get; } = new FrogBase("myLesson");
         public static FrogBase MyLessonDetail { get; } = new FrogBase("myLessonDetail");
         public static FrogBase LessonOnlinePlayback { get; } = new FrogBase("lessonOnlinePlayback");
+        public static FrogBase TutorialOnlinePlayback { get; } = new FrogBase("tutorialOnlinePlayback");
+        public static FrogBase TutorialLive { get; } = new FrogBase("tutorialLive");
+        public static FrogBase LessonLive { get; } = new FrogBase("lessonLive");
 
         public class FrogBase
         {

@@ -33,6 +33,18 @@ namespace Tutor.UI.Control
             indicator.ToolTip = content;
         }
 
+        /// <summary>
+        /// The same indicator drawn with a style from the pages' resources.
+        /// </summary>
+        public static void Show(Panel container, Style style, string content, bool withMask = false)
+        {
+            Show(container, TutorLoadingStyle.Foreground, content, withMask);
+            if (style != null && style.TargetType.IsAssignableFrom(typeof(ProgressBar)))
+            {
+                container.Children.OfType<LoadingIndicator>().First().Style = style;
+            }
+        }
+
         public static void Hide(Panel container)
         {
             var indicator = container?.Children.OfType<LoadingIndicator>().FirstOrDefault();
@@ -63,5 +75,7 @@ namespace Tutor.UI.Control
         Normal,
         PurpleBlue,
         Desc,
+        // The room pages' notices (LivePageBase); drawn as Foreground.
+        Tutor,
     }
 }

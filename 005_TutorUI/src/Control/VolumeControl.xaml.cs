@@ -70,6 +70,20 @@ namespace Tutor.UI.Control
 
         public IntPtr DeviceEngine { get; set; }
 
+        // The live engine of the room (set by the room page); when set, the volume goes through it.
+        public Tutor.EngineWrapper.ConcurrentEngineTuple EngineTuple { get; set; }
+
+        /// <summary>
+        /// The room's engine is up: take it and show its speaker volume.
+        /// </summary>
+        public void OnConnected()
+        {
+            EngineTuple = Tutor.Logic.Live.EngineManager.LiveEngineTuple;
+            uint volume = 0;
+            EngineTuple?.GetSpeakerVolume(ref volume);
+            VolumeValue = volume;
+        }
+
         private void OnVolumeButtonClick(object sender, RoutedEventArgs e)
         {
             // The flag is toggled before the volume is read so that the VolumeValue setter picks
@@ -77,7 +91,8 @@ namespace Tutor.UI.Control
             IsVolumeVisible = !IsVolumeVisible;
             VolumePopup.IsOpen = IsVolumeVisible;
             uint volume = 0;
-            EngineWrapper.TutorEngineAdapter.GetSpeakerVolume(DeviceEngine, ref volume);
+            if (EngineTuple != null) EngineTuple.GetSpeakerVolume(ref volume);
+            else EngineWrapper.TutorEngineAdapter.GetSpeakerVolume(DeviceEngine, ref volume);
             VolumeValue = volume;
             // Setting the slider raises ValueChanged, which writes the same volume back to the
             // device.
@@ -88,7 +103,8 @@ namespace Tutor.UI.Control
 
         private void OnVolumeValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
-            EngineWrapper.TutorEngineAdapter.SetSpeakerVolume(DeviceEngine, (uint)VolumeSlider.Value);
+            if (EngineTuple != null) EngineTuple.SetSpeakerVolume((uint)VolumeSlider.Value);
+            else EngineWrapper.TutorEngineAdapter.SetSpeakerVolume(DeviceEngine, (uint)VolumeSlider.Value);
             VolumeValue = e.NewValue;
         }
 

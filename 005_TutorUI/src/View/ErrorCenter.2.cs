@@ -172,6 +172,17 @@ namespace Tutor.UI.View
             }
         }
 
+        /// <summary>
+        /// A step of the older unit-based rooms failed (server content, engine, courseware): asked
+        /// like a server-list failure, retry enters the room again, quit goes back.
+        /// </summary>
+        public ErrorNeedTodo OnUnitError(UnitErrorMessage msg)
+        {
+            var result = _messageBoxService.ShowMessageBox(StringResource.ErrorConnectionRoom, string.Empty, string.Empty, string.Empty, null, null, TutorMessageBoxType.RetryQuit, TutorMessageBoxPriority.Normal);
+            if (result == MessageBoxResult.None) return ErrorNeedTodo.Ignore;
+            return result != MessageBoxResult.OK ? ErrorNeedTodo.Goback : ErrorNeedTodo.ReConnect;
+        }
+
         public ErrorNeedTodo OnApiError(ApiErrorMessage msg)
         {
             var result = MessageBoxResult.None;

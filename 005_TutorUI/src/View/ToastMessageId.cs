@@ -9,5 +9,8 @@ namespace Tutor.UI.View
 
         // Guess: a toast that names no particular message.
         AnonymousMessage = 0,
+
+        // A page's own toast (the older lecture page's notices); value guessed.
+        Reserved = 1,
     }
 }

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using Tutor.Foundation.Json;
 using Tutor.Foundation.Service;
 using Tutor.Logic.API;
@@ -78,6 +79,17 @@ namespace Tutor.Student.MVVM.View
         private void OnSearchScrollChanged(object sender, ScrollChangedEventArgs e)
         {
             if (AtEnd(e)) Search.StartSearch(SearchTextBox.Text, false);
+        }
+
+        /// <summary>
+        /// A lesson of the list or of the search results opens its lesson home.
+        /// </summary>
+        private void OnProductClick(object sender, MouseButtonEventArgs e)
+        {
+            if ((sender as FrameworkElement)?.DataContext is BaseProductListItemVo item)
+            {
+                NavigationService?.Navigate(new LessonHomePage(item));
+            }
         }
 
         private void OnPageUnloaded(object sender, RoutedEventArgs e)

@@ -102,6 +102,21 @@ namespace Tutor.Student.MVVM.ViewModel
             return ViewModelLocator.Settings.UpdateAvailable;
         }
 
+        public void SetUserCount(int userCount)
+        {
+            UserCount = userCount;
+        }
+
+        public void SetNeedDisplayRedPoint(bool needDisplayRedPoint)
+        {
+            NeedDisplayRedPoint = needDisplayRedPoint;
+        }
+
+        public bool GetNeedDisplayRedPoint()
+        {
+            return NeedDisplayRedPoint;
+        }
+
         public void SetCanGoback(bool canGoBack)
         {
             CanGoback = canGoBack;

@@ -304,7 +304,10 @@ namespace Tutor.Foundation.Proto.LargeProto
             [global::ProtoBuf.ProtoEnum(Name=@"UNKNOWN", Value=0)]
             UNKNOWN = 0,
             [global::ProtoBuf.ProtoEnum(Name=@"DESTROY_ROOM_ALERT", Value=1)]
-            DESTROYROOMALERT = 1
+            DESTROYROOMALERT = 1,
+            // The older lecture room's matter-pool update (LessonLivePage ignores it); value guessed.
+            [global::ProtoBuf.ProtoEnum(Name=@"UPDATE_MATTERPOOL", Value=2)]
+            UpdateMatterpool = 2
         }
     }
 

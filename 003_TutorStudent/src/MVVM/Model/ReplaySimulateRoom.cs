@@ -1,5 +1,11 @@
 using System.Collections.Generic;
 using Tutor.Foundation.Proto.LectureProto;
+// The lecture room's other messages are the large room's (as in Tutor.Foundation.Data.Engine's Lecture* classes).
+using Tutor.Foundation.Proto.LargeProto;
+using RoomInfoProto = Tutor.Foundation.Proto.LectureProto.RoomInfoProto;
+using MembershipProto = Tutor.Foundation.Proto.LectureProto.MembershipProto;
+using RoomSnapshotProto = Tutor.Foundation.Proto.LectureProto.RoomSnapshotProto;
+using EndBallotProto = Tutor.Foundation.Proto.LectureProto.EndBallotProto;
 using Tutor.Foundation.Data.Engine;
 
 namespace Tutor.Student.MVVM.Model

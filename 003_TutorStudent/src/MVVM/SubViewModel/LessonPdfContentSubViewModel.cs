@@ -19,6 +19,7 @@ using System.Drawing;
 using Tutor.Foundation.Const;
 using Tutor.Logic.ViewModel;
 using Tutor.Foundation.Data.Engine;
+using Tutor.Foundation.NativeApi;
 
 namespace Tutor.Student.MVVM.SubViewModel
 {
@@ -51,7 +52,7 @@ namespace Tutor.Student.MVVM.SubViewModel
             {
                 // The message arrives off the UI thread. Page rendering sets bound properties, so
                 // it is marshalled to the UI thread.
-                UIHelper.RunInUIThread(new Action<BaseMessage>(OnKeynote), new object[] { message });
+                UIHelper.RunInUIThread(new Action<BaseMessage>(OnKeynote), message);
                 message.Handled = true;
             }
         }
@@ -66,10 +67,10 @@ namespace Tutor.Student.MVVM.SubViewModel
             switch(message.CommandType)
             {
                 case CommandType.LargePageTo:
-                    UIHelper.RunInUIThread(new Action<PageToProto>(OnPageTo), new object[] { (PageToProto)proto });
+                    UIHelper.RunInUIThread(new Action<PageToProto>(OnPageTo), (PageToProto)proto);
                     break;
                 case CommandType.LargeInsertPageAfter:
-                    UIHelper.RunInUIThread(new Action<InsertPageAfterProto>(OnInsertPageAfter), new object[] { (InsertPageAfterProto)proto });
+                    UIHelper.RunInUIThread(new Action<InsertPageAfterProto>(OnInsertPageAfter), (InsertPageAfterProto)proto);
                     break;
             }
         }

@@ -28,26 +28,34 @@ using Tutor.Student.MVVM.ViewModel;
 using Tutor.UI.Control;
 using Tutor.UI.View;
 using Tutor.Student.Logic.Model;
-using Tutor.Student.Foundation.Const;
+using Tutor.Student.Const;
 using Tutor.Foundation.json;
 using Tutor.Foundation.Proto;
 using Tutor.Foundation.Proto.LectureProto;
+using Tutor.Foundation.Proto.LargeProto;
 using System.Collections.Generic;
 using Tutor.Foundation.Data.Engine;
 using Tutor.Foundation.Util;
+using Tutor.Foundation.NativeApi;
+using Tutor.Foundation.Chat;
+using Tutor.Foundation.Service;
+using Tutor.Logic.ViewModel;
 using Tutor.Logic.RealTimeLog;
 using Tutor.Logic.Unit;
 using Xceed.Wpf.Toolkit;
 using static Tutor.Foundation.Util.Logger;
 using Control = System.Windows.Controls.Control;
 using Path = System.IO.Path;
+using PreClassMask = Tutor.UI.Control.PreClassMask;
+using UserType = Tutor.Foundation.Json.UserType;
+using RecessMask = Tutor.UI.Control.RecessMask;
 
 namespace Tutor.Student.MVVM.View
 {
     /// <summary>
     /// LessonLivePage.xaml 的交互逻辑
     /// </summary>
-    public partial class LessonLivePage : Page, ILogicPage
+    public partial class LessonLivePage : Page, ILogicPage, IToastService, IMessageBoxService
     {
         /// <summary>
         /// View model created in the constructor and used as DataContext; every handler casts its
@@ -129,7 +137,7 @@ namespace Tutor.Student.MVVM.View
             var resHelper = ResourceHelper.FromResourceDictionary(Application.Current.Resources, "ErrorMessageString");
             var mainWindow = System.Windows.Application.Current.MainWindow;
             var topContainer = (mainWindow as IMainWindow).GetTopContainer();
-            ErrorCenter = new StudentErrorCenter(ToastContainer, FullPageContainer, topContainer, mainWindow, resHelper);
+            ErrorCenter = new StudentErrorCenter(this, this);
 
             // Uses ?. on model, but model.EpisodeDetail was already read above, so a null model
             // has failed before this line.
@@ -191,37 +199,37 @@ namespace Tutor.Student.MVVM.View
             var command = message.CommandType;
             switch (command)
             {
-                case CommandType.StartExercise:
+                case CommandType.LargeStartExercise:
                     OnStartExercise((StartExerciseProto)protoData);
                     break;
-                case CommandType.EndExercise:
+                case CommandType.LargeEndExercise:
                     OnEndExercise((EndExerciseProto)protoData);
                     break;
-                case CommandType.ExerciseStatistics:
+                case CommandType.LargeExerciseStatistics:
                     OnExerciseStatistics();
                     break;
-                case CommandType.Page:
+                case CommandType.LargePageTo:
                     OnPageTo();
                     break;
-                case CommandType.Member:
+                case CommandType.LargeMemberShip:
                     OnMemberShip();
                     break;
-                case CommandType.ActiveStage:
+                case CommandType.LargeActiveStage:
                     OnActiveStage((ActiveStageProto)protoData);
                     break;
-                case CommandType.Stage:
+                case CommandType.LargeUpdateStage:
                     OnUpdateStage((UpdateStageProto)protoData);
                     break;
-                case CommandType.ServerNotify:
+                case CommandType.LargeServerNotify:
                     OnServerNotify((ServerNotifyProto)protoData);
                     break;
-                case CommandType.RoomInfo:
+                case CommandType.LargeRoomInfo:
                     OnRoomInfo();
                     break;
-                case CommandType.StartClass:
+                case CommandType.LargeStartClass:
                     OnStartClass();
                     break;
-                case CommandType.EndClass:
+                case CommandType.LargeEndClass:
                     // End of class is acted on here only when no stage list exists; with stages,
                     // the end is reached through an ActiveStage whose type is End.
                     var m = Context.DataModel as LessonRoomPageModel;
@@ -248,9 +256,9 @@ namespace Tutor.Student.MVVM.View
                 var model = Context.DataModel as LessonRoomPageModel;
                 switch (_todo)
                 {
-                    case ErrorNeedTodo.None:
+                    case ErrorNeedTodo.Ignore:
                         break;
-                    case ErrorNeedTodo.Back:
+                    case ErrorNeedTodo.Goback:
                         {
                             // Without a back entry nothing happens, and the page stays open in its
                             // error state.
@@ -264,10 +272,9 @@ namespace Tutor.Student.MVVM.View
                             NavigationService?.GoBack();
                             break;
                         }
-                    case ErrorNeedTodo.Destroy:
-                    // Destroy and Enter both show the slide loading indicator and enter the room
+                    // Reconnecting shows the slide loading indicator and enters the room
                     // again; with no model the indicator stays up and no entry starts.
-                    case ErrorNeedTodo.Enter:
+                    case ErrorNeedTodo.ReConnect:
                         {
                             TutorLoading.Show(KeynoteAreaContainer, styleHelper.GetResource("BusyIndicatorStyle2") as Style, string.Empty, false);
                             if (model == null)
@@ -322,7 +329,7 @@ namespace Tutor.Student.MVVM.View
         {
             // When another engine already exists or the login is refused, the timer and engine are
             // torn down before the error center decides what to do next.
-            if (message.Code == ErrorCode.ErrorCodeEngineExisted || message.Code == ErrorCode.ErrorCodeLoginRejected)
+            if (message.ErrorCode == CombineErrorCode.CreateEngineFailed || message.ErrorCode == CombineErrorCode.LoginError)
             {
                 Context?.KillTimer();
                 Context?.DestroyEngine();
@@ -330,9 +337,9 @@ namespace Tutor.Student.MVVM.View
             RealTimeLogger.LogEvent(
                 string.Format("{0}{1}", StudentRealTimeLog.LessonEventPrefix, StudentRealTimeLog.ExitRoom),
                 null,
-                new Dictionary<string, string> { { "errorCode", string.Format("{0}{1}", message.Code, message.SubCode) } },
+                new Dictionary<string, string> { { "errorCode", string.Format("{0}{1}", (int)message.ErrorCode, message.SubCode) } },
                 RealTimeLogLevel.Warning);
-            var todo = ErrorCenter.OnEngineError(message);
+            var todo = ErrorCenter.OnEngineError(message, (Context.DataModel as LessonRoomPageModel)?.EpisodeDetail.Id ?? 0);
             HandleErrorNeedToDo(todo);
         }
 
@@ -343,16 +350,16 @@ namespace Tutor.Student.MVVM.View
                 case EngineMessageType.BellPlayEnded:
                     OnBellPlayEnded();
                     break;
-                case EngineMessageType.Connect:
+                case EngineMessageType.EngineConnected:
                     OnEngineConnected();
                     break;
-                case EngineMessageType.QosInfo:
+                case EngineMessageType.EngineQos:
                     OnEngineQos(message);
                     break;
-                case EngineMessageType.Reconnecting:
+                case EngineMessageType.EngineTcpConnecting:
                 case EngineMessageType.ReconnectFailed:
                 case EngineMessageType.ReconnectSlow:
-                case EngineMessageType.Reconnected:
+                case EngineMessageType.EngineTcpConnected:
                     OnEngineReconnect(message);
                     break;
             }
@@ -375,7 +382,7 @@ namespace Tutor.Student.MVVM.View
                 // drawn into it.
                 Context.LiveAssist.VideoRenderWindowReady.Set();
             };
-            TutorLiveEngineCenter.SetupVideoRenderWindow(true, IntPtr.Zero, VideoWindow.HwndVideoSendWindow);
+            TutorLiveEngineCenter.SetupVideoRenderWindow(true, IntPtr.Zero, VideoWindow.Handle);
             var model = Context.DataModel as LessonRoomPageModel;
             if (model == null)
             {
@@ -795,13 +802,13 @@ namespace Tutor.Student.MVVM.View
         {
             switch (proto.Type)
             {
-                case StageProto.StageType.Interval:
+                case StageProto.StageType.RECESS:
                     Mask.Show(PdfContentContainer, proto.EndTime);
                     // The handler is added on every Interval stage and removed only on Normal or
                     // in Cleanup, so repeated Interval messages may register it more than once.
                     TimerCenter.AddElapsedHandler(OneSecondInterval, OnLiveRecessElapsed);
                     break;
-                case StageProto.StageType.Normal:
+                case StageProto.StageType.LESSON:
                     Mask.Hide(PdfContentContainer);
                     KillRecessTimer();
                     break;
@@ -817,7 +824,7 @@ namespace Tutor.Student.MVVM.View
             }
             // ElementAt throws when StageIndex is beyond the stage list.
             var stage = model.RoomInfo.StageInfo.ProtoData.Stage.ElementAt(proto.StageIndex);
-            if (stage.Type == StageProto.StageType.End)
+            if (stage.Type == StageProto.StageType.POSTCLASS)
             {
                 OnEndClass();
                 return;
@@ -1009,7 +1016,7 @@ namespace Tutor.Student.MVVM.View
             if (role == UserType.Student && !Context.LiveAssist.Sendable)
             {
                 var resHelper = ResourceHelper.FromResourceDictionary(Resources, "LessonLivePageString");
-                TutorToastMessage.Hide(ChatTimeLimitContainer, ToastMessageId.Reserved);
+                TutorToastMessage.Hide(ChatTimeLimitContainer);
                 TutorToastMessage.Show(ChatTimeLimitContainer, resHelper.GetResource("ChatTooFast").ToString(), ToastMessageId.Reserved, true, 0.9);
             }
             else
@@ -1113,9 +1120,9 @@ namespace Tutor.Student.MVVM.View
         public void Cleanup()
         {
             //Duration end
-            StudentFrog.DurationStorage duration = StudentFrog.LessonLive.Duration("duration");
+            StudentFrog.FrogDuration duration = StudentFrog.LessonLive.Duration("duration");
             duration.End();
-            FrogHelper.AddFrogItem(duration.URL(), logLevel: -1, value: duration.InSecond());
+            FrogHelper.AddFrogItem(duration.URL(), duration.InSecond());
             Kernel32Api.EnableConstantDisplayAndPower(false);
             Messenger.Default.Unregister<UpdateMessage>(this, OnUpdateMessage);
             Messenger.Default.Unregister<UnitErrorMessage>(this, OnUnitError);
@@ -1188,7 +1195,7 @@ namespace Tutor.Student.MVVM.View
             }
             // Assistants read the list in the chat tab; everyone else reads the list under the
             // video.
-            var chatListViewName = model.EpisodeDetail.RoomKey.UserType == UserType.Assist ? "AssistChatMessagesListView" : "StudentChatMessagesListView";
+            var chatListViewName = model.EpisodeDetail.RoomKey.UserType == UserType.Assistant ? "AssistChatMessagesListView" : "StudentChatMessagesListView";
             var chatListView = FindName(chatListViewName) as ListView;
             if (chatListView == null)
             {
@@ -1480,5 +1487,25 @@ namespace Tutor.Student.MVVM.View
         }
 
         #endregion
+
+        // The error center's toasts and message boxes, on this page.
+        public void ShowToast(string content, bool autoHide = true)
+        {
+            UIHelper.RunInUIThread(() => TutorToastMessage.Show(ToastContainer, content, autoHide));
+        }
+
+        public void HideToast()
+        {
+            UIHelper.RunInUIThread(() => TutorToastMessage.Hide(ToastContainer));
+        }
+
+        public MessageBoxResult ShowMessageBox(string content, string title = "", string leftBtnContent = "",
+            string rightBtnContent = "", Action leftBtnAction = null, Action rightBtnAction = null,
+            TutorMessageBoxType type = TutorMessageBoxType.Ok, TutorMessageBoxPriority priority = TutorMessageBoxPriority.Normal)
+        {
+            return (MessageBoxResult)GalaSoft.MvvmLight.Threading.DispatcherHelper.UIDispatcher.Invoke(new Func<MessageBoxResult>(() =>
+                TutorMessageBox.Show(Window.GetWindow(this), content, title, leftBtnContent, rightBtnContent,
+                    leftBtnAction, rightBtnAction, type, priority)));
+        }
     }
 }

@@ -8,10 +8,18 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using GalaSoft.MvvmLight.Messaging;
 using Tutor.EngineWrapper;
+using Tutor.Foundation.Const;
 using Tutor.Foundation.Data.Engine;
+using Tutor.Foundation.NativeApi;
 using Tutor.Foundation.json;
 using Tutor.Foundation.Proto;
+using Tutor.Foundation.Service;
 using Tutor.Foundation.Proto.LectureProto;
+// The lecture room's other messages are the large room's (as in Tutor.Foundation.Data.Engine's Lecture* classes).
+using Tutor.Foundation.Proto.LargeProto;
+using RoomInfoProto = Tutor.Foundation.Proto.LectureProto.RoomInfoProto;
+using MembershipProto = Tutor.Foundation.Proto.LectureProto.MembershipProto;
+using RoomSnapshotProto = Tutor.Foundation.Proto.LectureProto.RoomSnapshotProto;
 using Tutor.Foundation.Thread;
 using Tutor.Foundation.Update;
 using Tutor.Foundation.Util;
@@ -22,7 +30,7 @@ using Tutor.Logic.RealTimeLog;
 using Tutor.Logic.Unit;
 using Tutor.Logic.View;
 using Tutor.Logic.ViewModel;
-using Tutor.Student.Foundation.Const;
+using Tutor.Student.Const;
 using Tutor.Student.Logic.Model;
 using Tutor.Student.MVVM.Interface;
 using Tutor.Student.MVVM.ViewModel;
@@ -34,7 +42,7 @@ namespace Tutor.Student.MVVM.View
     /// <summary>
     /// Interaction logic for LessonReplayPage.xaml
     /// </summary>
-    public partial class LessonReplayPage : Page, ILogicPage
+    public partial class LessonReplayPage : Page, ILogicPage, IToastService, IMessageBoxService
     {
         private bool _speedPopupOpen;
         private int _curSpeedIndex;
@@ -130,8 +138,7 @@ namespace Tutor.Student.MVVM.View
 
             var helper = ResourceHelper.FromResourceDictionary(Application.Current.Resources, "ErrorMessageString");
             var topContainer = mainWindow.GetTopContainer();
-            ErrorCenter = new StudentErrorCenter(ToastContainer, FullPageContainer, topContainer,
-                Application.Current.MainWindow, helper);
+            ErrorCenter = new StudentErrorCenter(this, this);
 
             MenuList.ClickAboutUs += NavigatedToAboutUs;
 
@@ -145,7 +152,7 @@ namespace Tutor.Student.MVVM.View
             var styleHelper = ResourceHelper.FromResourceDictionary(Application.Current.Resources, "BusyIndicatorStyle");
             var stringHelper = ResourceHelper.FromResourceDictionary(Application.Current.Resources, "TutorStudentString");
             TutorLoading.Show(KeynoteAreaContainer, styleHelper.GetResource("BusyIndicatorStyle2") as Style,
-                stringHelper.GetResource("PdfLoading").ToString(), false, null);
+                stringHelper.GetResource("PdfLoading").ToString(), false);
 
             Context.NeedDisplayRedPoint = mainPageVm.GetNeedDisplayRedPoint();
         }
@@ -159,15 +166,15 @@ namespace Tutor.Student.MVVM.View
         {
             // Code 600 stops both timers and tears down the engine on its own loop thread before
             // the error center decides what comes next, so no tick queries a destroyed engine.
-            if (message.Code == 600)
+            if (message.ErrorCode == CombineErrorCode.ReplayFailed)
             {
                 KillRecessTimer();
                 StopTimer();
                 EngineLoop.RunInLoop(EngineManager.Destroy);
             }
             RealTimeLogger.LogEvent(StudentRealTimeLog.LessonEventPrefix + StudentRealTimeLog.ExitRoom, null,
-                    new Dictionary<string, string> { { "errorCode", $"{message.Code}{message.SubCode}" } });
-            HandleErrorNeedToDo(ErrorCenter.OnEngineError(message));
+                    new Dictionary<string, string> { { "errorCode", $"{(int)message.ErrorCode}{message.SubCode}" } });
+            HandleErrorNeedToDo(ErrorCenter.OnEngineError(message, (Context.DataModel as LessonRoomPageModel)?.EpisodeDetail.Id ?? 0));
         }
 
         private void HandleErrorNeedToDo(ErrorNeedTodo todo)
@@ -180,7 +187,7 @@ namespace Tutor.Student.MVVM.View
                 var model = Context.DataModel as LessonRoomPageModel;
                 switch (todo)
                 {
-                    case ErrorNeedTodo.Quit:
+                    case ErrorNeedTodo.Goback:
                         if (NavigationService.CanGoBack)
                         {
                             // The unit is marked broken before navigating back, so that the
@@ -190,13 +197,12 @@ namespace Tutor.Student.MVVM.View
                         }
                         break;
 
-                    case ErrorNeedTodo.ReEnter:
-                    case ErrorNeedTodo.ReEnterWithLoading:
+                    case ErrorNeedTodo.ReConnect:
                         TutorLoading.Show(KeynoteAreaContainer, styleHelper.GetResource("BusyIndicatorStyle2") as Style,
-                            string.Empty, true, null);
+                            string.Empty, true);
                         // On re-entry the chat is cleared first, because entering the unit again
                         // replays messages from the start and would otherwise duplicate them.
-                        Context.ReplayAssist.ClearChatMessage();
+                        Context.ReplayAssist.Messages.ClearAllMessage();
                         if (model == null)
                         {
                             break;
@@ -204,7 +210,7 @@ namespace Tutor.Student.MVVM.View
                         Context.UnitManager.Enter(model.EpisodeDetail.Id, UnitId.CompatibleVersionUnit, 2);
                         break;
 
-                    case ErrorNeedTodo.Nothing:
+                    case ErrorNeedTodo.Ignore:
                         break;
 
                     default:
@@ -224,19 +230,19 @@ namespace Tutor.Student.MVVM.View
             {
                 switch (msg.Type)
                 {
-                    case EngineMessageType.EngineMessage_CMD_Seek:
+                    case EngineMessageType.SimulatedRoomStart:
                         // _needToDeleteChatMessage is true for seeks started by the slider or by a
                         // replay from the end, and false for a plain resume, so the view model
                         // knows whether to drop the chat already shown.
                         Context.StartSeek(_needToDeleteChatMessage);
                         break;
-                    case EngineMessageType.EngineMessage_CMD_SeekAck:
+                    case EngineMessageType.SimulatedRoomFinished:
                         // The engine only acknowledges the seek here; playback restarts from
                         // offset 0 and the connection is marked as healthy.
                         OnMediaInfo();
                         break;
 
-                    case EngineMessageType.EngineMessage_CMD_MeidaReady:
+                    case EngineMessageType.MediaInfo:
                         // Once media is ready, a snapshot simulated from the loaded data is
                         // applied so that slides and masks match the current position before the
                         // timer starts.
@@ -259,17 +265,17 @@ namespace Tutor.Student.MVVM.View
             var proto = tuple.Proto;
             switch (message.CommandType)
             {
-                case CommandType.CommandType_LECTURE_ROOM_INFO:
+                case CommandType.LargeRoomInfo:
                     // ROOM_INFO and MEMBERSHIP touch the UI, so they are marshalled; the model
                     // update for membership runs first on the calling thread so the UI handler
                     // reads the new state.
                     UIHelper.RunInUIThread(OnRoomInfo);
                     break;
-                case CommandType.CommandType_LECTURE_MEMBERSHIP:
+                case CommandType.LargeMemberShip:
                     Context.UpdateMembership((MembershipProto)proto);
                     UIHelper.RunInUIThread(new Action<MembershipProto>(OnMembership), (MembershipProto)proto);
                     break;
-                case CommandType.CommandType_LECTURE_START_EXERCISE:
+                case CommandType.LargeStartExercise:
                     {
                         // The exercise commands are marked handled so that other receivers of the
                         // same UpdateMessage do not process them again.
@@ -277,23 +283,23 @@ namespace Tutor.Student.MVVM.View
                         OnStartExercise();
                         break;
                     }
-                case CommandType.CommandType_LECTURE_END_EXERCISE:
+                case CommandType.LargeEndExercise:
                     {
                         message.Handled = true;
                         OnEndExercise();
                         break;
                     }
-                case CommandType.CommandType_LECTURE_STAGEINFO:
+                case CommandType.LargeStageInfo:
                     Context.InitStageInfo((StageInfoProto)proto);
                     break;
-                case CommandType.CommandType_LECTURE_UPDATESTAGE:
+                case CommandType.LargeUpdateStage:
                     Context.UpdateStage((UpdateStageProto)proto);
                     break;
-                case CommandType.CommandType_LECTURE_ACTIVESTAGE:
+                case CommandType.LargeActiveStage:
                     Context.ActiveStage((ActiveStageProto)proto);
                     UIHelper.RunInUIThread(new Action<ActiveStageProto>(OnActiveStage), (ActiveStageProto)proto);
                     break;
-                case CommandType.CommandType_LECTURE_ROOM_SNAPSHOT:
+                case CommandType.LargeRoomSnapshot:
                     Context.UpdateRoomSnapshot((RoomSnapshotProto)proto);
                     break;
             }
@@ -344,7 +350,7 @@ namespace Tutor.Student.MVVM.View
                 {
                     UIHelper.RunInUIThread(() => TutorLoading.Show(KeynoteAreaContainer,
                         styleHelper.GetResource("BusyIndicatorStyle2") as Style,
-                        stringHelper.GetResource("PdfLoading").ToString(), false, null));
+                        stringHelper.GetResource("PdfLoading").ToString(), false));
                 }
                 else
                 {
@@ -357,8 +363,8 @@ namespace Tutor.Student.MVVM.View
         {
             var model = Context.DataModel as LessonRoomPageModel;
             var section = model?.KeynoteInfo.CurrentSection;
-            if (section?.Type == SectionType.Section_Type_Question &&
-                section.QuestionRole == QuestionRole.QuestionRole_StudentPractice)
+            if (section?.Type == (int)SectionType.Quiz &&
+                section.QuestionRole == (int)QuestionRole.Question)
             {
                 var index =
                     section.Pages.ToList()
@@ -449,9 +455,9 @@ namespace Tutor.Student.MVVM.View
         {
             switch (proto.Type)
             {
-                case StageProto.StageType.StageType_RECESS:
+                case StageProto.StageType.RECESS:
                     {
-                        var currentTime = TutorEngineAdapter.GetCurrentNpt(EngineManager.GetEngine().LiveReplayEngine);
+                        var currentTime = Tutor.EngineWrapper.TutorEngineAdapter.GetCurrentNpt(EngineManager.GetEngine().LiveReplayEngine);
                         Mask.Show(PdfContentContainer, proto.EndTime, currentTime);
                         // The same handler may be registered again each time a break stage becomes
                         // active; KillRecessTimer removes it when any other stage is shown.
@@ -470,7 +476,7 @@ namespace Tutor.Student.MVVM.View
 
         private void OnReplayRecessElapsed(object sender, System.Timers.ElapsedEventArgs elapsedEventArgs)
         {
-            long current = TutorEngineAdapter.GetCurrentNpt(EngineManager.GetEngine().LiveReplayEngine);
+            long current = Tutor.EngineWrapper.TutorEngineAdapter.GetCurrentNpt(EngineManager.GetEngine().LiveReplayEngine);
             Mask.SetReplayRecessStringContent(current);
         }
 
@@ -497,7 +503,7 @@ namespace Tutor.Student.MVVM.View
                 var tuple = EngineManager.GetEngine();
                 VolumeControl.DeviceEngine = tuple.LiveDeviceEngine;
                 uint volume = 0;
-                TutorEngineAdapter.GetSpeakerVolume(tuple.LiveDeviceEngine, ref volume);
+                Tutor.EngineWrapper.TutorEngineAdapter.GetSpeakerVolume(tuple.LiveDeviceEngine, ref volume);
                 Context.VolumeValue = volume;
             }
 
@@ -528,7 +534,7 @@ namespace Tutor.Student.MVVM.View
                 return;
             }
 
-            TutorEngineAdapter.Play(tuple.LiveReplayEngine, 0);
+            Tutor.EngineWrapper.TutorEngineAdapter.Play(tuple.LiveReplayEngine, 0);
             ErrorCenter.EngineConnected = true;
         }
 
@@ -556,8 +562,8 @@ namespace Tutor.Student.MVVM.View
             _needToDeleteChatMessage = true;
             var styleHelper = ResourceHelper.FromResourceDictionary(Application.Current.Resources, "BusyIndicatorStyle");
             TutorLoading.Show(KeynoteAreaContainer,
-                styleHelper.GetResource("BusyIndicatorStyle2") as Style, string.Empty, false, null);
-            TutorEngineAdapter.Seek(EngineManager.GetEngine().LiveReplayEngine, time);
+                styleHelper.GetResource("BusyIndicatorStyle2") as Style, string.Empty, false);
+            Tutor.EngineWrapper.TutorEngineAdapter.Seek(EngineManager.GetEngine().LiveReplayEngine, time);
         }
 
         private void OnPlayPaused(object sender, RoutedEventArgs e)
@@ -580,18 +586,18 @@ namespace Tutor.Student.MVVM.View
                     SeekTo(0);
                     // The timer is not started here; it restarts in OnSyncMedia once the engine
                     // reports media ready.
-                    TutorEngineAdapter.Play(engineTuple.LiveReplayEngine);
+                    Tutor.EngineWrapper.TutorEngineAdapter.Play(engineTuple.LiveReplayEngine);
                 }
                 else
                 {
                     _needToDeleteChatMessage = false;
-                    TutorEngineAdapter.Play(engineTuple.LiveReplayEngine);
+                    Tutor.EngineWrapper.TutorEngineAdapter.Play(engineTuple.LiveReplayEngine);
                 }
             }
             else
             {
                 StopTimer();
-                TutorEngineAdapter.Pause(engineTuple.LiveReplayEngine);
+                Tutor.EngineWrapper.TutorEngineAdapter.Pause(engineTuple.LiveReplayEngine);
             }
         }
 
@@ -863,13 +869,33 @@ namespace Tutor.Student.MVVM.View
             return false;
         }
 
+        // The error center's toasts and message boxes, on this page.
+        public void ShowToast(string content, bool autoHide = true)
+        {
+            UIHelper.RunInUIThread(() => TutorToastMessage.Show(ToastContainer, content, autoHide));
+        }
+
+        public void HideToast()
+        {
+            UIHelper.RunInUIThread(() => TutorToastMessage.Hide(ToastContainer));
+        }
+
+        public MessageBoxResult ShowMessageBox(string content, string title = "", string leftBtnContent = "",
+            string rightBtnContent = "", Action leftBtnAction = null, Action rightBtnAction = null,
+            TutorMessageBoxType type = TutorMessageBoxType.Ok, TutorMessageBoxPriority priority = TutorMessageBoxPriority.Normal)
+        {
+            return (MessageBoxResult)GalaSoft.MvvmLight.Threading.DispatcherHelper.UIDispatcher.Invoke(new Func<MessageBoxResult>(() =>
+                TutorMessageBox.Show(Window.GetWindow(this), content, title, leftBtnContent, rightBtnContent,
+                    leftBtnAction, rightBtnAction, type, priority)));
+        }
+
         public void Cleanup()
         {
             // Only the overall duration is ended and reported here; the chat duration started on
             // load is not ended in this method.
-            StudentFrog.DurationStorage durStorage = StudentFrog.LessonOnlinePlayback.Duration("duration");
+            StudentFrog.FrogDuration durStorage = StudentFrog.LessonOnlinePlayback.Duration("duration");
             durStorage.End();
-            FrogHelper.AddFrogItem(durStorage.URL(), "", -1, null, null, durStorage.InSecond());
+            FrogHelper.AddFrogItem(durStorage.URL(), durStorage.InSecond());
 
             // The display and power hold taken on load is released here, and all Messenger
             // registrations from OnPageLoaded are undone, so a page that has left the tree
@@ -903,7 +929,7 @@ namespace Tutor.Student.MVVM.View
                     return;
                 }
 
-                Context.ElapsedTime = TutorEngineAdapter.GetCurrentNpt(tuple.LiveReplayEngine);
+                Context.ElapsedTime = Tutor.EngineWrapper.TutorEngineAdapter.GetCurrentNpt(tuple.LiveReplayEngine);
 
                 // Reaching the duration pauses the engine and unchecks the button, so the next
                 // play click takes the rewind path.
@@ -911,7 +937,7 @@ namespace Tutor.Student.MVVM.View
                 {
                     PlayPausedButton.IsChecked = false;
                     StopTimer();
-                    TutorEngineAdapter.Pause(tuple.LiveReplayEngine);
+                    Tutor.EngineWrapper.TutorEngineAdapter.Pause(tuple.LiveReplayEngine);
                 }
             });
         }

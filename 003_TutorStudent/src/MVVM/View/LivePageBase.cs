@@ -16,17 +16,22 @@ using Tutor.EngineWrapper;
 using Tutor.Foundation.File.Simple;
 using Tutor.Foundation.Interface;
 using Tutor.Foundation.Json;
+using Tutor.Foundation.Service;
 using Tutor.Foundation.Util;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic;
 using Tutor.Logic.Crash;
 using Tutor.Logic.Frog;
 using Tutor.Logic.Live;
+using Tutor.Logic.API;
+using EngineManager = Tutor.Logic.Live.EngineManager;
 using Tutor.Logic.Message;
 using Tutor.Logic.RealTimeLog;
+using Tutor.Logic.URL;
 using Tutor.Logic.ViewModel;
 using Tutor.Student.API;
 using Tutor.Student.Const;
+using Tutor.Student.MVVM.Control;
 using Tutor.Student.MVVM.Interface;
 using Tutor.Student.MVVM.ViewModel;
 using Tutor.UI.Control;
@@ -38,7 +43,7 @@ namespace Tutor.Student.MVVM.View
     /// Subclasses supply `DialogGrid`, `NightMode` and the agenda, team and lesson data.
     /// `NavigateNextEpisode` hands this data straight to the next page.
     /// </summary>
-    public class LivePageBase : RoomPageBase
+    public class LivePageBase : RoomPageBase, ILoadH5Service
     {
         // 铃音 ID
         private int? _requestedBellId;
@@ -155,9 +160,9 @@ namespace Tutor.Student.MVVM.View
             // passed to the error center below.
             switch (message.ErrorCode)
             {
-                case CombineErrorCode.VideoServicePermissionDenined:
-                case CombineErrorCode.EngineInitFailed:
-                case CombineErrorCode.EngineConnectFailed:
+                case CombineErrorCode.LoginError: // guess: permission denied = unauthorized
+                case CombineErrorCode.CreateEngineFailed:
+                case CombineErrorCode.StartEngineError:
                     OnEngineConnectFailed();
                     break;
             }
@@ -209,54 +214,73 @@ namespace Tutor.Student.MVVM.View
             });
         }
 
+        /// <summary>
+        /// A sub view model asks for an H5 dialog: the page named by Path, or else by the kind
+        /// ("sign-in" for SignIn), with the speaking result (stars, coins) as parameters.
+        /// </summary>
+        protected void OnDialogMessage(H5DialogMessage message)
+        {
+            // Guess: the dialog paths and parameter names.
+            var path = !string.IsNullOrEmpty(message.Path)
+                ? message.Path
+                : System.Text.RegularExpressions.Regex.Replace(message.Type.ToString(), "(?<=[a-z])([A-Z])", "-$1").ToLowerInvariant();
+            var extraParams = new Dictionary<string, string>();
+            if (message.Data is Tuple<int, int> speaking)
+            {
+                extraParams["starCount"] = speaking.Item1.ToString();
+                extraParams["coinCount"] = speaking.Item2.ToString();
+            }
+            ShowH5Dialog(UrlFactory.FormatH5DialogUrl(path, Episode.Id, Team?.TeamId ?? 0, extraParams));
+        }
+
         protected void OnEngineMessage(EngineMessage message)
         {
             // Engine callbacks can arrive off the UI thread. Every branch that touches UI marshals
             // through `UIHelper`.
             switch (message.Type)
             {
-                case EngineMessageType.BellPlayResultCallBack:
+                case EngineMessageType.BellPlayEnded:
                     OnBellPlayEnded((int)message.Data);
                     break;
 
-                case EngineMessageType.Connected:
+                case EngineMessageType.EngineConnected:
                     OnEngineConnected();
                     break;
 
-                case EngineMessageType.QosResultCallBack:
+                case EngineMessageType.EngineQos:
                     OnEngineQos(message);
                     break;
 
                 // Each connecting or finished message for the data and audio links updates the
                 // phase text and also goes to `OnEngineReconnect`, so the error center can track
                 // the link state.
-                case EngineMessageType.TcpConnecting:
+                case EngineMessageType.EngineTcpConnecting:
                     FrogHelper.AddFrogItem(FrogEnv.Event("beginNACommand"));
-                    LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Connect, "连接数据服务...");
+                    LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "连接数据服务...");
                     OnEngineReconnect(message);
                     break;
 
                 // This message marks the data service as done with a check mark and runs the
                 // `OnTcpConnected` hook.
-                case EngineMessageType.TcpDisconnected:
+                case EngineMessageType.EngineTcpConnected:
                     FrogHelper.AddFrogItem(FrogEnv.Event("endNACommand"));
-                    LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Connect, "数据服务  ✓");
+                    LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "数据服务  ✓");
                     OnEngineReconnect(message);
                     OnTcpConnected();
                     break;
 
-                case EngineMessageType.AudioConnecting:
-                    LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Connect, "连接音频服务...");
+                case EngineMessageType.EngineUdpConnecting:
+                    LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "连接音频服务...");
                     OnEngineReconnect(message);
                     break;
 
-                case EngineMessageType.AudioDisconnect:
-                    LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Connect, "音频服务  ✓");
+                case EngineMessageType.EngineUdpConnected:
+                    LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "音频服务  ✓");
                     OnEngineReconnect(message);
                     break;
                 // `Data` is cast straight to `AVServiceStatus`. A null value is handled by the
                 // null check in `OnAvServiceStatusChanged`.
-                case EngineMessageType.AVServiceStauts:
+                case EngineMessageType.AVServiceStatusChanged:
                     OnAvServiceStatusChanged((AVServiceStatus)message.Data);
                     break;
             }

@@ -1,5 +1,3 @@
-using Tutor.Student.MVVM.Dialogue;
-using Tutor.Student.MVVM.DTO;
 using Tutor.Student.MVVM.ViewModel;
 
 using System;

@@ -9,14 +9,13 @@ using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using Tutor.Foundation.Interface;
 using Tutor.Foundation.Json;
-using Tutor.Foundation.Manager;
 using Tutor.Foundation.NativeApi;
 using Tutor.Foundation.Proto;
 using Tutor.Foundation.Proto.TutorProto;
 using Tutor.Foundation.Service;
 using Tutor.Foundation.Thread;
 using Tutor.Foundation.Util.Extension;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic;
 using Tutor.Logic.API;
 using Tutor.Logic.Frog;
@@ -89,7 +88,7 @@ namespace Tutor.Student.MVVM.View
                 LiveInitFinishedEvent.Set();
                 LoadingPage.Visibility = Visibility.Collapsed;
                 BottomBarArea.Visibility = Visibility.Visible;
-            });
+            }, LiveInitPhaseType.Live);
 
             var roomdata = Context.DataModel;
 
@@ -183,24 +182,24 @@ namespace Tutor.Student.MVVM.View
                 case EngineMessageType.EngineConnected:
                     OnEngineConnected(message);
                     break;
-                case EngineMessageType.QosUpdated:
+                case EngineMessageType.EngineQos:
                     OnEngineQos(message);
                     break;
-                case EngineMessageType.LiveEngineConnection:
-                    LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.DataEngineCreate, "连接数据服务...");
+                case EngineMessageType.EngineTcpConnecting:
+                    LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "连接数据服务...");
                     OnEngineReconnect(message);
                     break;
-                case EngineMessageType.LiveEngineConnected:
-                    LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.DataEngineCreate, "数据服务  ✓");
+                case EngineMessageType.EngineTcpConnected:
+                    LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "数据服务  ✓");
                     OnEngineReconnect(message);
                     break;
 
-                case EngineMessageType.MediaEngineConnection:
-                    LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.DataEngineCreate, "连接音频服务...");
+                case EngineMessageType.EngineUdpConnecting:
+                    LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "连接音频服务...");
                     OnEngineReconnect(message);
                     break;
-                case EngineMessageType.MediaEngineConnected:
-                    LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.DataEngineCreate, "音频服务  ✓");
+                case EngineMessageType.EngineUdpConnected:
+                    LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "音频服务  ✓");
                     OnEngineReconnect(message);
                     break;
             }
@@ -390,17 +389,16 @@ namespace Tutor.Student.MVVM.View
             {
                 switch (_todo)
                 {
-                    case ErrorNeedTodo.Quit:
+                    case ErrorNeedTodo.Goback:
                         NavigateBack();
 
                         break;
-                    case ErrorNeedTodo.Reload:
-                    case ErrorNeedTodo.Reconnect:
+                    case ErrorNeedTodo.ReConnect:
                         ShowLoading();
                         Context.StartRequestServerContent();
                         Context.Reset();
                         break;
-                    case ErrorNeedTodo.None:
+                    case ErrorNeedTodo.Ignore:
                         break;
                     default:
                         throw new ArgumentOutOfRangeException();
@@ -420,9 +418,9 @@ namespace Tutor.Student.MVVM.View
 
         private void OnEngineError(EngineErrorMessage message)
         {
-            if (message.ErrorCode == CombineErrorCode.CltErrLoginNamePwd
-                || message.ErrorCode == CombineErrorCode.CltErrLoginTimeOut
-                || message.ErrorCode == CombineErrorCode.CltNotSupport)
+            if (message.ErrorCode == CombineErrorCode.LoginError
+                || message.ErrorCode == CombineErrorCode.TcpConnectionError
+                || message.ErrorCode == CombineErrorCode.CreateEngineFailed)
             {
                 Context.LiveAssist.UnRegMicInputTimer();
                 Context.LiveAssist.UnRegTeacherInputTimer();
@@ -502,7 +500,7 @@ namespace Tutor.Student.MVVM.View
                     string scameraname = null;
                     for (var i = 0; i < count; i++)
                     {
-                        TutorLiveEngineCenter.GetCaptureDeviceName(i, ref scameraid, ref scameraname);
+                        TutorLiveEngineCenter.GetCaptureDeviceName(i, out scameraid, out scameraname);
                         if (i == 0)
                         {
                             cameraId = scameraname;
@@ -564,7 +562,7 @@ namespace Tutor.Student.MVVM.View
         {
             UIHelper.RunInUIThread(() =>
             {
-                TutorLoading.Show(FullPageContainer);
+                TutorLoading.Show(FullPageContainer, TutorLoadingStyle.Foreground);
             });
         }
 
@@ -595,7 +593,7 @@ namespace Tutor.Student.MVVM.View
 
         public MessageBoxResult ShowMessageBox(string content, string title = "", string leftBtnContent = "",
             string rightBtnContent = "", Action leftBtnAction = null,
-            Action rightBtnAction = null, TutorMessageBoxType type = TutorMessageBoxType.OneButton,
+            Action rightBtnAction = null, TutorMessageBoxType type = TutorMessageBoxType.Ok,
             TutorMessageBoxPriority priority = TutorMessageBoxPriority.Normal)
         {
             return (MessageBoxResult)DispatcherHelper.UIDispatcher.Invoke(new Func<MessageBoxResult>(() =>

@@ -18,11 +18,10 @@ using Tutor.Foundation.NativeApi;
 using Tutor.Foundation.Service;
 using Tutor.Foundation.Util;
 using Tutor.Foundation.Util.Extension;
-using Tutor.Foundation.Util.Logger;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.API;
 using Tutor.Logic.API.Base;
 using Tutor.Logic.Frog;
-using Tutor.Logic.Interface;
 using Tutor.Logic.Live;
 using Tutor.Logic.Message;
 using Tutor.Logic.Pdf;
@@ -31,7 +30,6 @@ using Tutor.Logic.View;
 using Tutor.Logic.ViewModel;
 using Tutor.Student.Agent;
 using Tutor.Student.Const;
-using Tutor.Student.Const.Frog;
 using Tutor.Student.MVVM.Control;
 using Tutor.Student.MVVM.Interface;
 using Tutor.Student.MVVM.Model;
@@ -99,7 +97,7 @@ namespace Tutor.Student.MVVM.View
             {
                 LoadingPage.Visibility = Visibility.Collapsed;
                 BottomBarArea.Visibility = Visibility.Visible;
-            });
+            }, LiveInitPhaseType.LiveReplay);
 
             Messenger.Default.Register<ApiErrorMessage>(this, OnApiError, false);
             Messenger.Default.Register<ReplayPlayerMessage>(this, OnReplayPlayerMessage, false);
@@ -132,7 +130,7 @@ namespace Tutor.Student.MVVM.View
         {
             switch (message.MessageType)
             {
-                case ReplayPlayerMessageType.Initialized:
+                case ReplayPlayerMessageType.InitializeFinished:
                     OnReplayPlayerInitialized();
                     break;
 
@@ -167,16 +165,15 @@ namespace Tutor.Student.MVVM.View
         {
             switch (todo)
             {
-                case ErrorNeedTodo.GoBack:
+                case ErrorNeedTodo.Goback:
                     NavigateBack();
                     break;
-                case ErrorNeedTodo.AutoReconnect:
-                case ErrorNeedTodo.ManualRefresh:
+                case ErrorNeedTodo.ReConnect:
                     ShowLoading();
                     Context.InitialNpt = Context.ElapsedTime;
                     Context.StartReplay();
                     break;
-                case ErrorNeedTodo.DoNothing:
+                case ErrorNeedTodo.Ignore:
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -340,7 +337,7 @@ namespace Tutor.Student.MVVM.View
         {
             UIHelper.RunInUIThread(() =>
             {
-                TutorLoading.Show(FullPageContainer, TutorLoadingStyle.WithClientBackground, "正在加载中...");
+                TutorLoading.Show(FullPageContainer, TutorLoadingStyle.Foreground, "正在加载中...");
             });
         }
 
@@ -376,7 +373,7 @@ namespace Tutor.Student.MVVM.View
         #region IMessageBoxService
         public MessageBoxResult ShowMessageBox(string content, string title = "", string leftBtnContent = "",
             string rightBtnContent = "", Action leftBtnAction = null, Action rightBtnAction = null,
-            TutorMessageBoxType type = TutorMessageBoxType.Middle,
+            TutorMessageBoxType type = TutorMessageBoxType.Ok,
             TutorMessageBoxPriority priority = TutorMessageBoxPriority.Normal)
         {
             return (MessageBoxResult)DispatcherHelper.UIDispatcher.Invoke(new Func<MessageBoxResult>(() =>
@@ -573,7 +570,7 @@ namespace Tutor.Student.MVVM.View
             CommonLogger.Info(string.Format("Replay Current ElapsedTime: {0}",
                                     TimeSpan.FromMilliseconds(Context.ElapsedTime)));
             CommonLogger.Info(string.Format("UpdateReplayProgress: {0}", Context.CurrentProgress));
-            (new UpdateReplayProgressApi(_episode.Id, Context.CurrentProgress)).StartPost(responseContentType: HttpResponseContentType.NO_JSON);
+            (new UpdateReplayProgressApi(_episode.Id, Context.CurrentProgress)).StartPost(responseContentType: HttpResponseContentType.String);
         }
 
         private void NavigateBack()
@@ -597,7 +594,7 @@ namespace Tutor.Student.MVVM.View
         /// </summary>
         public void OnFetchReplayDataError()
         {
-            var message = new EngineErrorMessage(CombineErrorCode.ReplayFetchStreamIdError, 0);
+            var message = new EngineErrorMessage(CombineErrorCode.ReplayFailed, 0);
             OnEngineError(message);
         }
     }

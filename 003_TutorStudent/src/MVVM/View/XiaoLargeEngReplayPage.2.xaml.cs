@@ -8,14 +8,11 @@ using GalaSoft.MvvmLight.Messaging;
 using Tutor.UI.Convert;
 using Tutor.Foundation.Proto.LargeProto;
 using Tutor.Student.MVVM.ViewModel;
-using Tutor.Student.MVVM.Mixin.Standard.Extended;
-using Tutor.Foundation.Tool;
 using Tutor.Foundation.Proto;
 using Tutor.Student.MVVM.Control;
 using Tutor.Student.MVVM.Interface;
 using Tutor.Logic;
 using Tutor.Logic.Live;
-using Tutor.Student.MVVM.LessonReplay;
 using Tutor.Student.MVVM.Model;
 using Tutor.Student.MVVM.SubViewModel;
 using Tutor.UI.Behavior;
@@ -23,7 +20,7 @@ using Tutor.UI.Control;
 
 namespace Tutor.Student.MVVM.View
 {
-    public sealed partial class XiaoLargeEngReplayPage : IReplayPage
+    public sealed partial class XiaoLargeEngReplayPage : IReplayPage, ILessonReplayPage
     {
         public XiaoLargeEngReplayPageViewModel Context
         {
@@ -100,7 +97,7 @@ namespace Tutor.Student.MVVM.View
             {
                 this.LoadingPage.Visibility = Visibility.Collapsed;
                 this.BottomBarArea.Visibility = Visibility.Visible;
-            }, LiveInitPhaseType.Replay);
+            }, LiveInitPhaseType.LiveReplay);
 
             Messenger.Default.Register<ProtoMessage>(this, OnProtoMessage);
             Messenger.Default.Register<EngineErrorMessage>(this, OnEngineError);
@@ -121,13 +118,13 @@ namespace Tutor.Student.MVVM.View
         {
             switch (message.MessageType)
             {
-                case ReplayPlayerMessageType.ReplayPlayerInitialized:
+                case ReplayPlayerMessageType.InitializeFinished:
                     this.OnReplayPlayerInitialized();
                     break;
-                case ReplayPlayerMessageType.PlayerSeekStart:
+                case ReplayPlayerMessageType.SeekStarted:
                     OnSeekStarted();
                     break;
-                case ReplayPlayerMessageType.PlayerSeekFinished:
+                case ReplayPlayerMessageType.SeekFinished:
                     OnSeekFinished((LargeReplaySimulateRoom)message.SimulateRoom);
                     break;
             }
@@ -150,16 +147,16 @@ namespace Tutor.Student.MVVM.View
             var proto_obj = message.ProtoTuple.Proto;
             switch (message.CommandType)
             {
-                case CommandType.RoomInfo:
+                case CommandType.LargeRoomInfo:
                     OnRoomInfo((RoomInfoProto)proto_obj);
                     break;
                 case CommandType.AppBoxState:
                     OnAppBoxState((Tutor.Foundation.Proto.CommonProto.AppBoxStateProto)proto_obj);
                     break;
-                case CommandType.PageState:
+                case CommandType.LargePageState:
                     OnAppBoxState(((PageStateProto)proto_obj).AppBoxState);
                     break;
-                case CommandType.RoomSnapshot:
+                case CommandType.LargeRoomSnapshot:
                     OnRoomSnapshot((RoomSnapshotProto)proto_obj);
                     break;
             }

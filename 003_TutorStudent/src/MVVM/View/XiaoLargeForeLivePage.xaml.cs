@@ -19,9 +19,7 @@ using Tutor.Foundation.Proto.CommonProto;
 using Tutor.Foundation.Proto.LargeProto;
 using Tutor.Foundation.Service;
 using Tutor.Logic.Frog;
-using Tutor.Logic.Interface;
 using Tutor.Logic.Live;
-using Tutor.Logic.Live.Engine;
 using Tutor.Logic.Message;
 using Tutor.Logic.URL;
 using Tutor.Logic.ViewModel;
@@ -34,7 +32,6 @@ using Tutor.Student.MVVM.SubViewModel;
 using Tutor.Student.MVVM.SubViewModel.ChatSubViewModel;
 using Tutor.Student.MVVM.ViewModel;
 using Tutor.UI.Convert;
-using Tutor.UI.Interface;
 using Tutor.UI.Control;
 using Xceed.Wpf.Toolkit.Core.Utilities;
 
@@ -157,7 +154,7 @@ namespace Tutor.Student.MVVM.View
             {
                 LoadingPage.Visibility = Visibility.Collapsed;
                 BottomBarArea.Visibility = Visibility.Visible;
-            });
+            }, LiveInitPhaseType.Live);
             Messenger.Default.Register<ProtoMessage>(this, OnProtoMessage);
             Messenger.Default.Register<EngineErrorMessage>(this, OnEngineError);
             Messenger.Default.Register<EngineMessage>(this, OnEngineMessage);
@@ -210,37 +207,37 @@ namespace Tutor.Student.MVVM.View
             IExtensible proto = message.ProtoTuple.Proto;
             switch (message.CommandType)
             {
-                case CommandType.XLARGE_STUDENT_ENTER_RESULT:
+                case CommandType.LargeStudentEnterResult:
                     OnStudentEnterResult((StudentEnterResultProto)proto);
                     break;
-                case CommandType.XLARGE_MENTOR_ENTER_RESULT:
+                case CommandType.LargeMentorEnterResult:
                     OnMentorEnterResult((MentorEnterResultProto)proto);
                     break;
-                case CommandType.XLARGE_ROOM_INFO:
+                case CommandType.LargeRoomInfo:
                     OnRoomInfo((RoomInfoProto)proto);
                     break;
-                case CommandType.XLARGE_ACTIVE_STAGE:
+                case CommandType.LargeActiveStage:
                     OnActiveStage((ActiveStageProto)proto);
                     break;
-                case CommandType.XLARGE_UPDATE_STAGE:
+                case CommandType.LargeUpdateStage:
                     OnUpdateStage((UpdateStageProto)proto);
                     break;
-                case CommandType.XLARGE_END_CLASS:
+                case CommandType.LargeEndClass:
                     if (!(Context.DataModel.RoomInfo?.StageInfo?.Stage?.Count > 0))
                     {
                         OnEndClass();
                     }
                     break;
-                case CommandType.H5_DIALOG:
+                case CommandType.H5Dialog:
                     OnH5Dialog((H5DialogProto)proto);
                     break;
-                case CommandType.APP_BOX_STATE:
+                case CommandType.AppBoxState:
                     OnAppBoxState((AppBoxStateProto)proto);
                     break;
-                case CommandType.XLARGE_PAGE_STATE:
+                case CommandType.LargePageState:
                     OnAppBoxState(((PageStateProto)proto).AppBoxState);
                     break;
-                case CommandType.XLARGE_SINGLE_QUESTION_QUIZ_STATE:
+                case CommandType.LargeSingleQuestionQuizStateProto:
                     OnSingleQuestionQuizState((SingleQuestionQuizStateProto)proto);
                     break;
             }
@@ -284,7 +281,7 @@ namespace Tutor.Student.MVVM.View
             }
 
             var stageProto = dataModel.RoomInfo.StageInfo.Stage.ElementAt(proto.StageIndex);
-            if (stageProto.Type == StageProto.StageType.END)
+            if (stageProto.Type == StageProto.StageType.POSTCLASS)
             {
                 OnEndClass();
             }
@@ -340,10 +337,10 @@ namespace Tutor.Student.MVVM.View
 
             switch (proto.Status)
             {
-                case QuizStatus.QUIZ_ENDED:
+                case QuizStatus.End:
                     ClearChatMessageTextBoxFocus();
                     break;
-                case QuizStatus.QUIZ_STUDENT_RESULT_SHOWED:
+                case QuizStatus.ShowRank:
                     ClearChatMessageTextBoxFocus();
                     break;
             }

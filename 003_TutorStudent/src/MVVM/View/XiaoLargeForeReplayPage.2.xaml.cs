@@ -2,33 +2,20 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System;
-using Tutor.UI.Dialog;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
-using Tutor.Foundation.Flow;
-using Tutor.Foundation.DataModel;
 using Tutor.Foundation.Service;
-using Tutor.Foundation.ApiService;
 using Tutor.Foundation.Json;
 using Tutor.Foundation.Util;
 using Tutor.Logic.Message;
-using Tutor.Logic.ApiService.OperationExecutor;
-using Tutor.Logic.ApiService;
-using Student.Live.MVVM.View;
 using Tutor.UI.Control;
 using System.Windows.Media.Animation;
 using System.Windows.Controls.Primitives;
-using Tutor.UI.Animations;
 using System.Windows.Shell;
 using Tutor.Student.Replay;
 using Tutor.Logic.View;
-using Tutor.Logic.BaseBiz;
-using Tutor.Logic.Replay;
-using Tutor.Logic.Largee;
-using Tutor.Logic.Replay.BackgroundExecutor;
 using Tutor.Student.MVVM.Interface;
 using Tutor.Student.MVVM.ViewModel;
-using Tutor.Foundation.Command;
 using Tutor.Foundation.Proto;
 using Tutor.Foundation.Proto.LargeProto;
 using Tutor.Foundation.Proto.CommonProto;
@@ -36,7 +23,6 @@ using Tutor.Logic.Live;
 using System.Windows.Interop;
 using Tutor.Student.MVVM.Mixin;
 using Tutor.Student.MVVM.Control;
-using Tutor.Student.MVVM.Color;
 using GalaSoft.MvvmLight.Command;
 using System;
 using System.Windows.Media.Animation;
@@ -44,9 +30,6 @@ using Tutor.Logic.Live;
 using Tutor.Student.Live;
 using Tutor.Student.MVVM.Model;
 using Tutor.Student.MVVM.ViewModel;
-using Tutor.UI.Dialog;
-using Tutor.UI.Session;
-using Tutor.Utility;
 
 namespace Tutor.Student.MVVM.View
 {
@@ -96,7 +79,7 @@ namespace Tutor.Student.MVVM.View
                 {
                     LoadingPage.Visibility = Visibility.Collapsed;
                     BottomBarArea.Visibility = Visibility.Visible;
-                });
+                }, LiveInitPhaseType.LiveReplay);
             Messenger.Default.Register<ProtoMessage>(this, OnProtoMessage);
             Messenger.Default.Register<EngineErrorMessage>(this, OnEngineError);
             Messenger.Default.Register<PlayWindowStateChangedMessage>(this, OnWindowStateChanged);
@@ -116,7 +99,7 @@ namespace Tutor.Student.MVVM.View
         {
             switch (message.MessageType)
             {
-                case ReplayPlayerMessageType.StartReplayFinished:
+                case ReplayPlayerMessageType.InitializeFinished:
                     OnReplayPlayerInitialized();
                     break;
                 case ReplayPlayerMessageType.SeekStarted:
@@ -149,16 +132,16 @@ namespace Tutor.Student.MVVM.View
             var protoMessage = message.ProtoTuple.Proto;
             switch (message.CommandType)
             {
-                case CommandType.RoomInfoProtoType:
+                case CommandType.LargeRoomInfo:
                     OnRoomInfo((RoomInfoProto)protoMessage);
                     break;
-                case CommandType.AppBoxStateProtoType:
+                case CommandType.AppBoxState:
                     OnAppBoxState((AppBoxStateProto)protoMessage);
                     break;
-                case CommandType.PageStateProtoType:
+                case CommandType.LargePageState:
                     OnAppBoxState(((PageStateProto)protoMessage).AppBoxState);
                     break;
-                case CommandType.RoomSnapshotProtoType:
+                case CommandType.LargeRoomSnapshot:
                     OnRoomSnapshot((RoomSnapshotProto)protoMessage);
                     break;
             }

@@ -14,14 +14,13 @@ using Tutor.Student.MVVM.Control;
 using Tutor.Student.MVVM.Mixin;
 using Tutor.Student.MVVM.SubViewModel;
 using Tutor.Student.MVVM.ViewModel;
-using Tutor.Student.Progress;
 
 namespace Tutor.Student.MVVM.View
 {
     /// <summary>
     /// 小班课回放页面
     /// </summary>
-    public sealed partial class XiaoLargeReplayPage : ReplayPageBase, IReplayLogicPage
+    public sealed partial class XiaoLargeReplayPage : ReplayPageBase, IReplayLogicPage, Tutor.Student.MVVM.Interface.ILessonReplayPage
     {
         public new Tutor.Student.MVVM.ViewModel.XiaoLargeReplayPageViewModel Context { get; set; }
 
@@ -31,7 +30,7 @@ namespace Tutor.Student.MVVM.View
         protected override Tutor.Student.MVVM.Control.MarkInfoControl MarkInfoControl => MarkInfoTip;
         protected override ReplaySlider ReplaySlider => LessonReplayProgressControl.ReplaySlider;
         protected override ReplaySpeedControl ReplaySpeed => LessonReplaySpeed;
-        protected override Tutor.Student.MVVM.Control.VolumeControl Volume => VolumeControl;
+        protected override Tutor.UI.Control.VolumeControl Volume => VolumeControl;
 
         public XiaoLargeReplayPage(EpisodeDetailVo episode, TeamVo team, List<TeamVo> teams, double progress = .0, long initialNpt = 0)
             : base(episode)
@@ -72,7 +71,7 @@ namespace Tutor.Student.MVVM.View
             {
                 this.LoadingPage.Visibility = Visibility.Collapsed;
                 BottomBarArea.Visibility = Visibility.Visible;
-            }, LiveInitPhaseType.Join);
+            }, LiveInitPhaseType.LiveReplay);
 
             Messenger.Default.Register<ProtoMessage>(this, OnProtoMessage);
             Messenger.Default.Register<EngineErrorMessage>(this, OnEngineError);
@@ -95,7 +94,7 @@ namespace Tutor.Student.MVVM.View
         {
             switch (message.MessageType)
             {
-                case ReplayPlayerMessageType.Initialized:
+                case ReplayPlayerMessageType.InitializeFinished:
 
                     OnReplayPlayerInitialized();
                     break;
@@ -132,7 +131,7 @@ namespace Tutor.Student.MVVM.View
 
             switch (message.CommandType)
             {
-                case Tutor.Foundation.Proto.CommandType.RoomInfo:
+                case Tutor.Foundation.Proto.CommandType.LargeRoomInfo:
                     OnRoomInfo(proto as Tutor.Foundation.Proto.LargeProto.RoomInfoProto);
                     break;
 
@@ -140,11 +139,11 @@ namespace Tutor.Student.MVVM.View
                     OnAppBoxState(proto as Tutor.Foundation.Proto.CommonProto.AppBoxStateProto);
                     break;
 
-                case Tutor.Foundation.Proto.CommandType.PageState:
+                case Tutor.Foundation.Proto.CommandType.LargePageState:
                     OnAppBoxState((proto as Tutor.Foundation.Proto.LargeProto.PageStateProto).AppBoxState);
                     break;
 
-                case Tutor.Foundation.Proto.CommandType.RoomSnapshot:
+                case Tutor.Foundation.Proto.CommandType.LargeRoomSnapshot:
                     OnRoomSnapshot(proto as Tutor.Foundation.Proto.LargeProto.RoomSnapshotProto);
                     break;
             }

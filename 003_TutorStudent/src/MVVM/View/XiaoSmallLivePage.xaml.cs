@@ -119,11 +119,11 @@ namespace Tutor.Student.MVVM.View
             {
                 LoadingPage.Visibility = Visibility.Collapsed;
                 BottomBarArea.Visibility = Visibility.Visible;
-            }, LiveInitPhaseType.Default);
+            }, LiveInitPhaseType.Live);
             Messenger.Default.Register<ProtoMessage>(this, OnProtoMessage, false);
             Messenger.Default.Register<EngineErrorMessage>(this, OnEngineError, false);
             Messenger.Default.Register<EngineMessage>(this, OnEngineMessage, false);
-            Messenger.Default.Register<ChatSubViewModel.ScrollMessage>(this, OnScorllMessage, false);
+            Messenger.Default.Register<SubViewModel.ChatSubViewModel.ScrollMessage>(this, OnScorllMessage, false);
             Messenger.Default.Register<H5DialogMessage>(this, OnDialogMessage, false);
             Context.StartRequestServerContent();
             if (_shouldRemoveBackEntry)
@@ -146,7 +146,7 @@ namespace Tutor.Student.MVVM.View
             });
         }
 
-        private void OnScorllMessage(ChatSubViewModel.ScrollMessage message)
+        private void OnScorllMessage(SubViewModel.ChatSubViewModel.ScrollMessage message)
         {
             OnChatScrollAction(message.UserId);
         }
@@ -235,28 +235,28 @@ namespace Tutor.Student.MVVM.View
             var proto = message.ProtoTuple.Proto;
             switch (message.CommandType)
             {
-                case CommandType.StudentEnterResult:
+                case CommandType.SmallStudentEnterResult:
                     OnStudentEnterResult((StudentEnterResultProto)proto);
                     break;
-                case CommandType.SingleQuestionQuizState:
+                case CommandType.SmallSingleQuestionQuizState:
                     OnSingleQuestionQuizState((SingleQuestionQuizStateProto)proto);
                     break;
-                case CommandType.ActiveStage:
+                case CommandType.SmallActiveStage:
                     OnActiveStage((ActiveStageProto)proto);
                     break;
-                case CommandType.UpdateStage:
+                case CommandType.SmallUpdateStage:
                     OnUpdateStage((UpdateStageProto)proto);
                     break;
-                case CommandType.GiveReward:
+                case CommandType.SmallGiveReward:
                     UIHelper.RunInUIThread(() => AwardControl.AwardList.Add((GiveRewardProto)proto));
                     break;
-                case CommandType.Ban:
+                case CommandType.SmallBan:
                     OnSmallBan((BanProto)proto);
                     break;
                 case CommandType.AppBoxState:
                     OnAppBoxState((AppBoxStateProto)proto);
                     break;
-                case CommandType.PageState:
+                case CommandType.SmallPageState:
                     OnAppBoxState(((PageStateProto)proto).AppBoxState);
                     break;
             }
@@ -305,8 +305,8 @@ namespace Tutor.Student.MVVM.View
             }
             switch (proto.Status)
             {
-                case SingleQuestionQuizStatus.Started:
-                case SingleQuestionQuizStatus.Continued:
+                case SingleQuestionQuizStatus.Ing:
+                case SingleQuestionQuizStatus.Published: // guess: continued = results published, answering goes on
                     ClearChatMessageTextBoxFocus();
                     break;
             }
@@ -523,7 +523,7 @@ namespace Tutor.Student.MVVM.View
             {
                 return;
             }
-            if (stage.Type == StageProto.StageType.EndClass)
+            if (stage.Type == StageProto.StageType.POSTCLASS)
             {
                 OnEndClass();
             }

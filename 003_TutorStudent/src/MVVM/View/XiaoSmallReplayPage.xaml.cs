@@ -17,6 +17,7 @@ using Tutor.Student.MVVM.Mixin;
 using Tutor.Student.MVVM.Model;
 using Tutor.Student.MVVM.SubViewModel.ChatSubViewModel;
 using Tutor.Student.MVVM.ViewModel;
+using Tutor.UI.Control;
 using Tutor.UI.Util;
 
 namespace Tutor.Student.MVVM.View
@@ -72,7 +73,7 @@ namespace Tutor.Student.MVVM.View
             {
                 LoadingPage.Visibility = Visibility.Collapsed; // 初始化才会显示此图标, 底栏布局保持一致
                 BottomBarArea.Visibility = Visibility.Visible;
-            });
+            }, LiveInitPhaseType.LiveReplay);
 
             Messenger.Default.Register<ProtoMessage>(this, OnProtoMessage);
             Messenger.Default.Register<EngineErrorMessage>(this, OnEngineError);
@@ -94,7 +95,7 @@ namespace Tutor.Student.MVVM.View
         {
             switch (message.MessageType)
             {
-                case ReplayPlayerMessageType.Initialized:
+                case ReplayPlayerMessageType.InitializeFinished:
                     OnReplayPlayerInitialized();
                     break;
                 case ReplayPlayerMessageType.SeekStarted:
@@ -111,16 +112,16 @@ namespace Tutor.Student.MVVM.View
             var proto = message.ProtoTuple.Proto;
             switch (message.CommandType)
             {
-                case CommandType.RoomInfo:
+                case CommandType.SmallRoomInfo:
                     OnRoomInfo(proto as RoomInfoProto);
                     break;
-                case CommandType.GiveRewardInfo:
+                case CommandType.SmallGiveReward:
                     UIHelper.RunInUIThread(() => AwardControl.AwardList.Add(proto as GiveRewardProto));
                     break;
-                case CommandType.PageState:
+                case CommandType.SmallPageState:
                     OnAppBoxState((proto as PageStateProto).AppBoxState);
                     break;
-                case CommandType.RoomSnapshot:
+                case CommandType.SmallRoomSnapshot:
                     OnRoomSnapshot(proto as RoomSnapshotProto);
                     break;
                 case CommandType.AppBoxState:
@@ -154,7 +155,7 @@ namespace Tutor.Student.MVVM.View
 
         private void OnAppBoxState(AppBoxStateProto proto)
         {
-            AppBoxMixin.OnAppBoxState(proto, isCloud: false);          
+            AppBoxMixin.OnAppBoxState(proto, false);          
         }
 
         private void UpdateRoomSnapshot(RoomSnapshotProto roomSnapshot)

@@ -16,10 +16,6 @@ using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using Tutor.Foundation;
 using Tutor.Foundation.Json;
-using Tutor.Foundation.Json.ForAppDynamic;
-using Tutor.Foundation.Model;
-using Tutor.Foundation.Proto.OneToOneProto;
-using Tutor.Foundation.Utilities;
 using Tutor.Logic.Live;
 using Tutor.Logic.Message;
 using Tutor.Student.MVVM.Control;
@@ -28,6 +24,7 @@ using Tutor.Student.MVVM.Model;
 using Tutor.Student.MVVM.SubViewModel;
 using Tutor.Student.MVVM.ViewModel;
 using Tutor.Logic.ViewModel;
+using Tutor.UI.Control;
 
 namespace Tutor.Student.MVVM.View
 {
@@ -85,7 +82,7 @@ namespace Tutor.Student.MVVM.View
             {
                 LoadingPage.Visibility = Visibility.Collapsed;
                 BottomBarArea.Visibility = Visibility.Visible;
-            });
+            }, LiveInitPhaseType.LiveReplay);
             //讲解区绘制
             Messenger.Default.Register<ProtoMessage>(this, OnProtoMessage);
             //网络状态监听
@@ -111,7 +108,7 @@ namespace Tutor.Student.MVVM.View
         {
             switch (message.MessageType)
             {
-                case ReplayPlayerMessageType.Initialized:
+                case ReplayPlayerMessageType.InitializeFinished:
                     OnReplayPlayerInitialized();
                     break;
                 case ReplayPlayerMessageType.SeekStarted:
@@ -144,10 +141,10 @@ namespace Tutor.Student.MVVM.View
             // type its command implies; all other commands are ignored.
             switch (message.CommandType)
             {
-                case Foundation.Proto.CommandType.ROOM_INFO:
+                case Foundation.Proto.CommandType.LargeRoomInfo:
                     OnRoomInfo((Foundation.Proto.LargeProto.RoomInfoProto) proto);
                     break;
-                case Foundation.Proto.CommandType.ROOM_SNAPSHOT:
+                case Foundation.Proto.CommandType.LargeRoomSnapshot:
                     OnRoomSnapshot((Foundation.Proto.LargeProto.RoomSnapshotProto) proto);
                     break;
             }

@@ -19,8 +19,7 @@ using Tutor.Foundation.Proto;
 using Tutor.Foundation.Proto.CommonProto;
 using Tutor.Foundation.Proto.SmallProto;
 using Tutor.Foundation.Service;
-using Tutor.Foundation.Util.Logger;
-using Tutor.Logic.Component;
+using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.Frog;
 using Tutor.Logic.Live;
 using Tutor.Logic.Message;
@@ -31,9 +30,9 @@ using Tutor.Student.MVVM.Interface;
 using Tutor.Student.MVVM.Mixin;
 using Tutor.Student.MVVM.SubViewModel.ChatSubViewModel;
 using Tutor.Student.MVVM.ViewModel;
-using Tutor.Student.Process;
 using Tutor.UI.Control;
 using Tutor.UI.Util;
+using EngineManager = Tutor.Logic.Live.EngineManager;
 
 namespace Tutor.Student.MVVM.View
 {
@@ -131,13 +130,13 @@ namespace Tutor.Student.MVVM.View
             {
                 LoadingPage.Visibility = Visibility.Collapsed;
                 BottomBarArea.Visibility = Visibility.Visible;
-            }, LiveInitPhaseType.Layout);
+            }, LiveInitPhaseType.Live);
 
             Messenger.Default.Register<ProtoMessage>(this, OnProtoMessage);
             Messenger.Default.Register<EngineErrorMessage>(this, OnEngineError);
             Messenger.Default.Register<EngineMessage>(this, OnEngineMessage);
 
-            Messenger.Default.Register<ChatSubViewModel.ScrollMessage>(this, OnScorllMessage);
+            Messenger.Default.Register<ScrollMessage>(this, OnScorllMessage);
             Messenger.Default.Register<H5DialogMessage>(this, OnDialogMessage);
 
             Context.StartRequestServerContent();
@@ -162,7 +161,7 @@ namespace Tutor.Student.MVVM.View
             });
         }
 
-        private void OnScorllMessage(ChatSubViewModel.ScrollMessage message)
+        private void OnScorllMessage(ScrollMessage message)
         {
             OnChatScrollAction(message.UserId);
         }
@@ -239,7 +238,7 @@ namespace Tutor.Student.MVVM.View
         {
             var device_change = (WindowMessage)msg;
 
-            if (device_change == WindowMessage.DEVICECHANGE)
+            if (device_change == WindowMessage.WM_DEVICECHANGE)
             {
                 OnDeviceChanged();
             }
@@ -273,42 +272,42 @@ namespace Tutor.Student.MVVM.View
             switch (message.CommandType)
 
             {
-                case CommandType.STUDENT_ENTER_RESULT:
+                case CommandType.SmallStudentEnterResult:
 
                     OnStudentEnterResult((StudentEnterResultProto)proto);
                     break;
 
-                case CommandType.SINGLE_QUESTION_QUIZ_STATE:
+                case CommandType.SmallSingleQuestionQuizState:
 
                     OnSingleQuestionQuizState((SingleQuestionQuizStateProto)proto);
                     break;
 
-                case CommandType.ACTIVE_STAGE:
+                case CommandType.SmallActiveStage:
 
                     OnActiveStage((ActiveStageProto)proto);
                     break;
 
-                case CommandType.UPDATE_STAGE:
+                case CommandType.SmallUpdateStage:
 
                     OnUpdateStage((UpdateStageProto)proto);
                     break;
 
-                case CommandType.GIVE_STUDENT_REWARD:
+                case CommandType.SmallGiveReward:
 
                     UIHelper.RunInUIThread(() => AwardControl.AwardList.Add((GiveRewardProto)proto));
                     break;
 
-                case CommandType.BAN_FROM_PUBLIC_CHAT:
+                case CommandType.SmallBan:
 
                     OnSmallBan((BanProto)proto);
                     break;
 
-                case CommandType.PDF_APP_BOX:
+                case CommandType.AppBoxState:
 
                     OnAppBoxState((AppBoxStateProto) proto);
                     break;
 
-                case CommandType.SMALL_PAGE_STATE:
+                case CommandType.SmallPageState:
 
                     OnAppBoxState(((PageStateProto)proto).AppBoxState);
 
@@ -369,8 +368,8 @@ namespace Tutor.Student.MVVM.View
             switch (proto.Status)
 
             {
-                case SingleQuestionQuizStatus.SINGLE_QUESTION_UNLOCKED:
-                case SingleQuestionQuizStatus.SINGLE_QUESTION_ITERATION_FINISH:
+                case SingleQuestionQuizStatus.Ing:
+                case SingleQuestionQuizStatus.End:
 
                     ClearChatMessageTextBoxFocus();
                     break;
@@ -538,7 +537,7 @@ namespace Tutor.Student.MVVM.View
 
             var type = Episode.RoomKey.UserType;
 
-            if (type == UserType.Stu)
+            if (type == UserType.Student)
             {
                 message = message.Replace(Environment.NewLine, " ");
 
@@ -550,7 +549,7 @@ namespace Tutor.Student.MVVM.View
                 }
             }
 
-            if (type == UserType.Stu && !chatVM.Sendable)
+            if (type == UserType.Student && !chatVM.Sendable)
 
             {
                 TutorToastMessage.Hide(ChatTimeLimitContainer);
@@ -670,7 +669,7 @@ namespace Tutor.Student.MVVM.View
 
             switch (stage.Type)
             {
-                case StageProto.StageType.END_OF_INTERACTION:
+                case StageProto.StageType.POSTCLASS:
                     OnEndClass();
                     break;
             }

@@ -27,6 +27,7 @@ using Tutor.Student.MVVM.SubViewModel;
 using Tutor.Student.MVVM.SubViewModel.ChatSubViewModel;
 using Tutor.Student.MVVM.ViewModel;
 using Tutor.Student.Replay;
+using Tutor.UI.Control;
 using Tutor.UI.Util;
 
 #endregion
@@ -91,11 +92,11 @@ namespace Tutor.Student.MVVM.View {
             LiveInitIndicator.Init(this, LoadingState, () => {
                 LoadingPage.Visibility = Visibility.Hidden;
                 BottomBarArea.Visibility = Visibility.Visible;
-            }, LiveInitPhaseType.Replay);
+            }, LiveInitPhaseType.LiveReplay);
             Messenger.Default.Register<ProtoMessage>(this, OnProtoMessage);
             Messenger.Default.Register<EngineErrorMessage>(this, OnEngineError);
             Messenger.Default.Register<PlayWindowStateChangedMessage>(this, OnWindowStateChanged);
-            Messenger.Default.Register<ChatSubViewModel.ScrollMessage>(this, OnScorllMessage);
+            Messenger.Default.Register<ScrollMessage>(this, OnScorllMessage);
             Messenger.Default.Register<ReplayPlayerMessage>(this, OnReplayPlayerMessage);
 			ReplaySpeed.CurSpeedIndex = 1;
 			Context.StartReplay();
@@ -109,7 +110,7 @@ namespace Tutor.Student.MVVM.View {
 
         private void OnReplayPlayerMessage(ReplayPlayerMessage message) {
             switch (message.MessageType) {
-                case ReplayPlayerMessageType.ReplayPlayerInitialized:
+                case ReplayPlayerMessageType.InitializeFinished:
                     OnReplayPlayerInitialized();
                     break;
                 case ReplayPlayerMessageType.SeekStarted:
@@ -124,21 +125,21 @@ namespace Tutor.Student.MVVM.View {
         private void OnProtoMessage(ProtoMessage message) {
             IExtensible proto = message.ProtoTuple.Proto;
             switch (message.CommandType) {
-                case CommandType.RoomInfo:
+                case CommandType.SmallRoomInfo:
                     OnRoomInfo((RoomInfoProto) proto);
                     break;
 
-				case CommandType.TeacherReward:
+				case CommandType.SmallGiveReward:
 					UIHelper.RunInUIThread(() => {
 						AwardControl.AwardList.Add((GiveRewardProto)proto);
 					});
 					break;
 
-				case CommandType.StateChange:
+				case CommandType.SmallPageState:
                     OnAppBoxState(((PageStateProto) proto).AppBoxState);
                     break;
 
-                case CommandType.RoomSnapshot:
+                case CommandType.SmallRoomSnapshot:
                     OnRoomSnapshot((RoomSnapshotProto) proto);
                     break;
 
@@ -152,7 +153,7 @@ namespace Tutor.Student.MVVM.View {
             Context.IsMaximized = state.State == WindowState.Maximized;
         }
 
-        private void OnScorllMessage(ChatSubViewModel.ScrollMessage message) {
+        private void OnScorllMessage(ScrollMessage message) {
             OnChatScrollAction(message.UserId);
         }
 

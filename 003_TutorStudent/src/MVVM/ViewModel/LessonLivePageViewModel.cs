@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.Messaging;
 using Tutor.EngineWrapper;
 using Tutor.Foundation.Data.Engine;
 using Tutor.Foundation.json;
@@ -62,6 +63,14 @@ namespace Tutor.Student.MVVM.ViewModel
             unitManager.UpdateHandler = OnUpdate;
 
             this.UnitManager = unitManager;
+
+            // The lecture room speaks the large-room commands: its protos come in as updates of this
+            // view model, engine errors and events go to the page.
+            unitManager.CommandDispatcher = new Tutor.Logic.Live.LargeCommandDispatcher(
+                OnDispatchedProto,
+                e => Messenger.Default.Send(e),
+                m => Messenger.Default.Send(m));
+            unitManager.LiveEngineCallback = new Tutor.Logic.Live.TutorCallback(unitManager.CommandDispatcher, EngineType.Live, episode.Category);
          
             this.DataModel = new LessonRoomPageModel { EpisodeDetail = episode };
 
@@ -88,6 +97,20 @@ namespace Tutor.Student.MVVM.ViewModel
             LiveAssist.TeacherName = episode.Teacher.Nickname;
 
             UserId = episode.Ticket.User.Id;
+        }
+
+        /// <summary>
+        /// A proto of the room, as the update the unit path carries.
+        /// </summary>
+        private void OnDispatchedProto(ProtoMessage message)
+        {
+            var tuple = Tutor.Foundation.Proto.ProtoTuple.FromProtoType((int)message.CommandType);
+            if (tuple == null)
+            {
+                return;
+            }
+            tuple.Proto = message.ProtoTuple.Proto;
+            OnUpdate(new UpdateMessage { CommandType = message.CommandType, Data1 = tuple });
         }
 
         private void OnError(BaseMessage message)
@@ -445,7 +468,7 @@ namespace Tutor.Student.MVVM.ViewModel
             // A page id of 0 or less means no current page, so nothing is shown.
             if (proto.CurrentPageId > 0)
             {
-                UIHelper.RunInUIThread(new Func<int, bool>(PdfContent.ShowPage), proto.CurrentPageId);
+                UIHelper.RunInUIThread(id => PdfContent.ShowPage(id), proto.CurrentPageId);
             }
         }
 
@@ -554,7 +577,7 @@ namespace Tutor.Student.MVVM.ViewModel
             bool handled = false;
             // The answer rank is replaced only when the stored receipt was handled. Otherwise the
             // previous rank stays.
-            var queryLiveResponse = InterStorage.Get<string>(QueryLiveResponseUnit.QueryLiveResponseReceipt, ref handled);
+            var queryLiveResponse = InterStorage.Get<string>(AnswerRankUnit.AnswerRankReceipt, ref handled);
             if (handled)
             {
                 model.AnswerRank = JsonHelper.StringToObject<AnswerRankVO>(queryLiveResponse);
@@ -641,9 +664,9 @@ namespace Tutor.Student.MVVM.ViewModel
 
             // The submitted state is saved locally, keyed by user and episode, for the current
             // question.
-            var xml = new ExerciseStatisticsHelper();
-            xml.Load(model.EpisodeDetail.Ticket.User.Id, model.EpisodeDetail.Id);
-            xml.UpdateState(model.KeynoteInfo.CurrentQuestionId, ExerciseStatisticsHelper.ExerciseSubmitted, string.Empty);
+            var xml = new Tutor.Logic.Table.TutorialExerciseStatisticsHelper();
+            xml.Load(model.EpisodeDetail.Id);
+            xml.UpdateState(model.KeynoteInfo.CurrentQuestionId, 2 /* guess: submitted */, string.Empty);
         }
 
         private void OnExerciseStatistics(ExerciseStatisticsProto proto)

@@ -9,6 +9,11 @@ using Tutor.Foundation.Data.Engine;
 using Tutor.Foundation.json;
 using Tutor.Foundation.Proto;
 using Tutor.Foundation.Proto.LectureProto;
+// The lecture room's other messages are the large room's (as in Tutor.Foundation.Data.Engine's Lecture* classes).
+using Tutor.Foundation.Proto.LargeProto;
+using RoomInfoProto = Tutor.Foundation.Proto.LectureProto.RoomInfoProto;
+using MembershipProto = Tutor.Foundation.Proto.LectureProto.MembershipProto;
+using RoomSnapshotProto = Tutor.Foundation.Proto.LectureProto.RoomSnapshotProto;
 using Tutor.Foundation.Thread;
 using Tutor.Foundation.Util;
 using Tutor.Logic.Frog;
@@ -16,13 +21,12 @@ using Tutor.Logic.Message;
 using Tutor.Logic.Unit;
 using Tutor.Logic.UnitManager;
 using Tutor.Logic.ViewModel;
-using Tutor.Logic.ViewModel.SubViewModel;
-using Tutor.Student.Foundation.Const;
+using Tutor.Student.Const;
 using Tutor.Student.Logic.Model;
 using Tutor.Student.Logic.UnitManager;
 using Tutor.Student.MVVM.Model;
 using Tutor.Student.MVVM.SubViewModel;
-using StudentFrog = Tutor.Student.Foundation.Const.StudentFrog;
+using StudentFrog = Tutor.Student.Const.StudentFrog;
 
 namespace Tutor.Student.MVVM.ViewModel
 {
@@ -39,6 +43,14 @@ namespace Tutor.Student.MVVM.ViewModel
             unitManager.ErrorHandler = OnError;
             unitManager.UpdateHandler = OnUpdate;
             this.UnitManager = unitManager;
+
+            // The lecture room speaks the large-room commands: its protos come in as updates of this
+            // view model, engine errors and events go to the page.
+            unitManager.CommandDispatcher = new Tutor.Logic.Live.LargeCommandDispatcher(
+                OnDispatchedProto,
+                e => GalaSoft.MvvmLight.Messaging.Messenger.Default.Send(e),
+                m => GalaSoft.MvvmLight.Messaging.Messenger.Default.Send(m));
+            unitManager.LiveEngineCallback = new Tutor.Logic.Live.TutorCallback(unitManager.CommandDispatcher, EngineType.Replay, episode.Category);
 
             this.DataModel = new LessonRoomPageModel()
             {
@@ -60,6 +72,20 @@ namespace Tutor.Student.MVVM.ViewModel
             };
         }
         
+        /// <summary>
+        /// A proto of the room, as the update the unit path carries.
+        /// </summary>
+        private void OnDispatchedProto(ProtoMessage message)
+        {
+            var tuple = ProtoTuple.FromProtoType((int)message.CommandType);
+            if (tuple == null)
+            {
+                return;
+            }
+            tuple.Proto = message.ProtoTuple.Proto;
+            OnUpdate(new UpdateMessage { CommandType = message.CommandType, Data1 = tuple });
+        }
+
         protected void OnComplete(BaseMessage msg)
         {
             NotifyComplete(msg);
@@ -117,10 +143,10 @@ namespace Tutor.Student.MVVM.ViewModel
                 // throws InvalidCastException.
                 switch (((Tutor.Logic.Message.UpdateMessage)message).CommandType)
                 {
-                    case Tutor.Foundation.Proto.CommandType.ROOM_INFO_PROTO:
+                    case Tutor.Foundation.Proto.CommandType.LargeRoomInfo:
                         _simulateRoom?.OnRoomInfo((RoomInfoProto)proto);
                         break;
-                    case Tutor.Foundation.Proto.CommandType.MEMBERSHIP_PROTO:
+                    case Tutor.Foundation.Proto.CommandType.LargeMemberShip:
                         // Membership, stage info, stage updates and stage activation go either to
                         // the simulated room or straight to the page model, never to both.
                         if (_simulateRoom != null)
@@ -132,10 +158,10 @@ namespace Tutor.Student.MVVM.ViewModel
                             UpdateMembership((MembershipProto)proto);
                         }
                         break;
-                    case Tutor.Foundation.Proto.CommandType.START_CLASS_PROTO:
+                    case Tutor.Foundation.Proto.CommandType.LargeStartClass:
                         _simulateRoom?.OnStartClass((StartClassProto)proto);
                         break;
-                    case Tutor.Foundation.Proto.CommandType.KEYNOTE_INFO_PROTO:
+                    case Tutor.Foundation.Proto.CommandType.LargeKeynoteInfo:
                         {
                             // The current page id is updated on the model even during a simulated
                             // rebuild, so the page model follows the latest page command.
@@ -144,17 +170,17 @@ namespace Tutor.Student.MVVM.ViewModel
                         }
                         _simulateRoom?.OnKeynoteInfo((KeynoteInfoProto)proto);
                         break;
-                    case Tutor.Foundation.Proto.CommandType.PAGE_TO_PROTO:
+                    case Tutor.Foundation.Proto.CommandType.LargePageTo:
                         {
                             LessonRoomPageModel model = (LessonRoomPageModel)DataModel;
                             model.CurrentPageId = ((PageToProto)proto).PageId;
                         }
                         _simulateRoom?.OnPageTo((PageToProto)proto);
                         break;
-                    case Tutor.Foundation.Proto.CommandType.INSERT_PAGE_AFTER_PROTO:
+                    case Tutor.Foundation.Proto.CommandType.LargeInsertPageAfter:
                         _simulateRoom?.OnInsertPageAfter((InsertPageAfterProto)proto);
                         break;
-                    case Tutor.Foundation.Proto.CommandType.STROKE_PROTO:
+                    case Tutor.Foundation.Proto.CommandType.LargeStroke:
                         _simulateRoom?.OnStroke((StrokeProto)proto);
                             // With no simulated room open, the stroke is appended to the live
                             // snapshot under its page, creating the page's stroke list on first
@@ -190,36 +216,31 @@ namespace Tutor.Student.MVVM.ViewModel
                                 }
                             }
                             break;
-                    case Tutor.Foundation.Proto.CommandType.EXERCISE_STATISTICS_PROTO:
+                    case Tutor.Foundation.Proto.CommandType.LargeExerciseStatistics:
                         _simulateRoom?.OnExerciseStatistics((ExerciseStatisticsProto)proto);
                         break;
-                    case Tutor.Foundation.Proto.CommandType.START_EXERCISE_PROTO:
+                    case Tutor.Foundation.Proto.CommandType.LargeStartExercise:
                         _simulateRoom?.OnStartExercise((StartExerciseProto)proto);
                         break;
-                    case Tutor.Foundation.Proto.CommandType.END_EXERCISE_PROTO:
+                    case Tutor.Foundation.Proto.CommandType.LargeEndExercise:
                         _simulateRoom?.OnEndExercise((EndExerciseProto)proto);
                         break;
-                    case Tutor.Foundation.Proto.CommandType.OPEN_DEVICE_PROTO:
+                    case Tutor.Foundation.Proto.CommandType.LargeOpenDevice:
                         _simulateRoom?.OnOpenDevice((OpenDeviceProto)proto);
                         break;
-                    case Tutor.Foundation.Proto.CommandType.CLOSE_DEVICE_PROTO:
+                    case Tutor.Foundation.Proto.CommandType.LargeCloseDevice:
                         _simulateRoom?.OnCloseDevice((CloseDeviceProto)proto);
                         break;
-                    case Tutor.Foundation.Proto.CommandType.START_SEND_PROTO:
+                    case Tutor.Foundation.Proto.CommandType.LargeStartSend:
                         _simulateRoom?.OnStartSend((StartSendProto)proto);
                         break;
-                    case Tutor.Foundation.Proto.CommandType.STOP_SEND_PROTO:
+                    case Tutor.Foundation.Proto.CommandType.LargeStopSend:
                         _simulateRoom?.OnStopSend((StopSendProto)proto);
                         break;
-                    // An answer-end command is cast to EndExerciseProto and handled the same way
-                    // as an exercise end.
-                    case Tutor.Foundation.Proto.CommandType.ANSWER_END_PROTO:
-                        _simulateRoom?.OnEndExercise((EndExerciseProto)proto);
-                        break;
-                    case Tutor.Foundation.Proto.CommandType.INSERT_SECTION_PROTO:
+                    case Tutor.Foundation.Proto.CommandType.LargeInsertSection:
                         _simulateRoom?.OnInsertSection((InsertSectionProto)proto);
                         break;
-                    case Tutor.Foundation.Proto.CommandType.STAGE_INFO_PROTO:
+                    case Tutor.Foundation.Proto.CommandType.LargeStageInfo:
                         if (_simulateRoom != null)
                         {
                             _simulateRoom?.OnStageInfo((StageInfoProto)proto);
@@ -229,7 +250,7 @@ namespace Tutor.Student.MVVM.ViewModel
                             InitStageInfo((StageInfoProto)proto);
                         }
                         break;
-                    case Tutor.Foundation.Proto.CommandType.UPDATE_STAGE_PROTO:
+                    case Tutor.Foundation.Proto.CommandType.LargeUpdateStage:
                         if (_simulateRoom != null)
                         {
                             _simulateRoom?.OnUpdateStage((UpdateStageProto)proto);
@@ -239,7 +260,7 @@ namespace Tutor.Student.MVVM.ViewModel
                             UpdateStage((UpdateStageProto)proto);
                         }
                         break;
-                    case Tutor.Foundation.Proto.CommandType.ACTIVE_STAGE_PROTO:
+                    case Tutor.Foundation.Proto.CommandType.LargeActiveStage:
                         if (_simulateRoom != null)
                         {
                             _simulateRoom?.OnActiveStage((ActiveStageProto)proto);
@@ -249,7 +270,7 @@ namespace Tutor.Student.MVVM.ViewModel
                             ActiveStage((ActiveStageProto)proto);
                         }
                         break;
-                    case Tutor.Foundation.Proto.CommandType.ROOM_SNAPSHOT_PROTO:
+                    case Tutor.Foundation.Proto.CommandType.LargeRoomSnapshot:
                         {
                             LessonRoomPageModel model = (LessonRoomPageModel)DataModel;
                             model.CurrentPageId = ((RoomSnapshotProto)proto).KeynoteInfo.CurrentPageId;
@@ -467,7 +488,7 @@ namespace Tutor.Student.MVVM.ViewModel
 
         public void SetPlaySpeed(float speed)
         {
-            TutorEngineAdapter.SetPlaySpeed(EngineManager.GetEngine().LiveReplayEngine, speed);
+            Tutor.EngineWrapper.TutorEngineAdapter.SetPlaySpeed(EngineManager.GetEngine().LiveReplayEngine, speed);
         }
 
         #region 隐藏辅助区
@@ -484,14 +505,14 @@ namespace Tutor.Student.MVVM.ViewModel
                                // seconds; showing the panel starts a new timer.
                                if (hideAssist)
                                {
-                                   var durationStorage = StudentFrog.LessonOnlinePlayback.Duration(type: "chatDuration");
+                                   var durationStorage = StudentFrog.LessonOnlinePlayback.Duration("chatDuration");
                                    durationStorage.End();
                                    FrogHelper.AddFrogItem(durationStorage.URL(),
-                                       durationThisView: durationStorage.InSecond());
+                                       durationStorage.InSecond());
                                }
                                else
                                {
-                                   StudentFrog.LessonOnlinePlayback.Duration(type: "chatDuration").Start();
+                                   StudentFrog.LessonOnlinePlayback.Duration("chatDuration").Start();
                                }
 
                                PdfContentSpan = hideAssist ? 2 : 1;
@@ -509,7 +530,7 @@ namespace Tutor.Student.MVVM.ViewModel
         {
             if (needClearMessages)
             {
-                ReplayAssist.ClearChatMessage();
+                ReplayAssist.Messages.ClearAllMessage();
             }
         }
         #endregion

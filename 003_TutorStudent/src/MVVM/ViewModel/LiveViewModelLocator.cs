@@ -8,6 +8,7 @@ using Tutor.Foundation.Json;
 using Tutor.Foundation.Service;
 using Tutor.Student.Const;
 using Tutor.Student.MVVM.Interface;
+using Tutor.Student.Replay;
 
 namespace Tutor.Student.MVVM.ViewModel
 {
@@ -94,20 +95,72 @@ namespace Tutor.Student.MVVM.ViewModel
                 page, page, countDownTimerService);
         }
 
-        private static EpisodeDataService RegisterSmallRoom(EpisodeDetailVo episode, ISmallLivePage page)
+        /// <summary>
+        /// The one-to-one replay room; the page shows its loading and hears when the player starves.
+        /// </summary>
+        public static TutorialReplayPageViewModel CreateTutorialReplayPageViewModel(EpisodeDetailVo episode,
+            ILegacyReplayPage replayPage, ILegacyPlayPage playPage, IReplayPlayerStarvingStateChangedAware starvingStateChangedAware)
+        {
+            var service = RegisterRoom(new EpisodeDataService(episode, true));
+            return new TutorialReplayPageViewModel(service, playPage, starvingStateChangedAware);
+        }
+
+        public static XiaoSmallReplayPageViewModel CreateXiaoSmallReplayPageViewModel(EpisodeDetailVo episode, ISmallReplayPage page)
+        {
+            var service = RegisterSmallRoom(episode, page, true);
+            return new XiaoSmallReplayPageViewModel(service, SimpleIoc.Default.GetInstance<IUserInfoService>(), page, page);
+        }
+
+        public static ZhongSmallReplayPageViewModel CreateZhongSmallReplayPageViewModel(EpisodeDetailVo episode, ISmallReplayPage page)
+        {
+            var service = RegisterSmallRoom(episode, page, true);
+            return new ZhongSmallReplayPageViewModel(service, SimpleIoc.Default.GetInstance<IUserInfoService>(), page, page);
+        }
+
+        public static XiaoLargeReplayPageViewModel CreateXiaoLargeReplayPageViewModel(EpisodeDetailVo episode,
+            TeamVo team, List<TeamVo> teams, ILessonReplayPage page)
+        {
+            var service = RegisterLargeRoom(episode, team, teams, null, page, true);
+            return new XiaoLargeReplayPageViewModel(service, service, service, SimpleIoc.Default.GetInstance<IUserInfoService>(), page, page);
+        }
+
+        public static ZhongLargeReplayPageViewModel CreateZhongLargeReplayPageViewModel(EpisodeDetailVo episode,
+            TeamVo team, List<TeamVo> teams, ILessonReplayPage page)
+        {
+            var service = RegisterLargeRoom(episode, team, teams, null, page, true);
+            return new ZhongLargeReplayPageViewModel(service, service, service, SimpleIoc.Default.GetInstance<IUserInfoService>(), page, page);
+        }
+
+        public static XiaoLargeEngReplayPageViewModel CreateXiaoLargeEngReplayPageViewModel(EpisodeDetailVo episode,
+            TeamVo team, List<TeamVo> teams, ILessonReplayPage page)
+        {
+            var service = RegisterLargeRoom(episode, team, teams, null, page, true);
+            return new XiaoLargeEngReplayPageViewModel(service, service, service, SimpleIoc.Default.GetInstance<IUserInfoService>(), page, page);
+        }
+
+        public static XiaoLargeForeReplayPageViewModel CreateXiaoLargeForeReplayPageViewModel(EpisodeDetailVo episode,
+            TeamVo team, List<TeamVo> teams, ILessonReplayPage page)
+        {
+            var service = RegisterLargeRoom(episode, team, teams, null, page, true);
+            return new XiaoLargeForeReplayPageViewModel(service, service, service, SimpleIoc.Default.GetInstance<IUserInfoService>(), page, page);
+        }
+
+        private static EpisodeDataService RegisterSmallRoom<TPage>(EpisodeDetailVo episode, TPage page, bool isReplay = false)
+            where TPage : class, IToastService, IMessageBoxService
         {
             // The small room's sub view models resolve a team service and a toast service too.
-            Register<ITeamService>(new LessonDataService(episode, false));
+            Register<ITeamService>(new LessonDataService(episode, isReplay));
             Register<IToastService>(page);
             Register<IMessageBoxService>(page);
             RegisterVideoLoading(page);
-            return RegisterRoom(new EpisodeDataService(episode, false));
+            return RegisterRoom(new EpisodeDataService(episode, isReplay));
         }
 
-        private static LessonDataService RegisterLargeRoom(EpisodeDetailVo episode, TeamVo team, List<TeamVo> teams,
-            LessonDetailVo lessonDetail, ILessonLivePage page)
+        private static LessonDataService RegisterLargeRoom<TPage>(EpisodeDetailVo episode, TeamVo team, List<TeamVo> teams,
+            LessonDetailVo lessonDetail, TPage page, bool isReplay = false)
+            where TPage : class, IToastService, IMessageBoxService
         {
-            var service = new LessonDataService(episode, false, team, teams, lessonDetail);
+            var service = new LessonDataService(episode, isReplay, team, teams, lessonDetail);
             Register<ITeamService>(service);
             Register<ILessonService>(service);
             Register<IToastService>(page);

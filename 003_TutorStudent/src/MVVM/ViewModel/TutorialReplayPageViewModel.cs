@@ -116,7 +116,7 @@ namespace Tutor.Student.MVVM.ViewModel
 
             PdfContent = new TutorialPdfContentSubViewModel(this, _loadingService);
             Canvas = new TutorialCanvasSubViewModel(this);
-            LessonStatus = new TutorialStatusSubViewModel(replay: true);
+            LessonStatus = new TutorialStatusSubViewModel(isReplay: true);
             EpisodeTitle = _episodeService.EpisodeDetail.Name;
 
             SubViewModels = new List<GaldaVanViewModelBase>
@@ -213,13 +213,13 @@ namespace Tutor.Student.MVVM.ViewModel
                 case CommandType.RoomInfo:
                     OnRoomInfo((TutorProto.RoomInfoProto)proto);
                     break;
-                case CommandType.Membership:
+                case CommandType.MemberShip:
                     OnMemberShip((TutorProto.MembershipProto)proto);
                     break;
                 case CommandType.UpdateSection:
                     UpdateSection((TutorProto.UpdateSectionProto)proto);
                     break;
-                case CommandType.RoomSnapshot:
+                case CommandType.TutorRoomSnapshot:
                     OnRoomSnapshot((TutorProto.RoomSnapshotProto)proto);
                     break;
             }

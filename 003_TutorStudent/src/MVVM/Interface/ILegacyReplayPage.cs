@@ -1,0 +1,11 @@
+/*
+ * Marks a replay page of the one-to-one generation.
+ */
+using Tutor.Logic.View;
+
+namespace Tutor.Student.MVVM.Interface
+{
+    public interface ILegacyReplayPage : IReplayLogicPage
+    {
+    }
+}

@@ -1,0 +1,9 @@
+/*
+ * Marks a replay page.
+ */
+namespace Tutor.Student.MVVM.Interface
+{
+    public interface IReplayPage
+    {
+    }
+}
