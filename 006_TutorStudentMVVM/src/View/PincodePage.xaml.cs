@@ -167,7 +167,8 @@ namespace Tutor.Student.MVVM.View
                     case EpisodeCategory.TUTOR_TUTORIAL_PUTONG:
                     case EpisodeCategory.TUTOR_TUTORIAL_ONE_ON_ONE:
                         {
-                            NavigationService?.Navigate(new TutorialLivePage(episode));
+                            // The tutorial pages take the newer episode type, read from the same JSON.
+                            NavigationService?.Navigate(new TutorialLivePage(episode.ObjectToString().StringToObject<Tutor.Foundation.Json.EpisodeDetailVo>()));
                             break;
                         }
                     default:
@@ -196,7 +197,8 @@ namespace Tutor.Student.MVVM.View
                         case EpisodeCategory.TUTOR_TUTORIAL_PUTONG:
                         case EpisodeCategory.TUTOR_TUTORIAL_ONE_ON_ONE:
                             {
-                                NavigationService?.Navigate(new TutorialReplayPage(episode));
+                                // The tutorial pages take the newer episode type, read from the same JSON.
+                                NavigationService?.Navigate(new TutorialReplayPage(episode.ObjectToString().StringToObject<Tutor.Foundation.Json.EpisodeDetailVo>()));
                                 break;
                             }
                         default:
