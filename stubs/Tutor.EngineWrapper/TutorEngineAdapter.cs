@@ -83,8 +83,11 @@ namespace Tutor.EngineWrapper
             _engineCallbacks = callbacks;
         }
 
+        public static TicketWpf LastTicket { get; private set; }
+
         public static void Connect(IntPtr engine, TicketWpf ticket, bool flag)
         {
+            LastTicket = ticket;
             var callbacks = _engineCallbacks;
             callbacks?.OnTcpConnecting?.Invoke();
             callbacks?.OnTcpConnected?.Invoke();

@@ -7,6 +7,7 @@ using GalaSoft.MvvmLight.Threading;
 using ProtoBuf;
 using Tutor.Foundation.Json;
 using Tutor.Foundation.Proto;
+using Tutor.Foundation.Thread;
 using Tutor.Logic.API;
 using Tutor.Logic.Live;
 using Tutor.Logic.Message;
@@ -94,6 +95,80 @@ namespace Tutor.Tests.Student
                 Assert.EndsWith("/rooms/88/marks", requests[0].Url.AbsolutePath);
                 Assert.EndsWith("/rooms/88/marks/61000/image", requests[1].Url.AbsolutePath);
                 Assert.Equal("{\"value\":\"img-1\"}", requests[1].BodyText);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Entering a live room (J9-J11): the agent asks the traffic scheduler for the room's servers and
+    /// connects the engine stand-in with a ticket built from the answer.
+    /// </summary>
+    [Collection("Local HTTP server as system proxy")]
+    public class LiveRoomEntryTests
+    {
+        private static Tutor.Logic.Agent.LiveEnterRoomAgent Agent(TaskCompletionSource<ApiErrorMessage> result)
+        {
+            var episode = new EpisodeDetailVo
+            {
+                Id = 77,
+                Category = EpisodeCategory.XiaoSmall,
+                RoomKey = new Tutor.Foundation.json.RoomKey { UserType = UserType.Student, Signature = "sig" }
+            };
+            var dispatcher = new SmallCommandDispatcher(_ => { }, _ => { }, _ => { });
+            return new Tutor.Logic.Agent.LiveEnterRoomAgent(episode, dispatcher, 5)
+            {
+                CompleteHandler = () => result.TrySetResult(null),
+                ErrorHandler = e => result.TrySetResult(e)
+            };
+        }
+
+        [Fact]
+        public void The_agent_connects_the_engine_with_the_servers_the_scheduler_assigns()
+        {
+            const string servers = "{\"engineParams\":{\"mode\":1},\"roomServers\":[{\"host\":\"room.example\",\"port\":9000}]," +
+                "\"audioEdgeServers\":[{\"host\":\"a.example\"},{\"host\":\"b.example\"}],\"videoEdgeServers\":[{\"host\":\"v.example\"}]}";
+            using (var server = new LocalHttpServer(_ => LocalHttpServer.Response.Text(servers)))
+            using (ApiLayerTests.AsSystemProxy(server))
+            {
+                // The engine's events go to the UI thread: here the engine loop's own thread.
+                var ready = new TaskCompletionSource<bool>();
+                EngineLoop.RunInLoop(() => { DispatcherHelper.Initialize(); ready.SetResult(true); });
+                ApiLayerTests.Await(ready);
+                try
+                {
+                    var result = new TaskCompletionSource<ApiErrorMessage>();
+                    Agent(result).StartAgent();
+                    Assert.Null(ApiLayerTests.Await(result));
+
+                    var request = server.Requests.Single(r => r.Url.AbsolutePath.EndsWith("/assign/all"));
+                    Assert.Contains("77", request.Url.Query);
+                    for (int i = 0; i < 100 && Tutor.EngineWrapper.TutorEngineAdapter.LastTicket.id != 77; i++)
+                    {
+                        System.Threading.Thread.Sleep(50);
+                    }
+                    var ticket = Tutor.EngineWrapper.TutorEngineAdapter.LastTicket;
+                    Assert.Equal(77, ticket.id);
+                    Assert.Equal(5, ticket.user_id);
+                    Assert.Equal("sig", ticket.signature);
+                    Assert.Equal(2, ticket.audio_edge_servers_length);
+                    Assert.Contains("\"mode\"", ticket.engine_parameters);
+                }
+                finally
+                {
+                    DispatcherHelper.Reset();
+                }
+            }
+        }
+
+        [Fact]
+        public void A_scheduler_error_reaches_the_room_as_an_api_error()
+        {
+            using (var server = new LocalHttpServer(_ => LocalHttpServer.Response.Text("{}", 500)))
+            using (ApiLayerTests.AsSystemProxy(server))
+            {
+                var result = new TaskCompletionSource<ApiErrorMessage>();
+                Agent(result).StartAgent();
+                Assert.NotNull(ApiLayerTests.Await(result));
             }
         }
     }
