@@ -236,6 +236,19 @@ namespace Tutor.Tests.Logic.Api
             }
         }
 
+        [Fact]
+        public void An_empty_phone_is_refused_by_the_login_page_before_any_request()
+        {
+            var errors = new List<LoginErrorCode>();
+            var model = new Tutor.Logic.ViewModel.LoginViewModel { UserName = " ", UserPassword = "secret1", LoginErrorHandler = (code, _) => errors.Add(code) };
+            model.LoginCommand.Execute(null);
+            model.SendSmsRelayCommand.Execute(null);
+
+            // Refused at once, by the page's own check: no agent and no SMS request start.
+            Assert.Equal(new[] { LoginErrorCode.UserNameIsEmpty, LoginErrorCode.UserNameIsEmpty }, errors.ToArray());
+            Assert.True(model.SendSmsButtonClickable);
+        }
+
         private static List<LocalHttpServer.Request> WaitForRequests(LocalHttpServer server, int count)
         {
             var deadline = DateTime.UtcNow.AddSeconds(20);

@@ -36,7 +36,7 @@ namespace Tutor.Tests.Logic.Downloads
         /// <summary>
         /// MainWindow registers the service the same way when the program starts.
         /// </summary>
-        private static void RegisterApiService()
+        internal static void RegisterApiService()
         {
             if (!SimpleIoc.Default.IsRegistered<IApiService>())
             {

@@ -7,6 +7,8 @@ using Xunit;
 
 namespace Tutor.Tests.Logic
 {
+    // Not beside RoomViewModelTests: entering a room drops the chat database.
+    [Collection("Local HTTP server as system proxy")]
     public class ChatTableStorageHelperTests
     {
         [Fact]

@@ -1,9 +1,19 @@
 using System;
+using System.Collections.Concurrent;
 using System.Linq;
+using System.Net;
+using System.Runtime.Serialization;
+using System.Threading;
 using System.Threading.Tasks;
+using GalaSoft.MvvmLight.Ioc;
+using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using Tutor.Foundation.Json;
+using Tutor.Foundation.Service;
 using Tutor.Logic.API;
+using Tutor.Logic.Message;
+using Tutor.Student.MVVM.Interface;
+using Tutor.Student.MVVM.View;
 using Tutor.Student.MVVM.ViewModel;
 using Tutor.Tests.Logic.Api;
 using Tutor.Tests.Support;
@@ -13,8 +23,8 @@ namespace Tutor.Tests.Student
 {
     /// <summary>
     /// Lesson home (J8) and the exercise reports (J13) against the local server as the system proxy.
-    /// LessonHomePageViewModel holds WPF types (Visibility), so J8 goes through the Api chain its
-    /// StartRequestDetail and the page's TryEnterRoom run.
+    /// Entering a room is decided in LessonHomePage itself (a WPF page), so that part goes through
+    /// the Api chain its TryEnterRoom runs.
     /// </summary>
     [Collection("Local HTTP server as system proxy")]
     public class LessonHomeTests
@@ -29,35 +39,87 @@ namespace Tutor.Tests.Student
         }
 
         [Fact]
-        public void The_lesson_detail_chain_reads_the_agenda_its_labels_the_notice_and_the_comment_summaries()
+        public void The_lesson_detail_request_fills_the_finished_and_pending_tabs_with_labels_comments_and_the_notice()
         {
             using (var server = new LocalHttpServer(r =>
             {
                 var path = r.Url.AbsolutePath;
-                if (path.EndsWith("/lessons/5/basic")) return Json("{\"id\":5,\"withMentor\":true,\"outline\":{\"sections\":[{\"agendaItems\":[{\"id\":11,\"type\":\"episode\",\"phase\":\"replay\"},{\"id\":12,\"type\":\"exam\",\"phase\":\"ready\"}]}]}}");
-                if (path.EndsWith("/lessons/5/agenda-labels")) return Json("[{\"id\":11,\"labels\":[\"read\"],\"replayProgress\":{\"episodeId\":11,\"progress\":0.5}}]");
-                if (path.EndsWith("/api/team-notice")) return Json("{\"id\":3,\"content\":\"hi\",\"read\":false}");
+                if (path.EndsWith("/lessons/5/basic")) return Json("{\"id\":5,\"outline\":{\"sections\":[{\"agendaItems\":["
+                    + "{\"id\":11,\"type\":\"episode\",\"phase\":\"replay\",\"ordinal\":0},{\"id\":12,\"type\":\"exam\",\"phase\":\"finished\",\"ordinal\":1},"
+                    + "{\"id\":14,\"type\":\"episode\",\"phase\":\"ready\",\"ordinal\":3},{\"id\":13,\"type\":\"episode\",\"phase\":\"countDown\",\"ordinal\":2}]}]}}");
+                if (path.EndsWith("/lessons/5/agenda-labels")) return Json("[{\"id\":11,\"replayProgress\":{\"episodeId\":11,\"progress\":0.5}}]");
+                if (path.EndsWith("/api/team-notice")) return Json("{\"id\":3,\"content\":\"hi\",\"read\":true}");
                 return path.EndsWith("/comments/students/current/summary")
-                    ? Json("[{\"episodeId\":11,\"hasComment\":false,\"qualification\":{\"qualification\":true,\"supportTag\":true}}]")
+                    ? Json("[{\"episodeId\":11,\"hasComment\":true,\"qualification\":{\"qualification\":true,\"supportTag\":true}}]")
                     : null;
             }))
             using (ApiLayerTests.AsSystemProxy(server))
             {
-                var lesson = Run<LessonDetailVo>(ok => new LessonDetailApi(5) { CompleteHandler = ok }.StartRequest());
-                var items = lesson.Outline.Sections.Single().AgendaItems;
-                Assert.Equal(new[] { EpisodePhase.Replay, EpisodePhase.Ready }, items.Select(i => i.Phase).ToArray());
-                Assert.Equal(AgendaType.EXAM, items[1].Type);
-                var label = Run<System.Collections.Generic.List<AgendaLabelVo>>(ok => new LessonDetailAgendaLabelsApi(lesson.Id) { CompleteHandler = ok }.StartRequest()).Single();
-                Assert.Equal(0.5, label.ReplayProgress.Progress);
-                Assert.Equal(3, Run<TeamNoticeVo>(ok => new TeamNoticeApi(5) { CompleteHandler = ok }.StartRequest()).Id);
-                var summary = Run<System.Collections.Generic.List<CommentSummaryVo>>(ok => new CommentSummaryApi { CompleteHandler = ok }.StartPost(new { ids = new[] { 11 } })).Single();
-                Assert.True(summary.Qualification.SupportTag);
+                // As in the program: MainWindow registers its view model, the page starts the request on
+                // the UI thread and the requests' awaits come back to it (the test thread plays it).
+                SimpleIoc.Default.Register<IMainViewModel>(() => ViewModelLocator.Main);
+                ViewModelLocator.Main.IsLoggedIn = true;
+                var previous = SynchronizationContext.Current;
+                var uiThread = new UIThread();
+                SynchronizationContext.SetSynchronizationContext(uiThread);
+                DispatcherHelper.Initialize();
+                try
+                {
+                    var services = new Services();
+                    var model = new LessonHomePageViewModel(new BaseProductListItemVo { LessonId = 5 }, services, services, services);
+                    var finished = false;
+                    model.OnMainRequestFinished = () => finished = true;
+                    model.StartRequestDetail();
+                    uiThread.RunUntil(() => finished && model.TeamNotice != null);
 
-                var requests = server.Requests.ToArray();
-                Assert.Contains("lessonId=5", requests[2].Url.Query);
-                Assert.Equal("POST", requests[3].Method);
-                Assert.Equal("{\"ids\":[11]}", requests[3].BodyText);
+                    Assert.Equal(new[] { 12, 11 }, model.CompletedAgendaItems.Select(i => i.BasicAgenda.Id).ToArray());
+                    Assert.Equal(new[] { 13, 14 }, model.PendingAgendaItems.Select(i => i.BasicAgenda.Id).ToArray());
+                    var replay = model.CompletedAgendaItems[1];
+                    Assert.Equal(0.5, replay.AgendaLabel.ReplayProgress.Progress);
+                    Assert.True(replay.CommentReady && replay.HasComment && replay.SupportTag);
+                    Assert.True(model.TeamNoticeRead);
+
+                    // The comments are asked for the episodes only, not the exam.
+                    var summary = server.Requests.Single(r => r.Url.AbsolutePath.EndsWith("/summary"));
+                    Assert.Equal("POST", summary.Method);
+                    Assert.Equal("{\"ids\":[11,14,13]}", summary.BodyText);
+                    Assert.Contains("lessonId=5", server.Requests.Single(r => r.Url.AbsolutePath.EndsWith("/team-notice")).Url.Query);
+                }
+                finally
+                {
+                    DispatcherHelper.Reset();
+                    SynchronizationContext.SetSynchronizationContext(previous);
+                    ViewModelLocator.Main.IsLoggedIn = false;
+                    SimpleIoc.Default.Unregister<IMainViewModel>();
+                }
             }
+        }
+
+        /// <summary>The UI thread's queue: what the awaits post runs on the thread that waits here.</summary>
+        private sealed class UIThread : SynchronizationContext
+        {
+            private readonly BlockingCollection<Action> _posted = new BlockingCollection<Action>();
+
+            public override void Post(SendOrPostCallback d, object state) => _posted.Add(() => d(state));
+
+            public void RunUntil(Func<bool> done)
+            {
+                var deadline = DateTime.UtcNow.AddSeconds(20);
+                while (!done())
+                {
+                    Assert.True(_posted.TryTake(out var action, TimeSpan.FromSeconds(Math.Max(0, (deadline - DateTime.UtcNow).TotalSeconds))), "no answer from the code under test");
+                    action();
+                }
+            }
+        }
+
+        private sealed class Services : ILoadingService, IToastService, IUpdateUIService
+        {
+            public void ShowLoading() { }
+            public void HideLoading() { }
+            public void ShowToast(string content, bool autoHide = true) { }
+            public void HideToast() { }
+            public void UpdateUI() { }
         }
 
         [Fact]
@@ -76,10 +138,9 @@ namespace Tutor.Tests.Student
                 Assert.Equal(new[] { 4, 5 }, teams.Select(t => t.TeamId).ToArray());
                 Run<object>(ok => new StampEpisodeAndJamApi(episodeId: episode.Id, stampCode: "read") { CompleteHandler = _ => ok(null) }.StartPost());
 
-                var requests = server.Requests.ToArray();
-                Assert.EndsWith("/tutor-student-episode/win/episodes/21/teams", requests[1].Url.AbsolutePath);
-                Assert.EndsWith("/labels/current", requests[2].Url.AbsolutePath);
-                Assert.Contains("type=read&jamIds=&episodeIds=21", requests[2].Url.Query);
+                Assert.Single(server.Requests, r => r.Url.AbsolutePath.EndsWith("/tutor-student-episode/win/episodes/21/teams"));
+                var stamp = server.Requests.Single(r => r.Url.AbsolutePath.EndsWith("/labels/current"));
+                Assert.Contains("type=read&jamIds=&episodeIds=21", stamp.Url.Query);
             }
         }
 
@@ -107,10 +168,9 @@ namespace Tutor.Tests.Student
                     Assert.Equal(2, model.Answers.Count);
                     Assert.Equal("https://a.example/q?i=", model.AnalysisUrlPrefix);
 
-                    var urls = server.Requests.Select(r => r.Url).ToArray();
-                    Assert.EndsWith("/users/current/homeworks/7/report", urls[0].AbsolutePath);
-                    Assert.Contains("lessonId=9&episodeId=8", urls[0].Query);
-                    Assert.EndsWith("/episodes/8/homeworks/7/reward", urls[1].AbsolutePath);
+                    var reportUrl = server.Requests.Single(r => r.Url.AbsolutePath.EndsWith("/users/current/homeworks/7/report")).Url;
+                    Assert.Contains("lessonId=9&episodeId=8", reportUrl.Query);
+                    Assert.Single(server.Requests, r => r.Url.AbsolutePath.EndsWith("/episodes/8/homeworks/7/reward"));
                 }
                 finally
                 {
@@ -131,8 +191,30 @@ namespace Tutor.Tests.Student
                 var rewards = Run<RewardTipsVo>(ok => { model.ShowRewardDialog = ok; model.RequestJamReport(); });
                 Assert.True(rewards.RewardTips.Single().Read);
                 Assert.Equal("https://a.example/s?i=", model.SingleQuestionUrlPrefix);
-                Assert.Contains("lessonId=9", server.Requests.First().Url.Query);
-                Assert.EndsWith("/tutor-student-jam/win/jams/31/reward", server.Requests.Last().Url.AbsolutePath);
+                Assert.Contains("lessonId=9", server.Requests.Single(r => r.Url.AbsolutePath.EndsWith("/jams/31/report")).Url.Query);
+                Assert.Single(server.Requests, r => r.Url.AbsolutePath.EndsWith("/tutor-student-jam/win/jams/31/reward"));
+            }
+        }
+
+        [Fact]
+        public void A_failed_exam_report_request_reaches_its_page()
+        {
+            using (var server = new LocalHttpServer(_ => LocalHttpServer.Response.Text("{}", 500)))
+            using (ApiLayerTests.AsSystemProxy(server))
+            {
+                // The page registers for the failure when it loads; its WPF body is not built here.
+                var page = (ExamReportPage)FormatterServices.GetUninitializedObject(typeof(ExamReportPage));
+                var failure = new TaskCompletionSource<HttpMessage>();
+                Messenger.Default.Register<HttpMessage>(page, m => failure.TrySetResult(m));
+                try
+                {
+                    new ExamReportPageViewModel(31, 9).RequestJamReport();
+                    Assert.Equal(HttpStatusCode.InternalServerError, ApiLayerTests.Await(failure).StatusCode);
+                }
+                finally
+                {
+                    Messenger.Default.Unregister(page);
+                }
             }
         }
     }

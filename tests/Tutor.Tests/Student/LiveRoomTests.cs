@@ -22,13 +22,18 @@ namespace Tutor.Tests.Student
     /// <summary>
     /// Command bytes a small-class room receives, handed to its dispatcher as the engine hands them.
     /// </summary>
+    [Collection("Local HTTP server as system proxy")] // with the other tests that set the process-wide UI dispatcher
     public class LiveRoomDispatchTests
     {
         internal static void Hand<T>(BaseCommandDispatcher dispatcher, Action<T> fill) where T : IExtensible
         {
             var tuple = new ProtoTuple<T>();
             fill(tuple.Proto);
-            var bytes = tuple.Serialize();
+            Hand(dispatcher, tuple.Serialize());
+        }
+
+        internal static void Hand(BaseCommandDispatcher dispatcher, byte[] bytes)
+        {
             var data = Marshal.AllocHGlobal(bytes.Length);
             Marshal.Copy(bytes, 0, data, bytes.Length);
             try

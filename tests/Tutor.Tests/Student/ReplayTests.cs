@@ -1,18 +1,22 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using GalaSoft.MvvmLight.Threading;
 using ProtoBuf;
 using Tutor.Foundation.Crypt;
 using Tutor.Foundation.Json;
 using Tutor.Foundation.Proto;
+using Tutor.Foundation.Thread;
 using Tutor.Logic.API;
 using Tutor.Logic.Live;
 using Tutor.Logic.Message;
 using Tutor.Student.Agent;
+using Tutor.Student.MVVM.Model;
 using Tutor.Student.Replay;
 using Tutor.Tests.Logic.Api;
 using Tutor.Tests.Support;
@@ -67,31 +71,45 @@ namespace Tutor.Tests.Student
             }
         }
 
-        /// <summary>
-        /// Completion runs after the replay engine connects, which steps the WPF init indicator
-        /// Mono cannot load; so the test ends at the replay-info request, failing.
-        /// </summary>
         [Fact]
-        public void Entering_a_replay_asks_for_the_newest_compatible_version_and_a_failure_reaches_the_error_handler()
+        public void Entering_a_replay_plays_the_newest_compatible_version_on_the_replay_engine_and_a_failure_reaches_the_error_handler()
         {
-            using (var server = new LocalHttpServer(request => request.Url.AbsolutePath.EndsWith("/episodes/31/versional-replay/compatible-info")
-                ? LocalHttpServer.Response.Text("{\"compatibleVersions\":[1,3,2]}")
+            var mediaInfo = Info(31, 3000, new long[0], new long[0], new long[0], new long[0], new long[] { 0, 1000 }).MediaInfo;
+            using (var server = new LocalHttpServer(request =>
+                request.Url.AbsolutePath.EndsWith("/compatible-info") ? LocalHttpServer.Response.Text("{\"compatibleVersions\":[1,3,2]}")
+                : request.Url.AbsolutePath.EndsWith("/episodes/31/versional-replay") ? LocalHttpServer.Response.Text("{\"id\":31,\"durationMs\":3000,\"dataVersion\":3,\"mediaInfo\":\"" + mediaInfo + "\"}")
                 : LocalHttpServer.Response.Text("{\"message\":\"no replay\"}", 500)))
             using (ApiLayerTests.AsSystemProxy(server))
             {
-                var error = new TaskCompletionSource<ApiErrorMessage>();
-                new ReplayEnterRoomAgent(new EpisodeDetailVo { Id = 31 }, new TutorialCommandDispatcher(null, null, null))
+                // Either the replay info, handed on once the replay engine is in place, or the error.
+                Func<int, object> enter = id =>
                 {
-                    CompleteHandler = _ => error.TrySetException(new Exception("completed")),
-                    ErrorHandler = e => error.TrySetResult(e)
-                }.StartAgent();
+                    var result = new TaskCompletionSource<object>();
+                    new ReplayEnterRoomAgent(new EpisodeDetailVo { Id = id }, new TutorialCommandDispatcher(null, null, null))
+                    {
+                        CompleteHandler = info => result.TrySetResult(EngineManager.ReplayEngineTuple != null ? info : null),
+                        ErrorHandler = e => result.TrySetResult(e)
+                    }.StartAgent();
+                    return ApiLayerTests.Await(result);
+                };
+                try
+                {
+                    var info = Assert.IsType<EpisodeReplayInfoVo>(enter(31));
+                    Assert.Equal((31, 3000L, 3, mediaInfo), (info.Id, info.DurationMs, info.DataVersion, info.MediaInfo));
+                    Func<Uri> replayInfoUrl = () => server.Requests.Last(r => r.Url.AbsolutePath.EndsWith("/versional-replay")).Url;
+                    Assert.Contains("dataVersion=3", replayInfoUrl().Query);
 
-                var message = ApiLayerTests.Await(error);
-                Assert.Equal(typeof(ReplayInfoApi), message.ApiType);
-                Assert.Equal("no replay", message.ErrorMessage);
-                var replayInfoUrl = server.Requests.Last().Url;
-                Assert.EndsWith("/episodes/31/versional-replay", replayInfoUrl.AbsolutePath);
-                Assert.Contains("dataVersion=3", replayInfoUrl.Query);
+                    var message = Assert.IsType<ApiErrorMessage>(enter(32));
+                    Assert.Equal(typeof(ReplayInfoApi), message.ApiType);
+                    Assert.Equal("no replay", message.ErrorMessage);
+                    Assert.EndsWith("/episodes/32/versional-replay", replayInfoUrl().AbsolutePath);
+                }
+                finally
+                {
+                    var destroyed = new TaskCompletionSource<bool>();
+                    EngineLoop.RunInLoop(() => { EngineManager.Destroy(); destroyed.SetResult(true); });
+                    ApiLayerTests.Await(destroyed);
+                }
             }
         }
 
@@ -162,6 +180,43 @@ namespace Tutor.Tests.Student
         }
 
         [Fact]
+        public void A_speed_change_reaches_the_players_clock()
+        {
+            // Ten seconds of audio and user data, a packet every 100 ms, already in the cache.
+            var info = Info(38, 10000, new long[] { 0 }, new long[0], new long[0], new long[0], new long[] { 0 });
+            var audio = new List<object> { 0, 100 };
+            var user = new List<object> { 0, UserProto(0).Length, UserProto(0), 100 };
+            for (long npt = 0; npt < 10000; npt += 100)
+            {
+                audio.AddRange(new object[] { npt, 1, new byte[] { 0xA1 } });
+                user.AddRange(new object[] { npt, UserProto(1).Length, UserProto(1) });
+            }
+            var cache = ReplayDataCacheManager.GetInstance();
+            cache.TrySaveChunkDataToCache("38/2/1000/audio-rtp-chunks/0", Be(audio.ToArray()));
+            cache.TrySaveChunkDataToCache("38/2/1000/user-data-chunks/0", Be(user.ToArray()));
+
+            DispatcherHelper.Initialize();
+            var player = new ReplayPlayer(_ => { }, _ => { }, info, SimulateRoomType.Tutorial, 0, null);
+            try
+            {
+                Assert.True(SpinWait.SpinUntil(() => player.CurrentElapsedTime() > 0, 5000));
+                var clock = Stopwatch.StartNew();
+                var from = player.CurrentElapsedTime();
+                player.SetPlaySpeed(4);
+                Thread.Sleep(600);
+                var ran = player.CurrentElapsedTime() - from;
+
+                // At the old speed it could not run further than the time passed.
+                Assert.InRange(ran, 2 * clock.ElapsedMilliseconds, 4 * clock.ElapsedMilliseconds);
+            }
+            finally
+            {
+                player.DestroyPlayer();
+                DispatcherHelper.Reset();
+            }
+        }
+
+        [Fact]
         public void Packets_come_in_npt_order_across_types_and_go_to_the_engine_or_the_proto_handler()
         {
             var info = Info(36, 1000, new long[] { 0 }, new long[0], new long[] { 0 }, new long[0], new long[] { 0 });
@@ -172,7 +227,7 @@ namespace Tutor.Tests.Student
             cache.TrySaveChunkDataToCache("36/2/1000/user-data-chunks/0", Be(0, room.Length, room, 3,
                 0L, UserProto(1).Length, UserProto(1), 100L, UserProto(2).Length, UserProto(2), 200L, UserProto(3).Length, UserProto(3)));
 
-            // ConnectReplayEngine steps the WPF init indicator (not under Mono): the engine is put in place as it would.
+            // The replay engine is put in place directly (the replay entry test connects it through the agent).
             var engine = typeof(EngineManager).GetProperty(nameof(EngineManager.ReplayEngineTuple));
             engine.SetValue(null, new Tutor.EngineWrapper.ConcurrentEngineTuple(Tutor.EngineWrapper.EngineType.Replay));
             while (Engine.ReceivedPackets.TryDequeue(out _)) { }

@@ -1,6 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Diagnostics;
+using System.Reflection;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using GalaSoft.MvvmLight.Threading;
 using ProtoBuf;
@@ -10,6 +15,8 @@ using RoomKey = Tutor.Foundation.json.RoomKey;
 using Tutor.Foundation.Proto;
 using Tutor.Foundation.Service;
 using Tutor.Logic.Live;
+using Tutor.Logic.Message;
+using Tutor.Student.MVVM.Interface;
 using Tutor.Student.Model;
 using Tutor.Student.MVVM.SubViewModel;
 using Tutor.Student.MVVM.ViewModel;
@@ -52,6 +59,22 @@ namespace Tutor.Tests.Student
         private static void Hand<T>(BaseCommandDispatcher dispatcher, Action<T> fill) where T : IExtensible =>
             LiveRoomDispatchTests.Hand(dispatcher, fill);
 
+        private static void Hand(BaseCommandDispatcher dispatcher, byte[] bytes) => LiveRoomDispatchTests.Hand(dispatcher, bytes);
+
+        /// <summary>Stands in for the WPF room page: every call does nothing and returns the default.</summary>
+        private sealed class PageProxy : RealProxy, IRemotingTypeInfo
+        {
+            public PageProxy() : base(typeof(ISmallLivePage)) { }
+            public string TypeName { get; set; }
+            public bool CanCastTo(Type type, object o) => type.IsInterface;
+            public override IMessage Invoke(IMessage message)
+            {
+                var call = (IMethodCallMessage)message;
+                var type = ((MethodInfo)call.MethodBase).ReturnType;
+                return new ReturnMessage(type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
         private static byte[] Bytes<T>(Action<T> fill) where T : IExtensible
         {
             var tuple = new ProtoTuple<T>();
@@ -65,8 +88,58 @@ namespace Tutor.Tests.Student
                 () => expected.SequenceEqual(Tutor.EngineWrapper.TutorEngineAdapter.LastSentUserData ?? new byte[0]), 5000));
         }
 
-        // The chat area (ChatSubViewModelBase) holds a MentorSendImageViewModel, whose image field is
-        // a WPF type: it does not load under Mono, so the ban is checked where the status bar shows it.
+        [Fact]
+        public void A_chat_line_leaves_as_the_students_send_message_proto_the_next_waits_two_seconds_and_a_ban_clears_the_input()
+        {
+            // The small room as its page creates it (the page itself is WPF: a proxy answers for it).
+            // The room's courseware agent needs the service MainWindow registers at start.
+            Tutor.Tests.Logic.Downloads.KeynoteDownloadTests.RegisterApiService();
+            var room = LiveViewModelLocator.CreateXiaoSmallLivePageViewModel(
+                new EpisodeDetailVo { Id = 88, Teacher = new TeacherVo { Id = 1 }, RoomKey = new RoomKey { UserType = UserType.Student } },
+                (ISmallLivePage)new PageProxy().GetTransparentProxy());
+            var chat = room.Chat;
+            try
+            {
+                CommandClientFactory.StartCommandClient(new CommandClientConfig(), new CommandClientCallbacks());
+                try
+                {
+                    var before = Tutor.EngineWrapper.TutorEngineAdapter.LastSentUserData;
+                    chat.SendChatMessage("老师好");
+                    Assert.True(SpinWait.SpinUntil(() => Tutor.EngineWrapper.TutorEngineAdapter.LastSentUserData != before, 5000));
+                }
+                finally
+                {
+                    CommandClientFactory.StopCommandClient();
+                }
+                var sent = new List<ProtoMessage>();
+                Hand(new SmallCommandDispatcher(sent.Add, _ => { }, _ => { }), Tutor.EngineWrapper.TutorEngineAdapter.LastSentUserData);
+                var proto = Assert.IsType<Small.SendMessageProto>(Assert.Single(sent).ProtoTuple.Proto);
+                Assert.Equal(("老师好", Me, "小明", (int)UserType.Student), (proto.Content, proto.UserId, proto.Nickname, proto.UserRole));
+
+                // What the page does after a line: the next one is refused until the timer lets it go.
+                var clock = Stopwatch.StartNew();
+                chat.RefreshSendTimer();
+                Assert.False(chat.Sendable);
+                Assert.True(SpinWait.SpinUntil(() => chat.Sendable, 5000));
+                Assert.InRange(clock.ElapsedMilliseconds, 1900, 5000);
+
+                var dispatcher = new SmallCommandDispatcher(chat.OnProtoMessage, _ => { }, _ => { });
+                chat.ChatMessage = "再说一句";
+                Hand<Small.BanProto>(dispatcher, p => p.UserId = 21);
+                Assert.Equal((false, "再说一句"), (chat.IsBaned, chat.ChatMessage));
+                Hand<Small.BanProto>(dispatcher, p => p.UserId = Me);
+                Assert.Equal((true, ""), (chat.IsBaned, chat.ChatMessage));
+                Hand<Small.UnbanProto>(dispatcher, p => p.UserId = Me);
+                Assert.False(chat.IsBaned);
+            }
+            finally
+            {
+                // Not room.Cleanup(): the courseware part's cleanup renders WPF bitmaps.
+                chat.Cleanup();
+                chat.Dispose();
+            }
+        }
+
         [Fact]
         public void A_ban_of_the_student_reaches_the_status_bar_and_bans_of_others_do_not()
         {
