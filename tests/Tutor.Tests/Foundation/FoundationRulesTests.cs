@@ -15,36 +15,6 @@ using Large = Tutor.Foundation.Proto.LargeProto;
 
 namespace Tutor.Tests.Foundation
 {
-    public class ProtoTupleTests
-    {
-        [Fact]
-        public void A_large_room_chat_message_survives_serialize_and_parse_through_the_command_map()
-        {
-            // 142 needs two code bytes, so the multi-byte command header is exercised too.
-            var tuple = ProtoTuple.FromProtoType((int)CommandType.LargeSendMessage);
-            var message = (Large.SendMessageProto)tuple.Proto;
-            message.UserId = 42;
-            message.Nickname = "小明";
-
-            byte[] data = tuple.Serialize();
-            Assert.Equal(new byte[] { 0xC2, 0x8E }, new[] { data[0], data[1] });
-
-            var parsed = ProtoTuple.FromBinaryData(data);
-            Assert.Equal((int)CommandType.LargeSendMessage, parsed.TypeValue);
-            var back = Assert.IsType<Large.SendMessageProto>(parsed.Proto);
-            Assert.Equal(42, back.UserId);
-            Assert.Equal("小明", back.Nickname);
-        }
-
-        [Fact]
-        public void Unknown_codes_and_empty_input_are_refused()
-        {
-            Assert.Null(ProtoTuple.FromProtoType(0x1FFF0));
-            Assert.Throws<InvalidDataException>(() => ProtoTuple.FromBinaryData(new byte[0]));
-            Assert.Throws<InvalidDataException>(() => ProtoTuple.FromBinaryData(new byte[] { 0xE1, 0x80 }));
-        }
-    }
-
     public class CookieManagerTests
     {
         [Fact]

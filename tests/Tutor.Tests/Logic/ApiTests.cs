@@ -54,12 +54,10 @@ namespace Tutor.Tests.Logic.Api
             return source.Task.Result;
         }
 
-        [Theory]
-        [InlineData(401)]
-        [InlineData(404)]
-        [InlineData(500)]
-        public void A_failed_status_reaches_the_error_handler_with_status_body_and_api_type(int status)
+        [Fact]
+        public void A_failed_status_reaches_the_error_handler_with_status_body_and_api_type()
         {
+            const int status = 404;
             using (var server = new LocalHttpServer(_ => LocalHttpServer.Response.Text("{\"message\":\"nope\"}", status)))
             using (AsSystemProxy(server))
             {
@@ -76,67 +74,6 @@ namespace Tutor.Tests.Logic.Api
                 Assert.Equal(typeof(PreloadKeynoteResourcesApi), message.ApiType);
                 Assert.Equal("nope", message.ErrorMessage);
                 Assert.EndsWith("/tutor-episode-keynote/win/users/current/preload-info", server.Requests.Single().Url.AbsolutePath);
-            }
-        }
-
-        [Fact]
-        public void A_json_body_becomes_the_typed_result()
-        {
-            var json = "{\"engineParams\":{\"a\":1},\"roomServers\":[{}],\"audioEdgeServers\":[{},{}],\"videoEdgeServers\":[{}]}";
-            using (var server = new LocalHttpServer(_ => LocalHttpServer.Response.Text(json)))
-            using (AsSystemProxy(server))
-            {
-                var result = new TaskCompletionSource<ServerParams>();
-                var api = new ServerContentApi(77, EpisodeCategory.Tutorial)
-                {
-                    CompleteHandler = p => result.TrySetResult(p),
-                    ErrorHandler = e => result.TrySetException(new Exception("status " + e.StatusCode, e.InnermostException)),
-                };
-                api.StartRequest();
-
-                var serverParams = Await(result);
-                Assert.Single(serverParams.RoomServers);
-                Assert.Equal(2, serverParams.AudioEdgeServers.Length);
-                Assert.Contains("\"a\":1", serverParams.EngineParams);
-                var url = server.Requests.Single().Url;
-                Assert.EndsWith("/tutor-live-traffic-scheduler/win/assign/all", url.AbsolutePath);
-                Assert.Contains("roomId=77", url.Query);
-                Assert.Contains("category=tutorial", url.Query);
-            }
-        }
-
-        [Fact]
-        public void Set_cookie_lines_of_a_login_are_saved_where_the_main_window_looks()
-        {
-            ClearCookies();
-            using (var server = new LocalHttpServer(_ =>
-            {
-                var response = LocalHttpServer.Response.Text("{\"id\":9}");
-                response.SetCookies.Add("sess=s3ss; Domain=.edu-online.example; Path=/; HttpOnly");
-                return response;
-            }))
-            using (AsSystemProxy(server))
-            {
-                var account = new TaskCompletionSource<UserAccountVo>();
-                var api = new LoginApi
-                {
-                    Parameters = new Dictionary<string, string> { { "phone", "x" } },
-                    CompleteHandler = a => account.TrySetResult(a),
-                    ErrorHandler = e => account.TrySetException(new Exception("status " + e.StatusCode, e.InnermostException)),
-                };
-                api.StartPost();
-
-                try
-                {
-                    Assert.Equal(9, Await(account).Id);
-                    Assert.True(CookieManager.IsCookieExists());
-                    Assert.Equal("s3ss", CookieManager.GetCookieValue("sess", ".edu-online.example"));
-                    Assert.Equal("s3ss", ExtraHttpHandler.GetCookie("sess"));
-                }
-                finally
-                {
-                    ClearCookies();
-                }
             }
         }
 

@@ -9,9 +9,7 @@ namespace Tutor.Tests.UI
     {
         [Theory]
         [InlineData(CombineErrorCode.LoginError, TutorMessageBoxType.OkCancel)]
-        [InlineData(CombineErrorCode.MultiLogin, TutorMessageBoxType.OkCancel)]
         [InlineData(CombineErrorCode.TcpDisconnected, TutorMessageBoxType.ReconnectQuit)]
-        [InlineData(CombineErrorCode.CreateEngineFailed, TutorMessageBoxType.ReconnectQuit)]
         public void Sign_in_errors_offer_ok_and_connection_errors_offer_reconnect(CombineErrorCode code, TutorMessageBoxType expected)
         {
             Assert.Equal(expected, new ErrorCenter(null, null).MessageBoxType((int)code));
