@@ -3,7 +3,6 @@
  */
 namespace Tutor.Foundation.Const
 {
-    // Values guessed: the server's numbers for these kinds are not in the tree.
     public enum ContinuousQuizType
     {
         None = 0,

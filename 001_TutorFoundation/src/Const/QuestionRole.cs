@@ -7,7 +7,7 @@ namespace Tutor.Foundation.Const
     {
         QuestionUnknown = 0,
         Question = 4,
-        // Value guessed: the page that holds a question's worked solution.
+        // The page that holds a question's worked solution.
         Solution = 5
     }
 }

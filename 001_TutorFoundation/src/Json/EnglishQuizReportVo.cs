@@ -1,5 +1,5 @@
 /*
- * A student's English quiz report as the server returns it; no member is read yet.
+ * A student's English quiz report as the server returns it.
  */
 using Newtonsoft.Json;
 

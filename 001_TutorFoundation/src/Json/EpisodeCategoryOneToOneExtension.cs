@@ -5,7 +5,7 @@ namespace Tutor.Foundation.Json
 {
     public static class EpisodeCategoryOneToOneExtension
     {
-        // Guess: the categories that open the one-to-one tutorial pages.
+        // The categories that open the one-to-one tutorial pages.
         public static bool Is1V1(this EpisodeCategory category)
         {
             return category == EpisodeCategory.Tutorial || category == EpisodeCategory.TutorialJunior

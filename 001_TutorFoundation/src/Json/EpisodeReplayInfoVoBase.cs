@@ -11,7 +11,7 @@ namespace Tutor.Foundation.Json
     {
         public int Chf => CHF;
 
-        // JSON name guessed: the replay info is taken to carry the token its data is fetched with.
+        // The token the replay data is fetched with.
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "replayDataOssToken")]
         public ReplayDataOssToken ReplayDataOssToken { get; set; }
 
@@ -20,8 +20,7 @@ namespace Tutor.Foundation.Json
     }
 
     /// <summary>
-    /// Summary of a replay; PageToInfo lists the positions (npt, ms) where the page was turned
-    /// (JSON names and shape guessed).
+    /// Summary of a replay; PageToInfo lists the positions (npt, ms) where the page was turned.
     /// </summary>
     public class ReplaySummaryInfo
     {

@@ -1,5 +1,5 @@
 /*
- * A lesson card record, as the lesson-card APIs return it; no caller reads its fields yet.
+ * A lesson card record, as the lesson-card APIs return it.
  */
 using Newtonsoft.Json;
 

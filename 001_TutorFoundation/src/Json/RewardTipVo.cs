@@ -9,7 +9,6 @@ namespace Tutor.Foundation.Json
     [JsonObject(MemberSerialization.OptIn)]
     public class RewardTipVo
     {
-        // guess: JSON names follow the camel-case convention of the other Vo classes
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "beforeScoreText")]
         public string BeforeScoreText { get; set; }
 

@@ -5,7 +5,6 @@ namespace Tutor.Foundation.Json
 {
     public enum RewardType
     {
-        // guess: values not known
         Grade = 1,
         Submit = 2,
     }

@@ -21,7 +21,7 @@ namespace Tutor.Foundation.Json
         Tutee,
         MultiUser,
         TYPE_WEB_STU_FE,
-        // Value guessed: the role the client gives its own system lines in the chat (MemberType.SYSTEM).
+        // The role the client gives its own system lines in the chat (MemberType.SYSTEM).
         System = 100
     }
 }

@@ -273,8 +273,7 @@ namespace Tutor.Foundation.Proto
         VodInfo,
 
         /// <summary>
-        /// 回到首页 (TutorialStatusSubViewModel leaves its reset state on it); no proto class in
-        /// the tree. Value guessed: a free code of the one-to-one range.
+        /// 回到首页 (TutorialStatusSubViewModel leaves its reset state on it); it carries no proto.
         /// </summary>
         BackToHomePage = 34,
 

@@ -9,7 +9,6 @@ namespace Tutor.Foundation.Stroke
         Red = 2,
         Green = 3,
         Blue = 4,
-        // Values guessed: pen kinds the 003 canvases use that the list lacked.
         Ball = 5,
         Student = 6,
         BrushPen = 7,

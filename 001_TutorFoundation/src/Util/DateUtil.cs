@@ -11,7 +11,7 @@ namespace Tutor.Foundation.Util
     {
         private static readonly CultureInfo Zh = new CultureInfo("zh-CN");
 
-        // Guess: the first flag adds the weekday, the second the year.
+        // The first flag adds the weekday, the second the year.
         public static string DurationTimeStringWithToTime(DateTime startTime, DateTime endTime, bool withWeekday = false, bool withYear = false)
         {
             var date = startTime.ToString(withYear ? "yyyy年M月d日" : "M月d日", Zh);

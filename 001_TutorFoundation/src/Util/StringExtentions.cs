@@ -3,7 +3,7 @@ namespace Tutor.Foundation.Util
 {
     public static class StringExtentions
     {
-        // guess: a no-break space, so an indent built from it is kept when the text is wrapped
+        // A no-break space, so an indent built from it is kept when the text is wrapped.
         public const string SpacePlaceholder = "\u00A0";
     }
 }

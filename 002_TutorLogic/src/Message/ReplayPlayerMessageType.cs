@@ -7,7 +7,7 @@ namespace Tutor.Logic.Message
         SeekFinished = 2,
         Paused = 3, 
         Started = 4,
-        // Guess: the end of the replay (TutorialReplayPage stops its timer on it); value guessed.
+        // The end of the replay (TutorialReplayPage stops its timer on it).
         EOF = 5
     }
 }

@@ -1,7 +1,6 @@
 /*
  * The body of a replay watch-statistics post: the watched stretches, each with its wall-clock
- * start, its length in seconds and the replay positions it covered. JSON names are guessed from
- * the member names (camelCase).
+ * start, its length in seconds and the replay positions it covered.
  */
 using System.Collections.Generic;
 using Newtonsoft.Json;

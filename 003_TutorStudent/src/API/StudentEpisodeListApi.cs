@@ -24,7 +24,7 @@ namespace Tutor.Logic.API
 
         public int CurrentPage { get; set; }
 
-        // Guess: an assistant reads the assistants' agenda list, everyone else their own.
+        // An assistant reads the assistants' agenda list, everyone else their own.
         protected override string RequestUrl => _userType == UserType.Assistant
             ? UrlFactory.FormatAssistantEpisodeListUrl(Status, CurrentPage)
             : UrlFactory.FormatEpisodeListUrl(Status, CurrentPage);

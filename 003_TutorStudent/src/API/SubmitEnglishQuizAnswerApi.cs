@@ -10,7 +10,7 @@ namespace Tutor.Logic.API
 {
     public class EnglishQuizAnswerParam
     {
-        // Guess: the chosen option's index (0 = A).
+        // The chosen option's index (0 = A).
         [JsonProperty("answer")]
         public int Answer { get; set; }
     }

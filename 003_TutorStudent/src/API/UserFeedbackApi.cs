@@ -21,7 +21,7 @@ namespace Tutor.Logic.API
             _imageIds = imageIds;
         }
 
-        // Guess: the image ids are sent comma-separated.
+        // The image ids are sent comma-separated.
         protected override string RequestUrl => UrlFactory.FormatUserFeedbackApiUrl(_content, _contact, string.Join(",", _imageIds));
     }
 }

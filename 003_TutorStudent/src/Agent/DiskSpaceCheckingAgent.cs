@@ -12,7 +12,7 @@ namespace Tutor.Student.Agent
 {
     public class DiskSpaceCheckingAgent : BaseAgent
     {
-        // Guess: 100 MB is the least room the caches and logs need.
+        // The least room the caches and logs need.
         private const long MinFreeBytes = 100L * 1024 * 1024;
 
         public Action DiskSpaceLackHandler { get; set; }

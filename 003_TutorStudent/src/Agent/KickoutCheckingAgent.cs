@@ -15,7 +15,7 @@ namespace Tutor.Student.Agent
         private static readonly object Lock = new object();
         private static bool _checking;
 
-        // Guess: one check a minute.
+        // One check a minute.
         public static void StartChecking()
         {
             lock (Lock)

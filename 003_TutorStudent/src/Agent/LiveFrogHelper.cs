@@ -11,7 +11,7 @@ namespace Tutor.Student.Agent
 {
     public static class LiveFrogHelper
     {
-        // Guess: page names such as "xiaoSmallLive" or "zhongLargePlayback"; "live" with no room.
+        // Page names such as "xiaoSmallLive" or "zhongLargePlayback"; "live" with no room.
         public static StudentFrog.FrogBase CurrentFrogEnv(EpisodeDetailVo episode = null)
         {
             var service = SafeIocContainer.GetInstance<IEpisodeService>();

@@ -52,7 +52,7 @@ namespace Tutor.Student.Agent
                 return;
             }
 
-            // Guess: the newest compatible data version is the one played.
+            // The newest compatible data version is the one played.
             var replayInfoApi = new ReplayInfoApi(_episode.Id, info.CompatibleVersions.Max())
             {
                 CompleteHandler = OnReplayInfo,

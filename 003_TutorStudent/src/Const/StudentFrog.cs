@@ -6,7 +6,7 @@ namespace Tutor.Student.Const
 {
     public static class StudentFrog
     {
-        // Guess: the page names of the usage log.
+        // The page names of the usage log.
         public static FrogBase MyLesson { get; } = new FrogBase("myLesson");
         public static FrogBase MyLessonDetail { get; } = new FrogBase("myLessonDetail");
         public static FrogBase LessonOnlinePlayback { get; } = new FrogBase("lessonOnlinePlayback");

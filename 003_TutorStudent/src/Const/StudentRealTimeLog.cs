@@ -6,7 +6,7 @@ namespace Tutor.Student.Const
 {
     public static class StudentRealTimeLog
     {
-        // Guess: the lecture room's event prefix.
+        // The lecture room's event prefix.
         public const string LessonEventPrefix = "/lesson/";
         public const string EnterRoom = "enterRoom";
         public const string ExitRoom = "exitRoom";

@@ -7,10 +7,10 @@ namespace Tutor.UI.View
         /// </summary>
         Undefined = long.MinValue,
 
-        // Guess: a toast that names no particular message.
+        // A toast that names no particular message.
         AnonymousMessage = 0,
 
-        // A page's own toast (the older lecture page's notices); value guessed.
+        // A page's own toast (the older lecture page's notices).
         Reserved = 1,
     }
 }

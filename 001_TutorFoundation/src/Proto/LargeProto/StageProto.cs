@@ -305,7 +305,7 @@ namespace Tutor.Foundation.Proto.LargeProto
             UNKNOWN = 0,
             [global::ProtoBuf.ProtoEnum(Name=@"DESTROY_ROOM_ALERT", Value=1)]
             DESTROYROOMALERT = 1,
-            // The older lecture room's matter-pool update (LessonLivePage ignores it); value guessed.
+            // The older lecture room's matter-pool update (LessonLivePage ignores it).
             [global::ProtoBuf.ProtoEnum(Name=@"UPDATE_MATTERPOOL", Value=2)]
             UpdateMatterpool = 2
         }

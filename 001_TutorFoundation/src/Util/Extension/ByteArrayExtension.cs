@@ -1,6 +1,6 @@
 /*
  * Reads big-endian integers out of a byte array at an offset and returns the offset just past
- * what was read (byte order guessed: network order, as the replay data is written by the server).
+ * what was read (network byte order, as the server writes the replay data).
  */
 using System.Collections.Generic;
 

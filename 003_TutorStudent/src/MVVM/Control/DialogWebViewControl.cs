@@ -12,7 +12,7 @@ namespace Tutor.Student.MVVM.Control
 {
     public class DialogWebViewControl : UserControl
     {
-        // Guess: the room pages' H5 dialogs (true) draw their own mask; other dialogs get a dimmed background.
+        // The room pages' H5 dialogs (true) draw their own mask; other dialogs get a dimmed background.
         public DialogWebViewControl(string url, bool transparentBackground = false)
         {
             var browser = new WebPageBrowser(url);

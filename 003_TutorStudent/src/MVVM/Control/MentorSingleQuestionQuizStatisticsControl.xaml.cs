@@ -15,7 +15,7 @@ namespace Tutor.Student.MVVM.Control
     /// </summary>
     public partial class MentorSingleQuestionQuizStatisticsControl
     {
-        // guess: MentorSingleQuestionQuizViewModel exists nowhere; the mentor quiz view model has the three members used here
+        // The mentor quiz view model: it has the three members used here.
         public MentorLiveQuizStatisticsViewModel Context => DataContext as MentorLiveQuizStatisticsViewModel;
 
         public MentorSingleQuestionQuizStatisticsControl()

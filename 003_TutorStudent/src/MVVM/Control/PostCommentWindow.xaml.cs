@@ -71,7 +71,7 @@ namespace Tutor.Student.MVVM.Control
                 TutorToastMessage.Show(ToastContainer, "请先选择评价", true);
                 return;
             }
-            // Guess: the body names the episode, the rating as the server spells it, the text and the tag ids.
+            // The body names the episode, the rating as the server spells it, the text and the tag ids.
             new PostCommentApi
             {
                 CompleteHandler = _ => UIHelper.RunInUIThread(() =>

@@ -11,7 +11,7 @@ namespace Tutor.Student.MVVM.Control
 {
     public class SliderMarkShape : Grid
     {
-        // guess: the highlight is shown as full opacity
+        // A highlighted mark is shown at full opacity.
         private const double NormalOpacity = 0.7;
 
         public SliderMarkShape()

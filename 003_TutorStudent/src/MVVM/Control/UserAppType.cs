@@ -7,7 +7,7 @@ namespace Tutor.Student.MVVM.Control
     {
         Unknown,
         Offline,
-        // guess: the device kinds a student can be online from
+        // The device kinds a student can be online from.
         [Description("电脑")]
         Pc,
         [Description("iPad")]

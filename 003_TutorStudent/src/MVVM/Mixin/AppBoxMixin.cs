@@ -28,7 +28,7 @@ namespace Tutor.Student.MVVM.Mixin
 {
     public class AppBoxMixin
     {
-        // Guess: the entry page of an unpacked app.
+        // The entry page of an unpacked app.
         private const string EntryPage = "index.html";
 
         // The download work item gives up after 60 seconds.

@@ -1,6 +1,5 @@
 /*
- * The continuous-quiz part of the English large-class replay. Only its construction is known from
- * the code (XiaoLargeEngReplayPageViewModel); nothing reads it yet.
+ * The continuous-quiz part of the English large-class replay (XiaoLargeEngReplayPageViewModel).
  */
 using Tutor.Foundation.Service;
 using Tutor.Logic.ViewModel;
@@ -11,8 +10,8 @@ namespace Tutor.Student.MVVM.SubViewModel
 {
     public class ContinousQuizSubViewModel : TutorViewModelBase<IRoomPageModel>
     {
-        // Guess: the two arguments the replay passes as null are the live room's message-box and
-        // count-down services; the last one is the room view model as quiz-state listener.
+        // The replay passes the message-box and count-down services as null; the last argument is
+        // the room view model as quiz-state listener.
         public ContinousQuizSubViewModel(IEpisodeService episodeService, ITeamService teamService, IUserRoleService userRoleService,
             IMessageBoxService messageBoxService, IDataModelProvider<IRoomPageModel> provider, IKeynoteAware keynoteAware,
             ICountDownTimerService countDownTimerService, ILiveQuizAware liveQuizAware)

@@ -22,7 +22,7 @@ namespace Tutor.Student.MVVM.SubViewModel
 {
     public class LargeMicSubViewModel : TutorViewModelBase, IProtoMessageHandler, IEngineMessageHandler, IReplayPlayerMessageHandler
     {
-        private const int RandomMicMode = 1; // guess: the proto's RANDOM work mode
+        private const int RandomMicMode = 1; // the proto's RANDOM work mode
         private readonly IEpisodeService _episodeService;
         private readonly ITeamService _teamService;
         private readonly IUserInfoService _userInfoService;

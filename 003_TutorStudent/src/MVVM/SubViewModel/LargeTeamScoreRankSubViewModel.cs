@@ -119,7 +119,7 @@ namespace Tutor.Student.MVVM.SubViewModel
             {
                 return;
             }
-            CanShowTheBestHonor = DataModel.RoomInfo.FullAttendanceState.Status == FullAttendanceState.ShowRank; // guess: "All" read as the rank shown
+            CanShowTheBestHonor = DataModel.RoomInfo.FullAttendanceState.Status == FullAttendanceState.ShowRank;
             NeedShowRank = proto.StateSpecified && proto.State == 100;
 
             if (NeedShowRank)

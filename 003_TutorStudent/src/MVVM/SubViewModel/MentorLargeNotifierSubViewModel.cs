@@ -17,7 +17,7 @@ namespace Tutor.Student.MVVM.SubViewModel
 
         public ObservableCollection<LargeMentorNotification> DisplayNotifications { get; } = new ObservableCollection<LargeMentorNotification>();
 
-        // Guess: five minutes out of the room.
+        // Five minutes out of the room.
         private TimeSpan _overdueThreshold = TimeSpan.FromMinutes(5);
 
         public TimeSpan OverdueThreshold

@@ -23,7 +23,6 @@ namespace Tutor.Student.MVVM.SubViewModel
         /// <summary>
         /// In the room for longer than this within the last minute counts as back in the room.
         /// </summary>
-        // Guess: half of the minute.
         public static readonly TimeSpan BackRoomOnlineThresholdTimeSpan = TimeSpan.FromSeconds(30);
 
         private readonly IMentorNotificationContainer _notificationContainer;

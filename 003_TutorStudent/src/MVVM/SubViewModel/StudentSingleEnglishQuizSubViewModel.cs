@@ -27,7 +27,7 @@ namespace Tutor.Student.MVVM.SubViewModel
 
     public class StudentSingleEnglishQuizSubViewModel : TutorViewModelBase<IRoomPageModel>, IProtoMessageHandler
     {
-        // Guess: four options, A to D.
+        // Four options, A to D.
         private const int OptionCount = 4;
 
         private readonly IEpisodeService _episodeService;

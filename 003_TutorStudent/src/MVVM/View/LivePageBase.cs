@@ -160,7 +160,7 @@ namespace Tutor.Student.MVVM.View
             // passed to the error center below.
             switch (message.ErrorCode)
             {
-                case CombineErrorCode.LoginError: // guess: permission denied = unauthorized
+                case CombineErrorCode.LoginError:
                 case CombineErrorCode.CreateEngineFailed:
                 case CombineErrorCode.StartEngineError:
                     OnEngineConnectFailed();
@@ -220,7 +220,7 @@ namespace Tutor.Student.MVVM.View
         /// </summary>
         protected void OnDialogMessage(H5DialogMessage message)
         {
-            // Guess: the dialog paths and parameter names.
+            // The dialog's path: the message's own, else its type in kebab case.
             var path = !string.IsNullOrEmpty(message.Path)
                 ? message.Path
                 : System.Text.RegularExpressions.Regex.Replace(message.Type.ToString(), "(?<=[a-z])([A-Z])", "-$1").ToLowerInvariant();

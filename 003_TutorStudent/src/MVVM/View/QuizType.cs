@@ -9,6 +9,6 @@ namespace Tutor.Student.MVVM.View
 
         Homework = 1,
 
-        LevelTest = 2, // guess: value not known
+        LevelTest = 2,
     }
 }

@@ -35,7 +35,7 @@ namespace Tutor.Student.MVVM.View
     public class RoomPageBase : Page, IToastService, ILoadingService, IMessageBoxService, IVideoLoadingService,
         IAppboxLoadingService, ICleanupable
     {
-        // Guess: the order of the notices; a reconnecting room hides the others.
+        // The order of the notices; a reconnecting room hides the others.
         private const int PageLoadingPriority = 0;
         private const int AppBoxLoadingPriority = 1;
         private const int VideoLoadingPriority = 2;

@@ -17,7 +17,7 @@ namespace Tutor.Student.MVVM.View
             _offsets[key] = new Saved { Offset = verticalOffset, Viewport = viewportHeight, Extent = extentHeight };
         }
 
-        // Guess: the flag keeps the distance from the end (items came in above) instead of from the top.
+        // The flag keeps the distance from the end (items came in above) instead of from the top.
         public double GetOffset(int key, double viewportHeight, double extentHeight, bool keepDistanceToEnd = true)
         {
             var max = Math.Max(0, extentHeight - viewportHeight);

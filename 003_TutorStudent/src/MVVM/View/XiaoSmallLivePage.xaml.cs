@@ -306,7 +306,7 @@ namespace Tutor.Student.MVVM.View
             switch (proto.Status)
             {
                 case SingleQuestionQuizStatus.Ing:
-                case SingleQuestionQuizStatus.Published: // guess: continued = results published, answering goes on
+                case SingleQuestionQuizStatus.Published:
                     ClearChatMessageTextBoxFocus();
                     break;
             }

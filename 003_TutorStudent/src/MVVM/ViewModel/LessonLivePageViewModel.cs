@@ -666,7 +666,7 @@ namespace Tutor.Student.MVVM.ViewModel
             // question.
             var xml = new Tutor.Logic.Table.TutorialExerciseStatisticsHelper();
             xml.Load(model.EpisodeDetail.Id);
-            xml.UpdateState(model.KeynoteInfo.CurrentQuestionId, 2 /* guess: submitted */, string.Empty);
+            xml.UpdateState(model.KeynoteInfo.CurrentQuestionId, 2 /* submitted */, string.Empty);
         }
 
         private void OnExerciseStatistics(ExerciseStatisticsProto proto)

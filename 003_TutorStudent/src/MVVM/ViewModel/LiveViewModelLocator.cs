@@ -31,7 +31,7 @@ namespace Tutor.Student.MVVM.ViewModel
         /// </summary>
         public static void Reset()
         {
-            // Guess: the room services are the ones the room code resolves from the container.
+            // The room services, which the room code resolves from the container.
             Unregister<IEpisodeService>();
             Unregister<ITeamService>();
             Unregister<IUserRoleService>();

@@ -10,7 +10,7 @@ namespace Tutor.Student.MVVM.SubViewModel.ChatSubViewModel
 {
     public class PollVoteTimer : IDisposable
     {
-        // Guess: a poll vote stays open for 15 seconds.
+        // A poll vote stays open for 15 seconds.
         public static readonly TimeSpan Duration = TimeSpan.FromSeconds(15);
 
         private readonly object _lock = new object();

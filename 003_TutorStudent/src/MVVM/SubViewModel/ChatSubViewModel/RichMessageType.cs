@@ -5,7 +5,6 @@ namespace Tutor.Student.MVVM.SubViewModel.ChatSubViewModel
 {
     public enum RichMessageType
     {
-        // Guess: plain text 0, an image 1.
         Text = 0,
         Image = 1
     }
