@@ -9,6 +9,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Tutor.Foundation.Json;
 using Tutor.Foundation.Service;
+using Tutor.Logic.Crash;
 using Tutor.Logic.Message;
 using Tutor.Logic.Pdf;
 using Tutor.Logic.Storage;
@@ -34,6 +35,10 @@ namespace Tutor.Student.MVVM.View
             {
                 UserName = Settings.Default.UserName,
                 LoginErrorHandler = (code, throttle) => OnLoginError(code),
+                CheckInputHandler = (phone, password, verification) =>
+                {
+                    if (verification == false) ShowError("VerificationIsEmpty");
+                },
                 LoginSuccessHandler = OnLoginSuccess
             };
             PasswordBox.Password = Settings.Default.UserPassword;
@@ -46,6 +51,9 @@ namespace Tutor.Student.MVVM.View
 
         private void OnPasswordWayChecked(object sender, RoutedEventArgs e)
         {
+            // Raised inside InitializeComponent, before Context exists; the view model starts with
+            // the password way.
+            if (Context == null) return;
             Context.LoginWay = LoginWays.Password;
         }
 
@@ -56,7 +64,15 @@ namespace Tutor.Student.MVVM.View
 
         private void OnLoginError(LoginErrorCode code)
         {
-            UIHelper.RunInUIThread(() => ErrorText.Text = code.ToString());
+            ShowError(code.ToString());
+        }
+
+        /// <summary>
+        /// The texts are in LoginPageString.xaml, under the names of the error codes.
+        /// </summary>
+        private void ShowError(string key)
+        {
+            UIHelper.RunInUIThread(() => ErrorText.Text = TryFindResource(key) as string);
         }
 
         private void OnLoginSuccess(UserAccountVo account)
@@ -79,6 +95,7 @@ namespace Tutor.Student.MVVM.View
 
         private void OnSummaryComplete(StudentSummaryVo user)
         {
+            Crash.CrashReportInfo.UserId = user.Id;
             StorageHelper.LastLoginUserId = user.Id;
             LiveViewModelLocator.Register<IUserInfoService>(new UserInfoService(user));
             UIHelper.RunInUIThread(() =>

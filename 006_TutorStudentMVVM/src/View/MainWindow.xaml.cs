@@ -22,6 +22,7 @@ using Tutor.Foundation.Json;
 using Tutor.Foundation.NativeApi;
 using Tutor.Foundation.Service;
 using Tutor.Foundation.ThreadManager;
+using Tutor.Foundation.Update;
 using Tutor.Foundation.Util;
 using Tutor.Foundation.Util.Extension;
 using static Tutor.Foundation.Util.Logger;
@@ -174,6 +175,8 @@ namespace Tutor.Student.MVVM.View
             KickoutCheckingAgent.StartChecking();
             ViewModelLocator.Main.IsLoggedIn = true;
             KeynotePreloader.GetInstance().Start();
+            // A forced update that was answered before this sign-in found no one to sign out.
+            if (ViewModelLocator.Settings.ForceUpdate) OnLogout(new LogoutMessage { KeepUsernameAndPassword = true });
         }
 
         public System.Windows.Controls.Panel GetTopContainer() => GlobalContainer;
@@ -212,6 +215,7 @@ namespace Tutor.Student.MVVM.View
                 {
                     Settings.Default.UserName = string.Empty;
                     Settings.Default.UserPassword = string.Empty;
+                    Settings.Default.Save();
                 }
 
                 Tutor.Foundation.HTTP.CookieManager.ClearCookie();
@@ -506,6 +510,7 @@ namespace Tutor.Student.MVVM.View
             ViewModelLocator.Settings.NeedDisplayRedPoint = moreThanAskUpdate;
 
             ViewModelLocator.Settings.DownloadUrl = item.Url;
+            UpdateInfoHelper.DownloadUrl = item.Url;
             ViewModelLocator.Settings.UpdateVersion = item.Version;
             ViewModelLocator.Settings.ForceUpdate = item.UpdateState == UpdateState.ForceUpdate;
         }
@@ -548,6 +553,8 @@ namespace Tutor.Student.MVVM.View
         private void MainWindow_OnLoaded(object sender, RoutedEventArgs e)
         {
             DpiUtils.Init(this);
+            // The browser reads the DPI found above; it keeps its own user agent.
+            WebPageBrowserBase.InitCef(null);
 
             // Clears any earlier summary and agent, so a repeated Loaded starts a fresh
             // auto-login.
@@ -687,6 +694,8 @@ namespace Tutor.Student.MVVM.View
             {
                 e.Cancel = true;
             }
+            // The user and the episode of the page being opened are set by now.
+            Crash.SerializerToFile();
         }
 
         #region XP powercraft
