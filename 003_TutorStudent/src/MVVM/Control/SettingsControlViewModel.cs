@@ -11,6 +11,7 @@ using Tutor.UI.View;
 using Tutor.Foundation.HTTP;
 using Tutor.Foundation.Json;
 using Tutor.Foundation.Service;
+using Tutor.Foundation.Update;
 using static Tutor.Foundation.Util.Logger;
 using Tutor.Logic.API;
 using Tutor.Logic.API.Base;
@@ -235,6 +236,7 @@ namespace Tutor.Student.MVVM.Control
             Settings.UpdateAvailable = updateAvailable;
             Settings.NeedDisplayRedPoint = updateAvailable;
             Settings.DownloadUrl = item.Url;
+            UpdateInfoHelper.DownloadUrl = item.Url;
             Settings.UpdateVersion = item.Version;
             Settings.ForceUpdate = item.UpdateState == UpdateState.ForceUpdate;
         }
@@ -245,7 +247,6 @@ namespace Tutor.Student.MVVM.Control
             DeviceChecker.EnableSpeaker = false;
             DeviceChecker.EnableMicphone = false;
             UpdateCheckAgent?.Cleanup();
-            UpdateCheckAgent = null;
         }
 
         #region IDisposable
