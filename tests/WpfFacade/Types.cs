@@ -21,6 +21,9 @@ namespace System.Windows
 {
     public struct Thickness
     {
+        public Thickness(double left, double top, double right, double bottom)
+        {
+        }
     }
 
     public enum MessageBoxResult

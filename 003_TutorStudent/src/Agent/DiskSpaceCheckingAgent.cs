@@ -12,7 +12,7 @@ namespace Tutor.Student.Agent
 {
     public class DiskSpaceCheckingAgent : BaseAgent
     {
-        // Guess: 100 MB is the least room the caches and logs need.
+        // The least room the caches and logs need.
         private const long MinFreeBytes = 100L * 1024 * 1024;
 
         public Action DiskSpaceLackHandler { get; set; }
@@ -31,7 +31,12 @@ namespace Tutor.Student.Agent
         private static bool IsDiskSpaceLack()
         {
             var root = Path.GetPathRoot(Path.GetFullPath(FileHelper.GetCacheFolder()));
-            return new DriveInfo(root).AvailableFreeSpace < MinFreeBytes;
+            return IsBelowMinimum(new DriveInfo(root).AvailableFreeSpace);
+        }
+
+        public static bool IsBelowMinimum(long availableFreeBytes)
+        {
+            return availableFreeBytes < MinFreeBytes;
         }
     }
 }

@@ -96,7 +96,7 @@ namespace Tutor.Tests.Student
         }
 
         /// <summary>The UI thread's queue: what the awaits post runs on the thread that waits here.</summary>
-        private sealed class UIThread : SynchronizationContext
+        internal sealed class UIThread : SynchronizationContext
         {
             private readonly BlockingCollection<Action> _posted = new BlockingCollection<Action>();
 

@@ -4,6 +4,10 @@ namespace System.Windows.Media.Imaging
     public class BitmapSource
     {
     }
+
+    public class BitmapImage : BitmapSource
+    {
+    }
 }
 
 namespace System.Windows.Media
