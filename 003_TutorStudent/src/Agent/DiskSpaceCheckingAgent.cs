@@ -31,7 +31,12 @@ namespace Tutor.Student.Agent
         private static bool IsDiskSpaceLack()
         {
             var root = Path.GetPathRoot(Path.GetFullPath(FileHelper.GetCacheFolder()));
-            return new DriveInfo(root).AvailableFreeSpace < MinFreeBytes;
+            return IsBelowMinimum(new DriveInfo(root).AvailableFreeSpace);
+        }
+
+        public static bool IsBelowMinimum(long availableFreeBytes)
+        {
+            return availableFreeBytes < MinFreeBytes;
         }
     }
 }
