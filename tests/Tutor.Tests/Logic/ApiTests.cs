@@ -115,6 +115,32 @@ namespace Tutor.Tests.Logic.Api
                 Assert.Equal(expected, agent.ErrorCode);
             }
         }
+
+        [Theory]
+        [InlineData(412, "{\"status\":412,\"businessStatus\":3}", LoginErrorCode.InvalidUser)]
+        [InlineData(412, "{\"status\":412,\"businessStatus\":1}", LoginErrorCode.Unauthorized)]
+        [InlineData(403, "{\"status\":403}", LoginErrorCode.UnknownError)]
+        [InlineData(500, "{\"status\":500}", LoginErrorCode.ServerError)]
+        public void A_refused_account_check_maps_to_its_login_error_or_goes_on_to_the_login(int status, string body, LoginErrorCode expected)
+        {
+            // The login itself answers 401, so Unauthorized means the check let the login go on.
+            using (var server = new LocalHttpServer(request => request.Url.AbsolutePath.EndsWith("/check-account")
+                ? LocalHttpServer.Response.Text(body, status)
+                : LocalHttpServer.Response.Text("{}", 401)))
+            using (ApiLayerTests.AsSystemProxy(server))
+            {
+                var error = new TaskCompletionSource<LoginErrorCode>();
+                var agent = new LoginAgent(PhoneAndPassword())
+                {
+                    ErrorHandler = code => error.TrySetResult(code),
+                    CompleteHandler = _ => error.TrySetException(new Exception("logged in")),
+                };
+                agent.StartLogin(needsCheckAccount: true);
+
+                Assert.Equal(expected, ApiLayerTests.Await(error));
+                Assert.Equal(expected == LoginErrorCode.Unauthorized ? 2 : 1, server.Requests.Count);
+            }
+        }
     }
 
     [Collection("Local HTTP server as system proxy")]
