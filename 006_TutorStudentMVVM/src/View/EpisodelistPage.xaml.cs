@@ -1,22 +1,30 @@
 /*
  * The episode list of one-to-one and multi-user students: pending or finished episodes, a page
- * at a time, through EpisodeListPageViewModel. The paging control counts pages from 1.
+ * at a time, through EpisodeListPageViewModel. The paging control counts pages from 1. An episode
+ * opens its live or replay page through EpisodeEntryAgent, as on the lesson home page; the menu
+ * signs out through the main view model and opens About.
  */
 using System.Windows;
 using System.Windows.Controls;
 using GalaSoft.MvvmLight.Ioc;
+using Tutor.Foundation.Json;
 using Tutor.Foundation.Service;
 using Tutor.Logic.View;
 using Tutor.Logic.ViewModel;
+using Tutor.Student.Agent;
 using Tutor.Student.MVVM.Control;
+using Tutor.Student.MVVM.Model;
 using Tutor.Student.MVVM.ViewModel;
 using Tutor.UI.Control;
+using Tutor.UI.View;
 
 namespace Tutor.Student.MVVM.View
 {
     public partial class EpisodelistPage : Page, ILogicPage, ILoadingService, IScrollViewerService
     {
         private EpisodeListPageViewModel Context { get; }
+
+        private EpisodeEntryAgent _episodeEntryAgent;
 
         public EpisodelistPage()
         {
@@ -27,6 +35,7 @@ namespace Tutor.Student.MVVM.View
             Paging.ClickNextPage = (s, e) => RequestPage(Paging.CurrentPageIndex + 1);
             Paging.ClickLastPage = (s, e) => RequestPage(Paging.TotalPageCount);
             Paging.EnterKeyDown = (s, e) => RequestPage(Paging.CurrentPageIndex);
+            MenuList.ClickAboutUs += OnAboutUs;
         }
 
         private void RequestPage(int page)
@@ -55,6 +64,49 @@ namespace Tutor.Student.MVVM.View
             RequestPage(1);
         }
 
+        private void OnEpisodeClick(object sender, RoutedEventArgs e)
+        {
+            var episode = ((sender as FrameworkElement)?.DataContext as EpisodeListItem)?.StudentAgendaItem as EpisodeAgendaItemVo;
+            if (episode == null)
+            {
+                return;
+            }
+
+            ShowLoading();
+            _episodeEntryAgent?.Cleanup();
+            _episodeEntryAgent = new EpisodeEntryAgent(episode.Id)
+            {
+                ErrorHandler = message => UIHelper.RunInUIThread(ShowEntryFailure),
+                CompleteHandler = (detail, teams, pageName) => UIHelper.RunInUIThread(() =>
+                {
+                    if (pageName == null)
+                    {
+                        ShowEntryFailure();
+                        return;
+                    }
+                    HideLoading();
+                    NavigationService?.Navigate(LessonHomePage.CreateRoomPage(pageName, detail, null, teams, null, null, 0, 0));
+                })
+            };
+            _episodeEntryAgent.StartAgent();
+        }
+
+        private void ShowEntryFailure()
+        {
+            HideLoading();
+            TutorToastMessage.Show(LayoutRoot, "进入教室异常，请重试", true);
+        }
+
+        private void OnAboutUs(object sender, RoutedEventArgs e)
+        {
+            ViewModelLocator.Main.NeedDisplayRedPoint = false;
+            Context.NeedDisplayRedPoint = false;
+            var aboutWindow = new AboutWindow { Owner = Application.Current.MainWindow };
+            aboutWindow.SetUpdateAvailable(ViewModelLocator.Main.GetUpdateAvailable());
+            Foundation.Update.UpdateInfoHelper.VersionUpdate += aboutWindow.VersionChanged;
+            aboutWindow.ShowDialog();
+        }
+
         private void OnNetworkErrorRefresh(NetworkErrorHintControl sender)
         {
             RequestPage(Context.CurrentPageIndex);
@@ -67,6 +119,7 @@ namespace Tutor.Student.MVVM.View
 
         public void Cleanup()
         {
+            _episodeEntryAgent?.Cleanup();
             Context.Cleanup();
         }
 

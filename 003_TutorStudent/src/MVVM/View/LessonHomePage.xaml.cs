@@ -16,6 +16,7 @@ using Tutor.Logic.Crash;
 using Tutor.Logic.Frog;
 using Tutor.Logic.Message;
 using Tutor.Logic.ViewModel;
+using Tutor.Student.Agent;
 using Tutor.Student.Const;
 using Tutor.Student.MVVM.Control;
 using Tutor.Student.MVVM.Interface;
@@ -32,9 +33,7 @@ namespace Tutor.Student.MVVM.View
         private const string HomeworkListWebViewName = "HomeworkListWebView";
         private const string UserReportWebViewName = "UserReportWebView";
 
-        // ReSharper disable once PrivateFieldCanBeConvertedToLocalVariable
-        private StudentEpisodeDetailApi _studentEpisodeDetailApi;
-        private TeamInfoApi _teamInfoApi;
+        private EpisodeEntryAgent _episodeEntryAgent;
 
         private int _loadingServiceLoadingCount;
         private bool _shouldLoadRankListWebView;
@@ -45,8 +44,6 @@ namespace Tutor.Student.MVVM.View
 
         private readonly long _oneMonthTimeSpanTicks = new TimeSpan(30, 0, 0, 0).Ticks;
         private bool _firstTabControlnSelectionChanged = true;
-
-        private EpisodeDetailVo _episodeDetail;
 
         private bool _scrollToggle = true;
         private bool _shouldScroll = true;
@@ -111,7 +108,7 @@ namespace Tutor.Student.MVVM.View
         private void LessonHomePage_OnUnloaded(object sender, RoutedEventArgs e)
         {
             Messenger.Default.Unregister(this);
-            _teamInfoApi?.Cleanup();
+            _episodeEntryAgent?.Cleanup();
 
             Cleanup();
         }
@@ -148,20 +145,13 @@ namespace Tutor.Student.MVVM.View
             {
                 var episodeId = item.BasicAgenda.Id;
                 ShowLoading();
-                if (item.BasicAgenda.Category.Is1V1())
+                _episodeEntryAgent?.Cleanup();
+                _episodeEntryAgent = new EpisodeEntryAgent(episodeId)
                 {
-                    _studentEpisodeDetailApi?.Cleanup();
-                    _studentEpisodeDetailApi = new StudentEpisodeDetailApi(episodeId)
-                    {
-                        ErrorHandler = OnEpisodeError,
-                        CompleteHandler = d => OnEpisodeComplete(d, item)
-                    };
-                    _studentEpisodeDetailApi.StartRequest();
-                }
-                else
-                {
-                    OnEpisodeComplete(item.BasicAgenda.ToEpisodeDetailVo(), item);
-                }
+                    ErrorHandler = OnEpisodeError,
+                    CompleteHandler = (episode, teams, pageName) => OnTeamRequestComplete(episode, teams, pageName, item)
+                };
+                _episodeEntryAgent.StartAgent();
             };
 
             if (sender.GetType() == typeof(TextBlock))
@@ -266,7 +256,7 @@ namespace Tutor.Student.MVVM.View
                             item.CommentErrorMessage = commentVoResult.Qualification.Message;
                         }
                     };
-                    api.StartPost(new { episodeIds = new[] { item.BasicAgenda.Id } });
+                    api.StartPost(new { ids = new[] { item.BasicAgenda.Id } });
                 },
                 Owner = Application.Current.MainWindow
             };
@@ -435,25 +425,13 @@ namespace Tutor.Student.MVVM.View
             });
         }
 
-        private void OnEpisodeComplete(EpisodeDetailVo episode, LessonHomePageAgendaItem item)
-        {
-            _episodeDetail = episode;
-            _teamInfoApi?.Cleanup();
-            _teamInfoApi = new TeamInfoApi(episode.Id)
-            {
-                ErrorHandler = OnEpisodeError,
-                CompleteHandler = teams => OnTeamRequestComplete(teams, item)
-            };
-            _teamInfoApi.StartRequest();
-        }
-
-        private void OnTeamRequestComplete(List<TeamVo> teams, LessonHomePageAgendaItem item)
+        private void OnTeamRequestComplete(EpisodeDetailVo episode, List<TeamVo> teams, string pageName, LessonHomePageAgendaItem item)
         {
             HideLoading();
-            UIHelper.RunInUIThread(() => Navigate(_episodeDetail, Context.LessonDetail.Team, teams, item));
+            UIHelper.RunInUIThread(() => Navigate(episode, pageName, Context.LessonDetail.Team, teams, item));
         }
 
-        private void Navigate(EpisodeDetailVo episode, TeamVo team, List<TeamVo> teams, LessonHomePageAgendaItem item)
+        private void Navigate(EpisodeDetailVo episode, string pageName, TeamVo team, List<TeamVo> teams, LessonHomePageAgendaItem item)
         {
             if (TimeManager.IsTimeAsynchronized(_oneMonthTimeSpanTicks))
             {
@@ -464,43 +442,20 @@ namespace Tutor.Student.MVVM.View
             }
 
             Tutor.Logic.Crash.Crash.CrashReportInfo.EpisodeId = episode.Id;
-            if (episode.Status == EpisodeStatus.Live)
+            if (pageName == null)
+            {
+                var hintString = PendingAgendaTab.IsSelected ? "进入教室异常，请重试" : "查看回放异常，请重试";
+                HideLoading();
+                ShowToast(hintString, true);
+                return;
+            }
+
+            var live = episode.Status == EpisodeStatus.Live;
+            if (live)
             {
                 FrogHelper.AddFrogItem(StudentFrog.MyLessonDetail.Click("enterClass"));
-                MakeEpisodeRead(episode.Id);
-                Page page;
-                switch (episode.LiveCategory)
-                {
-                    case EpisodeLiveCategory.Tutorial:
-                    case EpisodeLiveCategory.TutorialJunior:
-                        page = new TutorialLivePage(episode);
-                        break;
-                    case EpisodeLiveCategory.XiaoSmall:
-                        page = new XiaoSmallLivePage(episode, team, teams, Context.SortedAgendaItems, false, false);
-                        break;
-                    case EpisodeLiveCategory.ZhongSmall:
-                        page = new ZhongSmallLivePage(episode, team, teams, Context.SortedAgendaItems, false, false);
-                        break;
-                    case EpisodeLiveCategory.XiaoLarge:
-                        page = new XiaoLargeLivePage(episode, team, teams, Context.SortedAgendaItems, false, Context.LessonDetail, false);
-                        break;
-                    case EpisodeLiveCategory.ZhongLarge:
-                        page = new ZhongLargeLivePage(episode, team, teams, Context.SortedAgendaItems, false, Context.LessonDetail, false);
-                        break;
-                    case EpisodeLiveCategory.XiaoLargeEnglish:
-                        page = new XiaoLargeEngLivePage(episode, team, teams, Context.SortedAgendaItems, false, Context.LessonDetail, false);
-                        break;
-                    case EpisodeLiveCategory.XiaoLargeForeign:
-                        page = new XiaoLargeForeLivePage(episode, team, teams, Context.SortedAgendaItems, false, Context.LessonDetail, false);
-                        break;
-                    default:
-                        LegacyNavigate(episode, team, teams, item);
-                        return;
-                }
-
-                NavigationService?.Navigate(page);
             }
-            else if (episode.Status == EpisodeStatus.Completed)
+            else
             {
                 FrogHelper.AddFrogItem(StudentFrog.MyLessonDetail.Click("enterPlayback"));
                 if (PendingAgendaTab.IsSelected)
@@ -511,96 +466,36 @@ namespace Tutor.Student.MVVM.View
                     });
                     return;
                 }
-
-                var progress = Math.Min(1, Math.Max(0, item?.AgendaLabel?.ReplayProgress?.Progress ?? 0));
-                var seekNpt = item?.SeekNpt ?? 0;
-                MakeEpisodeRead(episode.Id);
-                Page page;
-                switch (episode.LiveCategory)
-                {
-                    case EpisodeLiveCategory.Tutorial:
-                    case EpisodeLiveCategory.TutorialJunior:
-                        page = new TutorialReplayPage(episode, progress, seekNpt);
-                        break;
-                    case EpisodeLiveCategory.XiaoSmall:
-                        page = new XiaoSmallReplayPage(episode, progress, seekNpt);
-                        break;
-                    case EpisodeLiveCategory.ZhongSmall:
-                        page = new ZhongSmallReplayPage(episode, progress, seekNpt);
-                        break;
-                    case EpisodeLiveCategory.XiaoLarge:
-                        page = new XiaoLargeReplayPage(episode, team, teams, progress, seekNpt);
-                        break;
-                    case EpisodeLiveCategory.ZhongLarge:
-                        page = new ZhongLargeReplayPage(episode, team, teams, progress, seekNpt);
-                        break;
-                    case EpisodeLiveCategory.XiaoLargeEnglish:
-                        page = new XiaoLargeEngReplayPage(episode, team, teams, progress, seekNpt);
-                        break;
-                    case EpisodeLiveCategory.XiaoLargeForeign:
-                        page = new XiaoLargeForeReplayPage(episode, team, teams, progress, seekNpt);
-                        break;
-                    default:
-                        LegacyNavigate(episode, team, teams, item);
-                        return;
-                }
-
-                NavigationService?.Navigate(page);
             }
-            else
-            {
-                var hintString = PendingAgendaTab.IsSelected ? "进入教室异常，请重试" : "查看回放异常，请重试";
-                HideLoading();
-                ShowToast(hintString, true);
-            }
+
+            var progress = Math.Min(1, Math.Max(0, item?.AgendaLabel?.ReplayProgress?.Progress ?? 0));
+            var seekNpt = item?.SeekNpt ?? 0;
+            MakeEpisodeRead(episode.Id);
+            NavigationService?.Navigate(CreateRoomPage(pageName, episode, team, teams, live ? Context.SortedAgendaItems : null, Context.LessonDetail, progress, seekNpt));
         }
 
-        private void LegacyNavigate(EpisodeDetailVo episode, TeamVo team, List<TeamVo> teams, LessonHomePageAgendaItem item)
+        /// <summary>The room page EpisodeEntryAgent.RoomPageName names.</summary>
+        public static Page CreateRoomPage(string pageName, EpisodeDetailVo episode, TeamVo team, List<TeamVo> teams,
+            AgendaItemVo[] pendingAgendaItems, LessonDetailVo lessonDetail, double progress, long seekNpt)
         {
-            if (episode.Status == EpisodeStatus.Live)
+            switch (pageName)
             {
-                Page page = null;
-                switch (episode.Category)
-                {
-                    case EpisodeCategory.XiaoLarge:
-                    case EpisodeCategory.TestPreJunior:
-                    case EpisodeCategory.BridgeCourseUpgrade:
-                        page = new XiaoLargeLivePage(episode, team, teams, Context.SortedAgendaItems, false, Context.LessonDetail, false);
-                        break;
-                    case EpisodeCategory.Tutorial:
-                    case EpisodeCategory.TutorialJunior:
-                        page = new TutorialLivePage(episode);
-                        break;
-                    case EpisodeCategory.XiaoSmall:
-                        page = new XiaoSmallLivePage(episode, team, teams, Context.SortedAgendaItems, false, false);
-                        break;
-                }
-
-                NavigationService?.Navigate(page);
+                case nameof(TutorialLivePage): return new TutorialLivePage(episode);
+                case nameof(XiaoSmallLivePage): return new XiaoSmallLivePage(episode, team, teams, pendingAgendaItems, false, false);
+                case nameof(ZhongSmallLivePage): return new ZhongSmallLivePage(episode, team, teams, pendingAgendaItems, false, false);
+                case nameof(XiaoLargeLivePage): return new XiaoLargeLivePage(episode, team, teams, pendingAgendaItems, false, lessonDetail, false);
+                case nameof(ZhongLargeLivePage): return new ZhongLargeLivePage(episode, team, teams, pendingAgendaItems, false, lessonDetail, false);
+                case nameof(XiaoLargeEngLivePage): return new XiaoLargeEngLivePage(episode, team, teams, pendingAgendaItems, false, lessonDetail, false);
+                case nameof(XiaoLargeForeLivePage): return new XiaoLargeForeLivePage(episode, team, teams, pendingAgendaItems, false, lessonDetail, false);
+                case nameof(TutorialReplayPage): return new TutorialReplayPage(episode, progress, seekNpt);
+                case nameof(XiaoSmallReplayPage): return new XiaoSmallReplayPage(episode, progress, seekNpt);
+                case nameof(ZhongSmallReplayPage): return new ZhongSmallReplayPage(episode, progress, seekNpt);
+                case nameof(XiaoLargeReplayPage): return new XiaoLargeReplayPage(episode, team, teams, progress, seekNpt);
+                case nameof(ZhongLargeReplayPage): return new ZhongLargeReplayPage(episode, team, teams, progress, seekNpt);
+                case nameof(XiaoLargeEngReplayPage): return new XiaoLargeEngReplayPage(episode, team, teams, progress, seekNpt);
+                case nameof(XiaoLargeForeReplayPage): return new XiaoLargeForeReplayPage(episode, team, teams, progress, seekNpt);
             }
-            else if (episode.Status == EpisodeStatus.Completed)
-            {
-                var progress = Math.Min(1, Math.Max(0, item?.AgendaLabel?.ReplayProgress?.Progress ?? 0));
-                var seekNpt = item?.SeekNpt ?? 0;
-                Page page = null;
-                switch (episode.Category)
-                {
-                    case EpisodeCategory.XiaoLarge:
-                    case EpisodeCategory.TestPreJunior:
-                    case EpisodeCategory.BridgeCourseUpgrade:
-                        page = new XiaoLargeReplayPage(episode, team, teams, progress, seekNpt);
-                        break;
-                    case EpisodeCategory.Tutorial:
-                    case EpisodeCategory.TutorialJunior:
-                        page = new TutorialReplayPage(episode, progress, seekNpt);
-                        break;
-                    case EpisodeCategory.XiaoSmall:
-                        page = new XiaoSmallReplayPage(episode, progress, seekNpt);
-                        break;
-                }
-
-                NavigationService?.Navigate(page);
-            }
+            return null;
         }
 
         private void MakeEpisodeRead(int episodeId)

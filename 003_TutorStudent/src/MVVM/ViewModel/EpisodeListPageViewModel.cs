@@ -37,11 +37,8 @@ namespace Tutor.Student.MVVM.ViewModel
             StudentId = student.Id;
             Student = student;
             StudentName = student.Nickname;
-            _episodeListApi.CompleteHandler = OnEpisodeListApiComplete;
-            _episodeListApi.ErrorHandler = OnEpisodeListApiError;
             _loadingService = loadingService;
             _scrollViewerService = scrollViewerService;
-            AddToCleanupList(_episodeListApi);
         }
 
         public ObservableCollection<EpisodeListItem> PendingEpisodes { get; }
@@ -141,6 +138,9 @@ namespace Tutor.Student.MVVM.ViewModel
             _loadingService.ShowLoading();
             _scrollViewerService.ScrollToTop();
             EpisodeIsEmpty = false;
+            // Cleanup (the page unloading) takes the handlers off; a page loaded again asks anew.
+            _episodeListApi.CompleteHandler = OnEpisodeListApiComplete;
+            _episodeListApi.ErrorHandler = OnEpisodeListApiError;
             if (IsPendingEpisode)
                 RequestPendingEpisode(pageIndex);
             else
@@ -201,6 +201,7 @@ namespace Tutor.Student.MVVM.ViewModel
 
         public override void Cleanup()
         {
+            _episodeListApi?.Cleanup();
             base.Cleanup();
         }
 
