@@ -1,9 +1,11 @@
 /*
- * The exam (jam) report page's model: fetches the student's report of one jam, keeps the URL
- * prefix of the per-question analysis, then fetches the coin rewards; a failed report request is
+ * The exam (jam) report page's model: fetches the student's report of one jam, keeps its answers
+ * (those of every chapter, in order) and the URL prefix of the per-question analysis, then fetches
+ * the coin rewards; a failed report request is
  * sent to the page as an HttpMessage so it can offer a retry.
  */
 using System;
+using System.Linq;
 using GalaSoft.MvvmLight.Messaging;
 using Tutor.Foundation.Json;
 using Tutor.Logic.API;
@@ -17,6 +19,7 @@ namespace Tutor.Student.MVVM.ViewModel
     {
         private JamReportVo _jamReport;
         private string _singleQuestionUrlPrefix;
+        private JamAnswerReportVo[] _answers;
 
         public ExamReportPageViewModel(int jamId, int lessonId)
         {
@@ -34,6 +37,12 @@ namespace Tutor.Student.MVVM.ViewModel
         {
             get { return _jamReport; }
             set { Set(() => JamReport, ref _jamReport, value); }
+        }
+
+        public JamAnswerReportVo[] Answers
+        {
+            get { return _answers; }
+            set { Set(() => Answers, ref _answers, value); }
         }
 
         public string SingleQuestionUrlPrefix
@@ -56,6 +65,7 @@ namespace Tutor.Student.MVVM.ViewModel
         private void OnJamReportComplete(JamReportVo report)
         {
             JamReport = report;
+            Answers = (report.Chapters ?? new JamChapterVo[0]).SelectMany(c => c.AnswerReports ?? new JamAnswerReportVo[0]).ToArray();
             SingleQuestionUrlPrefix = report.SingleQuestionUrlPrefix;
             StartRequestReward();
         }
