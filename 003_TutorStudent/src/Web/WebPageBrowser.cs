@@ -1,13 +1,15 @@
 /*
  * The browser of the quiz, exam and answer-analysis pages: a WebPageBrowserBase whose page can be
  * moved to a question and asked to show its answer sheet, and whose script object reports the
- * slide position (sent on the messenger), toasts, going back, the homework report to open and,
+ * slide position (sent on the messenger), toasts, going back, the page to open (PageOf) and,
  * for the lesson home page's web tabs, scrolling and web views to open; a prompt asks for a text
  * in WebViewPromptWindow and hands the answer to the page's callback.
  */
 using System;
+using System.Collections.Specialized;
 using GalaSoft.MvvmLight.Messaging;
 using System.Windows;
+using Tutor.Foundation.HTTP;
 using Tutor.Foundation.Service;
 using Tutor.Logic.ViewModel;
 using Tutor.Student.MVVM.Control;
@@ -106,10 +108,25 @@ namespace Tutor.Student.Web
             Browser.ScrollToTop?.Invoke();
         }
 
-        // Guess: after a homework is handed in the page names its report (reportUrl or homeworkId/episodeId in the query).
         public void Navigate(string base64String)
         {
-            Browser.Navigator?.Navigate(ParseJsCallBackArgument<NavigateParam>(base64String).Url, typeof(LessonHomeworkReportPage));
+            var url = ParseJsCallBackArgument<NavigateParam>(base64String).Url;
+            Browser.Navigator?.Navigate(url, PageOf(url));
+        }
+
+        /// <summary>
+        /// The page a script's navigation names by what its address carries: an exercise to do
+        /// (exerciseUrl), an answer analysis (analysisUrl) or a homework report (reportUrl, or
+        /// homeworkId and episodeId); null when it names none of them.
+        /// </summary>
+        public static Type PageOf(string url)
+        {
+            Uri uri;
+            var query = Uri.TryCreate(url, UriKind.Absolute, out uri) ? HttpUtility.ParseQueryString(uri.Query) : new NameValueCollection();
+            if (!string.IsNullOrEmpty(query["exerciseUrl"])) return typeof(QuizPage);
+            if (!string.IsNullOrEmpty(query["analysisUrl"])) return typeof(AnswerAnalysisPage);
+            if (!string.IsNullOrEmpty(query["reportUrl"]) || !string.IsNullOrEmpty(query["homeworkId"])) return typeof(LessonHomeworkReportPage);
+            return null;
         }
     }
 }
