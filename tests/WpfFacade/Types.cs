@@ -54,3 +54,13 @@ namespace System.Windows.Controls
     {
     }
 }
+
+namespace System.Windows
+{
+    public class Application
+    {
+        public static Application Current => null;
+
+        public object FindResource(object resourceKey) => null;
+    }
+}

@@ -48,29 +48,5 @@ namespace Tutor.Tests.Student
                 Assert.Contains("query=frac", urls[2].Query);
             }
         }
-
-        [Fact]
-        public void The_episode_list_asks_pending_then_settled_pages_with_one_request_object()
-        {
-            const string page = "{\"pageInfo\":{\"totalPage\":2,\"currentPage\":1},\"list\":[{\"id\":3,\"category\":\"tutorial\"},{\"id\":4}]}";
-            using (var server = new LocalHttpServer(_ => LocalHttpServer.Response.Text(page)))
-            using (ApiLayerTests.AsSystemProxy(server))
-            {
-                var api = new StudentEpisodeListApi("pending", 0, UserType.Tutee);
-                var pending = Run<StudentEpisodePage>((ok, fail) => { api.CompleteHandler = ok; api.ErrorHandler = fail; api.StartRequest(); });
-                Assert.Equal(2, pending.PageInfo.TotalPage);
-                Assert.IsType<EpisodeAgendaItemVo>(pending.List[0]);
-                Assert.IsType<LessonJamAgendaItemVo>(pending.List[1]);
-
-                api.Status = "settled";
-                api.CurrentPage = 1;
-                Run<StudentEpisodePage>((ok, fail) => { api.CompleteHandler = ok; api.StartRequest(); });
-
-                var queries = server.Requests.Select(r => r.Url).ToList();
-                Assert.EndsWith("/tutor-student-episode/win/agendas/current", queries[0].AbsolutePath);
-                Assert.Contains("status=pending&page=0", queries[0].Query);
-                Assert.Contains("status=settled&page=1", queries[1].Query);
-            }
-        }
     }
 }

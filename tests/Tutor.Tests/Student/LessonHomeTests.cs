@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Runtime.Serialization;
@@ -12,6 +13,7 @@ using Tutor.Foundation.Json;
 using Tutor.Foundation.Service;
 using Tutor.Logic.API;
 using Tutor.Logic.Message;
+using Tutor.Student.Agent;
 using Tutor.Student.MVVM.Interface;
 using Tutor.Student.MVVM.View;
 using Tutor.Student.MVVM.ViewModel;
@@ -22,9 +24,9 @@ using Xunit;
 namespace Tutor.Tests.Student
 {
     /// <summary>
-    /// Lesson home (J8) and the exercise reports (J13) against the local server as the system proxy.
-    /// Entering a room is decided in LessonHomePage itself (a WPF page), so that part goes through
-    /// the Api chain its TryEnterRoom runs.
+    /// Lesson home (J8), the episode list (J7) and the exercise reports (J13) against the local
+    /// server as the system proxy. Entering an episode from either list goes through
+    /// EpisodeEntryAgent, which both pages start.
     /// </summary>
     [Collection("Local HTTP server as system proxy")]
     public class LessonHomeTests
@@ -95,10 +97,29 @@ namespace Tutor.Tests.Student
             }
         }
 
-        /// <summary>The UI thread's queue: what the awaits post runs on the thread that waits here.</summary>
+        /// <summary>
+        /// The UI thread's queue: as in the program, the pages start their requests on the UI thread
+        /// and the requests' awaits come back to it; the test thread plays it while Run runs.
+        /// </summary>
         private sealed class UIThread : SynchronizationContext
         {
             private readonly BlockingCollection<Action> _posted = new BlockingCollection<Action>();
+
+            public void Run(Action body)
+            {
+                var previous = Current;
+                SetSynchronizationContext(this);
+                DispatcherHelper.Initialize();
+                try
+                {
+                    body();
+                }
+                finally
+                {
+                    DispatcherHelper.Reset();
+                    SetSynchronizationContext(previous);
+                }
+            }
 
             public override void Post(SendOrPostCallback d, object state) => _posted.Add(() => d(state));
 
@@ -113,39 +134,97 @@ namespace Tutor.Tests.Student
             }
         }
 
-        private sealed class Services : ILoadingService, IToastService, IUpdateUIService
+        private sealed class Services : ILoadingService, IToastService, IUpdateUIService, IScrollViewerService
         {
+            public int Hidden { get; private set; }
             public void ShowLoading() { }
-            public void HideLoading() { }
+            public void HideLoading() => Hidden++;
             public void ShowToast(string content, bool autoHide = true) { }
             public void HideToast() { }
             public void UpdateUI() { }
+            public void ScrollToTop() { }
+            public void ScrollToBottom() { }
         }
 
         [Fact]
-        public void Entering_a_room_reads_the_episode_then_its_teams_and_marks_it_read()
+        public void Entering_an_episode_reads_its_real_status_and_takes_the_live_or_replay_page_of_its_category()
         {
-            using (var server = new LocalHttpServer(r => Json(r.Url.AbsolutePath.EndsWith("/episodes/21")
-                ? "{\"id\":21,\"status\":\"live\",\"category\":\"xiaoLarge\",\"liveCategory\":\"xiaoLargeEnglish\"}"
-                : r.Url.AbsolutePath.EndsWith("/teams") ? "[{\"id\":4,\"name\":\"A\"},{\"id\":5}]" : "{}")))
+            var episodes = new Dictionary<string, string>
+            {
+                ["21"] = "{\"id\":21,\"status\":\"live\",\"category\":\"xiaoLarge\",\"liveCategory\":\"xiaoLargeEnglish\"}",
+                ["22"] = "{\"id\":22,\"status\":\"completed\",\"category\":\"xiaoSmall\",\"liveCategory\":\"xiaoSmall\"}",
+                ["23"] = "{\"id\":23,\"status\":\"finished\",\"category\":\"tutorial\",\"liveCategory\":\"tutorial\"}",
+                ["24"] = "{\"id\":24,\"status\":\"live\",\"category\":\"testPreJunior\"}",
+                ["25"] = "{\"id\":25,\"status\":\"scheduled\",\"category\":\"xiaoSmall\",\"liveCategory\":\"xiaoSmall\"}",
+            };
+            using (var server = new LocalHttpServer(r =>
+            {
+                var path = r.Url.AbsolutePath.Split('/');
+                return path.Last() == "teams" ? Json("[{\"id\":4,\"name\":\"A\"},{\"id\":5}]") : Json(episodes[path.Last()]);
+            }))
             using (ApiLayerTests.AsSystemProxy(server))
             {
-                var episode = Run<EpisodeDetailVo>(ok => new StudentEpisodeDetailApi(21) { CompleteHandler = ok }.StartRequest());
-                Assert.Equal(EpisodeStatus.Live, episode.Status);
-                Assert.Equal(EpisodeLiveCategory.XiaoLargeEnglish, episode.LiveCategory);
-                Assert.False(episode.Category.Is1V1());
-                var teams = Run<System.Collections.Generic.List<TeamVo>>(ok => new TeamInfoApi(episode.Id) { CompleteHandler = ok }.StartRequest());
-                Assert.Equal(new[] { 4, 5 }, teams.Select(t => t.TeamId).ToArray());
-                Run<object>(ok => new StampEpisodeAndJamApi(episodeId: episode.Id, stampCode: "read") { CompleteHandler = _ => ok(null) }.StartPost());
+                Tuple<EpisodeDetailVo, List<TeamVo>, string> Enter(int id) => Run<Tuple<EpisodeDetailVo, List<TeamVo>, string>>(ok =>
+                    new EpisodeEntryAgent(id) { CompleteHandler = (episode, teams, pageName) => ok(Tuple.Create(episode, teams, pageName)) }.StartAgent());
 
+                var live = Enter(21);
+                Assert.Equal(nameof(XiaoLargeEngLivePage), live.Item3);
+                Assert.Equal(new[] { 4, 5 }, live.Item2.Select(t => t.TeamId).ToArray());
                 Assert.Single(server.Requests, r => r.Url.AbsolutePath.EndsWith("/tutor-student-episode/win/episodes/21/teams"));
-                var stamp = server.Requests.Single(r => r.Url.AbsolutePath.EndsWith("/labels/current"));
-                Assert.Contains("type=read&jamIds=&episodeIds=21", stamp.Url.Query);
+                Assert.Equal(nameof(XiaoSmallReplayPage), Enter(22).Item3);
+                // A finished one-to-one episode, listed as a replay, opens its replay.
+                Assert.Equal(nameof(TutorialReplayPage), Enter(23).Item3);
+                // An older episode without a live category goes by its category.
+                Assert.Equal(nameof(XiaoLargeLivePage), Enter(24).Item3);
+                Assert.Null(Enter(25).Item3);
             }
         }
 
         [Fact]
-        public void A_homework_report_is_shaped_for_its_page_and_its_rewards_follow()
+        public void The_episode_list_shows_the_settled_tab_page_by_page_also_after_the_page_is_loaded_again()
+        {
+            const string page = "{\"pageInfo\":{\"totalPage\":2,\"currentPage\":1},\"list\":[{\"id\":3,\"category\":\"tutorial\"},{\"id\":4}]}";
+            using (var server = new LocalHttpServer(_ => Json(page)))
+            using (ApiLayerTests.AsSystemProxy(server))
+            {
+                var student = new StudentSummaryVo { Id = 1, Nickname = "A", UserType = UserType.Tutee };
+                LiveViewModelLocator.Register<IUserInfoService>(new UserInfoService(student));
+                try
+                {
+                    var uiThread = new UIThread();
+                    uiThread.Run(() =>
+                    {
+                        // As EpisodelistPage does: the finished tab checked, then its first page.
+                        var services = new Services();
+                        var model = new EpisodeListPageViewModel(student, services, services) { IsPendingEpisode = false };
+                        model.RequestEpisode(0);
+                        uiThread.RunUntil(() => services.Hidden == 1);
+                        Assert.Equal(2, model.TotalPageCount);
+                        Assert.IsType<EpisodeAgendaItemVo>(model.FinishedEpisodes[0].StudentAgendaItem);
+                        Assert.IsType<LessonJamAgendaItemVo>(model.FinishedEpisodes[1].StudentAgendaItem);
+                        Assert.Empty(model.PendingEpisodes);
+
+                        // The page unloads (Cleanup) and loads again: the next page still arrives.
+                        model.Cleanup();
+                        model.RequestEpisode(1);
+                        uiThread.RunUntil(() => services.Hidden == 2);
+                        Assert.Equal(2, model.FinishedEpisodes.Count);
+                    });
+
+                    var queries = server.Requests.Select(r => r.Url).ToList();
+                    Assert.EndsWith("/tutor-student-episode/win/agendas/current", queries[0].AbsolutePath);
+                    Assert.Contains("status=settled&page=0", queries[0].Query);
+                    Assert.Contains("status=settled&page=1", queries[1].Query);
+                }
+                finally
+                {
+                    SimpleIoc.Default.Unregister<IUserInfoService>();
+                }
+            }
+        }
+
+        [Fact]
+        public void A_homework_report_request_fills_its_page_and_its_rewards_follow()
         {
             const string body = "{\"homework\":{\"status\":\"childEnded\",\"analysisUrl\":\"https://a.example/q?i=\"},\"episodeName\":\"Ep\","
                 + "\"exerciseReport\":{\"correctRatio\":66.2,\"elapsedTime\":95,\"withSubjectiveQuestion\":false,\"answers\":[{\"questionId\":1},{\"questionId\":2}]},"
@@ -153,37 +232,35 @@ namespace Tutor.Tests.Student
             using (var server = new LocalHttpServer(r => Json(r.Url.AbsolutePath.EndsWith("/report") ? body : "{\"rewardTips\":[{\"score\":5,\"read\":false}]}")))
             using (ApiLayerTests.AsSystemProxy(server))
             {
-                // Mono's dispatcher cannot post to another thread, so the report's completion runs
-                // on the test thread, which is the UI thread here.
-                DispatcherHelper.Initialize();
-                try
+                var uiThread = new UIThread();
+                uiThread.Run(() =>
                 {
-                    var report = Run<HomeworkReportVo>(ok => new HomeworkReportApi(7, 8, 9) { CompleteHandler = ok }.StartRequest());
+                    // As LessonHomeworkReportPage does when it loads.
                     var model = new LessonHomeworkReportPageViewModel(7, 8, 9);
-                    var rewards = Run<RewardTipsVo>(ok => { model.ShowRewardDialog = ok; model.OnApiRequestComplete(report); });
+                    RewardTipsVo rewards = null;
+                    model.ShowRewardDialog = r => rewards = r;
+                    model.RequestHomeworkReport();
+                    uiThread.RunUntil(() => rewards != null && model.Answers.Count > 0);
+
                     Assert.Equal(5, rewards.RewardTips.Single().Score);
                     Assert.True(model.Graded);
                     Assert.False(model.GradedByTeacher);
                     Assert.Equal(67, model.CorrectRatio);
                     Assert.Equal(2, model.Answers.Count);
                     Assert.Equal("https://a.example/q?i=", model.AnalysisUrlPrefix);
+                });
 
-                    var reportUrl = server.Requests.Single(r => r.Url.AbsolutePath.EndsWith("/users/current/homeworks/7/report")).Url;
-                    Assert.Contains("lessonId=9&episodeId=8", reportUrl.Query);
-                    Assert.Single(server.Requests, r => r.Url.AbsolutePath.EndsWith("/episodes/8/homeworks/7/reward"));
-                }
-                finally
-                {
-                    DispatcherHelper.Reset();
-                }
+                var reportUrl = server.Requests.Single(r => r.Url.AbsolutePath.EndsWith("/users/current/homeworks/7/report")).Url;
+                Assert.Contains("lessonId=9&episodeId=8", reportUrl.Query);
+                Assert.Single(server.Requests, r => r.Url.AbsolutePath.EndsWith("/episodes/8/homeworks/7/reward"));
             }
         }
 
         [Fact]
-        public void An_exam_report_gives_its_analysis_prefix_and_the_jam_rewards()
+        public void An_exam_report_gives_the_answers_of_its_chapters_its_analysis_prefix_and_the_jam_rewards()
         {
             using (var server = new LocalHttpServer(r => Json(r.Url.AbsolutePath.EndsWith("/jams/31/report")
-                ? "{\"singleQuestionUrlPrefix\":\"https://a.example/s?i=\"}"
+                ? "{\"singleQuestionUrlPrefix\":\"https://a.example/s?i=\",\"chapters\":[{\"answerReports\":[{\"ordinal\":0},{\"ordinal\":1}]},{\"answerReports\":[{\"ordinal\":2}]}]}"
                 : "{\"rewardTips\":[{\"score\":12,\"read\":true}]}")))
             using (ApiLayerTests.AsSystemProxy(server))
             {
@@ -191,6 +268,7 @@ namespace Tutor.Tests.Student
                 var rewards = Run<RewardTipsVo>(ok => { model.ShowRewardDialog = ok; model.RequestJamReport(); });
                 Assert.True(rewards.RewardTips.Single().Read);
                 Assert.Equal("https://a.example/s?i=", model.SingleQuestionUrlPrefix);
+                Assert.Equal(new[] { 1, 2, 3 }, model.Answers.Select(a => a.DisplayOrdinal).ToArray());
                 Assert.Contains("lessonId=9", server.Requests.Single(r => r.Url.AbsolutePath.EndsWith("/jams/31/report")).Url.Query);
                 Assert.Single(server.Requests, r => r.Url.AbsolutePath.EndsWith("/tutor-student-jam/win/jams/31/reward"));
             }
