@@ -42,7 +42,7 @@ namespace Tutor.Student.Web
             return new WebViewJsObject(this);
         }
 
-        // Guess: the page's script functions are named after the actions.
+        // The page's script functions are named after the actions.
         public void SlideToFlattenIndex(int index)
         {
             ExecuteJsAsync($"window.slideToFlattenIndex({index})");

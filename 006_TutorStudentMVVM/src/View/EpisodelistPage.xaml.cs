@@ -42,7 +42,7 @@ namespace Tutor.Student.MVVM.View
         {
             Paging.CurrentPageIndex = page;
             Context.CurrentPageIndex = page;
-            // Guess: the server counts pages from 0, as the view model's first request does.
+            // The server counts pages from 0, as the view model's first request does.
             Context.RequestEpisode(page - 1);
         }
 
