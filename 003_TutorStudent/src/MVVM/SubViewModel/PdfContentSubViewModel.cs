@@ -155,7 +155,7 @@ namespace Tutor.Student.MVVM.SubViewModel
             if (KeynoteInfo == null || KeynoteInfo.PagesCopy.Count == 0)
             {
                 LiveInitIndicator.Finish(LiveInitPhaseType.Live);
-                LiveInitIndicator.Finish(LiveInitPhaseType.Live);
+                LiveInitIndicator.Finish(LiveInitPhaseType.LiveReplay);
                 LiveInitIndicator.Cleanup();
                 _loadingService.HideLoading();                
                 return;
@@ -183,7 +183,7 @@ namespace Tutor.Student.MVVM.SubViewModel
 
             //课件加载优化 - 进度指示
             LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "当前课件...");
-            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "获取课件...");
+            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.LiveReplay, "获取课件...");
             RealTimeLogger.LogEvent("/debug/startGetCurrentKeynote", new Dictionary<string, string>() { { "pageId", currentPageId.ToString() } });
 
             ShowPage(currentPageId);
@@ -267,8 +267,8 @@ namespace Tutor.Student.MVVM.SubViewModel
             LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "当前课件  ✓");
             LiveInitIndicator.Finish(LiveInitPhaseType.Live);
             
-            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "当前课件  ✓");
-            LiveInitIndicator.Finish(LiveInitPhaseType.Live);
+            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.LiveReplay, "当前课件  ✓");
+            LiveInitIndicator.Finish(LiveInitPhaseType.LiveReplay);
             
             LiveInitIndicator.Cleanup();
         }

@@ -61,7 +61,7 @@ namespace Tutor.Student.MVVM.SubViewModel
             if (keynoteInfo == null || keynoteInfo.PagesCopy.Count == 0)
             {
                 LiveInitIndicator.Finish(LiveInitPhaseType.Live);
-                LiveInitIndicator.Finish(LiveInitPhaseType.Live);
+                LiveInitIndicator.Finish(LiveInitPhaseType.LiveReplay);
                 LiveInitIndicator.Cleanup();
                 _loadingService.HideLoading();
                 return;
@@ -70,7 +70,7 @@ namespace Tutor.Student.MVVM.SubViewModel
 
             _keynoteAgent.DownloadKeynoteWithKeynoteInfo(keynoteInfo);
             LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "当前课件...");
-            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "获取课件...");
+            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.LiveReplay, "获取课件...");
             ShowPage(currentPageId);
         }
 
@@ -117,8 +117,8 @@ namespace Tutor.Student.MVVM.SubViewModel
                             PdfContent = PdfDocumentRenderer.RenderWhitePage(true);
                             LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "当前课件  ✓");
                             LiveInitIndicator.Finish(LiveInitPhaseType.Live);
-                            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "当前课件  ✓");
-                            LiveInitIndicator.Finish(LiveInitPhaseType.Live);
+                            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.LiveReplay, "当前课件  ✓");
+                            LiveInitIndicator.Finish(LiveInitPhaseType.LiveReplay);
                             LiveInitIndicator.Cleanup();
                         }
                         break;
@@ -128,8 +128,8 @@ namespace Tutor.Student.MVVM.SubViewModel
                             PdfContent = PdfDocumentRenderer.RenderPage(_pdfFilename, value, _pdfResourceId, KeynoteAreaWidth, KeynoteAreaHeight, out status);
                             LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "当前课件  ✓");
                             LiveInitIndicator.Finish(LiveInitPhaseType.Live);
-                            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.Live, "当前课件  ✓");
-                            LiveInitIndicator.Finish(LiveInitPhaseType.Live);
+                            LiveInitIndicator.StepIntoPhase(LiveInitPhaseType.LiveReplay, "当前课件  ✓");
+                            LiveInitIndicator.Finish(LiveInitPhaseType.LiveReplay);
                             LiveInitIndicator.Cleanup();
                         }
                         break;
