@@ -1,9 +1,9 @@
 /*
- * Turns chunk requests from replay playback into parsed chunk objects, using one ReplayDataAgent
- * per source to fetch bytes from the local cache or the network. A chunk can be requested by
- * index, which also pulls the following chunk into the cache, or by a play time, which is mapped
- * to an index first. Both routes parse the four media types into ReplayMediaDataChunk and chat
- * data into ReplayUserDataChunk.
+ * Turns chunk requests from replay playback into parsed chunk objects, using the ReplayDataAgent
+ * it is handed (the replay entry's, which also prefetches) to fetch bytes from the local cache or
+ * the network. A chunk can be requested by index, which also pulls the following chunk into the
+ * cache, or by a play time, which is mapped to an index first. Both routes parse the four media
+ * types into ReplayMediaDataChunk and chat data into ReplayUserDataChunk.
  */
 using System.Collections.Generic;
 using Tutor.Foundation.Json;
@@ -14,10 +14,10 @@ namespace Tutor.Student.Replay
     {
         private readonly ReplayDataAgent _replayDataAgent;
 
-        public OnlineReplayPacketSource(EpisodeReplayInfoVo replayInfo, List<ReplayDataChunkType> types)
+        public OnlineReplayPacketSource(EpisodeReplayInfoVo replayInfo, List<ReplayDataChunkType> types, ReplayDataAgent replayDataAgent)
             : base(replayInfo, types)
         {
-            _replayDataAgent = new ReplayDataAgent(replayInfo);
+            _replayDataAgent = replayDataAgent;
         }
 
         public override long GetChunkNpt(ReplayDataChunkType type, int index)

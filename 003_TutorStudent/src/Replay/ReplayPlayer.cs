@@ -8,6 +8,7 @@ using Tutor.Foundation.Util;
 using Tutor.Logic.Live;
 using Tutor.Logic.Message;
 using Tutor.Logic.RealTimeLog;
+using Tutor.Student.Agent;
 using Tutor.Student.MVVM.Model;
 
 namespace Tutor.Student.Replay
@@ -15,6 +16,8 @@ namespace Tutor.Student.Replay
     public class ReplayPlayer
     {
         private ReplayPacketPlayer _packetPlayer;
+
+        private readonly ReplayWatchStatAgent _watchStatAgent;
 
         public long DurationTime => _replayInfo.DurationMs;
 
@@ -25,6 +28,7 @@ namespace Tutor.Student.Replay
         public ReplayPlayer(Action<ProtoUnknown> protoHandler, 
                             Action<ReplayPlayerMessage> playerMessageHandler,
                             EpisodeReplayInfoVo replayInfo,
+                            ReplayDataAgent replayDataAgent,
                             SimulateRoomType type, 
                             long initialNpt,
                             IReplayPlayerStarvingStateChangedAware replayPlayerStarvingStateChangedAware,
@@ -36,7 +40,7 @@ namespace Tutor.Student.Replay
             this._replayInfo = replayInfo;
             ReplayPacketDispatcher dispatcher = new ReplayPacketDispatcher(protoHandler);
             List<ReplayDataChunkType> allTypes = ReplayDataChunkTypeExtension.AllDataChunkTypes();
-            OnlineReplayPacketSource packetSource = new OnlineReplayPacketSource(replayInfo, allTypes);
+            OnlineReplayPacketSource packetSource = new OnlineReplayPacketSource(replayInfo, allTypes, replayDataAgent);
 
             var replayEngine = EngineManager.ReplayEngineTuple;
             if (replayEngine != null)
@@ -46,7 +50,12 @@ namespace Tutor.Student.Replay
                 InteropHelper.FreeObject(stream, stream.GetType());
             }
 
-            _packetPlayer = new ReplayPacketPlayer(packetSource, dispatcher, playerMessageHandler, type, replayPlayerStarvingStateChangedAware, episodeService);
+            _watchStatAgent = new ReplayWatchStatAgent(replayInfo.Id);
+            _packetPlayer = new ReplayPacketPlayer(packetSource, dispatcher, message =>
+            {
+                OnPlayerMessage(message);
+                playerMessageHandler?.Invoke(message);
+            }, type, replayPlayerStarvingStateChangedAware, episodeService);
             _packetPlayer.Prepare(initialNpt);
             Seek(initialNpt);
         }
@@ -59,7 +68,9 @@ namespace Tutor.Student.Replay
         
         public long CurrentElapsedTime()
         {
-            return _packetPlayer?.GetCurrentNpt() ?? 0;
+            var npt = _packetPlayer?.GetCurrentNpt() ?? 0;
+            _watchStatAgent.OnPlayerNptUpdated(npt);
+            return npt;
         } 
 
         public void Play()
@@ -85,6 +96,23 @@ namespace Tutor.Student.Replay
             RealTimeLogger.LogEvent("/debug/DestroyReplayPlayer", null, null, RealTimeLogLevel.Observable, Logger.EngineLogger);
             _packetPlayer?.Stop();
             _packetPlayer = null;
+            _watchStatAgent.Cleanup();
+        }
+
+        private void OnPlayerMessage(ReplayPlayerMessage message)
+        {
+            switch (message.MessageType)
+            {
+                case ReplayPlayerMessageType.InitializeFinished:
+                    _watchStatAgent.ReplayPlayerInitialized(message.Npt);
+                    break;
+                case ReplayPlayerMessageType.SeekStarted:
+                    _watchStatAgent.SeekStarted(message.Npt);
+                    break;
+                case ReplayPlayerMessageType.SeekFinished:
+                    _watchStatAgent.SeekFinished(message.Npt);
+                    break;
+            }
         }
     }
 }

@@ -111,7 +111,7 @@ namespace Tutor.Student.MVVM.ViewModel
             ReplayMark.GetAllMarks();
             InitialNpt = InitialNpt > 0 ? InitialNpt : (long) (InitialProgress * ReplayProgress.DurationTime);
             ReplayProgress.Player = new ReplayPlayer(_commandDispatcher.DispatchProto,
-                NotifyReplayPlayerMessage, info, SimulateRoomType.Large, InitialNpt, _replayStarvingAware, null);
+                NotifyReplayPlayerMessage, info, _replayAgent.ReplayDataAgent, SimulateRoomType.Large, InitialNpt, _replayStarvingAware, null);
         }
 
         public void StartReplay()

@@ -59,7 +59,7 @@ namespace Tutor.Student.MVVM.ViewModel
             ReplayMark.GetAllMarks();
             InitialNpt = InitialNpt > 0 ? InitialNpt : (long) (InitialProgress * ReplayProgress.DurationTime);
             var replayPlayer = new ReplayPlayer(_commandDispatcher.DispatchProto,
-                NotifyReplayPlayerMessage, info, SimulateRoomType.Small, InitialNpt, _replayStarvingAware, null);
+                NotifyReplayPlayerMessage, info, _replayAgent.ReplayDataAgent, SimulateRoomType.Small, InitialNpt, _replayStarvingAware, null);
             ReplayProgress.Player = replayPlayer;
         }
         public void StartReplay()

@@ -163,7 +163,7 @@ namespace Tutor.Student.MVVM.ViewModel
             _replayInfo = info;
             DurationTime = _replayInfo.DurationMs;
             InitialNpt = InitialNpt > 0 ? InitialNpt : (long)(InitialProgress * DurationTime);
-            Player = new ReplayPlayer(_commandDispatcher.DispatchProto, NotifyReplayPlayerMessage, info, SimulateRoomType.Tutorial, InitialNpt, _replayStarvingAware, _episodeService);
+            Player = new ReplayPlayer(_commandDispatcher.DispatchProto, NotifyReplayPlayerMessage, info, _replayAgent.ReplayDataAgent, SimulateRoomType.Tutorial, InitialNpt, _replayStarvingAware, _episodeService);
         }
 
         private void OnRoomInfo(TutorProto.RoomInfoProto roomInfo)
