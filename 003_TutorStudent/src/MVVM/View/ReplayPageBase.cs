@@ -1,9 +1,9 @@
 /*
  * Base page of the lesson replay rooms (small and large classes). Besides the room page's work it
  * drives the replay transport: a 200 ms timer moves the progress and the slider and posts the
- * watched progress once a minute, dragging the slider or the arrow keys seek, space plays or
- * pauses, hovering a mark on the slider shows the mark's info tip, and a starving player shows
- * the loading notice. Subclasses hand over the elements of their layout.
+ * watched progress once a minute, dragging the slider or the arrow keys seek, space or the
+ * play/pause button plays or pauses, hovering a mark on the slider shows the mark's info tip, and
+ * a starving player shows the loading notice. Subclasses hand over the elements of their layout.
  */
 using System;
 using System.Collections.Generic;
@@ -79,6 +79,9 @@ namespace Tutor.Student.MVVM.View
             ReplaySlider.AddHandler(Thumb.DragCompletedEvent, new DragCompletedEventHandler(OnSliderDragCompleted));
             ReplaySlider.MouseEnterMark += OnMouseEnterMark;
             ReplaySlider.MouseLeaveMark += OnMouseLeaveMark;
+            // The play/pause button stands next to the slider in the progress control.
+            var progressControl = (ReplayProgressControl)((FrameworkElement)ReplaySlider.Parent).Parent;
+            progressControl.PlayPausedButton.Click += (s, a) => TogglePlay();
         }
 
         protected void OnReplayPlayerInitialized()
