@@ -4,29 +4,40 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using System.Threading.Tasks;
+using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
+using Newtonsoft.Json;
 using ProtoBuf;
 using Tutor.Foundation.Crypt;
 using Tutor.Foundation.Json;
 using Tutor.Foundation.Proto;
+using Tutor.Foundation.Service;
 using Tutor.Foundation.Thread;
 using Tutor.Logic.API;
 using Tutor.Logic.Live;
 using Tutor.Logic.Message;
-using Tutor.Student.Agent;
+using Tutor.Student.API;
+using Tutor.Student.MVVM.Interface;
 using Tutor.Student.MVVM.Model;
+using Tutor.Student.MVVM.ViewModel;
 using Tutor.Student.Replay;
 using Tutor.Tests.Logic.Api;
 using Tutor.Tests.Support;
 using Xunit;
 using Tutorial = Tutor.Foundation.Proto.TutorProto;
 using Engine = Tutor.EngineWrapper.TutorEngineAdapter;
+using RoomKey = Tutor.Foundation.json.RoomKey;
+using Small = Tutor.Foundation.Proto.SmallProto;
 
 namespace Tutor.Tests.Student
 {
-    /// <summary>Replays (J12): replay info, chunk download and cache, packet order and dispatch.</summary>
+    /// <summary>Replays: entry through the room, replay info, chunk download and cache, packet order and dispatch, loading, watch statistics.</summary>
     [Collection("Local HTTP server as system proxy")]
     public class ReplayTests
     {
@@ -71,44 +82,239 @@ namespace Tutor.Tests.Student
             }
         }
 
-        [Fact]
-        public void Entering_a_replay_plays_the_newest_compatible_version_on_the_replay_engine_and_a_failure_reaches_the_error_handler()
+        /// <summary>Stands in for the WPF replay page: every call does nothing and returns the default.</summary>
+        private sealed class PageProxy : RealProxy, IRemotingTypeInfo
         {
-            var mediaInfo = Info(31, 3000, new long[0], new long[0], new long[0], new long[0], new long[] { 0, 1000 }).MediaInfo;
-            using (var server = new LocalHttpServer(request =>
-                request.Url.AbsolutePath.EndsWith("/compatible-info") ? LocalHttpServer.Response.Text("{\"compatibleVersions\":[1,3,2]}")
-                : request.Url.AbsolutePath.EndsWith("/episodes/31/versional-replay") ? LocalHttpServer.Response.Text("{\"id\":31,\"durationMs\":3000,\"dataVersion\":3,\"mediaInfo\":\"" + mediaInfo + "\"}")
-                : LocalHttpServer.Response.Text("{\"message\":\"no replay\"}", 500)))
-            using (ApiLayerTests.AsSystemProxy(server))
+            public PageProxy() : base(typeof(ISmallReplayPage)) { }
+            public string TypeName { get; set; }
+            public bool CanCastTo(Type type, object o) => type.IsInterface;
+            public override IMessage Invoke(IMessage message)
             {
-                // Either the replay info, handed on once the replay engine is in place, or the error.
-                Func<int, object> enter = id =>
-                {
-                    var result = new TaskCompletionSource<object>();
-                    new ReplayEnterRoomAgent(new EpisodeDetailVo { Id = id }, new TutorialCommandDispatcher(null, null, null))
-                    {
-                        CompleteHandler = info => result.TrySetResult(EngineManager.ReplayEngineTuple != null ? info : null),
-                        ErrorHandler = e => result.TrySetResult(e)
-                    }.StartAgent();
-                    return ApiLayerTests.Await(result);
-                };
+                var call = (IMethodCallMessage)message;
+                var type = ((MethodInfo)call.MethodBase).ReturnType;
+                return new ReturnMessage(type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        /// <summary>
+        /// Runs an action on the UI thread of these tests, the engine loop's thread. Under Mono the UI
+        /// dispatcher takes no post from another thread (its BeginInvoke(Delegate) is not implemented),
+        /// so what the player posts to the UI thread from its own threads the test runs there itself.
+        /// </summary>
+        private static void OnUiThread(Action action)
+        {
+            var done = new TaskCompletionSource<Exception>();
+            EngineLoop.RunInLoop(() =>
+            {
                 try
                 {
-                    var info = Assert.IsType<EpisodeReplayInfoVo>(enter(31));
-                    Assert.Equal((31, 3000L, 3, mediaInfo), (info.Id, info.DurationMs, info.DataVersion, info.MediaInfo));
-                    Func<Uri> replayInfoUrl = () => server.Requests.Last(r => r.Url.AbsolutePath.EndsWith("/versional-replay")).Url;
-                    Assert.Contains("dataVersion=3", replayInfoUrl().Query);
+                    action();
+                    done.SetResult(null);
+                }
+                catch (Exception e)
+                {
+                    done.SetResult(e);
+                }
+            });
+            Assert.Null(ApiLayerTests.Await(done));
+        }
 
-                    var message = Assert.IsType<ApiErrorMessage>(enter(32));
-                    Assert.Equal(typeof(ReplayInfoApi), message.ApiType);
-                    Assert.Equal("no replay", message.ErrorMessage);
-                    Assert.EndsWith("/episodes/32/versional-replay", replayInfoUrl().AbsolutePath);
+        /// <summary>
+        /// What the player posts to the UI thread when a seek has landed at npt (the room rebuilt from
+        /// these user data holds no snapshot), run there. The player's own post fails under Mono, in the
+        /// seek's barrier, which also ends its packet dispatch: later seeks are not confirmed there.
+        /// </summary>
+        private static void SeekFinished(ReplayPlayer player, long npt)
+        {
+            var packetPlayer = typeof(ReplayPlayer).GetField("_packetPlayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(player);
+            var post = (Action<ReplayPlayerMessage>)typeof(ReplayPacketPlayer)
+                .GetField("_playerMessageHandler", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(packetPlayer);
+            var message = new ReplayPlayerMessage { MessageType = ReplayPlayerMessageType.SeekFinished, Npt = npt, SimulateRoom = new SmallReplaySimulateRoom() };
+            OnUiThread(() => post(message));
+        }
+
+        /// <summary>
+        /// A replay of 10 s: a packet of audio and of user data every 100 ms, in one chunk each, answered
+        /// by the fallback replay server (the audio chunk after audioDelay ms).
+        /// </summary>
+        private static LocalHttpServer.Response Serve(LocalHttpServer.Request request, int episodeId, int audioDelay)
+        {
+            var path = request.Url.AbsolutePath;
+            var info = Info(episodeId, 10000, new long[] { 0 }, new long[0], new long[0], new long[0], new long[] { 0 });
+            info.DataVersion = 3;
+            if (path.EndsWith("/compatible-info")) return LocalHttpServer.Response.Text("{\"compatibleVersions\":[1,3,2]}");
+            if (path.EndsWith($"/episodes/{episodeId}/versional-replay")) return LocalHttpServer.Response.Text(JsonConvert.SerializeObject(info));
+            if (path.EndsWith("/versional-replay")) return LocalHttpServer.Response.Text("{\"message\":\"no replay\"}", 500);
+            if (!path.Contains($"/episodes/{episodeId}/versional-replay/")) return LocalHttpServer.Response.Text("[]");
+            var audio = new List<object> { 0, 100 };
+            var user = new List<object> { 0, UserProto(0).Length, UserProto(0), 100 };
+            for (long npt = 0; npt < 10000; npt += 100)
+            {
+                audio.AddRange(new object[] { npt, 1, new byte[] { 0xA1 } });
+                user.AddRange(new object[] { npt, UserProto(1).Length, UserProto(1) });
+            }
+            if (path.Contains("/user-data-chunks/")) return new LocalHttpServer.Response { Body = Be(user.ToArray()) };
+            Thread.Sleep(audioDelay);
+            return new LocalHttpServer.Response { Body = Be(audio.ToArray()) };
+        }
+
+        /// <summary>The small-class replay room as XiaoSmallReplayPage creates it, its cached chunks removed.</summary>
+        private static XiaoSmallReplayPageViewModel Room(int episodeId)
+        {
+            foreach (var type in new[] { "audio-rtp-chunks", "user-data-chunks" })
+            {
+                File.Delete(ReplayDataCacheManager.GetInstance().GetCachedChunkDataPath($"{episodeId}/3/1000/{type}/0"));
+            }
+            Tutor.Tests.Logic.Downloads.KeynoteDownloadTests.RegisterApiService();
+            LiveViewModelLocator.Register<IUserInfoService>(new UserInfoService(new StudentSummaryVo { Id = 7, Nickname = "小明" }));
+            return LiveViewModelLocator.CreateXiaoSmallReplayPageViewModel(
+                new EpisodeDetailVo { Id = episodeId, Teacher = new TeacherVo { Id = 1 }, RoomKey = new RoomKey { UserType = UserType.Student } },
+                (ISmallReplayPage)new PageProxy().GetTransparentProxy());
+        }
+
+        /// <summary>What the page does when it is left (not room.Cleanup(): the courseware part's cleanup renders WPF bitmaps).</summary>
+        private static void Leave(XiaoSmallReplayPageViewModel room)
+        {
+            OnUiThread(() =>
+            {
+                room.ReplayProgress.DestroyPlayer();
+                EngineManager.Destroy();
+            });
+            LiveViewModelLocator.Reset();
+        }
+
+        [Fact]
+        public void Entering_a_replay_plays_the_newest_compatible_version_fetching_each_chunk_once_for_player_and_prefetch_and_a_failure_reaches_the_page()
+        {
+            const int episodeId = 31;
+            using (var server = new LocalHttpServer(r => Serve(r, episodeId, 1000)))
+            using (ApiLayerTests.AsSystemProxy(server))
+            {
+                OnUiThread(DispatcherHelper.Initialize);
+                try
+                {
+                    var room = Room(episodeId);
+                    try
+                    {
+                        room.StartReplay();
+                        Func<string[]> chunks = () => server.Requests.Select(r => r.Url.AbsolutePath).Where(a => a.Contains("-chunks/"))
+                            .Select(a => a.Substring(a.LastIndexOf("replay/") + 7)).OrderBy(a => a).ToArray();
+
+                        // The seek to the start has its user data and the player is fetching the audio when
+                        // the seek's result reaches the room, which then prefetches from there on.
+                        Assert.True(SpinWait.SpinUntil(() => chunks().Length == 2, 20000));
+                        Assert.Contains("dataVersion=3", server.Requests.Last(r => r.Url.AbsolutePath.EndsWith("/versional-replay")).Url.Query);
+                        Assert.Equal(10000, room.ReplayProgress.DurationTime);
+                        SeekFinished(room.ReplayProgress.Player, 0);
+
+                        Assert.True(SpinWait.SpinUntil(() => room.ReplayProgress.Player.CurrentElapsedTime() > 0, 20000));
+                        Thread.Sleep(500);
+                        Assert.Equal(new[] { "audio-rtp-chunks/0", "user-data-chunks/0" }, chunks());
+                    }
+                    finally
+                    {
+                        Leave(room);
+                    }
+
+                    var error = new TaskCompletionSource<ApiErrorMessage>();
+                    Messenger.Default.Register<ApiErrorMessage>(this, e => error.TrySetResult(e));
+                    room = Room(32);
+                    try
+                    {
+                        room.StartReplay();
+                        var message = ApiLayerTests.Await(error);
+                        Assert.Equal(typeof(ReplayInfoApi), message.ApiType);
+                        Assert.Equal("no replay", message.ErrorMessage);
+                    }
+                    finally
+                    {
+                        Messenger.Default.Unregister<ApiErrorMessage>(this);
+                        Leave(room);
+                    }
                 }
                 finally
                 {
-                    var destroyed = new TaskCompletionSource<bool>();
-                    EngineLoop.RunInLoop(() => { EngineManager.Destroy(); destroyed.SetResult(true); });
-                    ApiLayerTests.Await(destroyed);
+                    DispatcherHelper.Reset();
+                }
+            }
+        }
+
+        [Fact]
+        public void A_seek_landing_in_a_room_without_courseware_finishes_the_replay_loading_as_well_as_the_live_one()
+        {
+            var room = Room(39);
+            var finished = new List<LiveInitPhaseType>();
+            Messenger.Default.Register<LiveInitMessage>(this, m =>
+            {
+                if (m.InitFinished) finished.Add(m.LiveType);
+            });
+            try
+            {
+                // The room as the seek rebuilds it from the user data: a snapshot with no courseware yet.
+                var snapshot = new ProtoTuple<Small.RoomSnapshotProto>();
+                snapshot.Proto.RoomInfo = new Small.RoomInfoProto { PageState = new Small.PageStateProto() };
+                var seekRoom = new SmallReplaySimulateRoom();
+                seekRoom.OnProtos(new[] { ProtoConstructor.ConstructFromBinaryData(snapshot.Serialize()) });
+
+                room.PdfContent.OnReplayMessage(new ReplayPlayerMessage { MessageType = ReplayPlayerMessageType.SeekFinished, SimulateRoom = seekRoom });
+
+                // The replay page's indicator waits for LiveReplay, the live pages' for Live.
+                Assert.Equal(new[] { LiveInitPhaseType.Live, LiveInitPhaseType.LiveReplay }, finished.ToArray());
+            }
+            finally
+            {
+                Messenger.Default.Unregister<LiveInitMessage>(this);
+                LiveViewModelLocator.Reset();
+            }
+        }
+
+        [Fact]
+        public void The_watched_stretches_of_a_replay_are_posted_split_at_a_seek_when_the_player_is_left()
+        {
+            const int episodeId = 37;
+            using (var server = new LocalHttpServer(r => Serve(r, episodeId, 0)))
+            using (ApiLayerTests.AsSystemProxy(server))
+            {
+                OnUiThread(DispatcherHelper.Initialize);
+                var room = Room(episodeId);
+                try
+                {
+                    room.StartReplay();
+                    Assert.True(SpinWait.SpinUntil(() => room.ReplayProgress.Player != null, 20000));
+                    var player = room.ReplayProgress.Player;
+                    SeekFinished(player, 0); // the seek to the start, which entering begins with
+
+                    // The page's timer reads the position every 200 ms; a second on, the student seeks to 5 s.
+                    Func<long> watch = () =>
+                    {
+                        for (var i = 0; i < 7; i++)
+                        {
+                            Thread.Sleep(200);
+                            room.ReplayProgress.UpdateElapsedTime();
+                        }
+                        return room.ReplayProgress.ElapsedTime;
+                    };
+                    var left = watch();
+                    OnUiThread(() => player.Seek(5000));
+                    SeekFinished(player, 5000);
+                    var end = watch();
+                    OnUiThread(room.ReplayProgress.DestroyPlayer);
+
+                    Func<LocalHttpServer.Request> post = () => server.Requests.FirstOrDefault(r => r.Url.AbsolutePath.EndsWith($"/replay-stats/episodes/{episodeId}/watch-stats"));
+                    Assert.True(SpinWait.SpinUntil(() => post() != null, 20000));
+                    Assert.Equal("POST", post().Method);
+                    var entries = JsonConvert.DeserializeObject<ReplayWatchStatParam>(post().BodyText).StatParamEntries;
+                    Assert.Equal(2, entries.Count);
+                    Assert.Equal((0L, left), (entries[0].StartNpt, entries[0].EndNpt));
+                    Assert.Equal((5000L, end), (entries[1].StartNpt, entries[1].EndNpt));
+                    Assert.InRange(left, 1000, 5000);
+                    Assert.InRange(end, 5000, 10000); // under Mono the second seek stays unconfirmed (see SeekFinished)
+                    Assert.All(entries, e => Assert.InRange(e.DurationInSeconds, 1, 5));
+                }
+                finally
+                {
+                    Leave(room);
+                    DispatcherHelper.Reset();
                 }
             }
         }
@@ -196,7 +402,7 @@ namespace Tutor.Tests.Student
             cache.TrySaveChunkDataToCache("38/2/1000/user-data-chunks/0", Be(user.ToArray()));
 
             DispatcherHelper.Initialize();
-            var player = new ReplayPlayer(_ => { }, _ => { }, info, SimulateRoomType.Tutorial, 0, null);
+            var player = new ReplayPlayer(_ => { }, _ => { }, info, new ReplayDataAgent(info), SimulateRoomType.Tutorial, 0, null);
             try
             {
                 Assert.True(SpinWait.SpinUntil(() => player.CurrentElapsedTime() > 0, 5000));
@@ -206,8 +412,9 @@ namespace Tutor.Tests.Student
                 Thread.Sleep(600);
                 var ran = player.CurrentElapsedTime() - from;
 
-                // At the old speed it could not run further than the time passed.
-                Assert.InRange(ran, 2 * clock.ElapsedMilliseconds, 4 * clock.ElapsedMilliseconds);
+                // At the old speed it could not run further than the time passed; the player's clock
+                // (Environment.TickCount) and the stopwatch may differ by some milliseconds each.
+                Assert.InRange(ran, 2 * clock.ElapsedMilliseconds, 4 * (clock.ElapsedMilliseconds + 20));
             }
             finally
             {
@@ -231,13 +438,16 @@ namespace Tutor.Tests.Student
             var engine = typeof(EngineManager).GetProperty(nameof(EngineManager.ReplayEngineTuple));
             engine.SetValue(null, new Tutor.EngineWrapper.ConcurrentEngineTuple(Tutor.EngineWrapper.EngineType.Replay));
             while (Engine.ReceivedPackets.TryDequeue(out _)) { }
-            var stream = new MixedReplayPacketStream(new OnlineReplayPacketSource(info, ReplayDataChunkTypeExtension.AllDataChunkTypes()), 0);
+            var stream = new MixedReplayPacketStream(new OnlineReplayPacketSource(info, ReplayDataChunkTypeExtension.AllDataChunkTypes(), new ReplayDataAgent(info)), 0);
             var protos = new ConcurrentQueue<ProtoUnknown>();
             var dispatcher = new ReplayPacketDispatcher(protos.Enqueue);
             try
             {
                 stream.Reset(0);
                 stream.Start();
+                // Video counts as available before its chunk is in (ReplayPacketFetcher), so the chunks
+                // are let in before the packets are read.
+                Thread.Sleep(1000);
                 var packets = new List<ReplayPacket>();
                 Assert.True(SpinWait.SpinUntil(() =>
                 {
