@@ -25,7 +25,7 @@ using Xunit;
 namespace Tutor.Tests.Logic.Downloads
 {
     /// <summary>
-    /// J14: courseware comes from the resource servers in UrlFactory order and is checked against the
+    /// Courseware comes from the resource servers in UrlFactory order and is checked against the
     /// md5 the resource-info API gives.
     /// </summary>
     [Collection("Local HTTP server as system proxy")]
@@ -134,7 +134,7 @@ namespace Tutor.Tests.Logic.Downloads
     }
 
     /// <summary>
-    /// J15: usage events (frog) and real-time events reach their upload URLs compressed.
+    /// Usage events (frog) and real-time events reach their upload URLs compressed.
     /// </summary>
     [Collection("Local HTTP server as system proxy")]
     public class UsageLogTests

@@ -20,17 +20,10 @@ using Xunit;
 
 namespace Tutor.Tests.Student
 {
-    /// <summary>Home (J6) and episode list (J7) requests against the local server as the system proxy.</summary>
+    /// <summary>The home page: lesson list, search, feedback and the update check, against the local server as the system proxy.</summary>
     [Collection("Local HTTP server as system proxy")]
     public class AccountPagesTests
     {
-        private static T Run<T>(Action<Action<T>, Action<ApiErrorMessage>> start)
-        {
-            var result = new TaskCompletionSource<T>();
-            start(r => result.TrySetResult(r), e => result.TrySetException(new Exception(e.StatusCode.ToString())));
-            return ApiLayerTests.Await(result);
-        }
-
         private static string Products(string endCursor, params string[] items) =>
             "{\"endCursor\":\"" + endCursor + "\",\"list\":[" + string.Join(",", items) + "]}";
 

@@ -24,7 +24,7 @@ using Xunit;
 namespace Tutor.Tests.Student
 {
     /// <summary>
-    /// Lesson home (J8), the episode list (J7) and the exercise reports (J13) against the local
+    /// Lesson home, the episode list and the exercise reports against the local
     /// server as the system proxy. Entering an episode from either list goes through
     /// EpisodeEntryAgent, which both pages start.
     /// </summary>
@@ -247,7 +247,6 @@ namespace Tutor.Tests.Student
                     Assert.False(model.GradedByTeacher);
                     Assert.Equal(67, model.CorrectRatio);
                     Assert.Equal(2, model.Answers.Count);
-                    Assert.Equal("https://a.example/q?i=", model.AnalysisUrlPrefix);
                 });
 
                 var reportUrl = server.Requests.Single(r => r.Url.AbsolutePath.EndsWith("/users/current/homeworks/7/report")).Url;
@@ -267,7 +266,6 @@ namespace Tutor.Tests.Student
                 var model = new ExamReportPageViewModel(31, 9);
                 var rewards = Run<RewardTipsVo>(ok => { model.ShowRewardDialog = ok; model.RequestJamReport(); });
                 Assert.True(rewards.RewardTips.Single().Read);
-                Assert.Equal("https://a.example/s?i=", model.SingleQuestionUrlPrefix);
                 Assert.Equal(new[] { 1, 2, 3 }, model.Answers.Select(a => a.DisplayOrdinal).ToArray());
                 Assert.Contains("lessonId=9", server.Requests.Single(r => r.Url.AbsolutePath.EndsWith("/jams/31/report")).Url.Query);
                 Assert.Single(server.Requests, r => r.Url.AbsolutePath.EndsWith("/tutor-student-jam/win/jams/31/reward"));

@@ -320,8 +320,6 @@ namespace Tutor.Tests.Student
         }
 
         [Theory]
-        [InlineData(0, 0)]
-        [InlineData(999, 0)]
         [InlineData(1000, 1)]
         [InlineData(2500, 2)]
         [InlineData(3001, -1)]

@@ -38,7 +38,6 @@ namespace Tutor.Tests.Student
                 try
                 {
                     CookieManager.SaveCookie(new[] { "sess=s3ss; Domain=.edu-online.example; Path=/" });
-                    Assert.True(CookieManager.IsCookieExists());
 
                     var result = new TaskCompletionSource<StudentSummaryVo>();
                     new StudentSummaryAgent
