@@ -134,12 +134,12 @@ namespace Tutor.Logic.Pdf
                     CompleteDownloadKeynote(fileName, resourceId);
                     break;
 
-                // A file that fails validation is logged only: it is neither retried on another
-                // server nor reported through FailedHandler.
+                // A file that fails validation is logged and then handled by the retry logic in
+                // default, as a failed download.
                 case DownloadResult.InvalidContent:
                     var cidnFailedPath = resourceServer.IsCdnServer ? "/liveInfo/derived/pdfCDNValidateFailed" : "/liveInfo/derived/pdfBackOriginValidateFailed";
                     RealTimeLog.RealTimeLogger.LogEvent(cidnFailedPath, new Dictionary<string, string>() { { "resId", resourceId }, { "baseUrl", baseUrl }, { "retry", retryCount.ToString() }, { "length", contentLength.ToString() }, { "header", responseHeader } }, logger: CommonLogger);
-                    break;
+                    goto default;
 
                 // A timeout is logged and then handled by the retry logic in default.
                 case DownloadResult.TimedOut:
