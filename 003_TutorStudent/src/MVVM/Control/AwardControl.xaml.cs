@@ -80,17 +80,17 @@ namespace Tutor.Student.MVVM.Control
         public bool MidCellIsAnimating { get; set; }
         public bool BottomCellIsAnimating { get; set; }
 
-        private GiveRewardProto ProtoForTopCell
+        public GiveRewardProto ProtoForTopCell
         {
             get { return (GiveRewardProto)GetValue(ProtoForTopCellProperty); }
             set { SetValue(ProtoForTopCellProperty, value); }
         }
-        private GiveRewardProto ProtoForMidCell
+        public GiveRewardProto ProtoForMidCell
         {
             get { return (GiveRewardProto)GetValue(ProtoForMidCellProperty); }
             set { SetValue(ProtoForMidCellProperty, value); }
         }
-        private GiveRewardProto ProtoForBottomCell
+        public GiveRewardProto ProtoForBottomCell
         {
             get { return (GiveRewardProto)GetValue(ProtoForBottomCellProperty); }
             set { SetValue(ProtoForBottomCellProperty, value); }
