@@ -1,5 +1,6 @@
 // Stand-in for the native live engine wrapper (not the real engine), only the members the project calls.
 using System;
+using System.Runtime.InteropServices;
 using System.Threading;
 using TutorEngineAdapter.sylafen;
 
@@ -72,6 +73,23 @@ namespace Tutor.EngineWrapper
         }
 
         public static byte[] LastSentUserData { get; private set; }
+
+        /// <summary>
+        /// Hands bytes to the started command client as the room server's user data (for tests).
+        /// </summary>
+        public static void ReceiveUserData(byte[] data)
+        {
+            var buf = Marshal.AllocHGlobal(data.Length);
+            try
+            {
+                Marshal.Copy(data, 0, buf, data.Length);
+                _commandClientCallbacks?.OnUserData?.Invoke(new CppBytes { buf = buf, len = data.Length });
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(buf);
+            }
+        }
 
         public static void CommandClientSendUserData(IntPtr commandClient, CppBytes data)
         {

@@ -54,3 +54,17 @@ namespace System.Windows.Controls
     {
     }
 }
+
+namespace System.Windows.Controls
+{
+    public class UserControl
+    {
+    }
+}
+
+namespace System.Windows
+{
+    public class SizeChangedEventArgs
+    {
+    }
+}

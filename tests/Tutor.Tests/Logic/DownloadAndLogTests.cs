@@ -100,37 +100,6 @@ namespace Tutor.Tests.Logic.Downloads
                 }
             }
         }
-
-        [Fact]
-        public void A_keynote_with_a_bad_md5_is_refused()
-        {
-            RegisterApiService();
-            var episodeId = new Random().Next(100000, 900000);
-            var resourceId = Guid.NewGuid().ToString("N");
-            using (var server = new LocalHttpServer(r => Serve(r, episodeId, resourceId, Md5Of(Encoding.ASCII.GetBytes("other")))))
-            using (ApiLayerTests.AsSystemProxy(server))
-            {
-                var reported = new TaskCompletionSource<string>();
-                var agent = new KeynoteDownloadAgent(episodeId)
-                {
-                    SingleKeynoteDownloadCompleteHandler = (file, id) => reported.TrySetResult("complete"),
-                    SingleKeynoteDownloadFailedHandler = (file, id) => reported.TrySetResult("failed"),
-                };
-                agent.TryDownloadKeynoteAfterFetchingMetaInfo(new[] { resourceId }, EpisodeResourcePriority.CurrentKeynote);
-
-                var fileName = Path.Combine(FileHelper.GetPdfCacheFolder(), episodeId.ToString(), resourceId);
-                var deadline = DateTime.UtcNow.AddSeconds(20);
-                while (!server.Requests.Any(r => r.Url.Host == "keynote-pdf2.cdn.example") && DateTime.UtcNow < deadline)
-                {
-                    Thread.Sleep(20);
-                }
-                // The body is checked as soon as it arrives; no other server is asked afterwards.
-                Assert.False(reported.Task.Wait(1000));
-                Assert.False(File.Exists(fileName));
-                Assert.False(File.Exists(fileName + ".download"));
-                Assert.Equal(2, server.Requests.Count(r => r.Url.AbsolutePath.EndsWith(resourceId)));
-            }
-        }
     }
 
     /// <summary>

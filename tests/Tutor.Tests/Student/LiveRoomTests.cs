@@ -1,19 +1,34 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
+using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using ProtoBuf;
+using Tutor.Foundation.Const;
+using Tutor.Foundation.File.Simple;
 using Tutor.Foundation.Json;
 using Tutor.Foundation.Proto;
+using Tutor.Foundation.Service;
 using Tutor.Foundation.Thread;
 using Tutor.Logic.API;
 using Tutor.Logic.Live;
 using Tutor.Logic.Message;
+using Tutor.Student.Model;
+using Tutor.Student.MVVM.Interface;
+using Tutor.Student.MVVM.ViewModel;
 using Tutor.Tests.Logic.Api;
 using Tutor.Tests.Support;
 using Xunit;
+using Common = Tutor.Foundation.Proto.CommonProto;
 using Large = Tutor.Foundation.Proto.LargeProto;
 using Small = Tutor.Foundation.Proto.SmallProto;
 
@@ -105,63 +120,143 @@ namespace Tutor.Tests.Student
     }
 
     /// <summary>
-    /// Entering a live room (J9-J11): the agent asks the traffic scheduler for the room's servers and
-    /// connects the engine stand-in with a ticket built from the answer.
+    /// Stands in for a WPF room page: every call does nothing and returns the default.
+    /// </summary>
+    internal sealed class PageProxy : RealProxy, IRemotingTypeInfo
+    {
+        public PageProxy() : base(typeof(ISmallLivePage)) { }
+        public string TypeName { get; set; }
+        public bool CanCastTo(Type type, object o) => type.IsInterface;
+        public override IMessage Invoke(IMessage message)
+        {
+            var call = (IMethodCallMessage)message;
+            var type = ((MethodInfo)call.MethodBase).ReturnType;
+            return new ReturnMessage(type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null, null, 0, call.LogicalCallContext, call);
+        }
+
+        internal static T Of<T>() => (T)new PageProxy().GetTransparentProxy();
+    }
+
+    /// <summary>
+    /// Entering a live room as the pages do: the view model LiveViewModelLocator creates asks
+    /// the traffic scheduler for the room's servers and connects the engine stand-in with a ticket
+    /// built from the answer; what the room server then sends reaches the room's parts.
     /// </summary>
     [Collection("Local HTTP server as system proxy")]
-    public class LiveRoomEntryTests
+    public class LiveRoomEntryTests : IDisposable
     {
-        private static Tutor.Logic.Agent.LiveEnterRoomAgent Agent(TaskCompletionSource<ApiErrorMessage> result)
+        private const int Me = 7;
+
+        private const string Servers = "{\"engineParams\":{\"mode\":1},\"roomServers\":[{\"host\":\"room.example\",\"port\":9000}]," +
+            "\"audioEdgeServers\":[{\"host\":\"a.example\"},{\"host\":\"b.example\"}],\"videoEdgeServers\":[{\"host\":\"v.example\"}]}";
+
+        public LiveRoomEntryTests()
         {
-            var episode = new EpisodeDetailVo
+            // The engine's events go to the UI thread: here the engine loop's own thread.
+            RunInEngineLoop(DispatcherHelper.Initialize);
+            // The rooms' courseware agents need the service MainWindow registers at start.
+            Tutor.Tests.Logic.Downloads.KeynoteDownloadTests.RegisterApiService();
+            LiveViewModelLocator.Register<IUserInfoService>(new UserInfoService(new StudentSummaryVo { Id = Me, Nickname = "小明" }));
+        }
+
+        public void Dispose()
+        {
+            LiveViewModelLocator.Reset();
+            DispatcherHelper.Reset();
+        }
+
+        private static void RunInEngineLoop(Action action)
+        {
+            var done = new TaskCompletionSource<bool>();
+            EngineLoop.RunInLoop(() => { action(); done.SetResult(true); });
+            ApiLayerTests.Await(done);
+        }
+
+        private static EpisodeDetailVo Episode(int id, EpisodeCategory category) => new EpisodeDetailVo
+        {
+            Id = id,
+            Category = category,
+            Teacher = new TeacherVo { Id = 1 },
+            RoomKey = new Tutor.Foundation.json.RoomKey { UserType = UserType.Student, Signature = "sig" }
+        };
+
+        private static TutorEngineAdapter.sylafen.TicketWpf AwaitTicket(LocalHttpServer server, int episodeId)
+        {
+            Assert.True(SpinWait.SpinUntil(() => Tutor.EngineWrapper.TutorEngineAdapter.LastTicket.id == episodeId, 20000));
+            // The engine loop finishes the connection (its callbacks go to the room) before the test goes on.
+            RunInEngineLoop(() => { });
+            var request = server.Requests.Single(r => r.Url.AbsolutePath.EndsWith("/assign/all"));
+            Assert.Contains("roomId=" + episodeId, request.Url.Query);
+            var ticket = Tutor.EngineWrapper.TutorEngineAdapter.LastTicket;
+            Assert.Equal((Me, "sig", 2), (ticket.user_id, ticket.signature, ticket.audio_edge_servers_length));
+            Assert.Contains("\"mode\"", ticket.engine_parameters);
+            return ticket;
+        }
+
+        /// <summary>The room's state as the room server sends it on entry, every part of it present.</summary>
+        private static byte[] EntryResult(Small.KeynoteInfoProto keynote = null)
+        {
+            var tuple = new ProtoTuple<Small.StudentEnterResultProto>();
+            tuple.Proto.RoomInfo = new Small.RoomInfoProto
             {
-                Id = 77,
-                Category = EpisodeCategory.XiaoSmall,
-                RoomKey = new Tutor.Foundation.json.RoomKey { UserType = UserType.Student, Signature = "sig" }
+                StartTime = 1,
+                KeynoteInfo = keynote,
+                PageState = new Small.PageStateProto { PageId = 3, StrokeInfo = new Small.StrokeInfoProto { PageId = 3 } },
+                MicState = new Small.RoomMicStateProto(),
+                Membership = new Small.MembershipProto(),
+                StageInfo = new Small.StageInfoProto(),
+                RewardState = new Small.RewardStateProto(),
+                PlayingState = new Common.PlayingStateProto(),
+                SignInState = new Common.SignInStateProto(),
+                FullAttendanceState = new Common.FullAttendanceStateProto()
             };
-            var dispatcher = new SmallCommandDispatcher(_ => { }, _ => { }, _ => { });
-            return new Tutor.Logic.Agent.LiveEnterRoomAgent(episode, dispatcher, 5)
-            {
-                CompleteHandler = () => result.TrySetResult(null),
-                ErrorHandler = e => result.TrySetResult(e)
-            };
+            tuple.Proto.StudentState = new Small.StudentStateProto();
+            tuple.Proto.TeacherInfo = new Small.TeacherInfoProto();
+            tuple.Proto.RoomConfig = new Small.RoomConfigProto();
+            tuple.Proto.StudentRoomConfig = new Small.StudentRoomConfigProto();
+            return tuple.Serialize();
         }
 
         [Fact]
-        public void The_agent_connects_the_engine_with_the_servers_the_scheduler_assigns()
+        public void The_one_to_one_room_connects_the_engine_with_the_servers_the_scheduler_assigns()
         {
-            const string servers = "{\"engineParams\":{\"mode\":1},\"roomServers\":[{\"host\":\"room.example\",\"port\":9000}]," +
-                "\"audioEdgeServers\":[{\"host\":\"a.example\"},{\"host\":\"b.example\"}],\"videoEdgeServers\":[{\"host\":\"v.example\"}]}";
-            using (var server = new LocalHttpServer(_ => LocalHttpServer.Response.Text(servers)))
+            using (var server = new LocalHttpServer(_ => LocalHttpServer.Response.Text(Servers)))
             using (ApiLayerTests.AsSystemProxy(server))
             {
-                // The engine's events go to the UI thread: here the engine loop's own thread.
-                var ready = new TaskCompletionSource<bool>();
-                EngineLoop.RunInLoop(() => { DispatcherHelper.Initialize(); ready.SetResult(true); });
-                ApiLayerTests.Await(ready);
-                try
-                {
-                    var result = new TaskCompletionSource<ApiErrorMessage>();
-                    Agent(result).StartAgent();
-                    Assert.Null(ApiLayerTests.Await(result));
+                var room = LiveViewModelLocator.CreateTutorialLivePageViewModel(Episode(71, EpisodeCategory.Tutorial),
+                    PageProxy.Of<ILegacyLivePage>(), PageProxy.Of<ILegacyPlayPage>());
+                room.StartRequestServerContent();
+                AwaitTicket(server, 71);
+            }
+        }
 
-                    var request = server.Requests.Single(r => r.Url.AbsolutePath.EndsWith("/assign/all"));
-                    Assert.Contains("77", request.Url.Query);
-                    for (int i = 0; i < 100 && Tutor.EngineWrapper.TutorEngineAdapter.LastTicket.id != 77; i++)
-                    {
-                        System.Threading.Thread.Sleep(50);
-                    }
-                    var ticket = Tutor.EngineWrapper.TutorEngineAdapter.LastTicket;
-                    Assert.Equal(77, ticket.id);
-                    Assert.Equal(5, ticket.user_id);
-                    Assert.Equal("sig", ticket.signature);
-                    Assert.Equal(2, ticket.audio_edge_servers_length);
-                    Assert.Contains("\"mode\"", ticket.engine_parameters);
-                }
-                finally
-                {
-                    DispatcherHelper.Reset();
-                }
+        [Fact]
+        public void The_large_class_room_enters_with_the_students_team()
+        {
+            using (var server = new LocalHttpServer(_ => LocalHttpServer.Response.Text(Servers)))
+            using (ApiLayerTests.AsSystemProxy(server))
+            {
+                var team = new TeamVo { TeamId = 3, Name = "三班" };
+                var room = LiveViewModelLocator.CreateXiaoLargeLivePageViewModel(Episode(72, EpisodeCategory.XiaoLarge),
+                    team, new List<TeamVo> { team }, null, PageProxy.Of<ILessonLivePage>(), PageProxy.Of<ICountDownTimerService>());
+                room.StartRequestServerContent();
+                Assert.Equal(3, AwaitTicket(server, 72).team_id);
+            }
+        }
+
+        [Fact]
+        public void The_small_class_room_enters_and_the_entry_result_reaches_the_parts_after_the_courseware()
+        {
+            using (var server = new LocalHttpServer(_ => LocalHttpServer.Response.Text(Servers)))
+            using (ApiLayerTests.AsSystemProxy(server))
+            {
+                var room = LiveViewModelLocator.CreateXiaoSmallLivePageViewModel(Episode(73, EpisodeCategory.XiaoSmall), PageProxy.Of<ISmallLivePage>());
+                room.StartRequestServerContent();
+                AwaitTicket(server, 73);
+
+                Assert.False(room.LessonStatus.ClassStarted);
+                RunInEngineLoop(() => Tutor.EngineWrapper.TutorEngineAdapter.ReceiveUserData(EntryResult()));
+                Assert.True(room.LessonStatus.ClassStarted);
             }
         }
 
@@ -171,9 +266,48 @@ namespace Tutor.Tests.Student
             using (var server = new LocalHttpServer(_ => LocalHttpServer.Response.Text("{}", 500)))
             using (ApiLayerTests.AsSystemProxy(server))
             {
-                var result = new TaskCompletionSource<ApiErrorMessage>();
-                Agent(result).StartAgent();
-                Assert.NotNull(ApiLayerTests.Await(result));
+                var error = new TaskCompletionSource<ApiErrorMessage>();
+                Messenger.Default.Register<ApiErrorMessage>(this, m => error.TrySetResult(m));
+                try
+                {
+                    LiveViewModelLocator.CreateXiaoSmallLivePageViewModel(Episode(74, EpisodeCategory.XiaoSmall), PageProxy.Of<ISmallLivePage>())
+                        .StartRequestServerContent();
+                    Assert.NotNull(ApiLayerTests.Await(error));
+                }
+                finally
+                {
+                    Messenger.Default.Unregister<ApiErrorMessage>(this);
+                }
+            }
+        }
+
+        [Fact]
+        public void A_courseware_file_failing_its_md5_check_on_every_server_is_a_failed_download_of_the_room()
+        {
+            var episodeId = new Random().Next(100000, 900000);
+            var resourceId = Guid.NewGuid().ToString("N");
+            using (var server = new LocalHttpServer(r =>
+                r.Url.AbsolutePath.EndsWith("/assign/all") ? LocalHttpServer.Response.Text(Servers)
+                : r.Url.AbsolutePath.EndsWith("/resource-info") ? LocalHttpServer.Response.Text($"[{{\"resourceId\":\"{resourceId}\",\"length\":5,\"md5\":\"00000000000000000000000000000000\"}}]")
+                : r.Url.AbsolutePath.EndsWith(resourceId) ? new LocalHttpServer.Response { Body = Encoding.ASCII.GetBytes("%PDF-") }
+                : LocalHttpServer.Response.Text("", 404, "text/plain")))
+            using (ApiLayerTests.AsSystemProxy(server))
+            {
+                var room = LiveViewModelLocator.CreateXiaoSmallLivePageViewModel(Episode(episodeId, EpisodeCategory.XiaoSmall), PageProxy.Of<ISmallLivePage>());
+                room.StartRequestServerContent();
+                AwaitTicket(server, episodeId);
+
+                var section = new Small.SectionProto { Id = 1 };
+                section.Page.Add(new Small.PageProto { Id = 3, Type = (int)PageType.Pdf, ResourceId = resourceId });
+                var keynote = new Small.KeynoteInfoProto { Id = 1 };
+                keynote.Section.Add(section);
+                RunInEngineLoop(() => Tutor.EngineWrapper.TutorEngineAdapter.ReceiveUserData(EntryResult(keynote)));
+
+                Assert.True(SpinWait.SpinUntil(() => room.PdfContent.AllDownloadAttempted, 30000));
+                // Each server in turn was tried before the download counted as failed (the last two share
+                // one address); nothing is kept.
+                Assert.Equal(3, server.Requests.Where(r => r.Url.AbsolutePath.EndsWith(resourceId)).Select(r => r.Url.ToString()).Distinct().Count());
+                Assert.False(File.Exists(Path.Combine(FileHelper.GetPdfCacheFolder(), episodeId.ToString(), resourceId)));
             }
         }
     }

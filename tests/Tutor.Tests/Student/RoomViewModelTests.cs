@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Diagnostics;
-using System.Reflection;
-using System.Runtime.Remoting;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using GalaSoft.MvvmLight.Threading;
 using ProtoBuf;
@@ -61,20 +57,6 @@ namespace Tutor.Tests.Student
 
         private static void Hand(BaseCommandDispatcher dispatcher, byte[] bytes) => LiveRoomDispatchTests.Hand(dispatcher, bytes);
 
-        /// <summary>Stands in for the WPF room page: every call does nothing and returns the default.</summary>
-        private sealed class PageProxy : RealProxy, IRemotingTypeInfo
-        {
-            public PageProxy() : base(typeof(ISmallLivePage)) { }
-            public string TypeName { get; set; }
-            public bool CanCastTo(Type type, object o) => type.IsInterface;
-            public override IMessage Invoke(IMessage message)
-            {
-                var call = (IMethodCallMessage)message;
-                var type = ((MethodInfo)call.MethodBase).ReturnType;
-                return new ReturnMessage(type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null, null, 0, call.LogicalCallContext, call);
-            }
-        }
-
         private static byte[] Bytes<T>(Action<T> fill) where T : IExtensible
         {
             var tuple = new ProtoTuple<T>();
@@ -96,7 +78,7 @@ namespace Tutor.Tests.Student
             Tutor.Tests.Logic.Downloads.KeynoteDownloadTests.RegisterApiService();
             var room = LiveViewModelLocator.CreateXiaoSmallLivePageViewModel(
                 new EpisodeDetailVo { Id = 88, Teacher = new TeacherVo { Id = 1 }, RoomKey = new RoomKey { UserType = UserType.Student } },
-                (ISmallLivePage)new PageProxy().GetTransparentProxy());
+                PageProxy.Of<ISmallLivePage>());
             var chat = room.Chat;
             try
             {

@@ -29,3 +29,14 @@ namespace System.Windows
     {
     }
 }
+
+namespace System.Windows.Ink
+{
+    public class StrokeCollection
+    {
+    }
+
+    public class DrawingAttributes
+    {
+    }
+}
