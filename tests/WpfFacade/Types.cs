@@ -67,3 +67,17 @@ namespace System.Windows
         public object FindResource(object resourceKey) => null;
     }
 }
+
+namespace System.Windows.Controls
+{
+    public class UserControl
+    {
+    }
+}
+
+namespace System.Windows
+{
+    public class SizeChangedEventArgs
+    {
+    }
+}

@@ -33,3 +33,14 @@ namespace System.Windows
     {
     }
 }
+
+namespace System.Windows.Ink
+{
+    public class StrokeCollection
+    {
+    }
+
+    public class DrawingAttributes
+    {
+    }
+}
