@@ -12,7 +12,7 @@ using Xunit;
 namespace Tutor.Tests.Student
 {
     /// <summary>
-    /// The one-to-one room's exercise report (J9): the answers go up as JSON and the report comes
+    /// The one-to-one room's exercise report: the answers go up as JSON and the report comes
     /// back as bytes, which TutorialLivePage hands on to the room only when they are bytes.
     /// </summary>
     [Collection("Local HTTP server as system proxy")]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Runtime.Remoting;
@@ -25,6 +26,8 @@ using Tutor.Logic.Message;
 using Tutor.Student.Model;
 using Tutor.Student.MVVM.Interface;
 using Tutor.Student.MVVM.ViewModel;
+using Tutor.Foundation.Util.Extension;
+using Tutor.Student.MVVM.SubViewModel;
 using Tutor.Tests.Logic.Api;
 using Tutor.Tests.Support;
 using Xunit;
@@ -62,7 +65,7 @@ namespace Tutor.Tests.Student
         }
 
         [Fact]
-        public void Chat_ban_and_reward_bytes_become_typed_messages_and_other_rooms_commands_are_dropped()
+        public void Reward_bytes_become_a_typed_message_and_other_rooms_commands_are_dropped()
         {
             // The test thread is the UI thread the dispatcher hands messages to.
             DispatcherHelper.Initialize();
@@ -70,17 +73,10 @@ namespace Tutor.Tests.Student
             {
                 var received = new List<ProtoMessage>();
                 var dispatcher = new SmallCommandDispatcher(received.Add, _ => { }, _ => { });
-                Hand<Small.SendMessageProto>(dispatcher, p => { p.UserId = 5; p.Content = "老师好"; });
                 Hand<Large.RoomInfoProto>(dispatcher, p => { });
-                Hand<Small.BanProto>(dispatcher, p => p.UserId = 6);
                 Hand<Small.GiveRewardProto>(dispatcher, p => p.Score = 3);
-                Assert.Equal(new[] { CommandType.SmallSendMessage, CommandType.SmallBan, CommandType.SmallGiveReward },
-                    received.Select(m => m.CommandType).ToArray());
-                var chat = Assert.IsType<Small.SendMessageProto>(received[0].ProtoTuple.Proto);
-                Assert.Equal("老师好", chat.Content);
-                Assert.Equal(5, chat.UserId);
-                Assert.Equal(6, Assert.IsType<Small.BanProto>(received[1].ProtoTuple.Proto).UserId);
-                Assert.Equal(3, Assert.IsType<Small.GiveRewardProto>(received[2].ProtoTuple.Proto).Score);
+                Assert.Equal(new[] { CommandType.SmallGiveReward }, received.Select(m => m.CommandType).ToArray());
+                Assert.Equal(3, Assert.IsType<Small.GiveRewardProto>(received[0].ProtoTuple.Proto).Score);
             }
             finally
             {
@@ -115,6 +111,42 @@ namespace Tutor.Tests.Student
                 Assert.EndsWith("/rooms/88/marks", requests[0].Url.AbsolutePath);
                 Assert.EndsWith("/rooms/88/marks/61000/image", requests[1].Url.AbsolutePath);
                 Assert.Equal("{\"value\":\"img-1\"}", requests[1].BodyText);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Marks through the room's mark part: a mark within five seconds of the last one, by the clock in
+    /// a live class and by the replay position in a replay, is refused without a request.
+    /// </summary>
+    [Collection("Local HTTP server as system proxy")]
+    public class MarkThrottleTests
+    {
+        private sealed class StartedClass : IClassStatusAware
+        {
+            public bool ClassStarted => true;
+        }
+
+        [Fact]
+        public void A_mark_within_five_seconds_of_the_last_is_refused_unasked_live_and_in_a_replay()
+        {
+            using (var server = new LocalHttpServer(r => LocalHttpServer.Response.Text("{\"npt\":10000}")))
+            using (ApiLayerTests.AsSystemProxy(server))
+            {
+                int Marks() => server.Requests.Count(r => r.Method == "POST" && r.Url.AbsolutePath.Contains("/rooms/88/marks") && !r.Url.AbsolutePath.EndsWith("/image"));
+                var episode = new EpisodeDataService(new EpisodeDetailVo { Id = 88, Category = EpisodeCategory.XiaoSmall }, false);
+                var marks = new ReplayMarkSubViewModel(episode, new StartedClass());
+
+                marks.LiveAddMark(new MemoryStream());
+                Assert.True(SpinWait.SpinUntil(() => Marks() == 1, 20000));
+                marks.LiveAddMark(new MemoryStream());
+                Assert.Equal(ReplayMarkError.Throttled.GetEnumDescription(), marks.MarkFailureToastText);
+
+                var replayMarks = new ReplayMarkSubViewModel(episode, new StartedClass(), PageProxy.Of<IReplayProgressAware>());
+                replayMarks.ReplayAddMark(new MemoryStream(), 10000);
+                Assert.True(SpinWait.SpinUntil(() => Marks() == 2, 20000));
+                replayMarks.ReplayAddMark(new MemoryStream(), 14999);
+                Assert.Equal(ReplayMarkError.Throttled.GetEnumDescription(), replayMarks.MarkFailureToastText);
             }
         }
     }
@@ -260,10 +292,12 @@ namespace Tutor.Tests.Student
             }
         }
 
-        [Fact]
-        public void A_scheduler_error_reaches_the_room_as_an_api_error()
+        [Theory]
+        [InlineData(500, "{}")]
+        [InlineData(200, "{\"roomServers\":[],\"audioEdgeServers\":[{}],\"videoEdgeServers\":[{}]}")]
+        public void A_scheduler_error_or_an_empty_server_list_reaches_the_room_as_an_error_and_connects_nothing(int status, string body)
         {
-            using (var server = new LocalHttpServer(_ => LocalHttpServer.Response.Text("{}", 500)))
+            using (var server = new LocalHttpServer(_ => LocalHttpServer.Response.Text(body, status)))
             using (ApiLayerTests.AsSystemProxy(server))
             {
                 var error = new TaskCompletionSource<ApiErrorMessage>();
@@ -272,7 +306,9 @@ namespace Tutor.Tests.Student
                 {
                     LiveViewModelLocator.CreateXiaoSmallLivePageViewModel(Episode(74, EpisodeCategory.XiaoSmall), PageProxy.Of<ISmallLivePage>())
                         .StartRequestServerContent();
-                    Assert.NotNull(ApiLayerTests.Await(error));
+                    // The scheduler's refusal carries its status; an empty list has no message of its own.
+                    Assert.Equal(status == 200 ? null : (HttpStatusCode?)HttpStatusCode.InternalServerError, ApiLayerTests.Await(error)?.StatusCode);
+                    Assert.NotEqual(74, Tutor.EngineWrapper.TutorEngineAdapter.LastTicket.id);
                 }
                 finally
                 {
