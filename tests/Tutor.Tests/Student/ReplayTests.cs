@@ -5,9 +5,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using System.Threading.Tasks;
 using GalaSoft.MvvmLight.Messaging;
@@ -79,20 +76,6 @@ namespace Tutor.Tests.Student
                 stream.WriteByte(0x01);
                 Serializer.Serialize(stream, new Tutorial.RoomInfoProto { Teacher = tag });
                 return stream.ToArray();
-            }
-        }
-
-        /// <summary>Stands in for the WPF replay page: every call does nothing and returns the default.</summary>
-        private sealed class PageProxy : RealProxy, IRemotingTypeInfo
-        {
-            public PageProxy() : base(typeof(ISmallReplayPage)) { }
-            public string TypeName { get; set; }
-            public bool CanCastTo(Type type, object o) => type.IsInterface;
-            public override IMessage Invoke(IMessage message)
-            {
-                var call = (IMethodCallMessage)message;
-                var type = ((MethodInfo)call.MethodBase).ReturnType;
-                return new ReturnMessage(type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null, null, 0, call.LogicalCallContext, call);
             }
         }
 
@@ -169,7 +152,7 @@ namespace Tutor.Tests.Student
             LiveViewModelLocator.Register<IUserInfoService>(new UserInfoService(new StudentSummaryVo { Id = 7, Nickname = "小明" }));
             return LiveViewModelLocator.CreateXiaoSmallReplayPageViewModel(
                 new EpisodeDetailVo { Id = episodeId, Teacher = new TeacherVo { Id = 1 }, RoomKey = new RoomKey { UserType = UserType.Student } },
-                (ISmallReplayPage)new PageProxy().GetTransparentProxy());
+                PageProxy.Of<ISmallReplayPage>());
         }
 
         /// <summary>What the page does when it is left (not room.Cleanup(): the courseware part's cleanup renders WPF bitmaps).</summary>
