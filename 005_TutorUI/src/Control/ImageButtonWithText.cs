@@ -1,6 +1,8 @@
-/* A button with an image and a caption; TextBlockFontSize sets the size of the caption text, and Clicked tells handlers that an earlier click was already handled. */
+/* A button with an image and a caption; TextBlockFontSize sets the size of the caption text, and Clicked tells handlers that an earlier click is still being handled. */
+using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Threading;
 
 namespace Tutor.UI.Control
 {
@@ -16,8 +18,8 @@ namespace Tutor.UI.Control
         }
 
         /// <summary>
-        /// True from the end of the first click until the button is unloaded, so a handler can
-        /// ignore repeated clicks while its page stays shown.
+        /// True from the end of a click until the dispatcher has handled the input queued behind it,
+        /// so a handler can ignore repeated clicks while a click is being handled.
         /// </summary>
         public bool Clicked { get; private set; }
 
@@ -31,6 +33,7 @@ namespace Tutor.UI.Control
         {
             base.OnClick();
             Clicked = true;
+            Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => Clicked = false));
         }
 
         private static void OnTextBlockFontSizeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)

@@ -3,7 +3,7 @@
  * texts default to those of the type's MessageBoxDisplay. The left button answers OK, the right
  * one Cancel (OK when it is the only button); each runs its action after the box closes. A box
  * closed by Hide, or one refused because a box of higher priority is open on the same owner,
- * answers None.
+ * answers None. A type without a display, given no button texts, gets a single 确定 answering OK.
  */
 using System;
 using System.Collections.Generic;
@@ -33,7 +33,7 @@ namespace Tutor.UI.Control
 
             var display = typeof(TutorMessageBoxType).GetField(type.ToString())?.GetCustomAttribute<MessageBoxDisplayAttribute>();
             var left = string.IsNullOrEmpty(leftBtnContent) ? display?.LeftButton : leftBtnContent;
-            var right = string.IsNullOrEmpty(rightBtnContent) ? display?.RightButton : rightBtnContent;
+            var right = string.IsNullOrEmpty(rightBtnContent) ? display?.RightButton ?? (string.IsNullOrEmpty(left) ? "确定" : null) : rightBtnContent;
 
             var box = new MessageBoxWindow
             {

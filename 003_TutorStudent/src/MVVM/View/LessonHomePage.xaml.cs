@@ -621,6 +621,19 @@ namespace Tutor.Student.MVVM.View
                     });
                 }
             }
+            else if (pageType == typeof(AnswerAnalysisPage))
+            {
+                var analysisUrl = HttpUtility.ParseQueryString(new Uri(content as string ?? string.Empty).Query)["analysisUrl"];
+                if (!string.IsNullOrEmpty(analysisUrl))
+                {
+                    int questionIndex;
+                    int.TryParse(HttpUtility.ParseQueryString(analysisUrl)["start"], out questionIndex);
+                    UIHelper.RunInUIThread(() =>
+                    {
+                        NavigationService?.Navigate(new AnswerAnalysisPage(analysisUrl, questionIndex));
+                    });
+                }
+            }
             else if (pageType == null)
             {
                 UIHelper.RunInUIThread(() =>
