@@ -129,6 +129,15 @@ namespace Tutor.Student.MVVM.View
             MentorRankWindow.Show();
         }
 
+        // The large pages' stroke layers hand their size to the courseware and the strokes (the
+        // small pages have their own handler).
+        protected void OnCanvasSizeChanged(object sender, SizeChangedEventArgs e)
+        {
+            var context = (LargeLivePageViewModelBase)DataContext;
+            context.PdfContent.InitKeynoteAreaSize(e.NewSize.Width, e.NewSize.Height);
+            context.Canvas.RedrawCurrentPage(e.NewSize.Width, e.NewSize.Height);
+        }
+
         protected void OnPageUnloadedBase()
         {
             base.OnPageUnloadedBase();
