@@ -139,7 +139,7 @@ namespace Tutor.Student.MVVM.View
             }
         }
 
-        private void StartTimer()
+        protected void StartTimer()
         {
             _timer.Start();
         }

@@ -199,6 +199,7 @@ namespace Tutor.Student.MVVM.View
         {
             var roomInfo = largeReplaySimulateRoom.ResultRoomSnapShot();
             this.UpdateRoomSnapshot(roomInfo);
+            StartTimer();
         }
 
         private void ContinousQuizControlPageButtonClickExtraAction(object sender, PageButtonClickEventArgs args)

@@ -186,6 +186,7 @@ namespace Tutor.Student.MVVM.View
         private void OnSeekFinished(LargeReplaySimulateRoom largeReplaySimulateRoom)
         {
             UpdateRoomSnapshot(largeReplaySimulateRoom.ResultRoomSnapShot());
+            StartTimer();
         }
         #endregion
 

@@ -186,6 +186,7 @@ namespace Tutor.Student.MVVM.View
         {
             var snapShot = largeReplaySimulateRoom.ResultRoomSnapShot();
             this.UpdateRoomSnapshot(snapShot);
+            StartTimer();
         }
 
         #endregion

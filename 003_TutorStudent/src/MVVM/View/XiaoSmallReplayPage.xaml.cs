@@ -143,6 +143,7 @@ namespace Tutor.Student.MVVM.View
         private void OnSeekFinished(SmallReplaySimulateRoom smallReplaySimulateRoom)
         {
             UpdateRoomSnapshot(smallReplaySimulateRoom.ResultRoomSnapShot());
+            StartTimer();
         }
 
         private void OnRoomSnapshot(RoomSnapshotProto proto)

@@ -180,6 +180,7 @@ namespace Tutor.Student.MVVM.View
             // A finished seek applies the rebuilt snapshot with no Reset check, because it always
             // describes the whole room at the new position.
             UpdateRoomSnapshot(largeReplaySimulateRoom.ResultRoomSnapShot());
+            StartTimer();
         }
 
         private void QuizControl_PageButtonClickExtraAction(object sender, PageButtonClickEventArgs args)

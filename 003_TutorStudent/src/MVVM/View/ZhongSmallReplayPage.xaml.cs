@@ -159,6 +159,7 @@ namespace Tutor.Student.MVVM.View {
 
         private void OnSeekFinished(SmallReplaySimulateRoom smallReplaySimulateRoom) {
             UpdateRoomSnapshot(smallReplaySimulateRoom.ResultRoomSnapShot());
+            StartTimer();
         }
 
         private void OnRoomSnapshot(RoomSnapshotProto proto) {
