@@ -31,12 +31,7 @@ namespace Tutor.Student.Agent
         private static bool IsDiskSpaceLack()
         {
             var root = Path.GetPathRoot(Path.GetFullPath(FileHelper.GetCacheFolder()));
-            return IsBelowMinimum(new DriveInfo(root).AvailableFreeSpace);
-        }
-
-        public static bool IsBelowMinimum(long availableFreeBytes)
-        {
-            return availableFreeBytes < MinFreeBytes;
+            return new DriveInfo(root).AvailableFreeSpace < MinFreeBytes;
         }
     }
 }

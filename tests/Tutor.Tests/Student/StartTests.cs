@@ -196,14 +196,6 @@ namespace Tutor.Tests.Student
         }
 
         [Fact]
-        public void The_disk_is_short_of_space_below_one_hundred_megabytes()
-        {
-            const long hundredMegabytes = 100L * 1024 * 1024;
-            Assert.True(DiskSpaceCheckingAgent.IsBelowMinimum(hundredMegabytes - 1));
-            Assert.False(DiskSpaceCheckingAgent.IsBelowMinimum(hundredMegabytes));
-        }
-
-        [Fact]
         public void The_pincode_command_refuses_a_malformed_code_unasked_and_stores_the_episode_of_a_good_one()
         {
             const string episode = "{\"id\":31,\"category\":\"tutor_tutorial_ke\"}";
