@@ -221,6 +221,25 @@ namespace Tutor.Tests.Student
             }
         }
 
+        [Fact]
+        public void A_shown_speaking_card_is_raised_and_a_started_one_asks_for_the_score()
+        {
+            using (var server = new LocalHttpServer(r => LocalHttpServer.Response.Text("{}")))
+            using (ApiLayerTests.AsSystemProxy(server))
+            {
+                var role = GalaSoft.MvvmLight.Ioc.SimpleIoc.Default.GetInstance<IUserRoleService>();
+                var speaking = new SpeakingSubViewModel(SimpleIocEpisode(), null, role, new SpeakingPage(), MyTeam.TeamId);
+                var shown = 0;
+                speaking.ShowSpeakingCardAction = () => shown++;
+
+                speaking.OnLiveSpeakingState(new Common.SpeakingStateProto { CardId = 12, State = (int)Common.SpeakingCardStatus.Showed });
+                Assert.Equal((1, true), (shown, speaking.SpeakingShowed));
+                speaking.OnLiveSpeakingState(new Common.SpeakingStateProto { CardId = 12, State = (int)Common.SpeakingCardStatus.Started });
+                Assert.True(SpinWait.SpinUntil(() => server.Requests.Any(r => r.Url.AbsolutePath.EndsWith("/speaking-cards/12/speaking")), 20000));
+                Assert.Equal(1, shown);
+            }
+        }
+
         private static ITeamService SimpleIocTeam() => GalaSoft.MvvmLight.Ioc.SimpleIoc.Default.GetInstance<ITeamService>();
 
         private static LocalHttpServer.Response Delayed(LocalHttpServer.Response response)
@@ -230,6 +249,23 @@ namespace Tutor.Tests.Student
         }
 
         private static IEpisodeService SimpleIocEpisode() => GalaSoft.MvvmLight.Ioc.SimpleIoc.Default.GetInstance<IEpisodeService>();
+
+        // The courseware at a speaking section: the speaking part reads nothing else of it.
+        private sealed class SpeakingPage : IKeynoteAware
+        {
+            public Tutor.Foundation.Proto.Interface.ISectionProto CurrentSection { get; } = new Large.SectionProto { SpeakingText = "Good morning" };
+            public Tutor.Foundation.Proto.Interface.IPageProto CurrentPage => null;
+            public int CurrentQuestionId => 0;
+            public Tutor.Foundation.Const.ContinuousQuizType ContinousQuizType => default;
+            public int CurrentQuizPageId => 0;
+            public void ShowPage(int pageId) { }
+            public List<int> CurrentContinousQuizPageIds => null;
+            public List<Large.SectionProto> QuestionSections => null;
+            public List<Large.SectionProto> CurrentContinousQuizSection => null;
+            public int GetOptionCount() => 0;
+            public int GetCorrectOptionIndex() => 0;
+            public int GetPageId() => 0;
+        }
 
         private sealed class Provider : Tutor.Logic.ViewModel.IDataModelProvider<SmallRoomPageModel>
         {

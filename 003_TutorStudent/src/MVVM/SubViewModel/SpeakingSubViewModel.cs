@@ -353,7 +353,7 @@ namespace Tutor.Student.MVVM.SubViewModel
             Tutor.Foundation.Proto.Interface.ISpeakingSection speakingSection = (ISpeakingSection)_keynoteAware.CurrentSection;
             if (_userRoleService.IsMentor)
             {
-                SpeakingShowed = proto.Status == CommonProto.SpeakingCardStatus.Started || proto.Status == CommonProto.SpeakingCardStatus.Started;
+                SpeakingShowed = proto.Status == CommonProto.SpeakingCardStatus.Showed || proto.Status == CommonProto.SpeakingCardStatus.Started;
                 SpeakingText = speakingSection?.SpeakingText;
                 return;
             }
@@ -363,7 +363,7 @@ namespace Tutor.Student.MVVM.SubViewModel
                 return;
             }
             _speakingState = proto;
-            SpeakingShowed = proto.Status == CommonProto.SpeakingCardStatus.Started || proto.Status == CommonProto.SpeakingCardStatus.Started;
+            SpeakingShowed = proto.Status == CommonProto.SpeakingCardStatus.Showed || proto.Status == CommonProto.SpeakingCardStatus.Started;
 
             if (speakingSection is null)
             {
@@ -384,7 +384,7 @@ namespace Tutor.Student.MVVM.SubViewModel
                 return;
             }
 
-            if (proto.Status == CommonProto.SpeakingCardStatus.Started)
+            if (proto.Status == CommonProto.SpeakingCardStatus.Showed)
             {
                 CancelRecord();
                 IsGraded = false;
@@ -392,7 +392,7 @@ namespace Tutor.Student.MVVM.SubViewModel
                 return;
             }
 
-            if (proto.Status == CommonProto.SpeakingCardStatus.Ended || proto.Status == CommonProto.SpeakingCardStatus.Showed)
+            if (proto.Status == CommonProto.SpeakingCardStatus.Ended || proto.Status == CommonProto.SpeakingCardStatus.NoSpeakingCard)
             {
                 StopRecord(false);
             }
@@ -404,7 +404,7 @@ namespace Tutor.Student.MVVM.SubViewModel
             {
                 return;
             }
-            SpeakingShowed = proto.Status == CommonProto.SpeakingCardStatus.Started || proto.Status == CommonProto.SpeakingCardStatus.Started;
+            SpeakingShowed = proto.Status == CommonProto.SpeakingCardStatus.Showed || proto.Status == CommonProto.SpeakingCardStatus.Started;
             SpeakingText = speakingSection.SpeakingText;
 
             if (_preSectionId != speakingSection.Id && SpeakingText != null && SpeakingShowed)
@@ -476,7 +476,7 @@ namespace Tutor.Student.MVVM.SubViewModel
                 long? speakingCardId = _speakingEvaluator?.CardId;
                 _speakingEvaluator = null;
 
-                if (speakingCardId != _speakingCardId || _speakingState.Status == SpeakingCardStatus.Showed || _speakingState.Status == SpeakingCardStatus.Ended)
+                if (speakingCardId != _speakingCardId || _speakingState.Status == SpeakingCardStatus.NoSpeakingCard || _speakingState.Status == SpeakingCardStatus.Ended)
                 {
                     LarkDelegates.SendEntry("speaking/YieldEvaluate", new Dictionary<string, string> { { "cardId", speakingCardId.ToString() } });
                     return;
@@ -587,7 +587,7 @@ namespace Tutor.Student.MVVM.SubViewModel
             Logger.CommonLogger.Error($"speaking submit score failed. {msg}");
             IsUploading = false;
 
-            if (cardId != _speakingCardId || _speakingState.Status == SpeakingCardStatus.Showed || _speakingState.Status == SpeakingCardStatus.Ended)
+            if (cardId != _speakingCardId || _speakingState.Status == SpeakingCardStatus.NoSpeakingCard || _speakingState.Status == SpeakingCardStatus.Ended)
             {
                 LarkDelegates.SendEntry("speaking/YieldSubmitScore", new Dictionary<string, string> { { "cardId", cardId.ToString() } });
                 return;
