@@ -92,6 +92,9 @@ namespace Tutor.Student.MVVM.ViewModel
                 case CommandType.UpdateSection:
                     DataModel.KeynoteInfo?.UpdateSections((TutorProto.UpdateSectionProto) proto);
                     break;
+                case CommandType.StartClass:
+                    LessonStatus.ClassStarted = true;
+                    break;
             }
         }
 
@@ -101,6 +104,9 @@ namespace Tutor.Student.MVVM.ViewModel
             DataModel.KeynoteInfo = roomInfo.KeynoteInfo;
 
             LessonStatus.TeacherInRoom = DataModel.TeacherInRoom;
+            LessonStatus.ClassStarted = roomInfo.StartTime != 0;
+            LiveAssist.TeacherCameraAvailable = roomInfo.TeacherCameraAvailable;
+            LiveAssist.TeacherVideoSending = roomInfo.TeacherVideoSending;
             PdfContent.HandleKeynotes(DataModel.KeynoteInfo, DataModel.CurrentPageId);
             TutorLiveEngineCenter.AudioStartPlay(DataModel.EpisodeDetail.Teacher.Id);
 
