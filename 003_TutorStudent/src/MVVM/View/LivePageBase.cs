@@ -213,19 +213,24 @@ namespace Tutor.Student.MVVM.View
 
         /// <summary>
         /// Any earlier dialog is replaced, so the grid holds at most one web view at a time.
+        /// closeAction runs when the web page closes the dialog.
         /// </summary>
-        public void ShowH5Dialog(string url)
+        public void ShowH5Dialog(string url, Action closeAction = null)
         {
             UIHelper.RunInUIThread(() => {    
                 var dialog = new DialogWebViewControl(url, true);
+                ((WebPageBrowserBase)dialog.Content).CloseAction += closeAction;
                 DialogGrid.Children.Clear();
                 DialogGrid.Children.Add(dialog);
             });
         }
 
+        void ILoadH5Service.ShowH5Dialog(string url) => ShowH5Dialog(url);
+
         /// <summary>
-        /// A sub view model asks for an H5 dialog: the page named by Path, or else by the kind
-        /// ("sign-in" for SignIn), with the speaking result (stars, coins) as parameters.
+        /// A sub view model asks for an H5 dialog: the whole address in Path as it is, else the page
+        /// named by Path, or else by the kind ("sign-in" for SignIn), with the speaking result
+        /// (stars, coins) as parameters; the message's CloseAction runs when the dialog closes.
         /// </summary>
         protected void OnDialogMessage(H5DialogMessage message)
         {
@@ -239,7 +244,8 @@ namespace Tutor.Student.MVVM.View
                 extraParams["starCount"] = speaking.Item1.ToString();
                 extraParams["coinCount"] = speaking.Item2.ToString();
             }
-            ShowH5Dialog(UrlFactory.FormatH5DialogUrl(path, Episode.Id, Team?.TeamId ?? 0, extraParams));
+            var url = Uri.TryCreate(path, UriKind.Absolute, out _) ? path : UrlFactory.FormatH5DialogUrl(path, Episode.Id, Team?.TeamId ?? 0, extraParams);
+            ShowH5Dialog(url, message.CloseAction);
         }
 
         protected void OnEngineMessage(EngineMessage message)
