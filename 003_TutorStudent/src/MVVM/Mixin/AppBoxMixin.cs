@@ -117,6 +117,7 @@ namespace Tutor.Student.MVVM.Mixin
                     else
                     {
                         ToastService?.ShowToast("互动课件加载失败，请点击重试");
+                        AppBoxContainer?.ShowRetryButton();
                     }
                 });
             });
