@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows;
@@ -82,6 +83,7 @@ namespace Tutor.Student.MVVM.View
                 NightModeMask.NeedAnimation = true;
             }
             Context.Reward.AwardAnimation = AwardAnimation;
+            Context.Speaking.PropertyChanged += OnSpeakingPropertyChanged;
             PendingAgendaItems = pendingAgendaItems;
             Team = team;
             Teams = teams;
@@ -144,6 +146,14 @@ namespace Tutor.Student.MVVM.View
                     SpeakingCard.ShowSpeakingCardAnimation();
                 }
             });
+        }
+
+        private void OnSpeakingPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(Context.Speaking.SpeakingShowed) && !Context.Speaking.SpeakingShowed)
+            {
+                UIHelper.RunInUIThread(() => SpeakingCard.Visibility = Visibility.Collapsed);
+            }
         }
 
         private void OnScorllMessage(SubViewModel.ChatSubViewModel.ScrollMessage message)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -89,6 +90,7 @@ namespace Tutor.Student.MVVM.View
             }
 
             Context.Reward.AwardAnimation = AwardAnimation;
+            Context.Speaking.PropertyChanged += OnSpeakingPropertyChanged;
 
             PendingAgendaItems = pendingAgendaItems;
 
@@ -159,6 +161,14 @@ namespace Tutor.Student.MVVM.View
                     SpeakingCard.ShowSpeakingCardAnimation();
                 }
             });
+        }
+
+        private void OnSpeakingPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(Context.Speaking.SpeakingShowed) && !Context.Speaking.SpeakingShowed)
+            {
+                UIHelper.RunInUIThread(() => SpeakingCard.Visibility = Visibility.Collapsed);
+            }
         }
 
         private void OnScorllMessage(ScrollMessage message)
