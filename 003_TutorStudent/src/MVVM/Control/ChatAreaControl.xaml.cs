@@ -2,7 +2,9 @@
  * The message list and the input line of one chat (a ChatSubViewModelBase is its DataContext). A
  * right click on a message hands the message's grid to ChatMessageItemRightButtonUp (the ban
  * pop-up); scrolling asks ScrollMessage, which closes that pop-up. Enter or the send button sends
- * the line through the chat, at most one line while its send timer runs.
+ * the line through the chat, at most one line while its send timer runs. While the chat holds back
+ * new lines (HasNewMessageToScroll) a button shows the newest; a poll's tally shows over the list
+ * while the poll runs.
  */
 using System;
 using System.Windows;
