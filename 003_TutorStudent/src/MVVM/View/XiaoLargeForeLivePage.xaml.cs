@@ -137,6 +137,9 @@ namespace Tutor.Student.MVVM.View
 
                 AssistAreaColumn.Width = new GridLength(320);
             }
+
+            AssistAndMentorTabControl.Visibility = Context.IsAssistOrMentor ? Visibility.Visible : Visibility.Collapsed;
+            StudentTabControl.Visibility = Context.IsAssistOrMentor ? Visibility.Collapsed : Visibility.Visible;
         }
 
         public void Dispose()
