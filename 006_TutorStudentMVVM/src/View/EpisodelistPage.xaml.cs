@@ -2,7 +2,7 @@
  * The episode list of one-to-one and multi-user students: pending or finished episodes, a page
  * at a time, through EpisodeListPageViewModel. The paging control counts pages from 1. An episode
  * opens its live or replay page through EpisodeEntryAgent, as on the lesson home page; the menu
- * signs out through the main view model and opens About.
+ * signs out through the main view model and opens About. A jam row opens its jam detail page.
  */
 using System.Windows;
 using System.Windows.Controls;
@@ -66,7 +66,14 @@ namespace Tutor.Student.MVVM.View
 
         private void OnEpisodeClick(object sender, RoutedEventArgs e)
         {
-            var episode = ((sender as FrameworkElement)?.DataContext as EpisodeListItem)?.StudentAgendaItem as EpisodeAgendaItemVo;
+            var item = (sender as FrameworkElement)?.DataContext as EpisodeListItem;
+            if (item?.StudentAgendaItem is LessonJamAgendaItemVo)
+            {
+                NavigationService?.Navigate(new JamDetailPage(item));
+                return;
+            }
+
+            var episode = item?.StudentAgendaItem as EpisodeAgendaItemVo;
             if (episode == null)
             {
                 return;
