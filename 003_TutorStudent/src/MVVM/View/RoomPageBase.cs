@@ -3,7 +3,7 @@
  * and what its verdict leads to (carry on, reconnect, go back), the stack of loading notices in
  * the page's loading container, toasts and message boxes, the app box helpers, and the
  * enter / leave work every room page does (keep the display awake, pause courseware preloading,
- * room events, kick-out, cleanup once).
+ * room events, kick-out, About from the page's menu, cleanup once).
  */
 using System;
 using System.Collections.Generic;
@@ -24,6 +24,7 @@ using Tutor.Logic.RealTimeLog;
 using Tutor.Logic.ViewModel;
 using Tutor.Student.Agent;
 using Tutor.Student.Const;
+using Tutor.Student.MVVM.Control;
 using Tutor.Student.MVVM.Interface;
 using Tutor.Student.MVVM.Mixin;
 using Tutor.Student.MVVM.ViewModel;
@@ -104,15 +105,27 @@ namespace Tutor.Student.MVVM.View
 
             Messenger.Default.Register<ApiErrorMessage>(this, OnApiError);
             Messenger.Default.Register<KickoutMessage>(this, OnKickout);
+            // Every room page names its menu MenuList.
+            ((MenuControl)FindName("MenuList")).ClickAboutUs += OnAboutUs;
         }
 
         protected void OnPageUnloadedBase()
         {
+            ((MenuControl)FindName("MenuList")).ClickAboutUs -= OnAboutUs;
             Kernel32Api.EnableConstantDisplayAndPower(false);
             CommonLogger.Info(string.Format("{0} Exiting Room: {1}", GetType().Name, Episode.Id));
             TutorMessageBox.Hide(this.GetContainerWindow());
             Cleanup();
             KeynotePreloader.GetInstance().Resume();
+        }
+
+        private void OnAboutUs(object sender, RoutedEventArgs e)
+        {
+            ViewModelLocator.Main.NeedDisplayRedPoint = false;
+            var aboutWindow = new AboutWindow { Owner = Application.Current.MainWindow };
+            aboutWindow.SetUpdateAvailable(ViewModelLocator.Main.GetUpdateAvailable());
+            Foundation.Update.UpdateInfoHelper.VersionUpdate += aboutWindow.VersionChanged;
+            aboutWindow.ShowDialog();
         }
 
         private void OnApiError(ApiErrorMessage message)
