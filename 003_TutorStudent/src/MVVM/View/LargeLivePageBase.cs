@@ -125,6 +125,7 @@ namespace Tutor.Student.MVVM.View
                 MessageBoxService = this,
                 UpdateMentorToolsQuestionStateService = Context.MentorTool
             };
+            AppBoxContainer.OnRetryButonCLick += AppBoxMixin.DownloadWebApp;
             H5AppBoxMixin = new H5AppBoxMixin(Context.PdfContent.WebAppAgent)
             {
                 AppBoxContainer = H5AppBoxContainer

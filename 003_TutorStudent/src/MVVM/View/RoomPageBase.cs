@@ -119,7 +119,7 @@ namespace Tutor.Student.MVVM.View
             KeynotePreloader.GetInstance().Resume();
         }
 
-        private void OnAboutUs(object sender, RoutedEventArgs e)
+        internal static void OnAboutUs(object sender, RoutedEventArgs e)
         {
             ViewModelLocator.Main.NeedDisplayRedPoint = false;
             var aboutWindow = new AboutWindow { Owner = Application.Current.MainWindow };

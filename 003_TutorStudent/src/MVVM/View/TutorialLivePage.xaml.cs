@@ -97,6 +97,7 @@ namespace Tutor.Student.MVVM.View
             Messenger.Default.Register<EngineErrorMessage>(this, OnEngineError);
             Messenger.Default.Register<EngineMessage>(this, OnEngineMessage);
             Messenger.Default.Register<KickoutMessage>(this, OnKickout);
+            MenuList.ClickAboutUs += RoomPageBase.OnAboutUs;
 
             Context.EpisodeTitle = roomdata.EpisodeDetail.Name;
 
@@ -116,6 +117,7 @@ namespace Tutor.Student.MVVM.View
             RealTimeLogger.LogEvent("/tutorial/live/exitRoom");
 
             LiveClientFactory.RemoveLarkHeaderExtension();
+            MenuList.ClickAboutUs -= RoomPageBase.OnAboutUs;
             TutorMessageBox.Hide(this.GetContainerWindow());
             this.Cleanup();
 

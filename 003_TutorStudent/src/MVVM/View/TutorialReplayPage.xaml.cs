@@ -104,6 +104,7 @@ namespace Tutor.Student.MVVM.View
             Messenger.Default.Register<EngineErrorMessage>(this, OnEngineError, false);
             Messenger.Default.Register<KickoutMessage>(this, OnKickout, false);
             Messenger.Default.Register<DeviceCheckerStartTestingMicrophoneMessage>(this, OnStartTestMicrophone, false);
+            MenuList.ClickAboutUs += RoomPageBase.OnAboutUs;
 
 
             ErrorCenter = new StudentErrorCenter(this, this);
@@ -116,6 +117,7 @@ namespace Tutor.Student.MVVM.View
         private void OnPageUnLoaded(object sender, RoutedEventArgs e)
         {
             Context.DestroyPlayer();
+            MenuList.ClickAboutUs -= RoomPageBase.OnAboutUs;
             TutorMessageBox.Hide(this.GetContainerWindow());
             Cleanup();
         }

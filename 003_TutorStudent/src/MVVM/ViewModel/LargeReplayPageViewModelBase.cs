@@ -59,6 +59,7 @@ namespace Tutor.Student.MVVM.ViewModel
             Speaking = new SpeakingSubViewModel(episodeService, page, userRoleService, PdfContent, teamService.Team?.TeamId ?? 0);
             Ballot = new LargeBallotSubViewModel(episodeService, page, userRoleService);
             Recess = new LargeRecessSubViewModel(ReplayProgress, this);
+            TeamScoreRank = new LargeTeamScoreRankSubViewModel(this);
             Chat = new StudentChatSubViewModel(null, teamService, true);
 
             SubViewModels = new List<GaldaVanViewModelBase>
@@ -74,6 +75,7 @@ namespace Tutor.Student.MVVM.ViewModel
                 Speaking,
                 Ballot,
                 Recess,
+                TeamScoreRank,
                 Chat
             };
 
@@ -132,6 +134,7 @@ namespace Tutor.Student.MVVM.ViewModel
         public SpeakingSubViewModel Speaking { get; }
         public LargeBallotSubViewModel Ballot { get; }
         public LargeRecessSubViewModel Recess { get; }
+        public LargeTeamScoreRankSubViewModel TeamScoreRank { get; }
 
         public bool IsMaximized
         {
