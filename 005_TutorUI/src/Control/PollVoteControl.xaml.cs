@@ -34,7 +34,10 @@ namespace Tutor.UI.Control
         private static void OnPollVoteProtoChange(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var control = d as PollVoteControl;
-            control?.UpdateCounts();
+            if (e.NewValue != null)
+            {
+                control?.UpdateCounts();
+            }
         }
 
         public PollVoteProto PollVoteProto

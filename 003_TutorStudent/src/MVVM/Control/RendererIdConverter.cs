@@ -30,9 +30,9 @@ namespace Tutor.Student.MVVM.Control
             var isSender = (bool) values[1];
             var theirId = (int) values[2];
 
-            // For example, a remote sender with a camera gives 256, while a local sender gives its
-            // own id from values[2] whatever the camera state.
-            if (senderCameraAvailable && !isSender)
+            // The local sender with a camera gives 256 (the capture renderer), while a remote sender
+            // gives its own id from values[2].
+            if (senderCameraAvailable && isSender)
             {
                 return 256;
             }

@@ -1,11 +1,13 @@
 /*
  * The speaking-evaluation card of the rooms. It stays hidden until the room shows it, then fades
- * in.
+ * in; it goes again once the room's speaking card is no longer shown. It takes no clicks.
  */
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
+using Tutor.Logic.ViewModel;
+using Tutor.Student.MVVM.SubViewModel;
 
 namespace Tutor.Student.MVVM.Control
 {
@@ -14,6 +16,7 @@ namespace Tutor.Student.MVVM.Control
         public SpeakingCard()
         {
             Visibility = Visibility.Collapsed;
+            IsHitTestVisible = false;
         }
 
         public bool IsSpeakingCardHidden => Visibility != Visibility.Visible;
@@ -22,6 +25,17 @@ namespace Tutor.Student.MVVM.Control
         {
             Visibility = Visibility.Visible;
             BeginAnimation(OpacityProperty, new DoubleAnimation(0, 1, TimeSpan.FromMilliseconds(300)));
+        }
+
+        public void HideWhenNotShowed(SpeakingSubViewModel speaking)
+        {
+            speaking.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(speaking.SpeakingShowed) && !speaking.SpeakingShowed)
+                {
+                    UIHelper.RunInUIThread(() => Visibility = Visibility.Collapsed);
+                }
+            };
         }
     }
 }

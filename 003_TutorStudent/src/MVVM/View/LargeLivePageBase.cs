@@ -158,6 +158,7 @@ namespace Tutor.Student.MVVM.View
             }
             Context.Speaking.ReconnectAction = Reconnect;
             Context.Speaking.ShowSpeakingCardAction = ShowSpeakingCard;
+            LectureSpeakingCard.HideWhenNotShowed(Context.Speaking);
         }
 
         protected void OnPageUnloaded(object sender, RoutedEventArgs e)

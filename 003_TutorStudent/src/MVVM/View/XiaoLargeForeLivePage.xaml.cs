@@ -178,6 +178,7 @@ namespace Tutor.Student.MVVM.View
             Context.XiaoSpeaking.ReconnectAction = Reconnect;
             Context.Speaking.ReconnectAction = Reconnect;
             Context.Speaking.ShowSpeakingCardAction = ShowSpeakingCard;
+            LectureSpeakingCard.HideWhenNotShowed(Context.Speaking);
         }
 
         private void OnPageUnloaded(object sender, RoutedEventArgs e)

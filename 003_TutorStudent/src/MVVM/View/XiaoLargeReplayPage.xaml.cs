@@ -82,6 +82,7 @@ namespace Tutor.Student.MVVM.View
             Context.StartReplay();
 
             Context.Speaking.ShowSpeakingCardAction = ShowSpeakingCard;
+            SpeakingCard.HideWhenNotShowed(Context.Speaking);
         }
 
         private void OnPageUnLoaded(object sender, RoutedEventArgs e)

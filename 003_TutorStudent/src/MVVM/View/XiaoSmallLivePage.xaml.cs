@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows;
@@ -83,7 +82,6 @@ namespace Tutor.Student.MVVM.View
                 NightModeMask.NeedAnimation = true;
             }
             Context.Reward.AwardAnimation = AwardAnimation;
-            Context.Speaking.PropertyChanged += OnSpeakingPropertyChanged;
             PendingAgendaItems = pendingAgendaItems;
             Team = team;
             Teams = teams;
@@ -135,6 +133,7 @@ namespace Tutor.Student.MVVM.View
             Context.XiaoSpeaking.ReconnectAction = Reconnect;
             Context.Speaking.ReconnectAction = Reconnect;
             Context.Speaking.ShowSpeakingCardAction = ShowSpeakingCard;
+            SpeakingCard.HideWhenNotShowed(Context.Speaking);
         }
 
         private void ShowSpeakingCard()
@@ -146,14 +145,6 @@ namespace Tutor.Student.MVVM.View
                     SpeakingCard.ShowSpeakingCardAnimation();
                 }
             });
-        }
-
-        private void OnSpeakingPropertyChanged(object sender, PropertyChangedEventArgs e)
-        {
-            if (e.PropertyName == nameof(Context.Speaking.SpeakingShowed) && !Context.Speaking.SpeakingShowed)
-            {
-                UIHelper.RunInUIThread(() => SpeakingCard.Visibility = Visibility.Collapsed);
-            }
         }
 
         private void OnScorllMessage(SubViewModel.ChatSubViewModel.ScrollMessage message)

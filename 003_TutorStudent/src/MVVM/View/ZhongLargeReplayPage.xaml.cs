@@ -95,6 +95,7 @@ namespace Tutor.Student.MVVM.View
             ReplaySpeed.CurSpeedIndex = 1;
             Context.StartReplay();
             Context.Speaking.ShowSpeakingCardAction = ShowSpeakingCard;
+            SpeakingCard.HideWhenNotShowed(Context.Speaking);
         }
 
         private void OnPageUnLoaded(object sender, RoutedEventArgs e)

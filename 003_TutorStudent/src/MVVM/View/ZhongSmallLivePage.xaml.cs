@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -90,7 +89,6 @@ namespace Tutor.Student.MVVM.View
             }
 
             Context.Reward.AwardAnimation = AwardAnimation;
-            Context.Speaking.PropertyChanged += OnSpeakingPropertyChanged;
 
             PendingAgendaItems = pendingAgendaItems;
 
@@ -150,6 +148,7 @@ namespace Tutor.Student.MVVM.View
 
             Context.Speaking.ReconnectAction = Reconnect;
             Context.Speaking.ShowSpeakingCardAction = ShowSpeakingCard;
+            SpeakingCard.HideWhenNotShowed(Context.Speaking);
         }
 
         private void ShowSpeakingCard()
@@ -161,14 +160,6 @@ namespace Tutor.Student.MVVM.View
                     SpeakingCard.ShowSpeakingCardAnimation();
                 }
             });
-        }
-
-        private void OnSpeakingPropertyChanged(object sender, PropertyChangedEventArgs e)
-        {
-            if (e.PropertyName == nameof(Context.Speaking.SpeakingShowed) && !Context.Speaking.SpeakingShowed)
-            {
-                UIHelper.RunInUIThread(() => SpeakingCard.Visibility = Visibility.Collapsed);
-            }
         }
 
         private void OnScorllMessage(ScrollMessage message)

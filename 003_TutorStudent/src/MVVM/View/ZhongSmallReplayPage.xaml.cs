@@ -101,6 +101,7 @@ namespace Tutor.Student.MVVM.View {
 			ReplaySpeed.CurSpeedIndex = 1;
 			Context.StartReplay();
 			Context.Speaking.ShowSpeakingCardAction = ShowSpeakingCard;
+			SpeakingCard.HideWhenNotShowed(Context.Speaking);
 		}
 
         private void PageUnloaded(object sender, RoutedEventArgs e) {
