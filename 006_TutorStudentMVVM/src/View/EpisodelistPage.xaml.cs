@@ -67,7 +67,7 @@ namespace Tutor.Student.MVVM.View
         private void OnEpisodeClick(object sender, RoutedEventArgs e)
         {
             var item = (sender as FrameworkElement)?.DataContext as EpisodeListItem;
-            if (item?.StudentAgendaItem is LessonJamAgendaItemVo)
+            if (item?.StudentAgendaItem is LessonJamAgendaItemVo && item.Lesson != null)
             {
                 NavigationService?.Navigate(new JamDetailPage(item));
                 return;

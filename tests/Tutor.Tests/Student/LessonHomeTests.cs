@@ -47,9 +47,9 @@ namespace Tutor.Tests.Student
             {
                 var path = r.Url.AbsolutePath;
                 if (path.EndsWith("/lessons/5/basic")) return Json("{\"id\":5,\"outline\":{\"sections\":[{\"agendaItems\":["
-                    + "{\"id\":11,\"type\":\"episode\",\"phase\":\"replay\",\"ordinal\":0},{\"id\":12,\"type\":\"exam\",\"phase\":\"finished\",\"ordinal\":1},"
+                    + "{\"id\":11,\"type\":\"episode\",\"phase\":\"replay\",\"replayReady\":true,\"ordinal\":0},{\"id\":12,\"type\":\"exam\",\"phase\":\"finished\",\"ordinal\":1},"
                     + "{\"id\":14,\"type\":\"episode\",\"phase\":\"ready\",\"ordinal\":3},{\"id\":13,\"type\":\"episode\",\"phase\":\"countDown\",\"ordinal\":2}]}]}}");
-                if (path.EndsWith("/lessons/5/agenda-labels")) return Json("[{\"id\":11,\"replayProgress\":{\"episodeId\":11,\"progress\":0.5}}]");
+                if (path.EndsWith("/lessons/5/agenda-labels")) return Json("[{\"id\":11,\"labels\":[\"read\"],\"replayProgress\":{\"episodeId\":11,\"progress\":0.5}}]");
                 if (path.EndsWith("/api/team-notice")) return Json("{\"id\":3,\"content\":\"hi\",\"read\":true}");
                 return path.EndsWith("/comments/students/current/summary")
                     ? Json("[{\"episodeId\":11,\"hasComment\":true,\"qualification\":{\"qualification\":true,\"supportTag\":true}}]")
@@ -80,6 +80,11 @@ namespace Tutor.Tests.Student
                     Assert.Equal(0.5, replay.AgendaLabel.ReplayProgress.Progress);
                     Assert.True(replay.CommentReady && replay.HasComment && replay.SupportTag);
                     Assert.True(model.TeamNoticeRead);
+
+                    // The rows read the lessons' phase names: the replay plays back with its marks, a pending row enters.
+                    Assert.Equal(new[] { "课程回放", "暂无标记 >", "已观看至50%" }, new[] { replay.EnterRoomButtonText, replay.ReplayMarkText, replay.LabelText });
+                    Assert.True(replay.EnterRoomButtonEnable);
+                    Assert.Equal("进入教室", model.PendingAgendaItems[0].EnterRoomButtonText);
 
                     // The comments are asked for the episodes only, not the exam.
                     var summary = server.Requests.Single(r => r.Url.AbsolutePath.EndsWith("/summary"));

@@ -34,6 +34,7 @@ using Xunit;
 using Common = Tutor.Foundation.Proto.CommonProto;
 using Large = Tutor.Foundation.Proto.LargeProto;
 using Small = Tutor.Foundation.Proto.SmallProto;
+using Tutorial = Tutor.Foundation.Proto.TutorProto;
 
 namespace Tutor.Tests.Student
 {
@@ -259,6 +260,20 @@ namespace Tutor.Tests.Student
                     PageProxy.Of<ILegacyLivePage>(), PageProxy.Of<ILegacyPlayPage>());
                 room.StartRequestServerContent();
                 AwaitTicket(server, 71);
+
+                // The student is in first: the teacher's camera and sending come after the room info, the teacher's alone count.
+                void Receive<T>(Action<T> fill) where T : IExtensible
+                {
+                    var tuple = new ProtoTuple<T>();
+                    fill(tuple.Proto);
+                    RunInEngineLoop(() => Tutor.EngineWrapper.TutorEngineAdapter.ReceiveUserData(tuple.Serialize()));
+                }
+                Receive<Tutorial.RoomInfoProto>(p => p.Teacher = 1);
+                Receive<Tutorial.OpenDeviceProto>(p => { p.MediaDeviceType = 1; p.UserId = 1; });
+                Receive<Tutorial.StartSendProto>(p => p.UserId = Me);
+                Assert.False(room.LiveAssist.IsReceiveVideo);
+                Receive<Tutorial.StartSendProto>(p => p.UserId = 1);
+                Assert.True(room.LiveAssist.IsReceiveVideo);
             }
         }
 

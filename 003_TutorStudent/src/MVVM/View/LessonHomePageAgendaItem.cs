@@ -22,13 +22,43 @@ namespace Tutor.Student.MVVM.View
 		public Int64 SeekNpt { get; set; }
 		public Int32 Ordinal => BasicAgenda.Ordinal + 1;
 
+		/// <summary>
+		/// The row's phase: the names the lessons send read as the row's own.
+		/// </summary>
+		private EpisodePhase Phase
+		{
+			get
+			{
+				switch (BasicAgenda.Phase)
+				{
+					case EpisodePhase.Replay:
+						return EpisodePhase.Review;
+					case EpisodePhase.Finished:
+						return EpisodePhase.Checked;
+					case EpisodePhase.New:
+					case EpisodePhase.Upcoming:
+					case EpisodePhase.Switch:
+					case EpisodePhase.CountDown:
+					case EpisodePhase.TicketStart:
+						return EpisodePhase.Prepared;
+					case EpisodePhase.RoomAvailable:
+					case EpisodePhase.RoomOpened:
+						return EpisodePhase.Ready;
+					case EpisodePhase.Live:
+						return EpisodePhase.Going;
+					default:
+						return BasicAgenda.Phase;
+				}
+			}
+		}
+
 		#region UI Display
 
 		public string ReplayMarkText
 		{
 			get
 			{
-				if (BasicAgenda.Phase != EpisodePhase.Review || BasicAgenda.Type == AgendaType.EXAM || BasicAgenda.Category.Is1V1() || !BasicAgenda.ReplayReady)
+				if (Phase != EpisodePhase.Review || BasicAgenda.Type == AgendaType.EXAM || BasicAgenda.Category.Is1V1() || !BasicAgenda.ReplayReady)
 				{
 					return String.Empty;
 				}
@@ -48,7 +78,7 @@ namespace Tutor.Student.MVVM.View
 					return String.Empty;
 				}
 
-				if (BasicAgenda.Phase != EpisodePhase.Review && BasicAgenda.Phase != EpisodePhase.Checked)
+				if (Phase != EpisodePhase.Review && Phase != EpisodePhase.Checked)
 				{
 					return "课后作业 >";
 				}
@@ -94,11 +124,11 @@ namespace Tutor.Student.MVVM.View
 					}
 					else
 					{
-						return BasicAgenda.Phase == EpisodePhase.Review ? "考试" : "进入考场";
+						return Phase == EpisodePhase.Review ? "考试" : "进入考场";
 					}
 				}
 
-				switch (BasicAgenda.Phase)
+				switch (Phase)
 				{
 					case EpisodePhase.Prepared:
 					case EpisodePhase.Ready:
@@ -117,7 +147,7 @@ namespace Tutor.Student.MVVM.View
 		{
 			get
 			{
-				if (BasicAgenda.Type.IsEpisode() && BasicAgenda.Phase == EpisodePhase.Review && !BasicAgenda.ReplayReady)
+				if (BasicAgenda.Type.IsEpisode() && Phase == EpisodePhase.Review && !BasicAgenda.ReplayReady)
 				{
 					return Visibility.Collapsed;
 				}
@@ -150,15 +180,15 @@ namespace Tutor.Student.MVVM.View
 					return "暂无课程回放";
 				}
 
-				if (BasicAgenda.Type.IsEpisode() && BasicAgenda.Phase == EpisodePhase.Review && !BasicAgenda.Category.Is1V1() && AgendaLabel != null && !AgendaLabel.Labels.Contains("read"))
+				if (BasicAgenda.Type.IsEpisode() && Phase == EpisodePhase.Review && !BasicAgenda.Category.Is1V1() && AgendaLabel != null && !AgendaLabel.Labels.Contains("read"))
 				{
 					return "未看过";
 				}
-				else if (BasicAgenda.Type.IsEpisode() && BasicAgenda.Phase == EpisodePhase.Review && AgendaLabel?.ReplayProgress?.EpisodeId == BasicAgenda.Id)
+				else if (BasicAgenda.Type.IsEpisode() && Phase == EpisodePhase.Review && AgendaLabel?.ReplayProgress?.EpisodeId == BasicAgenda.Id)
 				{
 					return String.Format("已观看至{0}%", AgendaLabel.ReplayProgress.Progress.ToPercentage());
 				}
-				else if (BasicAgenda.Type == AgendaType.EXAM && BasicAgenda.Phase == EpisodePhase.Review)
+				else if (BasicAgenda.Type == AgendaType.EXAM && Phase == EpisodePhase.Review)
 				{
 					if (AgendaLabel != null)
 					{
@@ -196,7 +226,7 @@ namespace Tutor.Student.MVVM.View
 					return true;
 				}
 
-				switch (BasicAgenda.Phase)
+				switch (Phase)
 				{
 					case EpisodePhase.Prepared:
 					case EpisodePhase.Ready:
@@ -216,7 +246,7 @@ namespace Tutor.Student.MVVM.View
 		{
 			get
 			{
-				EpisodePhase phase = BasicAgenda.Phase;
+				EpisodePhase phase = Phase;
 				ResourceHelper resourceHelper = ResourceHelper.FromResourceDictionary(new ResourceDictionary() { Source = new Uri("pack://application:,,,/Tutor.Student.Live;component/Resource/Style/TutorStudentCommonStyle.xaml") }, "TutorStudentCommonStyle");
 				DateTime endTime = BasicAgenda.EndTime;
 				switch (phase)

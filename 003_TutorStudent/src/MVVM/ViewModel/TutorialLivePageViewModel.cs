@@ -95,6 +95,51 @@ namespace Tutor.Student.MVVM.ViewModel
                 case CommandType.StartClass:
                     LessonStatus.ClassStarted = true;
                     break;
+                case CommandType.OpenDevice:
+                    OnOpenDevice((TutorProto.OpenDeviceProto) proto);
+                    break;
+                case CommandType.CloseDevice:
+                    OnCloseDevice((TutorProto.CloseDeviceProto) proto);
+                    break;
+                case CommandType.StartSend:
+                    OnStartSend((TutorProto.StartSendProto) proto);
+                    break;
+                case CommandType.StopSend:
+                    OnStopSend((TutorProto.StopSendProto) proto);
+                    break;
+            }
+        }
+
+        // The teacher's camera (media device type 1) and sending, after the room info.
+        private void OnOpenDevice(TutorProto.OpenDeviceProto proto)
+        {
+            if (proto.MediaDeviceType == 1 && proto.UserId == LiveAssist.TeacherId)
+            {
+                LiveAssist.TeacherCameraAvailable = true;
+            }
+        }
+
+        private void OnCloseDevice(TutorProto.CloseDeviceProto proto)
+        {
+            if (proto.MediaDeviceType == 1 && proto.UserId == LiveAssist.TeacherId)
+            {
+                LiveAssist.TeacherCameraAvailable = false;
+            }
+        }
+
+        private void OnStartSend(TutorProto.StartSendProto proto)
+        {
+            if (proto.UserId == LiveAssist.TeacherId)
+            {
+                LiveAssist.TeacherVideoSending = true;
+            }
+        }
+
+        private void OnStopSend(TutorProto.StopSendProto proto)
+        {
+            if (proto.UserId == LiveAssist.TeacherId)
+            {
+                LiveAssist.TeacherVideoSending = false;
             }
         }
 
