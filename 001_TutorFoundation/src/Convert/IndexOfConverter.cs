@@ -15,6 +15,10 @@ namespace Tutor.Foundation.Convert
         public override object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
             var items = values[0] as ItemsControl;
+            if(items == null)
+            {
+                return Binding.DoNothing;
+            }
             // The second value is passed to ContainerFromItem, so it must be the data item itself.
             var index = values[1];
 
