@@ -103,8 +103,8 @@ namespace Tutor.Foundation.Data.Engine
         }
 
         /// <summary>
-        /// Reports a section present when its Id matches a top-level section or one of that
-        /// section's direct children.
+        /// Reports a section present when its Id matches a top-level section or any of that
+        /// section's descendants.
         /// </summary>
         private bool HasSection(SectionProto seciton)
         {
@@ -121,7 +121,7 @@ namespace Tutor.Foundation.Data.Engine
         }
 
         /// <summary>
-        /// Looks only one level down; deeper descendants with the same Id are not found here.
+        /// Searches the whole subtree below targetSection for a matching Id.
         /// </summary>
         private void HasSectionRecurse(SectionProto section, SectionProto targetSection, ref bool has)
         {
@@ -133,10 +133,13 @@ namespace Tutor.Foundation.Data.Engine
             }
 
             //是child章节
-            bool exist = targetSection.Subsection.Any(sec => sec.Id == section.Id);
-            if (exist)
+            foreach (var sec in targetSection.Subsection)
             {
-                has = true;
+                HasSectionRecurse(section, sec, ref has);
+                if (has)
+                {
+                    return;
+                }
             }
         }
 
