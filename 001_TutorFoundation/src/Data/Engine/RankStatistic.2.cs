@@ -3,8 +3,8 @@ using Tutor.Foundation.Proto.LargeProto;
 namespace Tutor.Foundation.Data.Engine
 {
     /// <summary>
-    /// UserEntry is cached on first read; the setter writes the proto but leaves the cache, so a
-    /// later read returns the old wrapper.
+    /// UserEntry is cached on first read; the setter writes the proto and clears the cache, so a
+    /// later read wraps the new entry.
     /// </summary>
     public class RankStatistic
     {
@@ -23,6 +23,7 @@ namespace Tutor.Foundation.Data.Engine
             set
             {
                 ProtoData.UserEntry = value.ProtoData;
+                _userEntry = null;
             }
         }
 
