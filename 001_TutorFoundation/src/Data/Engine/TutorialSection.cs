@@ -49,8 +49,8 @@ namespace Tutor.Foundation.Data.Engine
         }
 
         /// <summary>
-        /// The getter returns a new wrapper list on each call. The setter appends rather than
-        /// replaces, so assigning twice duplicates pages.
+        /// The getter returns a new wrapper list on each call. The setter replaces the section's
+        /// pages.
         /// </summary>
         public IEnumerable<TutorialPage> Pages
         {
@@ -65,7 +65,9 @@ namespace Tutor.Foundation.Data.Engine
                 var ps = (IList<TutorialPage>)value;
                 // The page protos are shared rather than copied, so later edits through the page
                 // wrappers show up in this section.
-                ProtoData.Page.AddRange(ps.Select(page => page.ProtoData));
+                var protos = ps.Select(page => page.ProtoData).ToList();
+                ProtoData.Page.Clear();
+                ProtoData.Page.AddRange(protos);
             }
         }
 
