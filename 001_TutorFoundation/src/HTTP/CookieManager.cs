@@ -62,16 +62,20 @@ namespace Tutor.Foundation.HTTP
         public static HttpClientHandler GetCookieHandler()
         {
             var handler = new HttpClientHandler();
-            // Both the file and a non-empty in-memory collection are required; otherwise the
-            // handler keeps its default cookie settings.
-            if (!IsCookieExists() || _cookieCollection == null || _cookieCollection.Count == 0)
-            {
-                return handler;
-            }
             var cookieContainer = new CookieContainer();
             try
             {
-                cookieContainer.Add(_cookieCollection);
+                lock (typeof(CookieManager))
+                {
+                    var cookies = _cookieCollection;
+                    // Both the file and a non-empty in-memory collection are required; otherwise the
+                    // handler keeps its default cookie settings.
+                    if (!IsCookieExists() || cookies == null || cookies.Count == 0)
+                    {
+                        return handler;
+                    }
+                    cookieContainer.Add(cookies);
+                }
                 handler.UseCookies = true;
                 handler.CookieContainer = cookieContainer;
             }
