@@ -221,7 +221,6 @@ namespace Tutor.Foundation.HTTP
             {
                 _disposed = true;
                 _dnsManager.Dispose();
-                _wrapper.Dispose();
             }
             base.Dispose(disposing);
         }
