@@ -32,11 +32,15 @@ namespace Tutor.Foundation.HTTP
             handler.UseCookies = true;
             // Each stored line is parsed as one cookie, in file order.
             var cookies = FileHelper.ReadStrings(GetCookieFileName());
-            var cookieContainer = new CookieContainer(cookies.Count());
+            var cookieContainer = cookies.Any() ? new CookieContainer(cookies.Count()) : new CookieContainer();
             foreach (var cook in cookies)
             {
                 var nCook = new Cookie();
                 nCook.ParseCookie(cook);
+                if (string.IsNullOrEmpty(nCook.Name) || string.IsNullOrEmpty(nCook.Domain))
+                {
+                    continue;
+                }
                 cookieContainer.Add(nCook);
             }
             handler.CookieContainer = cookieContainer;
