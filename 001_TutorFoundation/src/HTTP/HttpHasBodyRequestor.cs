@@ -135,7 +135,7 @@ namespace Tutor.Foundation.HTTP
             }
             // filename is both the path opened here and the file name sent in the part.
             // FileMode.Open throws if that file does not exist.
-            _streamContent = new StreamContent(new FileStream(filename, FileMode.Open));
+            _streamContent = new StreamContent(new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.Read));
             _streamContent.Headers.ContentType = new MediaTypeHeaderValue(mimeType);
             multipartContent.Add(_streamContent, "\"" + formKey + "\"", "\"" + filename + "\"");
 
