@@ -10,7 +10,7 @@ namespace Tutor.Foundation.HTTP
         public static bool TryGetUri(string uriString, out Uri uri)
         {
             // Surrounding whitespace is trimmed before parsing; relative URLs are rejected.
-            if (!Uri.TryCreate(uriString.Trim(), UriKind.Absolute, out uri))
+            if (!Uri.TryCreate(uriString?.Trim(), UriKind.Absolute, out uri))
             {
                 return false;
             }
