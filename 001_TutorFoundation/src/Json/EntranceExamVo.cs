@@ -8,7 +8,7 @@ namespace Tutor.Foundation.Json
     public class EntranceExamListVo
     {
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "exams")]
-        public IEnumerable<EntranceExamListVo> Exams { get; set; }
+        public IEnumerable<EntranceExamItemVo> Exams { get; set; }
 
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "hasCompletedExams")]
         public bool HasCompletedExams { get; set; }
