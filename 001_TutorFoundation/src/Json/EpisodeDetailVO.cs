@@ -90,7 +90,7 @@ namespace Tutor.Foundation.json
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
-            string enumValue = reader.ReadAsString();
+            string enumValue = reader.Value == null ? null : reader.Value.ToString();
             // Matching is exact and case-sensitive. Any other string, including null, maps to
             // Unknown instead of throwing.
             switch (enumValue)
@@ -130,7 +130,7 @@ namespace Tutor.Foundation.json
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
-            string enumValue = reader.ReadAsString();
+            string enumValue = reader.Value == null ? null : reader.Value.ToString();
             // Exact, case-sensitive match. Unrecognized values become Unknown.
             switch (enumValue)
             {
@@ -190,7 +190,8 @@ namespace Tutor.Foundation.json
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "signature")]
         public string Signature { get; set; }
 
-        [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "userType", ItemConverterType = typeof(UserTypeConverter))]
+        [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "userType")]
+        [JsonConverter(typeof(UserTypeConverter))]
         public UserType UserType { get; set; }
     }
 
@@ -214,14 +215,14 @@ namespace Tutor.Foundation.json
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
-            string enumValue = reader.ReadAsString();
+            string enumValue = reader.Value == null ? null : reader.Value.ToString();
             UserType result;
             // Matching ignores case, so "TEACHER" and "teacher" parse the same. Enum.TryParse also
             // accepts numeric strings.
             if (Enum.TryParse(enumValue, true, out result))
                 return result;
             else
-                return null;
+                return existingValue;
         }
     }
 
