@@ -124,10 +124,10 @@ namespace Tutor.Foundation.Json
             }
             catch (Exception ex)
             {
-                // An error while hashing is logged and the file is accepted, since its size has
-                // already matched.
+                // An error while hashing is logged and the file is rejected, even though its size
+                // has already matched.
                 Logger.CommonLogger.Warn(ex, "Md5Digest failed: " + fileName);
-                return true;
+                return false;
             }
 
             return true;
