@@ -142,9 +142,9 @@ namespace Tutor.Foundation.json
             JsonSerializer serializer)
         {
 			AgendaType category;
-			// ReadAsString advances the reader past the current token, which differs from reading
-			// reader.Value; unknown names yield null.
-			if (!Enum.TryParse(reader.ReadAsString(), true, out category))
+			// The value of the current token is read without advancing the reader; unknown names
+			// yield null.
+			if (!Enum.TryParse(reader.Value == null ? null : reader.Value.ToString(), true, out category))
                 return null;
             return category;
         }
