@@ -20,7 +20,8 @@ namespace Tutor.Foundation.json
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "id")]
         public int Id { get; set; }
 
-        [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "userType", ItemConverterType = typeof(UserTypeConverter))]
+        [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "userType")]
+        [JsonConverter(typeof(UserTypeConverter))]
         public UserType UserType { get; set; }
 
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "identity")]
@@ -494,7 +495,7 @@ namespace Tutor.Foundation.json
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "password")]
         public string Password { get; set; }
 
-        [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "persistent ")]
+        [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "persistent")]
         public bool Persistent { get; set; }
 
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "verification")]
