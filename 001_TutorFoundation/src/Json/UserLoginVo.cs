@@ -48,7 +48,7 @@ namespace Tutor.Foundation.Json
         /// <summary>
         /// Ignoring nulls cannot apply to a bool, so false is still written.
         /// </summary>
-        [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "persistent ")]
+        [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "persistent")]
         public bool Persistent
         {
             get { return _persistent; }
