@@ -15,13 +15,13 @@ using GalaSoft.MvvmLight.Ioc;
 namespace Tutor.Foundation.Json {
     [JsonObject(MemberSerialization.OptIn)]
     public class EntranceExamListVo : ObservableObject {
-        private IEnumerable<EntranceExamListVo> _exams;
+        private IEnumerable<EntranceExamItemVo> _exams;
 
         /// <summary>
         ///     试卷列表
         /// </summary>
         [JsonProperty(PropertyName = "exams", NullValueHandling = NullValueHandling.Ignore)]
-        public IEnumerable<EntranceExamListVo> Exams {
+        public IEnumerable<EntranceExamItemVo> Exams {
             get { return _exams; }
             set { Set(ref _exams, value); }
         }
