@@ -39,6 +39,10 @@ namespace Tutor.Foundation.Proto.Interface
         public static IEnumerable<ISectionProto> GetAllSubSections(this ISectionProto sectionProto)
         {
             var result = new List<ISectionProto>();
+            if (sectionProto.SubsectionCopy == null)
+            {
+                return result;
+            }
             foreach (var iterator in sectionProto.SubsectionCopy)
             {
                 result.Add(iterator);
