@@ -191,12 +191,13 @@ namespace Tutor.Foundation.Proto.LargeProto {
             var       hasInserted       = false;
             if (parentId <= 0) {
                 if (uid <= 0) {
-                    sectionCopy.Insert(0, newSectionProto);
+                    _section.Insert(0, (SectionProto) newSectionProto);
+                    hasInserted = true;
                 }
                 else {
                     for (var i = 0; i < sectionCopy.Count; i++) {
                         if (sectionCopy[i].Id == uid) {
-                            sectionCopy.Insert(i + 1, newSectionProto);
+                            _section.Insert(i + 1, (SectionProto) newSectionProto);
                             hasInserted = true;
                             break;
                         }
