@@ -334,6 +334,7 @@ namespace Tutor.Foundation.Proto.LargeProto {
       MessageId = item.MessageId;
       UserRole = item.UserRole;
       TeamId = item.TeamId;
+      StyleType = item.StyleType;
       RichMessageType = item.RichMessageType;
       ImageResourceId = item.ImageResourceId;
       ImageWidth = item.ImageWidth;
