@@ -68,7 +68,7 @@ namespace Tutor.Foundation.Proto.LectureProto
             // Only a change of state does anything. Setting true on an unset field stores 0,
             // because BallotId reads 0 while null. Setting false drops the value. Repeating the
             // current state leaves a stored id untouched.
-            if (value == (this._ballotId == null))
+            if (value != (this._ballotId == null))
               return;
             this._ballotId = value ? new long?(this.BallotId) : new long?();
           }
@@ -93,7 +93,7 @@ namespace Tutor.Foundation.Proto.LectureProto
           get { return this._ballotType != null; }
           set
           {
-            if (value == (this._ballotType == null))
+            if (value != (this._ballotType == null))
               return;
             this._ballotType = value ? new int?(this.BallotType) : new int?();
           }
@@ -114,7 +114,7 @@ namespace Tutor.Foundation.Proto.LectureProto
           get { return this._startTime != null; }
           set
           {
-            if (value == (this._startTime == null))
+            if (value != (this._startTime == null))
               return;
             this._startTime = value ? new long?(this.StartTime) : new long?();
           }
@@ -167,7 +167,7 @@ namespace Tutor.Foundation.Proto.LectureProto
           get { return this._endTime != null; }
           set
           {
-            if (value == (this._endTime == null))
+            if (value != (this._endTime == null))
               return;
             this._endTime = value ? new long?(this.EndTime) : new long?();
           }
@@ -216,7 +216,7 @@ namespace Tutor.Foundation.Proto.LectureProto
           get { return this._ballotId != null; }
           set
           {
-            if (value == (this._ballotId == null))
+            if (value != (this._ballotId == null))
               return;
             this._ballotId = value ? new long?(this.BallotId) : new long?();
           }
@@ -237,7 +237,7 @@ namespace Tutor.Foundation.Proto.LectureProto
           get { return this._endTime != null; }
           set
           {
-            if (value == (this._endTime == null))
+            if (value != (this._endTime == null))
               return;
             this._endTime = value ? new long?(this.EndTime) : new long?();
           }
@@ -363,7 +363,7 @@ namespace Tutor.Foundation.Proto.LectureProto
           get { return this._studentCountOnline != null; }
           set
           {
-            if (value == (this._studentCountOnline == null))
+            if (value != (this._studentCountOnline == null))
               return;
             this._studentCountOnline = value ? new int?(this.StudentCountOnline) : new int?();
           }
