@@ -167,6 +167,7 @@ namespace Tutor.Foundation.Proto.SmallProto
     {
       get
       {
+        if (KeynoteInfo == null || this.PageState == null) return null;
         return KeynoteInfo.PageToSections.ContainsKey(this.CurrentPageId)
                    ? (SectionProto)KeynoteInfo.PageToSections[this.CurrentPageId]
                    : null;
