@@ -74,7 +74,7 @@ namespace Tutor.Foundation.Stroke
             {
                 x = ((penPoint.X + (proto?.X ?? 0)) * StrokeTransform.Scale + StrokeTransform.Left) * CanvasWidth;
                 y = ((penPoint.Y + (proto?.Y ?? 0)) * StrokeTransform.Scale + StrokeTransform.Top) * CanvasHeight;
-                pressureFactor *= (float)StrokeTransform.Scale;
+                pressureFactor = Math.Min(pressureFactor * (float)StrokeTransform.Scale, 1f);
             }
             else
             {
