@@ -106,7 +106,8 @@ namespace Tutor.Foundation.Stroke {
                     case StrokeActionType.Stroke:
                          // No stroke is open and nothing is parked, so both counters are cleared
                          // before this Stroke is queued.
-                         if (_strokeIndex >= _strokeCount && _latencyList.Count == 0) {
+                         bool noOpenStroke = _strokeIndex >= _strokeCount && _latencyList.Count == 0;
+                         if (noOpenStroke) {
                               Reset();
                          }
                         _serialStrokeCollection.Enqueue(new StrokeAciton {
@@ -137,7 +138,9 @@ namespace Tutor.Foundation.Stroke {
                             }
                             _latencyList = delayList;
                         }
-                        _strokeIndex++;
+                        if (!noOpenStroke) {
+                            _strokeIndex++;
+                        }
                         // More than one stroke is still ahead but nothing is parked, so the
                         // counters restart from zero.
                         if ((_strokeCount - _strokeIndex) > 1 && _latencyList.Count == 0) {
