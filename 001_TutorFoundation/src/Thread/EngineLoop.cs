@@ -43,7 +43,8 @@ namespace Tutor.Foundation.Thread
                         // Actions queued before the exit marker still run; any added after it are
                         // never taken.
                         if (!t.Item1) break;
-                        t.Item2();
+                        try { t.Item2(); }
+                        catch (Exception ex) { CommonLogger.Info("EngineLoop action failed: " + ex); }
 					}
                     CommonLogger.Info("EngineLoop Exit");
 				})
