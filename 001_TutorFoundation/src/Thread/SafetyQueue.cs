@@ -110,7 +110,10 @@ namespace Tutor.Foundation.Thread
             finally
             {
                 _mutex.ReleaseMutex();
-                _semaphore.Release(semaphoreCount);
+                if (semaphoreCount > 0)
+                {
+                    _semaphore.Release(semaphoreCount);
+                }
             }
         }
 
