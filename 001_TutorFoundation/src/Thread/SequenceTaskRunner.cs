@@ -154,6 +154,7 @@ namespace Tutor.Foundation.Thread
             }
 
 
+            bool released = false;
             try
             {
 
@@ -168,6 +169,7 @@ namespace Tutor.Foundation.Thread
                             lock (_taskRunningLock)
                             {
                                 _taskRunning = false;
+                                released = true;
                             }
                             // The queue emptied without meeting the task, so it is reported as not
                             // run inline.
@@ -180,6 +182,7 @@ namespace Tutor.Foundation.Thread
                         lock (_taskRunningLock)
                         {
                             _taskRunning = false;
+                            released = true;
                         }
                         // Once the awaited task has run, the remaining tasks go to a fresh pool
                         // drain so the waiting caller can return at once.
@@ -195,7 +198,10 @@ namespace Tutor.Foundation.Thread
             {
                 lock (_taskRunningLock)
                 {
-                    _taskRunning = false;
+                    if (!released)
+                    {
+                        _taskRunning = false;
+                    }
                 }
             }
         }
@@ -222,6 +228,7 @@ namespace Tutor.Foundation.Thread
                 }
                 _taskRunning = true;
             }
+            bool released = false;
             try
             {
                 while (true)
@@ -229,13 +236,18 @@ namespace Tutor.Foundation.Thread
                     Task queuedTask = null;
                     if (!_tasksQueue.TryDequeue(out queuedTask))
                     {
-                        break;
+                        lock (_taskRunningLock)
+                        {
+                            if (_tasksQueue.IsEmpty)
+                            {
+                                _taskRunning = false;
+                                released = true;
+                                break;
+                            }
+                        }
+                        continue;
                     }
                     TryExecuteTask(queuedTask);
-                }
-                lock (_taskRunningLock)
-                {
-                    _taskRunning = false;
                 }
                 return true;
             }
@@ -243,7 +255,10 @@ namespace Tutor.Foundation.Thread
             {
                 lock (_taskRunningLock)
                 {
-                    _taskRunning = false;
+                    if (!released)
+                    {
+                        _taskRunning = false;
+                    }
                 }
             }
         }
