@@ -3,7 +3,7 @@
  * subclass's PickWorkItem for an item and runs it, logging any failure and carrying on. All
  * workers share one pause flag, one stop flag and one resume event. Each thread registers with the
  * ThreadManager a callback that sets the shared stop flag, plus a handle it signals after leaving
- * its loop; Dispose closes the resume event and then calls StopAll.
+ * its loop; Dispose wakes paused workers, calls StopAll and then closes the resume event.
  */
 using System;
 using System.Threading;
@@ -43,9 +43,10 @@ namespace Tutor.Foundation.ThreadManager
                             {
                                 // A paused worker leaves the loop once Dispose has closed the
                                 // resume event. Otherwise it blocks until ResumeSchedule sets the
-                                // event, and each Set releases one waiting thread.
+                                // event, and each released worker sets it again for the next one.
                                 if (_resumeEvent.SafeWaitHandle.IsClosed) break;
                                 _resumeEvent.WaitOne();
+                                if (!_pause || _stopping) _resumeEvent.Set();
                             }
                             var item = PickWorkItem();
                             // A null item just starts the next pass, so the loop does not sleep
@@ -75,6 +76,7 @@ namespace Tutor.Foundation.ThreadManager
         protected internal void PauseSchedule()
         {
             _pause = true;
+            _resumeEvent.Reset();
             SchedulePaused();
         }
 
@@ -94,8 +96,10 @@ namespace Tutor.Foundation.ThreadManager
         {
             if (disposing)
             {
-                _resumeEvent.Close();
+                _stopping = true;
+                _resumeEvent.Set();
                 _threadManager.StopAll();
+                _resumeEvent.Close();
             }
         }
 
