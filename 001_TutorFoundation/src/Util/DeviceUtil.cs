@@ -85,8 +85,14 @@ namespace Tutor.Foundation.Util
                 // next call throws and the catch returns "unknown".
                 Microsoft.Win32.RegistryKey localKey =
                     Microsoft.Win32.Registry.LocalMachine.OpenSubKey("HARDWARE\\DESCRIPTION\\System\\BIOS");
-                devModel = localKey.GetValue("SystemProductName").ToString();
-                localKey?.Close();
+                try
+                {
+                    devModel = localKey.GetValue("SystemProductName").ToString();
+                }
+                finally
+                {
+                    localKey?.Close();
+                }
             }
             catch
             {
@@ -205,22 +211,24 @@ namespace Tutor.Foundation.Util
         public static bool HasPhysicalKeyboard()
         {
             string query = "Win32_Keyboard";
-            ManagementObjectSearcher search = new ManagementObjectSearcher(new SelectQuery(query));
-            var keyboards = search.Get();
-            var usbKeyBoard = false;
-            // Only the first keyboard's Description is inspected, because the loop breaks after
-            // one pass.
-            foreach (var sd in keyboards)
+            using (ManagementObjectSearcher search = new ManagementObjectSearcher(new SelectQuery(query)))
+            using (var keyboards = search.Get())
             {
-                usbKeyBoard = ((string)sd["Description"]).Contains("USB");
-                break;
-            }
+                var usbKeyBoard = false;
+                // Only the first keyboard's Description is inspected, because the loop breaks after
+                // one pass.
+                foreach (var sd in keyboards)
+                {
+                    usbKeyBoard = ((string)sd["Description"]).Contains("USB");
+                    break;
+                }
 
-            // The result is true when more than one keyboard is present or the first one is
-            // described as USB. For example, a single PS/2 keyboard gives false, and two keyboards
-            // of any kind give true. The non-short-circuit | evaluates both sides, so Count is
-            // always read.
-            return keyboards.Count > 1 | usbKeyBoard;
+                // The result is true when more than one keyboard is present or the first one is
+                // described as USB. For example, a single PS/2 keyboard gives false, and two keyboards
+                // of any kind give true. The non-short-circuit | evaluates both sides, so Count is
+                // always read.
+                return keyboards.Count > 1 | usbKeyBoard;
+            }
         }
     }
 }
