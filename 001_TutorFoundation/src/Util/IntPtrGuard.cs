@@ -94,7 +94,7 @@ namespace Tutor.Foundation.Util
 
         protected virtual void Dispose(bool disposing)
         {
-            if (disposing && !_disposed)
+            if (!_disposed)
             {
                 // Setting the flag before releasing makes any later Dispose call skip this block,
                 // so the memory is never released twice.
