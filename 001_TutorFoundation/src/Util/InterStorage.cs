@@ -91,11 +91,12 @@ namespace Tutor.Foundation.Util
         InterStorage.DataHolder dataHolder = condition == null ? InterStorage._holders.FirstOrDefault<InterStorage.DataHolder>((Func<InterStorage.DataHolder, bool>) (holder => holder._receipt == receipt)) : InterStorage._holders.FirstOrDefault<InterStorage.DataHolder>(condition);
         if (dataHolder != null)
         {
+          TValue value = (TValue) dataHolder._data;
           exist = true;
           dataHolder._used = true;
           if (recycle)
             InterStorage._holders.Remove(dataHolder);
-          return (TValue) dataHolder._data;
+          return value;
         }
       }
       catch (Exception ex)
@@ -155,8 +156,7 @@ namespace Tutor.Foundation.Util
       try
       {
         InterStorage._lock.WaitOne();
-        InterStorage._holders.Clear();
-        InterStorage._lock.Dispose();
+        InterStorage.FinalDestroy();
       }
       catch (Exception ex)
       {
