@@ -68,9 +68,11 @@ namespace Tutor.Foundation.Util
                     // X\shell\open\command under the classes root.
                     var actualValue = browserKeyValue.Replace(browser, userValue);
 
-                    RegistryKey BrowserPathKey = Registry.ClassesRoot.OpenSubKey(actualValue, false);
-                    BrowserPathValue = CleanifyBrowserPath(BrowserPathKey.GetValue(null) as string);
-                    BrowserPathKey.Close();
+                    using (RegistryKey BrowserPathKey = Registry.ClassesRoot.OpenSubKey(actualValue, false))
+                    {
+                        BrowserPathValue = CleanifyBrowserPath(BrowserPathKey.GetValue(null) as string);
+                        BrowserPathKey.Close();
+                    }
                     // The path is returned only if the file exists; otherwise the code falls
                     // through to the fallback keys below.
                     if (new FileInfo(BrowserPathValue).Exists)
@@ -87,14 +89,25 @@ namespace Tutor.Foundation.Util
                     return string.Empty;
                 }
 
-                string result = CleanifyBrowserPath(userCustom.GetValue(null) as string);
-                userCustom.Close();
+                string result;
+                using (userCustom)
+                {
+                    result = CleanifyBrowserPath(userCustom.GetValue(null) as string);
+                    userCustom.Close();
+                }
                 return result;
             }
             catch (Exception ex)
             {
                 Logger.CommonLogger.Fatal(ex, "Get default browser faild");
                 return string.Empty;
+            }
+            finally
+            {
+                if (UserChoiceKey != null)
+                {
+                    UserChoiceKey.Close();
+                }
             }
         }
 
