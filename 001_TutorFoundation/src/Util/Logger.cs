@@ -109,7 +109,7 @@ namespace Tutor.Foundation.Util
                 TimeToSleepBetweenBatches = 0
             };
             engineLogConfig.AddTarget("asyncFile", engineAsyncTargetWrapper);
-            var fileLoggingRule = new LoggingRule("*", LogLevel.Trace, fileForEngineTarget);
+            var fileLoggingRule = new LoggingRule("*", LogLevel.Trace, engineAsyncTargetWrapper);
             engineLogConfig.LoggingRules.Add(fileLoggingRule);
 
             // Each logger gets its own LogFactory, so the engine and common configurations stay
@@ -140,7 +140,7 @@ namespace Tutor.Foundation.Util
                 TimeToSleepBetweenBatches = 0
             };
             commonLogConfig.AddTarget("asyncFile", asyncTargetWrapper);
-            var fileCommonLoggingRule = new LoggingRule("*", LogLevel.Trace, fileTarget);
+            var fileCommonLoggingRule = new LoggingRule("*", LogLevel.Trace, asyncTargetWrapper);
             commonLogConfig.LoggingRules.Add(fileCommonLoggingRule);
 
             var commonLogFactory = new LogFactory(commonLogConfig);
@@ -219,15 +219,17 @@ namespace Tutor.Foundation.Util
 
             foreach (var k in keys)
             {
-                var v = logCounter[k];
-                if (v < ReduceCountLightThreshold)
-                    v = 0;
-                else if (v >= ReduceCountLightThreshold && v < ReduceCountHeavyThreshold)
-                    v -= ReduceCountLightInterval;
-                else
-                    v -= ReduceCountHeavyInterval;
+                logCounter.AddOrUpdate(k, 0, (key, v) =>
+                {
+                    if (v < ReduceCountLightThreshold)
+                        v = 0;
+                    else if (v >= ReduceCountLightThreshold && v < ReduceCountHeavyThreshold)
+                        v -= ReduceCountLightInterval;
+                    else
+                        v -= ReduceCountHeavyInterval;
 
-                logCounter[k] = v;
+                    return v;
+                });
             }
         }
 
