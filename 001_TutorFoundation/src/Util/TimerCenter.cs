@@ -32,8 +32,8 @@ namespace Tutor.Foundation.Util
         private static readonly Dictionary<double, TimerContainer> TimerContainers = new Dictionary<double, TimerContainer>();
 
         /// <summary>
-        /// Disposes each timer and clears its handler list, but the containers themselves stay in
-        /// the dictionary.
+        /// Disposes each timer, clears its handler list and removes the containers from the
+        /// dictionary.
         /// </summary>
         public static void Destroy()
         {
@@ -44,6 +44,8 @@ namespace Tutor.Foundation.Util
                     tc.Value.Timer?.Dispose();
                     tc.Value.Handlers.Clear();
                 }
+
+                TimerContainers.Clear();
             }
         }
 
