@@ -64,7 +64,7 @@ namespace Tutor.Logic.Chat
             }
             List<ChatItem> chatItens = list.ToList();
             _totalChatItemCount += chatItens.Count;
-            _totalNonStudentChatItemCount += chatItens.Select(item => IsOtherStudent(item)).Count();
+            _totalNonStudentChatItemCount += chatItens.Count(item => !IsOtherStudent(item));
             _chatStorage.Insert(chatItens);
               
             if (!CanAddToCollection)
