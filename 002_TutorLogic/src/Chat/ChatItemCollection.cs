@@ -85,7 +85,7 @@ namespace Tutor.Logic.Chat
             // on the same items.
             var tmpList = list.ToList();
             _totalChatItemCount += tmpList.Count;
-            _totalNonStudentChatItemCount += tmpList.Select(item => IsOtherStudent(item)).Count();
+            _totalNonStudentChatItemCount += tmpList.Count(item => !IsOtherStudent(item));
             _chatStorage.Insert(tmpList);
             // Hidden messages are already stored, so later paging or a reset can still bring them
             // into view.
