@@ -61,7 +61,7 @@ namespace Tutor.Logic.Chat
             {
                 return BetweenQuery(startIndex, endIndex, true, false);
             }
-            return _filerChatItems.Where(item => item.Id < endIndex).ToList();
+            return _filerChatItems.Where(item => item.Id < endIndex).Reverse().Take(_pageSize).Reverse().ToList();
         }
 
         public List<ChatItem> QueryNextPage(int startIndex, bool ignoreOthers)
@@ -75,7 +75,7 @@ namespace Tutor.Logic.Chat
             {
                 return BetweenQuery(startIndex, endIndex, false);
             }
-            return _filerChatItems.Where(item => item.Id > startIndex).ToList();
+            return _filerChatItems.Where(item => item.Id > startIndex).Take(_pageSize).ToList();
         }
 
         public List<ChatItem> QueryLastPage(bool ignoreOthers)
@@ -88,7 +88,7 @@ namespace Tutor.Logic.Chat
             {
                 return BetweenQuery(startIndex, endIndex, true, false);
             }
-            return _filerChatItems.ToList();
+            return _filerChatItems.Skip(Math.Max(0, _filerChatItems.Count - _pageSize)).ToList();
         }
 
         public List<ChatItem> QueryLastPage(bool ignoreOthers, int pageSize)
@@ -101,7 +101,7 @@ namespace Tutor.Logic.Chat
             {
                 return BetweenQuery(startIndex, endIndex, true, false);
             }
-            return _filerChatItems.ToList();
+            return _filerChatItems.Skip(Math.Max(0, _filerChatItems.Count - pageSize)).ToList();
         }
 
         private List<ChatItem> BetweenQuery(int startIndex, int endIndex, bool startEquals = true, bool endEquals = true)
