@@ -68,7 +68,7 @@ namespace Tutor.Logic.Collection
         public void ReplaceAll(IEnumerable<T> items)
         {
             var list = items as T[] ?? items.ToArray();
-            if (!list.Any()) return;
+            if (!list.Any()) { Clear(); return; }
             _suppressNotification = true;
             Clear();
             _suppressNotification = false;
