@@ -33,7 +33,7 @@ namespace Tutor.Logic.Converter
                 return StudentForeground;
             }
 
-            if (values.Length > 1)
+            if (values.Length > 2)
             {
                 var silverColor = StyleAgent.GetNickNameColor(int.Parse(values[1].ToString()),
                     int.Parse(values[2].ToString()));
