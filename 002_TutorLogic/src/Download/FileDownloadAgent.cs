@@ -88,17 +88,20 @@ namespace Tutor.Logic.Download
 
         public static void ReleaseDownload()
         {
-            lock (_backgroundListLock)
+            lock (_threadPoolLock)
             {
-                foreach (var downloadItem in BackgroundTaskList)
+                lock (_backgroundListLock)
                 {
-                    downloadItem.Restore();
-                    // Every tracked item is requeued, including ones added while suppressed that
-                    // never reached the pool.
-                    ThreadPool.QueueWorkItem(downloadItem);
+                    foreach (var downloadItem in BackgroundTaskList)
+                    {
+                        downloadItem.Restore();
+                        // Every tracked item is requeued, including ones added while suppressed that
+                        // never reached the pool.
+                        ThreadPool.QueueWorkItem(downloadItem);
+                    }
                 }
+                IsSuppressed = false;
             }
-            IsSuppressed = false;
         }
         #endregion
     }
