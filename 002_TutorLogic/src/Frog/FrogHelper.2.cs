@@ -28,6 +28,7 @@ namespace Tutor.Logic.Frog
 
         static readonly object GetterAndSetterLock = new object();
         static readonly object CheckLock = new object();
+        static readonly object StoreLock = new object();
 
         static long PendingFrogCount
         {
@@ -106,7 +107,10 @@ namespace Tutor.Logic.Frog
 
         static void InsertFrogItem(FrogItem item)
         {
-            Storage.StorageHelper.Global.PutOne(item);
+            lock (StoreLock)
+            {
+                Storage.StorageHelper.Global.PutOne(item);
+            }
         }
 
         static void InsertFrogItems(IEnumerable<FrogItem> items)
@@ -124,9 +128,13 @@ namespace Tutor.Logic.Frog
                 return;
             }
 
-            var frogGroups = Storage.StorageHelper.Global.GetAll<FrogItem>().GroupBy(f => f.UserId).ToList();
+            List<IGrouping<string, FrogItem>> frogGroups;
+            lock (StoreLock)
+            {
+                frogGroups = Storage.StorageHelper.Global.GetAll<FrogItem>().GroupBy(f => f.UserId).ToList();
 
-            Storage.StorageHelper.Global.Drop<FrogItem>();
+                Storage.StorageHelper.Global.Drop<FrogItem>();
+            }
 
             if (frogGroups.Count == 0)
             {
@@ -316,7 +324,7 @@ namespace Tutor.Logic.Frog
             catch (Exception e)
             {
                 Logger.CommonLogger.Error(e, "FrogHelper");
-                FailureHandler?.Invoke();
+                Task.Run(() => FailureHandler?.Invoke());
             }
         }
     }
