@@ -247,6 +247,7 @@ namespace Tutor.Logic.Frog
             // With 3 groups, the third completion or failure releases all three and ends the
             // batch.
             var syncBarrier = new Barrier(frogGroups.Count, barrier => IsPosting = false);
+            var remaining = frogGroups.Count;
             foreach (var group in frogGroups)
             {
                 var d = GeneratePostData(group);
@@ -272,7 +273,7 @@ namespace Tutor.Logic.Frog
                         // numbers were used up when the PostData was built.
                         StorageSeqId();
                         syncBarrier.SignalAndWait();
-                        syncBarrier.Dispose();
+                        if (Interlocked.Decrement(ref remaining) == 0) syncBarrier.Dispose();
                     },
                     FailureHandler = () =>
                     {
@@ -281,7 +282,7 @@ namespace Tutor.Logic.Frog
                         // again.
                         InsertFrogItems(group);
                         syncBarrier.SignalAndWait();
-                        syncBarrier.Dispose();
+                        if (Interlocked.Decrement(ref remaining) == 0) syncBarrier.Dispose();
                     }
                 }.PostFrogAsync(compressdData);
             }
