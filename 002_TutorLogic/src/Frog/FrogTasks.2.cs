@@ -35,12 +35,12 @@ namespace Tutor.Logic.Frog
             IEnumerable<Task> runningTasks;
             lock (locker)
             {
-                runningTasks = from t in Tasks
+                runningTasks = (from t in Tasks
                     where t.Status == TaskStatus.Running ||
                           t.Status == TaskStatus.WaitingToRun ||
                           t.Status == TaskStatus.WaitingForActivation ||
                           t.Status == TaskStatus.Created
-                    select t;
+                    select t).ToArray();
             }
             Task.WaitAll(runningTasks.ToArray(), 5000);
         }
