@@ -88,6 +88,7 @@ namespace Tutor.Logic.Live
             catch (Exception ex)
             {
                 CommonLogger.Warn(ex, "EngineHttpApi request failed");
+                InternalCallback.OnFailed(ex.ToString(), Callback);
             }
         }
 
@@ -122,6 +123,7 @@ namespace Tutor.Logic.Live
                         array = InteropHelper.AllocObjectArray(list.ToArray()),
                     }
                 };
+                response.Dispose();
                 CommonLogger.Info("EngineHttpApi request OK");
                 var smartObject = InteropHelper.AllocObject(result, false);
                 InternalCallback.OnSuccess(result, Callback);
