@@ -46,6 +46,10 @@ namespace Tutor.Logic.Live
 
         private static global::Tutor.EngineWrapper.NetstatExecutorDelegates netstatExecutorDelegates;
 
+        private static readonly object extensionLock = new object();
+
+        private static Task extensionTask = Task.Factory.StartNew(() => { });
+
         public static void Init()
         {
             larkDeletages = LarkDelegates.Instance;
@@ -123,18 +127,24 @@ namespace Tutor.Logic.Live
 
         public static void UpdateLarkHeaderExtension(Dictionary<string, string> values)
         {
-            Task.Factory.StartNew(() =>
+            lock (extensionLock)
             {
-                larkDeletages?.UpdateExtension(values.Select(x => new KeyValue() { Key = x.Key, Value = x.Value }).ToList());
-            });
+                extensionTask = extensionTask.ContinueWith(_ =>
+                {
+                    larkDeletages?.UpdateExtension(values.Select(x => new KeyValue() { Key = x.Key, Value = x.Value }).ToList());
+                });
+            }
         }
 
         public static void RemoveLarkHeaderExtension()
         {
-            Task.Factory.StartNew(() =>
+            lock (extensionLock)
             {
-                larkDeletages?.UpdateExtension(null);
-            });
+                extensionTask = extensionTask.ContinueWith(_ =>
+                {
+                    larkDeletages?.UpdateExtension(null);
+                });
+            }
         }
 
         private static void DestroyMeasurer()
