@@ -50,6 +50,10 @@ namespace Tutor.Logic.Live
                 Logger.CommonLogger.Info("NetstatExecutor ping failed timeout");
                 return new PingResultWpf { timeout = true, host = (CppString)host };
             }
+            finally
+            {
+                pingSender.Dispose();
+            }
         }
 
         public override EngineNetworkType OnCurrentNetworkTypeDelegateMethod()
