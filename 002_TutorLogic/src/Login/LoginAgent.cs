@@ -62,6 +62,7 @@ namespace Tutor.Logic.Login
         private async Task<UserAccountVo> CheckAccountAsync()
         {
             var api = new CheckAccountApi(_userLoginVo.Phone);
+            var loginStarted = false;
             try
             {
                 var result = await api.CheckAccountAsync();
@@ -77,11 +78,13 @@ namespace Tutor.Logic.Login
                     }
                     else
                     {
+                        loginStarted = true;
                         return await StartLoginAsync();
                     }
                 }
                 else if (result.Status == 200)
                 {
+                    loginStarted = true;
                     return await StartLoginAsync();
                 }
                 else if (result.Status == 403)
@@ -97,10 +100,13 @@ namespace Tutor.Logic.Login
             }
             catch (Exception exception)
             {
-                // This also catches exceptions rethrown by StartLoginAsync. After OnLoginError has
-                // reported one code, OnLoginNonHttpError then reports another, based on the
-                // innermost exception.
-                OnLoginNonHttpError(exception);
+                // This also catches exceptions rethrown by StartLoginAsync. OnLoginError has
+                // already reported those, so only failures before the login request are
+                // classified here.
+                if (!loginStarted)
+                {
+                    OnLoginNonHttpError(exception);
+                }
             }
             return null;
         }
