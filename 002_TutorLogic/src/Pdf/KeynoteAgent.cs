@@ -254,15 +254,16 @@ namespace Tutor.Logic.Pdf
                 // instead of as progress.
                 if (count != 0)
                 {
+                    int total;
                     lock (_lock)
                     {
-                        _resourceDownloaded++;
+                        total = ++_resourceDownloaded;
                     }
 
                     // Passes the resource id, the number of images saved for it and the running
                     // total. For example, the third resource to finish, with 12 images, reports
                     // (id, 12, 3).
-                    DownloadProgressUpdateHandler?.Invoke(resourceId, count, _resourceDownloaded);
+                    DownloadProgressUpdateHandler?.Invoke(resourceId, count, total);
                 }
                 else
                 {
