@@ -82,6 +82,7 @@ namespace Tutor.Logic.Pdf
             {
                 return;
             }
+            _downloader?.Dispose();
             _downloader = new FileDownloader(url, fileName);
             _downloader.FileValidator = validator;
             long len = 0;
@@ -132,7 +133,6 @@ namespace Tutor.Logic.Pdf
                             {"length", len.ToString()},
                             {"header", headerInfo}
                     });
-                return;
             }
             else if (result == DownloadResult.Timeout)
             {
