@@ -218,6 +218,7 @@ namespace Tutor.Logic.Pdf
             if (_retryCount < 3)
             {
                 _preloadKeynoteResourcesApi.StartRequest();
+                _isRequesting = true;
                 _retryCount++;
             }
         }
