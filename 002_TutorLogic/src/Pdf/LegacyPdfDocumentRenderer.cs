@@ -151,6 +151,7 @@ namespace Tutor.Logic.Pdf
                 return bitmap;
             }
 
+            bitmap.Dispose();
             return null;
         }
 
