@@ -100,10 +100,10 @@ namespace Tutor.Logic.RealTimeLog
             SmartThreadPoolManager.BackgroundWorkItemGroup.QueueWorkItem(() =>
             {
                 _tempLogStorage.Add(logItem);
-                Interlocked.Increment(ref _pendingLogCount);
-                if (_pendingLogCount >= _logUploadThreshold || shouldForceUpload)
+                var pendingCount = Interlocked.Increment(ref _pendingLogCount);
+                if (pendingCount >= _logUploadThreshold || shouldForceUpload)
                 {
-                    Interlocked.Add(ref _pendingLogCount, -_logUploadThreshold);
+                    Interlocked.Exchange(ref _pendingLogCount, 0);
                     Upload();
                 }
             }, WorkItemPriority.Lowest);
