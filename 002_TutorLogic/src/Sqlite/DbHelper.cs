@@ -159,8 +159,8 @@ namespace Tutor.Logic.Sqlite
         }
 
         /// <summary>
-        /// The returned query is lazy and only runs when it is enumerated, which happens after the
-        /// lock has been released.
+        /// The matching rows are loaded while the lock is held and come back as an in-memory
+        /// query.
         /// </summary>
         public static IQueryable<TEntity> Query<TEntity>(Expression<Func<TEntity, bool>> where)
             where TEntity : class
@@ -175,13 +175,13 @@ namespace Tutor.Logic.Sqlite
                     throw new NullReferenceException("table not existed");
                 }
 
-                return table.Where(where);
+                return table.Where(where).ToList().AsQueryable();
             }
         }
 
 
         /// <summary>
-        /// The table comes back unfiltered and is enumerated outside the lock.
+        /// The table comes back unfiltered, loaded into memory while the lock is held.
         /// </summary>
         public static IQueryable<TEntity> All<TEntity>()
             where TEntity : class
@@ -196,15 +196,15 @@ namespace Tutor.Logic.Sqlite
                     throw new NullReferenceException("table not existed");
                 }
 
-                return table;
+                return table.ToList().AsQueryable();
             }
         }
         
 
 
         /// <summary>
-        /// Writes a new id equal to the row count before inserting, so ids run 0, 1, 2 as long as
-        /// rows are never deleted. If the type has no property named idName, the id is left as it
+        /// Writes a new id one above the highest stored id before inserting, so ids run 0, 1, 2.
+        /// If the type has no property named idName, the id is left as it
         /// is. Returns the row count after the insert, not the new id.
         /// </summary>
         public static int Insert<TEntity>(TEntity entity, string idName = "Id")
@@ -225,7 +225,7 @@ namespace Tutor.Logic.Sqlite
                 if (!string.IsNullOrWhiteSpace(idName))
                 {
                     var propertyInfo = typeof(TEntity).GetProperty(idName);
-                    var id = table.Count();
+                    var id = NextId(table, propertyInfo);
                     propertyInfo?.SetValue(entity, id, null);
                 }
 
@@ -236,8 +236,8 @@ namespace Tutor.Logic.Sqlite
         }
 
         /// <summary>
-        /// Numbers each entity in order, starting from the current row count. With 3 rows already
-        /// present, new items get 3, 4 and 5.
+        /// Numbers each entity in order, starting one above the highest stored id. With ids 0, 1
+        /// and 2 present, new items get 3, 4 and 5.
         /// </summary>
         public static int InsertAll<TEntity>(IEnumerable<TEntity> entities, string idName = "Id")
             where TEntity : class
@@ -254,7 +254,7 @@ namespace Tutor.Logic.Sqlite
 
                 if (!string.IsNullOrWhiteSpace(idName))
                 {
-                    var id = table.Count();
+                    var id = NextId(table, typeof(TEntity).GetProperty(idName));
 
                     // The entities are enumerated here and again by InsertAllOnSubmit, so a lazy
                     // sequence that builds new objects each time would lose the ids.
@@ -431,6 +431,18 @@ namespace Tutor.Logic.Sqlite
             }
         }
 
+
+        private static int NextId<TEntity>(Table<TEntity> table, PropertyInfo propertyInfo)
+            where TEntity : class
+        {
+            if (propertyInfo == null)
+                return table.Count();
+
+            return table.AsEnumerable()
+                .Select(e => Convert.ToInt32(propertyInfo.GetValue(e, null)))
+                .DefaultIfEmpty(-1)
+                .Max() + 1;
+        }
 
         // 适配多线程访问 数据库
         private static readonly object _lock = new object();
