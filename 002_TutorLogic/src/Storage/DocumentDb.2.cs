@@ -236,7 +236,7 @@ namespace Tutor.Logic.Storage
             keyValueCollection.EnsureIndex(x => x.Key, false);
             var keyValueEntity = keyValueCollection.FindOne(x => x.Key.Equals(key));
 
-            return keyValueEntity == null ? null : (T?) Convert.ChangeType(keyValueEntity.Value, typeof (T));
+            return keyValueEntity == null ? null : (T?) (typeof(T).IsEnum ? Enum.Parse(typeof(T), keyValueEntity.Value) : typeof(T) == typeof(Guid) ? Guid.Parse(keyValueEntity.Value) : Convert.ChangeType(keyValueEntity.Value, typeof (T)));
         }
 
         public void PutKeyObject<T>(string key, T value) where T : class
@@ -309,7 +309,7 @@ namespace Tutor.Logic.Storage
         {
             var expiredTime = TimeManager.Now - expire;
             var table = Db.GetCollection<KeyValueEntity>(GetKeyValueDocumentName(tableName));
-            table.EnsureIndex(x => x.TimeStamp, true);
+            table.EnsureIndex(x => x.TimeStamp, false);
             table.DeleteMany(x => x.TimeStamp < expiredTime);
         }
     }
