@@ -320,7 +320,7 @@ namespace Tutor.Logic.Storage
         public T? GetValueForKey<T>(string key)
             where T : struct
         {
-            T retVal = default(T);
+            T? retVal = null;
             EnsureAccess(() =>
             {
                 var collection = Db.GetCollection<KeyValueEntity>(KeyValueName);
@@ -328,7 +328,12 @@ namespace Tutor.Logic.Storage
                 var entity = collection.FindOne(x => x.Key.Equals(key));
                 if (entity != null)
                 {
-                    retVal = (T)Convert.ChangeType(entity.Value, typeof(T));
+                    if (typeof(T).IsEnum)
+                        retVal = (T)Enum.Parse(typeof(T), entity.Value);
+                    else if (typeof(T) == typeof(Guid))
+                        retVal = (T)(object)Guid.Parse(entity.Value);
+                    else
+                        retVal = (T)Convert.ChangeType(entity.Value, typeof(T));
                 }
             });
             return retVal;
@@ -442,7 +447,7 @@ namespace Tutor.Logic.Storage
             {
                 var expiredTime = TimeManager.Now - expire;
                 var collection = Db.GetCollection<KeyValueEntity>(GetKeyValueDocumentName(tableName));
-                collection.EnsureIndex(x => x.TimeStamp, true);
+                collection.EnsureIndex(x => x.TimeStamp, false);
                 collection.Delete(x => x.TimeStamp < expiredTime);
             });
         }
