@@ -654,7 +654,7 @@ namespace Tutor.Logic.URL
         public static string FormatExerciseReportUrl(int episodeId)
         {
             return BaseUri(TutorMainServer)
-                        .AppendPathComponents(Client, $"/episodes/{episodeId}/inclass-exercise")
+                        .AppendPathComponents(TutorExercise, Client, $"/episodes/{episodeId}/inclass-exercise")
                         .AppendQueryParams(CommonQueryParams)
                         .ToString();
         }
