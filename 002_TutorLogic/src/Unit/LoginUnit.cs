@@ -86,8 +86,8 @@ namespace Tutor.Logic.Unit
                     var cooke = headers.FirstOrDefault(header => string.Compare(header.Key, "set-cookie", StringComparison.OrdinalIgnoreCase) == 0);
 
                     // When no set-cookie header exists, FirstOrDefault yields a default pair whose
-                    // Value is null, and Any() then throws.
-                    if (cooke.Value.Any())
+                    // Value is null, so Value is checked before Any().
+                    if (cooke.Value != null && cooke.Value.Any())
                     {
                         cookieList = cooke.Value.ToList();
                     }
@@ -171,7 +171,7 @@ namespace Tutor.Logic.Unit
                     var cookieList = new List<string>();
                     var cooke = headers.FirstOrDefault(header => string.Compare(header.Key, "set-cookie", StringComparison.OrdinalIgnoreCase) == 0);
 
-                    if (cooke.Value.Any())
+                    if (cooke.Value != null && cooke.Value.Any())
                     {
                         cookieList = cooke.Value.ToList();
                     }
