@@ -51,7 +51,12 @@ namespace Tutor.Logic.Unit
     {
       CommonLogger.Info(Logger.Formatter2, "logic", "GetCompatibleVersion");
       // Both the id and the stored version must parse as int; Version is still null on a first
-      // Enter without extra, and ToString on it throws.
+      // Enter without extra, and that is reported through the error handler.
+      if (Version == null)
+      {
+        ErrorHandler?.Invoke(new UnitErrorMessage { UnitId = UnitId });
+        return;
+      }
       ThreadPool.QueueOneTask(new HttpGetTask(UrlFactory.FormatReplayCompatibleVersionUrl(int.Parse(id.ToString()), int.Parse(Version.ToString())), HttpGetResponseType.String) { StartHandler = () => { }, CompleteHandler = OnComplete, ErrorHandler = OnError, ClientHandler = Foundation.HTTP.ExtraHttpHandler.GetCookieHandler });
     }
 
