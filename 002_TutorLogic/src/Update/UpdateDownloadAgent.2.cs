@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Security.Cryptography.X509Certificates;
 using Tutor.Foundation.File.Simple;
 using Tutor.Foundation.HTTP;
@@ -92,12 +93,63 @@ namespace Tutor.Logic.Update
             try
             {
                 var cert2 = new X509Certificate2(X509Certificate.CreateFromSignedFile(filePath));
-                return string.Equals(cert2.GetNameInfo(X509NameType.SimpleName, false), SignProductName) && cert2.Verify();
+                return IsFileSignatureValid(filePath) && string.Equals(cert2.GetNameInfo(X509NameType.SimpleName, false), SignProductName) && cert2.Verify();
             }
             catch (Exception ex)
             {
                 Logger.CommonLogger.Info($"verify sylafen certificate failed. {ex}");
                 return false;
+            }
+        }
+
+        private static readonly Guid WintrustActionGenericVerifyV2 = new Guid("00AAC56B-CD44-11d0-8CC2-00C04FC295EE");
+
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+        private class WinTrustFileInfo
+        {
+            public uint cbStruct = (uint)Marshal.SizeOf(typeof(WinTrustFileInfo));
+            public string pcwszFilePath;
+            public IntPtr hFile = IntPtr.Zero;
+            public IntPtr pgKnownSubject = IntPtr.Zero;
+        }
+
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+        private class WinTrustData
+        {
+            public uint cbStruct = (uint)Marshal.SizeOf(typeof(WinTrustData));
+            public IntPtr pPolicyCallbackData = IntPtr.Zero;
+            public IntPtr pSIPClientData = IntPtr.Zero;
+            public uint dwUIChoice = 2;
+            public uint fdwRevocationChecks = 0;
+            public uint dwUnionChoice = 1;
+            public IntPtr pFile = IntPtr.Zero;
+            public uint dwStateAction = 0;
+            public IntPtr hWVTStateData = IntPtr.Zero;
+            public IntPtr pwszURLReference = IntPtr.Zero;
+            public uint dwProvFlags = 0;
+            public uint dwUIContext = 0;
+        }
+
+        [DllImport("wintrust.dll", CharSet = CharSet.Unicode)]
+        private static extern int WinVerifyTrust(IntPtr hwnd, [MarshalAs(UnmanagedType.LPStruct)] Guid pgActionID, [In] WinTrustData pWVTData);
+
+        /// <summary>
+        /// 校验文件签名的完整性
+        /// </summary>
+        private static bool IsFileSignatureValid(string filePath)
+        {
+            var fileInfo = new WinTrustFileInfo { pcwszFilePath = filePath };
+            var filePtr = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(WinTrustFileInfo)));
+            Marshal.StructureToPtr(fileInfo, filePtr, false);
+            try
+            {
+                var data = new WinTrustData { pFile = filePtr };
+                return WinVerifyTrust(IntPtr.Zero, WintrustActionGenericVerifyV2, data) == 0;
+            }
+            finally
+            {
+                Marshal.DestroyStructure(filePtr, typeof(WinTrustFileInfo));
+                Marshal.FreeCoTaskMem(filePtr);
             }
         }
     }
