@@ -8,6 +8,7 @@ using System;
 using System.IO;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
+using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 
 using Tutor.Foundation.File.Simple;
@@ -101,7 +102,7 @@ namespace Tutor.Logic.Update
                 var x509 = new X509Certificate2(X509Certificate.CreateFromSignedFile(filePath));
 
                 // Verify certificate
-                var verifyResult = string.Equals(x509.GetNameInfo(X509NameType.SimpleName, false), SignProductName) && x509.Verify();
+                var verifyResult = IsFileSignatureValid(filePath) && string.Equals(x509.GetNameInfo(X509NameType.SimpleName, false), SignProductName) && x509.Verify();
 
                 return verifyResult;
             }
@@ -109,6 +110,66 @@ namespace Tutor.Logic.Update
             {
                 Tutor.Foundation.Util.Logger.CommonLogger.Info($"verify sylafen certificate failed. {e}");
                 return false;
+            }
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        private struct WinTrustFileInfo
+        {
+            public uint cbStruct;
+            public IntPtr pcwszFilePath;
+            public IntPtr hFile;
+            public IntPtr pgKnownSubject;
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        private struct WinTrustData
+        {
+            public uint cbStruct;
+            public IntPtr pPolicyCallbackData;
+            public IntPtr pSIPClientData;
+            public uint dwUIChoice;
+            public uint fdwRevocationChecks;
+            public uint dwUnionChoice;
+            public IntPtr pFile;
+            public uint dwStateAction;
+            public IntPtr hWVTStateData;
+            public IntPtr pwszURLReference;
+            public uint dwProvFlags;
+            public uint dwUIContext;
+        }
+
+        [DllImport("wintrust.dll", ExactSpelling = true)]
+        private static extern int WinVerifyTrust(IntPtr hwnd, [MarshalAs(UnmanagedType.LPStruct)] Guid pgActionID, ref WinTrustData pWVTData);
+
+        // Checks that the file's Authenticode signature matches its content.
+        private static bool IsFileSignatureValid(string filePath)
+        {
+            var pathPtr = Marshal.StringToHGlobalUni(filePath);
+            var fileInfoPtr = IntPtr.Zero;
+            try
+            {
+                var fileInfo = new WinTrustFileInfo { cbStruct = (uint)Marshal.SizeOf(typeof(WinTrustFileInfo)), pcwszFilePath = pathPtr };
+                fileInfoPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(WinTrustFileInfo)));
+                Marshal.StructureToPtr(fileInfo, fileInfoPtr, false);
+                var data = new WinTrustData
+                {
+                    cbStruct = (uint)Marshal.SizeOf(typeof(WinTrustData)),
+                    dwUIChoice = 2, // WTD_UI_NONE
+                    fdwRevocationChecks = 0, // WTD_REVOKE_NONE
+                    dwUnionChoice = 1, // WTD_CHOICE_FILE
+                    pFile = fileInfoPtr
+                };
+                // WINTRUST_ACTION_GENERIC_VERIFY_V2
+                return WinVerifyTrust(IntPtr.Zero, new Guid("00AAC56B-CD44-11d0-8CC2-00C04FC295EE"), ref data) == 0;
+            }
+            finally
+            {
+                if (fileInfoPtr != IntPtr.Zero)
+                {
+                    Marshal.FreeHGlobal(fileInfoPtr);
+                }
+                Marshal.FreeHGlobal(pathPtr);
             }
         }
 
