@@ -142,7 +142,7 @@ namespace Tutor.Logic.ViewModel
                     vm.OnErrorMessage(message);
                 }
             }
-            OnErrorMessage(message);
+            if (!message.Handled) OnErrorMessage(message);
         }
 
         protected virtual void OnErrorMessage(BaseMessage message)
@@ -167,7 +167,7 @@ namespace Tutor.Logic.ViewModel
                     vm.OnCompleteMessage(message);
                 }
             }
-            OnCompleteMessage(message);
+            if (!message.Handled) OnCompleteMessage(message);
         }
 
         protected virtual void OnCompleteMessage(BaseMessage message)
@@ -192,7 +192,7 @@ namespace Tutor.Logic.ViewModel
                     vm.OnUpdateMessage(message);
                 }
             }
-            OnUpdateMessage(message);
+            if (!message.Handled) OnUpdateMessage(message);
         }
 
         protected virtual void OnUpdateMessage(UpdateMessage message)
