@@ -37,6 +37,7 @@ namespace Tutor.Logic.ViewModel
                 c.Cleanup();
             }
             _needCleanupList.Clear();
+            base.Cleanup();
         }
     }
 
