@@ -128,6 +128,13 @@ namespace Tutor.Logic.ViewModel
                     {
                         ((Action)o.Argument).Invoke();
                     };
+                    worker.RunWorkerCompleted += (s, c) =>
+                    {
+                        if (c.Error != null)
+                        {
+                            CommonLogger.Warn(c.Error, "UIHelper");
+                        }
+                    };
                     worker.RunWorkerAsync(t);
                 }
                 catch (ObjectDisposedException ex)
