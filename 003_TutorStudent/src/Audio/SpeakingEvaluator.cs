@@ -397,7 +397,8 @@ namespace Tutor.Student.Audio
             _teacherEndSpeaking = teacherEndSpeaking;
             // Waits for the engine loop to store the microphone info only when client data will be
             // sent and this call actually stopped recording.
-            if (ShouldSendClientData && Stop())
+            var poster = Stop();
+            if (ShouldSendClientData && poster)
                 _waitEngineStoppedMicEvent.WaitOne();
             SendStopCommand();
         }
