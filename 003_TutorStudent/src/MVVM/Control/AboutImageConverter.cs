@@ -35,7 +35,7 @@ namespace  Tutor.Student.MVVM.Control
             if (isNewVersion)
                 return RedPoint;
 
-            return Brushes.Transparent;
+            return null;
         }
     }
 }
