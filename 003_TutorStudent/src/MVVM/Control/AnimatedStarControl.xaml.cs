@@ -134,7 +134,7 @@ namespace Tutor.Student.MVVM.Control
             animation.KeyFrames.Add(new EasingDoubleKeyFrame(24.0 * 1.2, KeyTime.FromTimeSpan(TimeSpan.FromMilliseconds(100)), new PowerEase { EasingMode = EasingMode.EaseIn }));
             animation.KeyFrames.Add(new EasingDoubleKeyFrame(24.0, KeyTime.FromTimeSpan(TimeSpan.FromMilliseconds(130)), elasticEase));
             animation.KeyFrames.Add(new EasingDoubleKeyFrame(24.0, KeyTime.FromTimeSpan(TimeSpan.FromMilliseconds(200)), elasticEase));
-            animation.FillBehavior = FillBehavior.Stop;
+            animation.FillBehavior = FillBehavior.HoldEnd;
             if (completedHandler != null)
                 animation.Completed += completedHandler;
 
