@@ -55,12 +55,12 @@ namespace Tutor.Student.MVVM.Control
 
         private void OnPrevQuizClick(object sender, RoutedEventArgs e)
         {
-            this._browser.SlideToFlattenIndex(this._context.CurrentQuizIndex - 1);
+            this._browser?.SlideToFlattenIndex(this._context.CurrentQuizIndex - 1);
         }
 
         private void OnNextQuizClick(object sender, RoutedEventArgs e)
         {
-            this._browser.SlideToFlattenIndex(this._context.CurrentQuizIndex + 1);
+            this._browser?.SlideToFlattenIndex(this._context.CurrentQuizIndex + 1);
         }
 
         private void OnDismiss(object sender, RoutedEventArgs e)
