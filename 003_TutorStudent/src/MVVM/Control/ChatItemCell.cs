@@ -56,6 +56,7 @@ namespace Tutor.Student.MVVM.Control
 
         private void ChatItemCell_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
+            _formattedText = null;
             GenerateFormattedText();
         }
 
