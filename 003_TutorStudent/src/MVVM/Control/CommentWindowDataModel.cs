@@ -69,12 +69,15 @@ namespace Tutor.Student.MVVM.Control
                 {
                     case CommentRate.Good:
                         GoodSelected = true;
+                        MediumSelected = InferiorSelected = false;
                         break;
                     case CommentRate.Medium:
                         MediumSelected = true;
+                        GoodSelected = InferiorSelected = false;
                         break;
                     case CommentRate.Inferior:
                         InferiorSelected = true;
+                        GoodSelected = MediumSelected = false;
                         break;
                 }
                 Set(() => Rate, ref _rate, value);
@@ -303,7 +306,7 @@ namespace Tutor.Student.MVVM.Control
 
                 default:
                     CommonLogger.Error("Got unexpected comment tags(submitted).");
-                    break;
+                    return;
             }
 
             foreach (CommentTagItemVo vo in tagsList)
