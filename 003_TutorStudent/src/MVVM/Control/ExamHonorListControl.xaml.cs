@@ -49,6 +49,7 @@ namespace Tutor.Student.MVVM.Control
                     }
                     // 取消
                     else {
+                        Messenger.Default.Unregister(this);
                         DismissHandler();
                     }
                 });
@@ -69,6 +70,7 @@ namespace Tutor.Student.MVVM.Control
         /// </summary>
         public void Dispose()
         {
+            Messenger.Default.Unregister(this);
             _context.Cleanup();
             _context.Dispose();
         }
