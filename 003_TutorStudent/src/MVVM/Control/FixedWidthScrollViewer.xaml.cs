@@ -113,7 +113,7 @@ namespace Tutor.Student.MVVM.Control
             //检测鼠标位置。若离开Header区域，但是位于InfoCard位置之上，则继续显示InfoCard
             var pos = e.GetPosition(StudentInfoCard);
 
-            if (0 <= pos.X && 0 <= pos.Y)
+            if (0 <= pos.X && 0 <= pos.Y && pos.X <= StudentInfoCard.ActualWidth && pos.Y <= StudentInfoCard.ActualHeight)
             {
                 return;
             }
