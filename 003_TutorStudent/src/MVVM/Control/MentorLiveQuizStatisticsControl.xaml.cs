@@ -108,11 +108,16 @@ namespace Tutor.Student.MVVM.Control
 		private void MentorLiveQuizStatisticsControl_OnLoaded(object sender, RoutedEventArgs e)
 		{
 			Context?.RegAnswerTimer();
+			if (Context?.ShowMentorContinuousQuizStatistics == true)
+			{
+				Context.ShowStatistics();
+			}
 		}
 
 		private void MentorLiveQuizStatisticsControl_OnUnloaded(object sender, RoutedEventArgs e)
 		{
 			Context?.UnRegAnswerTimer();
+			this.Context?.CleanUp();
 			this.Context?.Cleanup();
 		}
 
