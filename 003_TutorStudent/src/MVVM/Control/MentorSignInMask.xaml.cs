@@ -69,6 +69,7 @@ namespace Tutor.Student.MVVM.Control
             Context = DataContext as MentorLargeSignInSubViewModel;
             if (Context == null)
             {
+                KillTimer();
                 return;
             }
             RefreshState();
