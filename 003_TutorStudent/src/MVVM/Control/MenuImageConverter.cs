@@ -35,7 +35,7 @@ namespace Tutor.Student.MVVM.Control
             if (isNewVersion)
                 return MenuImageConverter.RedPoint;
 
-            return Brushes.Transparent;
+            return null;
         }
     }
 }
