@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
@@ -38,11 +39,14 @@ namespace Tutor.Student.MVVM.Control
         {
             Storyboard storyBoard = this.Resources["ShowToastStoryboard"] as Storyboard;
             Storyboard.SetTarget(storyBoard, this);
-            storyBoard.Completed += (sender, args) =>
+            EventHandler onCompleted = null;
+            onCompleted = (sender, args) =>
             {
+                storyBoard.Completed -= onCompleted;
                 ShowToast = false;
                 storyBoard = null;
             };
+            storyBoard.Completed += onCompleted;
             storyBoard.Begin();
         }
         public MicToastControl()
