@@ -10,11 +10,12 @@ namespace Tutor.Student.MVVM.Control
     {
         public override object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            var rank = int.Parse(values[0].ToString());
-            var examId = values[1].ToString();
-            var currentId = values[2].ToString();
+            int rank;
+            int.TryParse(values[0]?.ToString(), out rank);
+            var examId = values[1]?.ToString();
+            var currentId = values[2]?.ToString();
 
-            if (examId.Equals(currentId))
+            if (examId != null && examId.Equals(currentId))
                 return new SolidColorBrush(Color.FromRgb(255, 224, 187));
             
             if(rank%2 == 1)
