@@ -20,7 +20,7 @@ namespace Tutor.Student.MVVM.Control
                 {
                     string tip = string.Empty;
                     if (values != null)
-                        values.ToList().ForEach(val => { tip += " " + val.ToString(); });
+                        values.ToList().ForEach(val => { tip += " " + val; });
                     Foundation.Util.Logger.CommonLogger.Debug("RenderIdConverter Error, " + tip);
                 }
                 return -1;
