@@ -58,6 +58,7 @@ namespace Tutor.Student.MVVM.Control
             {
                 UIHelper.RunInUIThread(() =>
                 {
+                    if (!(this.DataContext is ReplayMarkInfoWrapper current) || current.MarkInfo.ImageId != imageId) return;
                     try
                     {
                         var bmp = new System.Windows.Media.Imaging.BitmapImage();
