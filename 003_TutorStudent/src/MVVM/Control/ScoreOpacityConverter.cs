@@ -13,9 +13,9 @@ namespace Tutor.Student.MVVM.Control
 	{
 		public override object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
 		{
-			// Both values are cast straight to bool, so an unset or non-bool binding value throws.
-			var noQuestion = (bool)values[0];
-            var haveAnswer = (bool)values[1];
+			// A value that is not yet a bool (unset binding) yields an opacity of 0.
+			var noQuestion = values[0] is bool && (bool)values[0];
+            var haveAnswer = !(values[1] is bool) || (bool)values[1];
 
             if (!noQuestion)
                 return 0.0;
