@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
@@ -28,12 +29,15 @@ namespace Tutor.Student.MVVM.Control
             this.Visibility = Visibility.Visible;
             Storyboard storyBoard = this.Resources["ShowToastStoryboard"] as Storyboard;
             Storyboard.SetTarget(storyBoard, this);
-            storyBoard.Completed += (sender, args) =>
+            EventHandler onCompleted = null;
+            onCompleted = (sender, args) =>
             {
+                storyBoard.Completed -= onCompleted;
                 this.Visibility = Visibility.Collapsed;
                 ToastContent = string.Empty;
                 storyBoard = null;
             };
+            storyBoard.Completed += onCompleted;
             storyBoard.Begin();
         }
 
