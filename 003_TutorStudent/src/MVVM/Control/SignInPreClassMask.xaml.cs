@@ -65,6 +65,7 @@ namespace Tutor.Student.MVVM.Control
             Context = DataContext as StudentSignInSubViewModel;
             if (Context == null)
             {
+                KillTimer();
                 return;
             }
 
