@@ -246,7 +246,7 @@ namespace Tutor.Student.MVVM.Control
             var answerResult = report.QuizAnswerResult.Result[_pageId];
             var correctAnswer = answerResult.CorrectAnswer;
             var userAnswer = answerResult.UserAnswer;
-            _isTOFQuestion = answerResult.QuestionType == QuestionType.TrueOrFalse;
+            IsTOFQuestion = answerResult.QuestionType == QuestionType.TrueOrFalse;
             IsBlankFilling = answerResult.QuestionType == QuestionType.BlankFilling;
             if (IsBlankFilling)
             {
