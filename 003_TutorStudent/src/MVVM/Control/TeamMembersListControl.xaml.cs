@@ -124,6 +124,10 @@ namespace Tutor.Student.MVVM.Control
         /// </summary>
         public void SelectNextItem()
         {
+            if (MatchingStudents.Count == 0)
+            {
+                return;
+            }
             MatchingStudentNickNameList.SelectedIndex = (++MatchingStudentNickNameList.SelectedIndex)%MatchingStudents.Count;
             MatchingStudentNickNameList.ScrollIntoView(MatchingStudentNickNameList.SelectedItem);
         }
