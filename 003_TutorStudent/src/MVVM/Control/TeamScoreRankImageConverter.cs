@@ -67,13 +67,14 @@ namespace Tutor.Student.MVVM.Control
             if (values == null)
                 return null;
 
-            // values[0] must be a boxed int, or the cast throws.
+            // values[0] must be a boxed int; anything else gives no image.
+            if (values.Length == 0 || !(values[0] is int))
+                return null;
             rank = (int)values[0];
             TeamHonorType teamHonorType = TeamHonorType.None;
 
-            // With more than one value, index 2 is read, so three values are required in that
-            // case.
-            if (values.Length > 1)
+            // The honour type is read only when three values of the expected types are bound.
+            if (values.Length > 2 && values[1] is bool && values[2] is TeamHonorType)
             {
                 var isInChamptionList = (bool)values[1];
                 teamHonorType = (TeamHonorType)values[2];
