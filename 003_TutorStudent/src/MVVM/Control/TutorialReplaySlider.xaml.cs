@@ -178,6 +178,7 @@ namespace Tutor.Student.MVVM.Control
 
         public TutorialReplaySlider()
         {
+            SetCurrentValue(MarkInfosProperty, new ObservableCollection<ReplayMarkInfoVo>());
             InitializeComponent();
         }
 
