@@ -22,7 +22,7 @@ namespace Tutor.Student.MVVM.Control
             }
 
             var point = e.GetPosition(CloseButton);
-            if (point.X >= 0 && point.Y >= 0)
+            if (point.X >= 0 && point.Y >= 0 && point.X <= CloseButton.ActualWidth && point.Y <= CloseButton.ActualHeight)
             {
                 vm.CloseHandler?.Invoke();
             }
