@@ -116,12 +116,12 @@ namespace Tutor.Student.MVVM.Control
                 CompleteHandler = (ImageOssAuthorizationVo result) =>
                 {
                     // A VM may instance-wide dispose on UI thread event "Closed", background thread cmd and UI thread message may occur in parallel
-                    UIHelper.RunInUIThread(() =>
+                    UIHelper.RunInUIThread(async () =>
                     {
                         try
                         {
                             ImageUtility.SaveStreamFromBitmapSource(Image, stream);
-                            new HttpHasBodyRequestor(HttpMethod.Put, new HttpRequestorConfiguration() { VerboseLogging = true }).SendStreamAsync(result.Url, stream, contentType: result.ContentType).Result.EnsureSuccessStatusCode();
+                            (await new HttpHasBodyRequestor(HttpMethod.Put, new HttpRequestorConfiguration() { VerboseLogging = true }).SendStreamAsync(result.Url, stream, contentType: result.ContentType)).EnsureSuccessStatusCode();
                             HandleSendImageMessage(result.ImageId, result.Url);
                         }
                         catch (Exception e)
