@@ -9,7 +9,7 @@ namespace Tutor.Student.MVVM.Convert
     {
         public override object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            var isBan = bool.Parse(values[0].ToString());
+            var isBan = bool.TryParse(values[0]?.ToString(), out var ban) && ban;
             if (values[1] != DependencyProperty.UnsetValue && values[1] != null && isBan)
             {
                 var onlineCount = int.Parse(values[1].ToString());
