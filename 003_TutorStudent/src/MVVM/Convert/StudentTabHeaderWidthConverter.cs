@@ -10,7 +10,7 @@ namespace Tutor.Student.MVVM.Convert
     {
         public override object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            if (values.Any(v => v == null || v == DependencyProperty.UnsetValue)) return 0;
+            if (values.Any(v => v == null || v == DependencyProperty.UnsetValue)) return 0d;
 
             var width = double.Parse(values[0].ToString());
             var tabCount = (bool) values[1] ? 2 : 1;
