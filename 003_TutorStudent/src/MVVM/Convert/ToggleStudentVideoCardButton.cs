@@ -12,7 +12,7 @@ namespace Tutor.Student.MVVM.Convert
         {
             if (values.Any(value => value == null || value == DependencyProperty.UnsetValue))
             {
-                return false;
+                return DependencyProperty.UnsetValue;
             }
 
             double offsetBottom = (double)values[0];
