@@ -144,7 +144,7 @@ namespace Tutor.Student.MVVM.Model
         }
 
         private void OnCloseDevice(CloseDeviceProto proto) {
-            RoomSnapshot.RoomInfo.TeacherCameraAvailable = proto.MediaDeviceType == 1;
+            RoomSnapshot.RoomInfo.TeacherCameraAvailable = proto.MediaDeviceType != 1 && RoomSnapshot.RoomInfo.TeacherCameraAvailable;
         }
     }
 }
