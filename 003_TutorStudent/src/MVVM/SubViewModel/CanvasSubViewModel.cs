@@ -415,6 +415,8 @@ namespace Tutor.Student.MVVM.SubViewModel
             ClearAllStrokes();
             InitStroke(proto, true);
             OnLassoState(proto.RoomInfo.PageState?.LassoState);
+            UIHelper.RunInUIThread(() =>
+                Strokes = CanvasModels.GetOrAdd(CurrentPageId, i => new PathCanvasModel()).Strokes);
         }
 
         private void UpdateRoomSnapshot(SmallProto.RoomSnapshotProto proto)
