@@ -289,11 +289,15 @@ namespace Tutor.Student.MVVM.SubViewModel
 
         private void OnAllBan(AllBanProto proto)
         {
+            if (DataModel.RoomInfo == null) return;
+
             DataModel.RoomInfo.AllBan = proto;
         }
 
         private void OnFullAttendenceState(FullAttendanceStateProto proto)
         {
+            if (DataModel.RoomInfo == null) return;
+
             DataModel.RoomInfo.FullAttendanceState = proto;
         }
 
