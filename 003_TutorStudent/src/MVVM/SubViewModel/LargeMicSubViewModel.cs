@@ -270,10 +270,10 @@ namespace Tutor.Student.MVVM.SubViewModel
         {
             var userId = _userInfoService.User.Id;
             var prevOnMicUserId = MicQueueInfo.UserId;
-            if (prevOnMicUserId == userId) {
-                TutorLiveEngineCenter.AudioStopSend();
+            if (prevOnMicUserId == userId && !IsReplay) {
+                StopSend();
             } else {
-                TutorLiveEngineCenter.AudioStopReceive(prevOnMicUserId);
+                StopReceive();
             }
             UnRegOnMicTimer();
             MicQueueInfo.Reset();
