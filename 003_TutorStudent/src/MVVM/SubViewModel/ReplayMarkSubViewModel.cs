@@ -380,8 +380,11 @@ namespace Tutor.Student.MVVM.SubViewModel
         }
 
 
+        private string _downloadingImageId;
+
         private void DownloadImage(string imageId)
         {
+            _downloadingImageId = imageId;
             if (string.IsNullOrEmpty(imageId))
             {
                 KeynoteImage = null;
@@ -396,6 +399,10 @@ namespace Tutor.Student.MVVM.SubViewModel
                 {
                     UIHelper.RunInUIThread(() =>
                     {
+                        if (!string.Equals(_downloadingImageId, imageId))
+                        {
+                            return;
+                        }
                         try
                         {
                             var bitmap = new BitmapImage();
