@@ -224,6 +224,14 @@ namespace Tutor.Student.MVVM.SubViewModel
                             AddUserToMicList(user, proto.SessionType);
                         }
                     }
+
+                    foreach (var user in StudentVideoList.ToList())
+                    {
+                        if (proto.OnMicUser.SingleOrDefault(x => x.UserId == user.SenderId) == null)
+                        {
+                            RemoveUserFromMicList(user.SenderId);
+                        }
+                    }
                 }
                 else if (proto.OnMicUser.Count < StudentVideoList.Count)
                 {
@@ -235,12 +243,25 @@ namespace Tutor.Student.MVVM.SubViewModel
                             RemoveUserFromMicList(user.SenderId);
                         }
                     }
+
+                    foreach (var user in proto.OnMicUser)
+                    {
+                        if (!IsUserInMicList(user.UserId))
+                        {
+                            AddUserToMicList(user, proto.SessionType);
+                        }
+                    }
                 }
                 else
                 {
                     foreach (var user in StudentVideoList.ToList())
                     {
                         var userEntryProto = proto.OnMicUser.SingleOrDefault(x => x.UserId == user.SenderId);
+                        if (userEntryProto == null)
+                        {
+                            RemoveUserFromMicList(user.SenderId);
+                            continue;
+                        }
                         // 并不关心自己的摄像头状态
                         if (user.IsSender && !_isReplay)
                         {
@@ -263,6 +284,14 @@ namespace Tutor.Student.MVVM.SubViewModel
                         else
                         {
                             user.StopReceive();
+                        }
+                    }
+
+                    foreach (var user in proto.OnMicUser)
+                    {
+                        if (!IsUserInMicList(user.UserId))
+                        {
+                            AddUserToMicList(user, proto.SessionType);
                         }
                     }
                 }
