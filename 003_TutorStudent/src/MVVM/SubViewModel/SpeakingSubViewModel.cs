@@ -350,7 +350,7 @@ namespace Tutor.Student.MVVM.SubViewModel
 
         public void OnLiveSpeakingState(CommonProto.SpeakingStateProto proto)
         {
-            Tutor.Foundation.Proto.Interface.ISpeakingSection speakingSection = (ISpeakingSection)_keynoteAware.CurrentSection;
+            Tutor.Foundation.Proto.Interface.ISpeakingSection speakingSection = _keynoteAware.CurrentSection as ISpeakingSection;
             if (_userRoleService.IsMentor)
             {
                 SpeakingShowed = proto.Status == CommonProto.SpeakingCardStatus.Showed || proto.Status == CommonProto.SpeakingCardStatus.Started;
@@ -642,7 +642,7 @@ namespace Tutor.Student.MVVM.SubViewModel
                 return;
             }
             _isSpeakingVoiceTooLow = true;
-            if (IsSpeaking)
+            if (IsSpeaking || _speakingEvaluator != null)
             {
                 CancelRecord();
             }
@@ -722,6 +722,8 @@ namespace Tutor.Student.MVVM.SubViewModel
 
         public override void Cleanup()
         {
+            _getSpeakingScoreApi?.Cleanup();
+            _getSpeakingScoreApi = null;
             CancelRecord();
             base.Cleanup();
         }
