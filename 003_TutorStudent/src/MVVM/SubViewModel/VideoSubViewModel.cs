@@ -44,6 +44,7 @@ namespace Tutor.Student.MVVM.SubViewModel {
       private bool? _currentCameraAvailable;
       private bool _isReceivingCameraVideo;
       private bool _isReceivingPlayingVideo;
+      private StreamType _receivingPlayingStreamType = StreamType.kStreamDefault;
 
       public VideoSubViewModel() {
         _episodeService = SimpleIoc.Default.GetInstance<IEpisodeService>();
@@ -276,8 +277,8 @@ namespace Tutor.Student.MVVM.SubViewModel {
           StopReceiveVideo(StreamType.kStreamDefault);
         }
         if (_isReceivingPlayingVideo) {
-          RealTimeLogger.LogEvent("/debug/videosubvm/StopReceiveVideo", new Dictionary<string, string> { { "StreamType", GetStreamType().ToString() } }, null, RealTimeLogLevel.Info, Tutor.Foundation.Util.Logger.CommonLogger);
-          StopReceiveVideo(GetStreamType());
+          RealTimeLogger.LogEvent("/debug/videosubvm/StopReceiveVideo", new Dictionary<string, string> { { "StreamType", _receivingPlayingStreamType.ToString() } }, null, RealTimeLogLevel.Info, Tutor.Foundation.Util.Logger.CommonLogger);
+          StopReceiveVideo(_receivingPlayingStreamType);
         }
       }
 
@@ -287,6 +288,7 @@ namespace Tutor.Student.MVVM.SubViewModel {
           _isReceivingCameraVideo = true;
         } else {
           _isReceivingPlayingVideo = true;
+          _receivingPlayingStreamType = type;
         }
         if  (type != StreamType.kStreamDefault && !isRestart) {
           _videoLoadingService.ShowVideoLoading();
@@ -469,7 +471,7 @@ namespace Tutor.Student.MVVM.SubViewModel {
         if (needReceivePlayingVideo && !_isReceivingPlayingVideo) {
           StartReceiveVideo(GetStreamType(), false);
         } else if (!needReceivePlayingVideo && _isReceivingPlayingVideo) {
-          StopReceiveVideo(GetStreamType());
+          StopReceiveVideo(_receivingPlayingStreamType);
         }
       }
 
