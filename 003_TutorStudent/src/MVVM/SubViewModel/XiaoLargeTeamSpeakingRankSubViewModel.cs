@@ -225,9 +225,10 @@ namespace Tutor.Student.MVVM.SubViewModel
                     int rankIndex = 0;
                     foreach (var leadRank in rank.LeadingItems)
                     {
+                        ++rankIndex;
                         if (RankItems.Count < 10)
                         {
-                            leadRank.RankIndex = ++rankIndex;
+                            leadRank.RankIndex = rankIndex;
                             RankItems.Add(leadRank);
                         }
                         else if (((!IsMentor)
@@ -235,7 +236,7 @@ namespace Tutor.Student.MVVM.SubViewModel
                             || (IsMentor
                             && MentorTeamIds.Contains(leadRank.TeamId)))
                         {
-                            leadRank.RankIndex = ++rankIndex;
+                            leadRank.RankIndex = rankIndex;
                             RankItems.Add(leadRank);
                         }
                     }
