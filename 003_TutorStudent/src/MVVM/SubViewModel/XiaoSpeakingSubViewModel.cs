@@ -362,7 +362,7 @@ namespace Tutor.Student.MVVM.SubViewModel
             
             _isSpeakingVoiceTooLow = true;
 
-            if (IsRecording)
+            if (IsRecording || _speakingEvaluator != null)
             {
                 CancelRecord();
             }
@@ -564,7 +564,7 @@ namespace Tutor.Student.MVVM.SubViewModel
                 _messageBoxService.ShowMessageBox("网络异常导致跟读提交失败", "", "", "再读一遍", null, () =>
                 {
                     if (cardId != _speakingCardId || SpeakingStatus != XiaoSpeakingWidgetState.StartSpeaking
-                        || !IsRecording || IsUploading)
+                        || IsRecording || IsUploading)
                     {
                         LarkDelegates.SendEntry("speaking/YieldEvaluate", 
                             new Dictionary<string, string> { { "cardId", cardId.ToString() } });
