@@ -14,7 +14,7 @@ namespace Tutor.Student.MVVM.View
             }
 
             TimeSpan ts = TimeSpan.FromSeconds((int)value);
-            return String.Format("{0}'{1}''", ts.Minutes, ts.Seconds);
+            return String.Format("{0}'{1}''", (int)ts.TotalMinutes, ts.Seconds);
         }
     }
 }
