@@ -12,7 +12,8 @@ namespace Tutor.Student.MVVM.View
         {
             // 第一个参数代表考试状态
             // 第二个参数代表资源
-            if (values[0] == null || values[1] == null)
+            if (values[0] == null || values[1] == null
+                || values[0] == DependencyProperty.UnsetValue || values[1] == DependencyProperty.UnsetValue)
             {
                 return null;
             }
