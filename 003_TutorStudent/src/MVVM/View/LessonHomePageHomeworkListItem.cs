@@ -23,6 +23,7 @@ namespace Tutor.Student.MVVM.View
 			String statusString = String.Empty;
 			if (homework.Type == HomeworkType.Form)
 				statusString = "答题卡作答";
+			else
 			switch (homework.Status)
 			{
 				case HomeworkStatus.NotStarted:
