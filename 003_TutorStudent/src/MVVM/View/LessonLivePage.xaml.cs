@@ -517,7 +517,7 @@ namespace Tutor.Student.MVVM.View
             }
 
             var userAnswer =
-                model.Exercise.UserAnswers.Values.FirstOrDefault(
+                model.Exercise?.UserAnswers?.Values.FirstOrDefault(
                     exec => exec.QuestionId == model.KeynoteInfo.CurrentQuestionId);
             control.Context.UpdateExerciseStatistics(
                     model.RoomInfo.GetExerciseStatistic(model.KeynoteInfo.CurrentQuestionId),
@@ -592,8 +592,8 @@ namespace Tutor.Student.MVVM.View
                 }
             }
 
-            // Questions is dereferenced without a check here, unlike in OnStartExercise.
-            var question = model.Questions.FirstOrDefault(q => q.Id == model.KeynoteInfo.CurrentQuestionId);
+            // Questions may still be missing here, in which case no panel is shown.
+            var question = model.Questions?.FirstOrDefault(q => q.Id == model.KeynoteInfo.CurrentQuestionId);
             if (question == null)
             {
                 CommonLogger.Warn("没有找到question");
@@ -691,10 +691,10 @@ namespace Tutor.Student.MVVM.View
             }
             var stat = model.RoomInfo.ExerciseStatistics.FirstOrDefault(stat1 => stat1.QuestionId == model.KeynoteInfo.CurrentQuestionId);
             var question = model.Questions.FirstOrDefault(q => q.Id == model.KeynoteInfo.CurrentQuestionId);
-            // Exercise and UserAnswers are dereferenced without the null checks used in
+            // A missing Exercise or UserAnswers leaves userAnswer null, as in
             // OnShowExerciseOption.
             var userAnswer =
-                model.Exercise.UserAnswers.Values.FirstOrDefault(
+                model.Exercise?.UserAnswers?.Values.FirstOrDefault(
                     exec => exec.QuestionId == model.KeynoteInfo.CurrentQuestionId);
             var control = new ExerciseStatisticsControl(question, stat, userAnswer?.Answer,
                                                         model.EpisodeDetail.Ticket.User.Id,
@@ -1092,11 +1092,12 @@ namespace Tutor.Student.MVVM.View
 
             var updater = new AboutWindow();
             updater.SetUpdateAvailable(model.GetUpdateAvailable());
-            // The static event keeps a reference to the dialog and is not unsubscribed after it
-            // closes.
+            // The static event keeps a reference to the dialog only while it is open; the handler
+            // is removed once it closes.
             Tutor.Foundation.Update.UpdateInfoHelper.VersionUpdate += updater.VersionChanged;
             updater.Owner = System.Windows.Application.Current.MainWindow;
             updater.ShowDialog();
+            Tutor.Foundation.Update.UpdateInfoHelper.VersionUpdate -= updater.VersionChanged;
         }
 
         #region ILogicPage Members
