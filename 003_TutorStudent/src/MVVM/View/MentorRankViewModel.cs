@@ -357,7 +357,7 @@ namespace Tutor.Student.MVVM.View
                         {
                             for (int i = 0; i < rankCellVm.Count - 1; i++)
                             {
-                                CoinRankItems[CoinTabIndex].CoinItems.Add(rankCellVm[i]);
+                                CoinRankItems[index].CoinItems.Add(rankCellVm[i]);
                             }
                         }
 
@@ -365,7 +365,7 @@ namespace Tutor.Student.MVVM.View
 
                         if (rankCellVm?.Count > 0)
                         {
-                            CoinRankItems[CoinTabIndex].CoinItems.Add(rankCellVm?.Last());
+                            CoinRankItems[index].CoinItems.Add(rankCellVm?.Last());
 
                         }
 
