@@ -98,6 +98,7 @@ namespace Tutor.Student.MVVM.View
         {
             if (!WebPageBrowserBase.CefLoaded)
             {
+                HideTutorLoading();
                 return;
             }
 
@@ -113,17 +114,17 @@ namespace Tutor.Student.MVVM.View
 
         private void OnPrevQuizClick(object sender, RoutedEventArgs e)
         {
-            _browser.SlideToFlattenIndex(Context.CurrentQuizIndex - 1);
+            _browser?.SlideToFlattenIndex(Context.CurrentQuizIndex - 1);
         }
 
         private void OnNextQuizClick(object sender, RoutedEventArgs e)
         {
-            _browser.SlideToFlattenIndex(Context.CurrentQuizIndex + 1);
+            _browser?.SlideToFlattenIndex(Context.CurrentQuizIndex + 1);
         }
 
         private void OnCheckAnswerSheetClick(object sender, RoutedEventArgs e)
         {
-            _browser.CheckAnswerSheet();
+            _browser?.CheckAnswerSheet();
         }
 
         private void ShowDevTool(object sender, RoutedEventArgs e)
