@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading.Tasks;
 using System.Timers;
 using System.Windows;
@@ -273,7 +274,7 @@ namespace Tutor.Student.MVVM.View
                 return;
             }
 
-            double speed = double.Parse(content.Substring(0, content.Length - 1));
+            double speed = double.Parse(content.Substring(0, content.Length - 1), CultureInfo.InvariantCulture);
             int index = _speeds.IndexOf(speed);
 
             if (index == -1 || Context.PlaySpeedIndex == index)
