@@ -49,7 +49,7 @@ namespace Tutor.Student.MVVM.View
         /// 第一次TabControl触发TabControl_OnSelectionChanged事件时, 无论是初次加载触发的还是mentor切tab时触发的都不需要往后台发请求
         /// 如果往后台发请求,会导致后台不断收到到命令.
         /// </summary>
-        private bool _firstTabControlnSelectionChanged;
+        private bool _firstTabControlnSelectionChanged = true;
 
         public new XiaoLargeForeLivePageViewModel Context { get; set; }
 
