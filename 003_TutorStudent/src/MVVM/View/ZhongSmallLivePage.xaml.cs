@@ -679,10 +679,16 @@ namespace Tutor.Student.MVVM.View
         private void OnUpdateStage(UpdateStageProto proto)
         {
             var model = Context.DataModel;
-            long startTime = model.RoomInfo.StageInfo.Stage.ElementAt(model.RoomInfo.StageInfo.CurrentStageIndex).StartTime;
 
             if (proto.Ring)
             {
+                var stageInfo = model.RoomInfo.StageInfo;
+                if (stageInfo == null)
+                {
+                    return;
+                }
+
+                long startTime = stageInfo.Stage.ElementAt(stageInfo.CurrentStageIndex).StartTime;
                 Ring.Show(RingContainer, startTime);
                 PlayRing();
             }
