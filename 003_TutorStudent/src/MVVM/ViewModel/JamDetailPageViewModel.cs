@@ -470,7 +470,7 @@ namespace Tutor.Student.MVVM.ViewModel
                 {
                     RoomStatus = JamRoomStatus.Closed;
                 }
-                else
+                else if (-jamStart.TotalMilliseconds < JamDetail.CloseMsAfterStart)
                 {
                     RoomStatus = JamRoomStatus.Start;
                 }
@@ -503,6 +503,10 @@ namespace Tutor.Student.MVVM.ViewModel
             JamStartTimeVisibility = Visibility.Hidden;
             JamCountDownVisibility = Visibility.Hidden;
             DisplayLabels.Clear();
+            _roomStatus = default(JamRoomStatus);
+            StopTimer();
+            if (JamStartTimer != null)
+                JamStartTimer.Tick -= UpdateJamStartTime;
             Init();
         }
 
