@@ -77,6 +77,7 @@ namespace Tutor.Student.Replay
                 return;
             }
 
+            ChunkType = type;
             try
             {
                 offset = data.ReadIntTo(offset, ref index); // Index
@@ -198,9 +199,9 @@ namespace Tutor.Student.Replay
             // SimulateRoomPacket 拿出保存，置于列表的第一个包
             if (Packets.Length <= 1)
             {
-                // With a count of zero only slot 0 exists and it is still unset, so
-                // SimulateRoomPacket is null and the room payload is not kept.
-                SimulateRoomPacket = Packets[0];
+                // With a count of zero only slot 0 exists, so the room packet has no real packet
+                // to take its NPT from and keeps the unread NPT value of 0.
+                SimulateRoomPacket = new ReplayPacket(npt, roomPayload, ReplayDataChunkType.UserData);
             }
             else
             {
