@@ -23,6 +23,7 @@ namespace Tutor.Student.Replay
                 return;
             }
 
+            ChunkType = type;
             try
             {
                 readIndex = data.ReadIntTo(readIndex, ref chunkIndex);
