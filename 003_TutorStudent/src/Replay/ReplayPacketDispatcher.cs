@@ -29,6 +29,8 @@ namespace Tutor.Student.Replay
         {
             _protoHandler = protoHandler;
             _packetQueue = new ConcurrentQueue<ReplayPacket[]>();
+            var packetQueue = _packetQueue;
+            var barriers = _barriers;
             _workTask = Task.Factory.StartNew(() =>
             {
                 while (!_isStop)
@@ -40,7 +42,7 @@ namespace Tutor.Student.Replay
                     }
 
                     ReplayPacket[] packets = null;
-                    _packetQueue.TryDequeue(out packets);
+                    packetQueue.TryDequeue(out packets);
                     if (packets != null)
                     {
                         foreach (var packet in packets)
@@ -65,7 +67,7 @@ namespace Tutor.Student.Replay
                                     break;
                                 case ReplayDataChunkType.ConfirmSeek:
                                     Barrier barrier = null;
-                                    _barriers.TryRemove(packet.Npt, out barrier);
+                                    barriers.TryRemove(packet.Npt, out barrier);
                                     if (barrier != null)
                                     {
                                         barrier.SignalAndWait();
@@ -77,7 +79,7 @@ namespace Tutor.Student.Replay
                     }
                     else
                     {
-                        if (_packetQueue.Count == 0)
+                        if (packetQueue.Count == 0)
                             _resetEvent.WaitOne();
                     }
                 }
@@ -108,7 +110,9 @@ namespace Tutor.Student.Replay
 		    {
 			    foreach (var pair in _barriers)
 			    {
-				    pair.Value.SignalAndWait();
+				    Barrier removed;
+				    if (_barriers.TryRemove(pair.Key, out removed))
+					    removed.SignalAndWait();
 			    }
 		    }
         }
@@ -128,6 +132,8 @@ namespace Tutor.Student.Replay
         public void Destroy()
 	    {
             _isStop = true;
+            _resetEvent.Set();
+            _pauseEvent.Set();
             _protoHandler = null;
             _packetQueue = null;
             _barriers = null;
