@@ -54,6 +54,7 @@ namespace Tutor.Student.Replay
             while (!_isStop)
             {
                 WaitUntilCanFetch();
+                if (_isStop) break;
                 FetchReplayPackets();
             }
         }
@@ -61,7 +62,7 @@ namespace Tutor.Student.Replay
         private void WaitUntilCanFetch()
         {
             Monitor.Enter(_lock);
-            while (_completed || _queue.Count >= QueueSizeLimit || _paused || _isNetWorkError)
+            while (!_isStop && (_completed || _queue.Count >= QueueSizeLimit || _paused || _isNetWorkError))
             {
                 //视频流在出现网络错误之后，会阻塞，需要定时去请求分片token。如果维持现有模式，会导致视频流在没有音频流的情况下一直错误下去
                 if (_isNetWorkError && ReplayDataChunkTypeExtension.IsVideoType(_fetchType))
