@@ -163,7 +163,7 @@ namespace Tutor.Student.Replay
             {
                 Monitor.Enter(_playerWorker);
 
-                while (IsPaused && _pendingSeek == null)
+                while (IsPaused && _pendingSeek == null && !_isStop)
                 {
                     ChangeStarvingStateIfNeed(false);
                     _nptTimer.SetElapse(false);
@@ -198,10 +198,11 @@ namespace Tutor.Student.Replay
 
                     _seekUtils.FetchChunk(seekId, npt, syncBarrier);
 
-                    while (_pendingSeek == null && !_handlingSeek.IsConfirm())
+                    while (_pendingSeek == null && !_handlingSeek.IsConfirm() && !_isStop)
                     {
                         Monitor.Wait(_playerWorker);
                     }
+                    if (_isStop) { return false; }
                     _stream.Start();
                     _handlingSeek = null;
                 }
@@ -438,7 +439,7 @@ namespace Tutor.Student.Replay
                     }, null, RealTimeLogLevel.Observable, Log.EngineLogger);
 
                 Monitor.Pulse(_playerWorker);
-                id = _selfIncId;
+                id = _pendingSeek.Id;
             }
             finally
             {
@@ -514,6 +515,7 @@ namespace Tutor.Student.Replay
                 RealTimeLogger.LogEvent("/debug/ReplayPakcetPlayer/Stop", null, null, RealTimeLogLevel.Observable, Log.EngineLogger);
 
                 _isStop = true;
+                Monitor.PulseAll(_playerWorker);
 
                 _dispatcher.Destroy();
                 _dispatcher = null;
