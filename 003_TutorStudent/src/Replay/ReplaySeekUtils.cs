@@ -45,6 +45,8 @@ namespace Tutor.Student.Replay
         {
             Task.Factory.StartNew(() =>
             {
+                try
+                {
                 _seekStarvingHandler.Invoke(true);
                 FetchVideoChunk(npt);
                 List<ProtoUnknown> packets = FetchUserDataChunk(npt);
@@ -80,8 +82,18 @@ namespace Tutor.Student.Replay
                     SimulateRoom simulateRoom = GenerateSimulateRoom();
                     simulateRoom.OnProtos(packets);
                     _simulateRoomDictionary.TryAdd(seekId, simulateRoom);
+                    _seekStarvingHandler.Invoke(false);
                 }
-                barrier.SignalAndWait();
+                }
+                catch (Exception)
+                {
+                    _seekStarvingHandler.Invoke(false);
+                    _fetchDataErrorHandler.Invoke();
+                }
+                finally
+                {
+                    barrier.SignalAndWait();
+                }
             });
         }
 
