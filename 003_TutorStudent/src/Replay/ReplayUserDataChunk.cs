@@ -48,7 +48,7 @@ namespace Tutor.Student.Replay
 
             if (Packets.Length <= 1)
             {
-                SimulateRoomPacket = Packets[0];
+                SimulateRoomPacket = new ReplayPacket(npt, roomOrgData, ReplayDataChunkType.UserData);
             }
             else
             {
