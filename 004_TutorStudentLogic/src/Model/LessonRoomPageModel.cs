@@ -95,7 +95,7 @@ namespace Tutor.Student.Logic.Model
                 {
                     break;
                 }
-                tempPageId++;
+                tempPageId = solutionPageId;
             }
             while ((int)tempSection.QuestionRole != (int)QuestionRole.Solution);
         }
