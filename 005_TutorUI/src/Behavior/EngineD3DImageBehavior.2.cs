@@ -248,12 +248,12 @@ namespace Tutor.UI.Behavior
 
         private void CompositionTarget_Rendering(object sender, EventArgs eventArgs)
         {
-            // While the element is hidden or a reset is pending, no frame is drawn. Reset runs at
-            // most once in such a stretch, and only when ResetOnVisible is set, because _isReseted
-            // stays true until a visible pass clears it below.
+            // While the element is hidden or a reset is pending, no frame is drawn. A pending reset
+            // always runs; otherwise Reset runs at most once in such a stretch, and only when
+            // ResetOnVisible is set, because _isReseted stays true until a visible pass clears it below.
             if (!AssociatedObject.IsVisible || _externalResetRequest)
             {
-                if (ResetOnVisible && !_isReseted)
+                if (_externalResetRequest || (ResetOnVisible && !_isReseted))
                 {
                     Reset();
                 }
@@ -382,10 +382,16 @@ namespace Tutor.UI.Behavior
                         // into the surface before WPF reads it, and the whole surface is marked
                         // dirty.
                         image.Lock();
-                        image.SetBackBuffer(D3DResourceType.IDirect3DSurface9, surfaceBackBuffer);
-                        TutorEngineAdapter.Render(renderId);
-                        image.AddDirtyRect(new Int32Rect(0, 0, image.PixelWidth, image.PixelHeight));
-                        image.Unlock();
+                        try
+                        {
+                            image.SetBackBuffer(D3DResourceType.IDirect3DSurface9, surfaceBackBuffer);
+                            TutorEngineAdapter.Render(renderId);
+                            image.AddDirtyRect(new Int32Rect(0, 0, image.PixelWidth, image.PixelHeight));
+                        }
+                        finally
+                        {
+                            image.Unlock();
+                        }
                         _lastRender = renderTime.RenderingTime;
                         KeyFrameRendered = true;
                     }
