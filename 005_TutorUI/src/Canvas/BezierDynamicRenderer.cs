@@ -76,7 +76,7 @@ namespace Tutor.UI.Canvas
         protected override void OnStylusUp(RawStylusInput rawStylusInput)
         {
             base.OnStylusUp(rawStylusInput);
-            if (Thread.CurrentThread.ManagedThreadId != _currentThreadId)
+            if (rawStylusInput.StylusDeviceId != _currentStylusId || Thread.CurrentThread.ManagedThreadId != _currentThreadId)
             {
                 return;
             }
@@ -132,7 +132,7 @@ namespace Tutor.UI.Canvas
                 }
             }
 
-            if (_prevDrawPoint == null || _prevBeginPoint == null) return;
+            if (_prevDrawPoint == null || _prevBeginPoint == null || _currentControlPointTuple == null || _prevDrawPointTuple == null) return;
             var symmetryPoint = SymmetryPoint(_prevBeginPoint.Value, _prevDrawPoint.Value);
             _preGeometry = CalculateIncrementalGeometry(symmetryPoint, true);
         }
