@@ -170,6 +170,7 @@ namespace Tutor.UI.Canvas
 
             StrokeErasing += OnStrokeErasing;
             Unloaded += TutorInkCanvas_Unloaded;
+            Loaded += TutorInkCanvas_Loaded;
             if (DeviceUtil.HasTouchInput())
             {
                 UseCustomCursor = false;
@@ -184,6 +185,12 @@ namespace Tutor.UI.Canvas
         private void TutorInkCanvas_Unloaded(object sender, RoutedEventArgs e)
         {
             Messenger.Default.Unregister(this);
+        }
+
+        private void TutorInkCanvas_Loaded(object sender, RoutedEventArgs e)
+        {
+            Messenger.Default.Unregister<TutorInkCanvasHitTestMessage>(this);
+            Messenger.Default.Register<TutorInkCanvasHitTestMessage>(this, OnHitTestMessage);
         }
         private void OnHitTestMessage(TutorInkCanvasHitTestMessage msg)
         {
@@ -349,7 +356,7 @@ namespace Tutor.UI.Canvas
         {
             SelectedStroke.Clear();
             var strokes = Strokes.ToList();
-            foreach (var id in strokeIds)
+            foreach (var id in strokeIds ?? new List<long>())
             {
                 var stroke = strokes.Find(s => (s is BezierStroke) && (s as BezierStroke).StrokeId == id);
                 if (stroke != null)
