@@ -310,6 +310,7 @@ namespace Tutor.UI.Canvas
             };
             StrokeErasing += OnStrokeErasing;
             Unloaded += TutorInkCanvas_Unloaded;
+            Loaded += TutorInkCanvas_Loaded;
             if (DeviceUtil.HasTouchInput())
             {
                 UseCustomCursor = false;
@@ -324,12 +325,18 @@ namespace Tutor.UI.Canvas
         }
 
         /// <summary>
-        /// Registration happens only in the constructor, so after Unloaded the canvas gets no more
-        /// hit-test messages even if it is loaded again.
+        /// Unloaded drops the registration; Loaded registers again, so a reloaded canvas gets
+        /// hit-test messages once more.
         /// </summary>
         private void TutorInkCanvas_Unloaded(object sender, RoutedEventArgs e)
         {
             Messenger.Default.Unregister(this);
+        }
+
+        private void TutorInkCanvas_Loaded(object sender, RoutedEventArgs e)
+        {
+            Messenger.Default.Unregister<TutorInkCanvasHitTestMessage>(this);
+            Messenger.Default.Register<TutorInkCanvasHitTestMessage>(this, OnHitTestMessage);
         }
 
         #endregion
@@ -564,14 +571,13 @@ namespace Tutor.UI.Canvas
 
         /// <summary>
         /// Rebuilds SelectedStroke from ids in the given order and skips ids with no matching
-        /// BezierStroke; any lasso on the canvas is added last. The list must not be null, since it
-        /// is enumerated.
+        /// BezierStroke; any lasso on the canvas is added last. A null list selects no strokes.
         /// </summary>
         public void UpdateSelectedStroke(List<long> strokeIds)
         {
             SelectedStroke.Clear();
             var list = Strokes.ToList();
-            foreach (var id in strokeIds)
+            foreach (var id in strokeIds ?? new List<long>())
             {
                 var stroke = list.Find(s => s is BezierStroke bs && bs.StrokeId == id);
                 if (stroke != null)
