@@ -201,7 +201,10 @@ namespace Tutor.UI.Control
                                         cacheDic.Add(url, bitmap);
                                     }
 
-                                    AvatarImage.Source = bitmap;
+                                    if (avatarId == AvatarId)
+                                    {
+                                        AvatarImage.Source = bitmap;
+                                    }
                                     RenderOptions.SetBitmapScalingMode(bitmap, BitmapScalingMode.LowQuality);
                                     // Freezing makes the cached bitmap immutable so every control
                                     // hitting this URL can reuse it. The scaling mode is set just
