@@ -53,7 +53,7 @@ namespace Tutor.UI.Control
                 return RedPoint;
             }
 
-            return Brushes.Transparent;
+            return System.Windows.Media.Brushes.Transparent;
         }
 
 
