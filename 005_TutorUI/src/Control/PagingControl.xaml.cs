@@ -32,7 +32,7 @@ namespace Tutor.UI.Control
             }
         }
 
-        public static readonly DependencyProperty CurrentPageIndexProperty = DependencyProperty.Register("CurrentPageIndexProperty", typeof(int), typeof(PagingControl), new FrameworkPropertyMetadata(1));
+        public static readonly DependencyProperty CurrentPageIndexProperty = DependencyProperty.Register("CurrentPageIndex", typeof(int), typeof(PagingControl), new FrameworkPropertyMetadata(1));
         public int CurrentPageIndex
         {
             get
@@ -165,6 +165,7 @@ namespace Tutor.UI.Control
             catch (Exception ex)
             {
                 Logger.CommonLogger.Error(ex);
+                CurrentPageIndex = _prePageIndex;
             }
         }
         #endregion
