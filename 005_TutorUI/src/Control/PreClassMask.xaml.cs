@@ -181,6 +181,7 @@ namespace Tutor.UI.Control
 
             if (oldMask != null)
             {
+                ((PreClassMask)oldMask).KillTimer();
                 placement.Children.Remove(oldMask);
             }
 
