@@ -108,7 +108,7 @@ namespace Tutor.UI.Control
                 storyBoard.Completed += (sender, args) =>
                 {
                     storyBoard = null;
-                    Hide(container);
+                    container.Children.Remove(toastMessage);
                 };
                 storyBoard.Begin();
             }
