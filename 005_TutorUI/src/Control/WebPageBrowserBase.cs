@@ -107,8 +107,7 @@ namespace Tutor.UI.Control
             }
             try
             {
-                Cef.Initialize(settings, true, false);
-                CefLoaded = true;
+                CefLoaded = Cef.Initialize(settings, true, false);
             }
             catch (TypeInitializationException e)
             {
