@@ -629,8 +629,9 @@ namespace Tutor.UI.View
                 SpeakerTestText = CancelTestText;
                 IsTestingSpeaker = true;
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Tutor.Foundation.Util.Logger.CommonLogger.Info("Start speaker test failed: " + e);
             }
         }
 
