@@ -786,14 +786,15 @@ namespace Tutor.UI.View
                 Messenger.Default.Send(new DeviceCheckerStartTestingMicrophoneMessage());
                 string filePath = System.IO.Path.Combine(FileHelper.GetTutorResourceFolder(), "voice.mp3");
                 SpeakerTestResult = TestEngineTuple.StartPlayingFileLocally(filePath, true);
-                // Any exception is swallowed; if one is thrown before the last line,
+                // Any exception is logged; if one is thrown before the last line,
                 // IsTestingSpeaker stays false and the button keeps its test text.
                 TimerCenter.Add50MsElapsedHandler(UpdateSpeakerOutputLevel);
                 SpeakerTestText = CancelTestText;
                 IsTestingSpeaker = true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                CommonLogger.Info($"Start speaker test failed: {ex}");
             }
         }
 
