@@ -55,8 +55,8 @@ namespace Tutor.UI.Web
       var json = JsonConvert.SerializeObject(new { X = x, Y = y }, JsonSerializerSettings);
       json = Convert.ToBase64String(Encoding.UTF8.GetBytes(json));
       var jsRes = this.GetMainFrame()?.EvaluateScriptAsync($"window.WebAppApi.hitTest(\"{json}\")");
-      jsRes.Wait();
-      return (bool)jsRes.Result.Result;
+      jsRes?.Wait();
+      return jsRes?.Result?.Result is bool hit && hit;
     }
 
     public void SendBiz(BizProto biz)
