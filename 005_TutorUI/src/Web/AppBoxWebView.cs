@@ -107,10 +107,10 @@ namespace Tutor.UI.Web
             {
                 return false;
             }
-            // Blocks the calling thread until the script finishes. The page's hitTest must return
-            // a boolean, because the result is cast straight to bool.
+            // Blocks the calling thread until the script finishes. Any result other than a boolean
+            // true, including a missing or failed script, counts as false.
             task.Wait();
-            return (bool)task.Result.Result;
+            return task.Result.Result as bool? ?? false;
         }
 
         public void SendBiz(BizProto biz)
