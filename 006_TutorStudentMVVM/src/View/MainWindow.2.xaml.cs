@@ -405,7 +405,7 @@ namespace Tutor.Student.MVVM.View
                 return;
 
             var logicPage = MainFrame.Content as ILogicPage;
-            var position = Mouse.GetPosition(mainWindow);
+            var position = mainWindow.PointToScreen(Mouse.GetPosition(mainWindow));
             position = mainWindow.PointFromScreen(position);
             
             if (logicPage == null)
@@ -486,7 +486,7 @@ namespace Tutor.Student.MVVM.View
 
         private void SplashScreen_OnIsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            if (SplashScreen.Visibility == Visibility.Hidden && summary != null)
+            if (SplashScreen.Visibility != Visibility.Visible && summary != null)
             {
                 KickoutCheckingAgent.Check();
             }
