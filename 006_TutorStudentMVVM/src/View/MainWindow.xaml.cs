@@ -544,7 +544,7 @@ namespace Tutor.Student.MVVM.View
             var win = Application.Current.MainWindow;
             if (win == null) return;
             var page = MainFrame.Content as ILogicPage;
-            var mousePos = Mouse.GetPosition(win);
+            var mousePos = win.PointToScreen(Mouse.GetPosition(win));
             mousePos = win.PointFromScreen(mousePos);
 
             page?.HitTest(mousePos);
