@@ -418,6 +418,7 @@ namespace Tutor.Student.MVVM.View
             Foundation.Update.UpdateInfoHelper.VersionUpdate += aw.VersionChanged ;
             aw.Owner = Application.Current.MainWindow;
             aw.ShowDialog();
+            Foundation.Update.UpdateInfoHelper.VersionUpdate -= aw.VersionChanged;
         }
 
         private void OnPincodeTextBoxTextChanged(object sender, TextChangedEventArgs e)
