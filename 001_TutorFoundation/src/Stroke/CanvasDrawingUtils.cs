@@ -102,7 +102,7 @@ namespace Tutor.Foundation.Stroke
         /// into a pressure factor. With CanvasWidth 1053 and Width 1: width = 1 × 1.75 × 1053 /
         /// 1053 = 1.75, and pressure = (1.75 − 0.75) / 2.5 = 0.4. A Width of 0 or less falls back
         /// to 1.75. With a StrokeTransform, x = ((x + dx) × Scale + Left) × CanvasWidth, and the
-        /// pressure factor is multiplied by Scale as well.
+        /// pressure factor is multiplied by Scale as well, capped at 1.
         /// </summary>
         public static StylusPoint GetStylusPointFromProto(IPointProto penPoint, VectorProto proto)
         {
@@ -115,7 +115,7 @@ namespace Tutor.Foundation.Stroke
             {
                 x = ((penPoint.X + (proto?.X ?? 0f)) * StrokeTransform.Scale + StrokeTransform.Left) * CanvasWidth;
                 y = ((penPoint.Y + (proto?.Y ?? 0f)) * StrokeTransform.Scale + StrokeTransform.Top) * CanvasHeight;
-                pressureFactor *= (float)StrokeTransform.Scale;
+                pressureFactor = Math.Min(pressureFactor * (float)StrokeTransform.Scale, 1f);
             }
             else
             {
