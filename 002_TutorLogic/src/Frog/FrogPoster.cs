@@ -65,11 +65,10 @@ namespace Tutor.Logic.Frog
             }
             catch (Exception e)
             {
-                // An exception thrown while starting the send also runs FailureHandler and is then
-                // rethrown to the caller.
+                // An exception thrown while starting the send runs FailureHandler on another task,
+                // so the caller is not blocked and goes on posting the other groups.
                 CommonLogger.Error(e, "FrogHelper");
-                FailureHandler?.Invoke();
-                throw;
+                return Task.Run(() => FailureHandler?.Invoke());
             }
         }
 
