@@ -47,6 +47,10 @@ namespace Tutor.Logic.Live
 
         private static EngineWrapper.NetstatExecutorDelegates netstatExecutorDelegates;
 
+        private static readonly object extensionLock = new object();
+
+        private static Task extensionTask = Task.Factory.StartNew(() => { });
+
         public static void Init()
         {
             larkDeletages = LarkDelegates.Instance;
@@ -138,22 +142,28 @@ namespace Tutor.Logic.Live
         {
             // Runs on a thread-pool task so the caller does not wait on the lark delegates. If
             // Destroy has already cleared them, the update is skipped.
-            System.Threading.Tasks.Task.Factory.StartNew(() =>
+            lock (extensionLock)
             {
-                larkDeletages?.UpdateExtension(values.Select(x => new Foundation.Proto.Lark.KeyValue
+                extensionTask = extensionTask.ContinueWith(_ =>
                 {
-                    Key = x.Key,
-                    Value = x.Value
-                }).ToList());
-            });
+                    larkDeletages?.UpdateExtension(values.Select(x => new Foundation.Proto.Lark.KeyValue
+                    {
+                        Key = x.Key,
+                        Value = x.Value
+                    }).ToList());
+                });
+            }
         }
 
         public static void RemoveLarkHeaderExtension()
         {
-            System.Threading.Tasks.Task.Factory.StartNew(() =>
+            lock (extensionLock)
             {
-                larkDeletages?.UpdateExtension(null);
-            });
+                extensionTask = extensionTask.ContinueWith(_ =>
+                {
+                    larkDeletages?.UpdateExtension(null);
+                });
+            }
         }
 
         private static void DestroyMeasurer()
