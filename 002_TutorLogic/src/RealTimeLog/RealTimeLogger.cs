@@ -31,8 +31,7 @@ namespace Tutor.Logic.RealTimeLog
     public class RealTimeLogger : IRealTimeLogger
     {
         /// <summary>
-        /// The number of pending events that triggers an upload. The pending counter is reduced by
-        /// this amount rather than reset, so the check keeps working if the value changes.
+        /// The number of pending events that triggers an upload.
         /// </summary>
         private int _logUploadThreshold = 100;
         private int _pendingLogCount;
@@ -152,12 +151,11 @@ namespace Tutor.Logic.RealTimeLog
                 // The callback is stored before the counter is raised, so an upload triggered by
                 // this event can already run it.
                 if (completeHandler != null) _completeHandlers.Add(completeHandler);
-                Interlocked.Increment(ref _pendingLogCount);
-                if (_pendingLogCount >= _logUploadThreshold || shouldForceUpload)
+                var pendingCount = Interlocked.Increment(ref _pendingLogCount);
+                if (pendingCount >= _logUploadThreshold || shouldForceUpload)
                 {
-                    // The counter is reduced by the threshold instead of being reset, but not below
-                    // 0 after a timed upload. For example, reaching 100 pending brings it back to 0.
-                    Interlocked.Add(ref _pendingLogCount, -Math.Min(_pendingLogCount, _logUploadThreshold)); //to support threshold change
+                    // The upload takes every buffered event, so the counter goes back to 0.
+                    Interlocked.Exchange(ref _pendingLogCount, 0);
                     InstanceUpload();
                 }
             }, WorkItemPriority.Lowest);
