@@ -26,7 +26,7 @@ namespace Tutor.Student.MVVM.Convert
             }
             var role = (int)values[0];
             var isSelf = (bool)values[1];
-            if (values.Length > 2)
+            if (values.Length > 3)
             {
                 var brush = StyleAgent.GetNickNameColor(Int32.Parse(values[2].ToString()), Int32.Parse(values[3].ToString()));
                 if (brush != null)
