@@ -17,14 +17,15 @@ namespace Tutor.Student.MVVM.Control
         public override object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
             // The bound values must come in this order: rank, the row's user id, then the current
-            // student's user id. A null value throws when ToString is called on it.
-            int rank = int.Parse(values[0].ToString());
-            string userID = values[1].ToString();
-            string currentstudentUserID = values[2].ToString();
+            // student's user id.
+            int rank;
+            int.TryParse(values[0]?.ToString(), out rank);
+            string userID = values[1]?.ToString();
+            string currentstudentUserID = values[2]?.ToString();
 
             // An exact string match on the ids, so the student's own row gets the highlight
             // whatever its rank.
-            if (userID.Equals(currentstudentUserID))
+            if (userID != null && userID.Equals(currentstudentUserID))
             {
                 return new SolidColorBrush(Color.FromRgb(255, 224, 187)).TryFreeze();
             }
