@@ -95,7 +95,7 @@ namespace Tutor.Student.MVVM.Control
 
             // Drops the trailing X: "1.25X" becomes 1.25, which IndexOf finds at index 2. A label
             // not in Speeds gives -1 and nothing changes.
-            var value = double.Parse(content.Substring(0, content.Length - 1));
+            var value = double.Parse(content.Substring(0, content.Length - 1), System.Globalization.CultureInfo.InvariantCulture);
             var index = Speeds.IndexOf(value);
             // Picking the current speed returns here and leaves the pop-up open.
             if (index == -1 || _curSpeedIndex == index) return;
