@@ -156,10 +156,11 @@ namespace Tutor.Student.MVVM.SubViewModel
                             int index = 0;
                             foreach (var item in result.Items)
                             {
+                                ++index;
                                 // 10个固定信息
                                 if (RankItems.Count < 10)
                                 {
-                                    item.RankIndex = ++index;
+                                    item.RankIndex = index;
                                     item.ShowTheBestHonor = item.Honors?.Exists(h => h.HonorType == TeamHonorType.Best) == true;
                                     RankItems.Add(item);
                                 }
@@ -171,7 +172,7 @@ namespace Tutor.Student.MVVM.SubViewModel
                                          // 从第11行起需要显示当前老师对应的班级信息列表
                                          || IsMentor && MentorTeamIds.Contains(item.TeamId))
                                 {
-                                    item.RankIndex = ++index;
+                                    item.RankIndex = index;
                                     item.ShowTheBestHonor = item.Honors?.Exists(h => h.HonorType == TeamHonorType.Best) == true;
                                     RankItems.Add(item);
                                 }
