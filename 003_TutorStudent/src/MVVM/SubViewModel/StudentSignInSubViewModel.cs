@@ -329,14 +329,15 @@ namespace Tutor.Student.MVVM.SubViewModel
             var index = 0;
             foreach (var item in result.SignInRankItems)
             {
+                ++index;
                 if (RankItems.Count < 10)
                 {
-                    item.RankIndex = ++index;
+                    item.RankIndex = index;
                     RankItems.Add(item);
                 }
                 else if (item.TeamId == (TeamService.Team?.TeamId ?? 0))
                 {
-                    item.RankIndex = ++index;
+                    item.RankIndex = index;
                     RankItems.Add(item);
                 }
             }
