@@ -533,10 +533,14 @@ namespace Tutor.Student.MVVM.View
         private void OnUpdateStage(UpdateStageProto proto)
         {
             var dataModel = Context.DataModel;
-            var startTime = dataModel.RoomInfo.StageInfo.Stage
-                .ElementAt(dataModel.RoomInfo.StageInfo.CurrentStageIndex).StartTime;
             if (proto.Ring)
             {
+                var stageInfo = dataModel.RoomInfo.StageInfo;
+                if (stageInfo == null)
+                {
+                    return;
+                }
+                var startTime = stageInfo.Stage.ElementAt(stageInfo.CurrentStageIndex).StartTime;
                 Ring.Show(RingContainer, startTime);
                 PlayRing();
             }
