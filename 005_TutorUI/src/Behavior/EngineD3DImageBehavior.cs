@@ -115,8 +115,8 @@ namespace Tutor.UI.Behavior
             var b = d as EngineD3DImageBehavior;
             if (b != null && e.NewValue is bool && ((bool)e.NewValue)) {
                 // No request is queued when the element is already reset. While a request is
-                // pending, Rendering draws nothing and resets only if ResetOnVisible is true; any
-                // Reset call clears the request.
+                // pending, Rendering draws nothing and resets on its next pass; any Reset call
+                // clears the request.
                 b._externalResetRequest = !b._isReseted;
                 b.ResetVideo = false;
             }
@@ -200,7 +200,7 @@ namespace Tutor.UI.Behavior
         {
             if (!this.AssociatedObject.IsVisible || _externalResetRequest)
             {
-                if (ResetOnVisible && !_isReseted)
+                if (_externalResetRequest || (ResetOnVisible && !_isReseted))
                 {
                     Reset();
                 }
@@ -336,11 +336,17 @@ namespace Tutor.UI.Behavior
                         // Between Lock and Unlock the back buffer is set, the engine renders into
                         // it, and the whole image is marked dirty so WPF presents the new frame.
                         image.Lock();
-                        image.SetBackBuffer(D3DResourceType.IDirect3DSurface9, pSurface);
-                        EngineWrapper.TutorEngineAdapter.Render(renderId);
+                        try
+                        {
+                            image.SetBackBuffer(D3DResourceType.IDirect3DSurface9, pSurface);
+                            EngineWrapper.TutorEngineAdapter.Render(renderId);
 
-                        image.AddDirtyRect(new Int32Rect(0, 0, image.PixelWidth, image.PixelHeight));
-                        image.Unlock();
+                            image.AddDirtyRect(new Int32Rect(0, 0, image.PixelWidth, image.PixelHeight));
+                        }
+                        finally
+                        {
+                            image.Unlock();
+                        }
 
                         _lastRender = args.RenderingTime;
                         KeyFrameRendered = true;
