@@ -699,6 +699,7 @@ namespace Tutor.Student.MVVM.View
                 UpdateInfoHelper.VersionUpdate += aboutWindow.VersionChanged;
                 aboutWindow.Owner = Application.Current.MainWindow;
                 aboutWindow.ShowDialog();
+                UpdateInfoHelper.VersionUpdate -= aboutWindow.VersionChanged;
             }
         }
 
