@@ -126,6 +126,7 @@ namespace Tutor.Student.MVVM.View
             aboutWindow.SetUpdateAvailable(ViewModelLocator.Main.GetUpdateAvailable());
             Foundation.Update.UpdateInfoHelper.VersionUpdate += aboutWindow.VersionChanged;
             aboutWindow.ShowDialog();
+            Foundation.Update.UpdateInfoHelper.VersionUpdate -= aboutWindow.VersionChanged;
         }
 
         private void OnApiError(ApiErrorMessage message)
