@@ -112,6 +112,7 @@ namespace Tutor.Student.MVVM.View
             aboutWindow.SetUpdateAvailable(ViewModelLocator.Main.GetUpdateAvailable());
             Foundation.Update.UpdateInfoHelper.VersionUpdate += aboutWindow.VersionChanged;
             aboutWindow.ShowDialog();
+            Foundation.Update.UpdateInfoHelper.VersionUpdate -= aboutWindow.VersionChanged;
         }
 
         private void OnNetworkErrorRefresh(NetworkErrorHintControl sender)
