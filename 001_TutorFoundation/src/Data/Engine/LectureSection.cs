@@ -36,12 +36,14 @@ namespace Tutor.Foundation.Data.Engine
                 }
                 return LectureSectionExtention.GetPages(this.ProtoData);
             }
-            // The value must be an IList or the cast throws; the pages are appended, never
-            // replacing existing ones.
+            // The value must be an IList or the cast throws; the pages replace the section's own
+            // pages.
             set
             {
                 var list = (IList<LecturePage>)value;
-                this.ProtoData.Page.AddRange(list.Select(page => page.ProtoData));
+                var protos = list.Select(page => page.ProtoData).ToList();
+                this.ProtoData.Page.Clear();
+                this.ProtoData.Page.AddRange(protos);
             }
         }
 
