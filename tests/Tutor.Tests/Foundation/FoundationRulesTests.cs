@@ -72,6 +72,17 @@ namespace Tutor.Tests.Foundation
             Assert.Equal(Colour.Unknown, JsonHelper.StringToObject<Holder>("{\"Colour\":\"purple\"}").Colour);
             Assert.Null(JsonHelper.StringToObject<Holder>("{\"Time\":null}").Time);
         }
+
+        [Fact]
+        public void A_room_key_with_an_unknown_user_type_still_reads_and_keeps_its_other_fields()
+        {
+            var key = JsonHelper.StringToObject<Tutor.Foundation.json.RoomKey>(
+                "{\"tcpHost\":\"room.example\",\"tcpPort\":8080,\"userType\":\"guest\"}");
+
+            Assert.Equal(UserType.Unknown, key.UserType);
+            Assert.Equal(8080, key.TcpPort);
+            Assert.Equal(UserType.Teacher, JsonHelper.StringToObject<Tutor.Foundation.json.RoomKey>("{\"userType\":\"teacher\"}").UserType);
+        }
     }
 
     public class Md5Tests

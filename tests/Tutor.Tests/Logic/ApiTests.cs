@@ -85,6 +85,26 @@ namespace Tutor.Tests.Logic.Api
             CookieManager.ClearCookie();
             ExtraHttpHandler.ClearCookie();
         }
+
+        [Fact]
+        public void An_empty_cookie_file_still_gives_a_cookie_handler()
+        {
+            ExtraHttpHandler.ClearCookie();
+            try
+            {
+                // A reply with no Set-Cookie lines leaves an empty cookie file behind.
+                System.IO.File.WriteAllText(System.IO.Path.Combine(Tutor.Foundation.File.Simple.FileHelper.GetTutorTempFolder(), "cookies.txt"), string.Empty);
+                Assert.True(ExtraHttpHandler.IsCookieExists());
+
+                var handler = ExtraHttpHandler.GetCookieHandler();
+
+                Assert.Empty(handler.CookieContainer.GetCookies(new Uri("http://tutor.example/")));
+            }
+            finally
+            {
+                ExtraHttpHandler.ClearCookie();
+            }
+        }
     }
 
     [Collection("Local HTTP server as system proxy")]

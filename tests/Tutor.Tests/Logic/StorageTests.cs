@@ -32,5 +32,15 @@ namespace Tutor.Tests.Logic
             Assert.Equal(new[] { "z", "a", "b", "c" }, StorageHelper.Chat.GetAll<ChatItem>(987654).Select(item => item.Content));
             Assert.Equal(4, StorageHelper.Chat.Count<ChatItem>(987654));
         }
+
+        [Fact]
+        public void Filtered_chat_pages_back_and_forth_one_page_at_a_time()
+        {
+            var storage = new ChatTableStorageHelper(7, 2, 987655);
+            storage.Insert(Enumerable.Range(0, 5).Select(i => new ChatItem { UserId = 7, Content = "m" + i }).ToList());
+
+            Assert.Equal(new[] { 2, 3 }, storage.QueryPrevPage(4, true).Select(item => item.Id));
+            Assert.Equal(new[] { 1, 2 }, storage.QueryNextPage(0, true).Select(item => item.Id));
+        }
     }
 }

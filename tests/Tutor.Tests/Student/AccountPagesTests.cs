@@ -227,5 +227,30 @@ namespace Tutor.Tests.Student
                 SynchronizationContext.SetSynchronizationContext(_previous);
             }
         }
+
+        [Fact]
+        public void Finished_lessons_held_back_by_a_wider_row_show_once_after_the_next_page()
+        {
+            using (var server = new LocalHttpServer(request => LocalHttpServer.Response.Text(
+                request.Url.Query.Contains("startCursor=c2") ? Products("0")
+                : Products("c2", Product(1, true), Product(2, true), Product(3, true)))))
+            using (ApiLayerTests.AsSystemProxy(server))
+            using (var ui = new UIThread())
+            {
+                var services = new Services();
+                var filters = Filters();
+                var lessons = new LessonListViewModel(filters, services, services, services);
+                lessons.CurrentSelectedSubject = filters[0].Options[1];
+                lessons.CurrentSelectedType = filters[1].Options[0];
+                ui.RunUntil(() => services.Hidden == 1);
+                Assert.Equal(new[] { 1, 2, 3 }, lessons.FinishedLesson.Select(l => l.Id).ToArray());
+
+                // Three no longer fill a row of four, so they wait for the next page.
+                lessons.ColumnsCount = 4;
+                lessons.RequestNextPageIfPossible();
+                ui.RunUntil(() => services.Hidden == 2);
+                Assert.Equal(new[] { 1, 2, 3 }, lessons.FinishedLesson.Select(l => l.Id).ToArray());
+            }
+        }
     }
 }

@@ -36,6 +36,7 @@ namespace Tutor.Tests.Student
                 Assert.Equal(report, ApiLayerTests.Await(done).Response);
                 var request = server.Requests.Single();
                 Assert.Equal("POST", request.Method);
+                Assert.Contains("/tutor-exercise/win/", request.Url.AbsolutePath);
                 Assert.EndsWith("/episodes/42/inclass-exercise", request.Url.AbsolutePath);
                 Assert.Contains("\"questionId\":7", request.BodyText);
             }

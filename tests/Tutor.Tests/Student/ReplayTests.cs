@@ -454,5 +454,36 @@ namespace Tutor.Tests.Student
                 engine.SetValue(null, null);
             }
         }
+
+        [Fact]
+        public void The_teachers_camera_closed_in_a_one_to_one_replay_is_closed_in_the_snapshot_a_seek_lands_on()
+        {
+            var room = new TutorialReplaySimulateRoom(1);
+            room.OnProtoMessage(new ProtoMessage(new ProtoUnknown(CommandType.RoomInfo, new Tutorial.RoomInfoProto { Teacher = 1 })));
+            room.OnProtoMessage(new ProtoMessage(new ProtoUnknown(CommandType.OpenDevice, new Tutorial.OpenDeviceProto { MediaDeviceType = 1, UserId = 1 })));
+            Assert.True(room.ResultRoomSnapshot().RoomInfo.TeacherCameraAvailable);
+            room.OnProtoMessage(new ProtoMessage(new ProtoUnknown(CommandType.CloseDevice, new Tutorial.CloseDeviceProto { MediaDeviceType = 1, UserId = 1 })));
+            Assert.False(room.ResultRoomSnapshot().RoomInfo.TeacherCameraAvailable);
+        }
+
+        [Fact]
+        public void A_seek_into_a_user_data_chunk_without_messages_still_gets_its_room_packet()
+        {
+            var info = Info(40, 1000, new long[0], new long[0], new long[0], new long[0], new long[] { 0 });
+            var room = UserProto(5);
+            ReplayDataCacheManager.GetInstance().TrySaveChunkDataToCache("40/2/1000/user-data-chunks/0", Be(0, room.Length, room, 0));
+            var stream = new MixedReplayPacketStream(new OnlineReplayPacketSource(info, new List<ReplayDataChunkType> { ReplayDataChunkType.UserData }, new ReplayDataAgent(info)), 0);
+            try
+            {
+                // What a seek rebuilds its room from (ReplaySeekUtils).
+                var packets = stream.GetReplayPackets(500, ReplayDataChunkType.UserData);
+
+                Assert.Equal(5, ((Tutorial.RoomInfoProto)packets.Single().ParseByteToProto().Proto).Teacher);
+            }
+            finally
+            {
+                stream.Close();
+            }
+        }
     }
 }
