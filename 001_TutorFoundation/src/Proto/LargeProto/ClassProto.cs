@@ -191,13 +191,13 @@ namespace Tutor.Foundation.Proto.LargeProto {
             var       hasInserted       = false;
             if (parentId <= 0) {
                 if (uid <= 0) {
-                    _section.Insert(0, (SectionProto) newSectionProto);
+                    _section.Insert(0, newSectionProto);
                     hasInserted = true;
                 }
                 else {
                     for (var i = 0; i < sectionCopy.Count; i++) {
                         if (sectionCopy[i].Id == uid) {
-                            _section.Insert(i + 1, (SectionProto) newSectionProto);
+                            _section.Insert(i + 1, newSectionProto);
                             hasInserted = true;
                             break;
                         }
