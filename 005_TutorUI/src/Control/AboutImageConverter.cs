@@ -4,7 +4,6 @@
  * the static constructor and shared by every converter instance and binding.
  */
 using System;
-using System.Drawing;
 using System.Globalization;
 using System.Windows.Data;
 using System.Windows.Media.Imaging;

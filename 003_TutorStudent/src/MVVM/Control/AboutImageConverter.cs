@@ -1,6 +1,5 @@
 using Tutor.Foundation.Convert;
 using System;
-using System.Drawing;
 using System.Globalization;
 using System.Windows.Media.Imaging;
 

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Media.Imaging;
 using Tutor.Foundation.Convert;
 using System.Globalization;
-using System.Drawing;
 
 namespace Tutor.Student.MVVM.Control
 {
