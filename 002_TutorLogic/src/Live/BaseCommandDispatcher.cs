@@ -59,8 +59,8 @@ namespace Tutor.Logic.Live
 
             if (ShouldEnableLogging(proto))
             {
-                var logParam = proto.GetLoggingValue(out var shouldLogAsReceiveProto);
-                if (shouldLogAsReceiveProto)
+                var logParam = proto.GetLoggingValue(out var hasLoggingAttribute);
+                if (hasLoggingAttribute)
                 {
                     RealTimeLogger.LogEvent($"/debug/receiveProto/{proto.GetProtoName()}", logParam, null,
                         RealTimeLogLevel.Info, EngineLogger);

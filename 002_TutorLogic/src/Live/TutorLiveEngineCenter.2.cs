@@ -324,10 +324,10 @@ namespace Tutor.Logic.Live
                 //加Log
                 if (proto.ShouldEnableLogging())
                 {
-                    bool shouldDisableLogDetail;
-                    var logDetail = proto.GetLoggingValue(out shouldDisableLogDetail);
+                    bool hasLoggingAttribute;
+                    var logDetail = proto.GetLoggingValue(out hasLoggingAttribute);
 
-                    if (shouldDisableLogDetail)
+                    if (hasLoggingAttribute)
                     {
                         const string pathFormat = "/debug/sendProto/{0}";
                         RealTimeLogger.LogEvent(String.Format(pathFormat, proto.GetProtoName()), logDetail, null, RealTimeLogLevel.Info, Logger.EngineLogger);

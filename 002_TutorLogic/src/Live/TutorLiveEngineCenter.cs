@@ -317,9 +317,9 @@ namespace Tutor.Logic.Live
                     return;
                 }
 
-                bool registered;
-                var logValues = loggable.GetLoggingValue(out registered);
-                if (registered == false)
+                bool hasLoggingAttribute;
+                var logValues = loggable.GetLoggingValue(out hasLoggingAttribute);
+                if (hasLoggingAttribute == false)
                 {
                     return;
                 }
