@@ -371,13 +371,13 @@ namespace Tutor.Student.Audio
                  });
             try
             {
-                // poster is true only if this call stopped recording. Only then is there an engine
-                // stop to wait for before the Stop message reads the microphone info.
-                var poster = Stop();
+                // stoppedRecording is true only if this call stopped recording. Only then is there an
+                // engine stop to wait for before the Stop message reads the microphone info.
+                var stoppedRecording = Stop();
                 _teacherEndSpeaking = teacherEndSpeaking;
                 if (ShouldSendClientData && !_stopCommandSent)
                 {
-                    if(poster)
+                    if(stoppedRecording)
                         _waitEngineStoppedMicEvent.WaitOne();
                     SendStopCommand();
                 }
@@ -397,8 +397,8 @@ namespace Tutor.Student.Audio
             _teacherEndSpeaking = teacherEndSpeaking;
             // Waits for the engine loop to store the microphone info only when client data will be
             // sent and this call actually stopped recording.
-            var poster = Stop();
-            if (ShouldSendClientData && poster)
+            var stoppedRecording = Stop();
+            if (ShouldSendClientData && stoppedRecording)
                 _waitEngineStoppedMicEvent.WaitOne();
             SendStopCommand();
         }
