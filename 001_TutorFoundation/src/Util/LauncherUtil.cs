@@ -71,7 +71,6 @@ namespace Tutor.Foundation.Util
                     using (RegistryKey BrowserPathKey = Registry.ClassesRoot.OpenSubKey(actualValue, false))
                     {
                         BrowserPathValue = CleanifyBrowserPath(BrowserPathKey.GetValue(null) as string);
-                        BrowserPathKey.Close();
                     }
                     // The path is returned only if the file exists; otherwise the code falls
                     // through to the fallback keys below.
@@ -89,13 +88,10 @@ namespace Tutor.Foundation.Util
                     return string.Empty;
                 }
 
-                string result;
                 using (userCustom)
                 {
-                    result = CleanifyBrowserPath(userCustom.GetValue(null) as string);
-                    userCustom.Close();
+                    return CleanifyBrowserPath(userCustom.GetValue(null) as string);
                 }
-                return result;
             }
             catch (Exception ex)
             {
