@@ -503,7 +503,7 @@ namespace Tutor.Student.MVVM.ViewModel
             JamStartTimeVisibility = Visibility.Hidden;
             JamCountDownVisibility = Visibility.Hidden;
             DisplayLabels.Clear();
-            _roomStatus = default(JamRoomStatus);
+            _roomStatus = JamRoomStatus.NotSet;
             StopTimer();
             if (JamStartTimer != null)
                 JamStartTimer.Tick -= UpdateJamStartTime;
