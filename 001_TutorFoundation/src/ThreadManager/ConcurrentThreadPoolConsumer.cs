@@ -41,9 +41,10 @@ namespace Tutor.Foundation.ThreadManager
                         {
                             if (_pause)
                             {
-                                // A paused worker leaves the loop once Dispose has closed the
-                                // resume event. Otherwise it blocks until ResumeSchedule sets the
-                                // event, and each released worker sets it again for the next one.
+                                // A paused worker leaves the loop at once if the resume event is
+                                // already closed. Otherwise it blocks until ResumeSchedule or
+                                // Dispose sets the event, and each released worker sets it again
+                                // for the next one; after Dispose the stop flag ends the loop.
                                 if (_resumeEvent.SafeWaitHandle.IsClosed) break;
                                 _resumeEvent.WaitOne();
                                 if (!_pause || _stopping) _resumeEvent.Set();
