@@ -8,7 +8,8 @@ namespace Tutor.Foundation.Crypt
     {
         public static string DecryptStringWithRsa(string s)
         {
-            return DecryptBytesWithRsa(Encoding.UTF8.GetBytes(s));
+            // The string form of RSA output here is Base64, as LoginUnit sends it.
+            return DecryptBytesWithRsa(System.Convert.FromBase64String(s));
         }
 
         /// <summary>

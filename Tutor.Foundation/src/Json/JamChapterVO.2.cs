@@ -84,7 +84,7 @@ namespace Tutor.Foundation.Json
         private string RegulatedFloatValue(float v)
         {
             var test = v.ToString("F1");
-            if (test.EndsWith(".0")) return ((int)v).ToString();
+            if (test.EndsWith(".0")) return test.Substring(0, test.Length - 2);
             return test;
         }
     }

@@ -89,7 +89,7 @@ namespace Tutor.Foundation.Json
             // F1 keeps one decimal. 7 becomes 7.0, which is cut to 7, while 7.5 stays 7.5.
             var val = v.ToString("F1");
             if (val.EndsWith(".0"))
-                return ((int)v).ToString();
+                return val.Substring(0, val.Length - 2);
             return val;
         }
     }

@@ -2,7 +2,7 @@
  * Wraps a block of unmanaged memory and releases it once on Dispose, choosing how by whether a
  * structure type was recorded. Each constructor sets the pointer and the type together. A null
  * type marks a raw block from AllocHGlobal, which is freed with FreeHGlobal; any other type makes
- * Dispose run DestroyStructure with that layout.
+ * Dispose run DestroyStructure with that layout before the block is freed.
  */
 using System;
 using System.Runtime.InteropServices;
@@ -32,8 +32,8 @@ namespace Tutor.Foundation.Util
         }
 
         /// <summary>
-        /// The structure layout used at release; null selects FreeHGlobal instead of
-        /// DestroyStructure.
+        /// The structure layout used at release; null skips DestroyStructure and only frees the
+        /// block.
         /// </summary>
         private Type _type;
 
@@ -113,6 +113,7 @@ namespace Tutor.Foundation.Util
                 {
                     //强转类型（逐个调所有引用对象Dispose方法）
                     Marshal.DestroyStructure(ptr, _type);
+                    Marshal.FreeHGlobal(ptr);
                     _type = null;
                 }
             }

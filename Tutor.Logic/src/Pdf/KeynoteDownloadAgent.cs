@@ -104,7 +104,9 @@ namespace Tutor.Logic.Pdf
             // Each attempt uses a new downloader, so the one from the previous attempt is disposed
             // before it is replaced.
             _downloader?.Dispose();
-            _downloader = new FileDownloader(baseUrl, fileName) { FileValidator = validator};
+            // DoCancel may null the field from another thread, so this attempt keeps its own reference.
+            var downloader = new FileDownloader(baseUrl, fileName) { FileValidator = validator};
+            _downloader = downloader;
             long contentLength;
             string responseHeader;
             var timeout = BaseTimeout;
@@ -120,7 +122,7 @@ namespace Tutor.Logic.Pdf
             {
                 timeout *= retryCount + 1;
             }
-            var result = _downloader.DownloadSync(out contentLength, out responseHeader, timeout);
+            var result = downloader.DownloadSync(out contentLength, out responseHeader, timeout);
 
             switch (result)
             {

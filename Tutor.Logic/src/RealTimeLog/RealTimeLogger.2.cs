@@ -72,7 +72,7 @@ namespace Tutor.Logic.RealTimeLog
             if (valueParameters.Count > 0)
             {
                 keyValueString = JsonConvert.SerializeObject(valueParameters);
-                logItem.Add("value", keyValueString);
+                logItem["value"] = keyValueString;
             }
 
             if (localLogger != null)

@@ -112,14 +112,14 @@ namespace Tutor.Logic.RealTimeLog
             if (valueParameters?.Count > 0)
             {
                 var valueStr = JsonConvert.SerializeObject(valueParameters);
-                logItem.Add("value", valueStr);
+                logItem["value"] = valueStr;
                 content += " - " + valueStr;
             }
 
             if (webAppParameters?.Count > 0)
             {
                 var webAppLog = JsonConvert.SerializeObject(webAppParameters);
-                logItem.Add("webAppLog", webAppLog);
+                logItem["webAppLog"] = webAppLog;
                 content += " - " + webAppLog;
             }
 

@@ -71,9 +71,11 @@ namespace Tutor.Logic.Unit
         {
             Logger.CommonLogger.Info(Logger.Formatter2, "logic", "get episode list");
 
-            ThreadPool.QueueOneTask(new HttpGetTask(UrlFactory.FormatEpisodeListGetterUrl(Parameter.Status, Parameter.Limit, Parameter.Cursor))
+            // The reply is labelled with the status it was asked for, even if a later Enter changes it.
+            var status = Parameter.Status;
+            ThreadPool.QueueOneTask(new HttpGetTask(UrlFactory.FormatEpisodeListGetterUrl(status, Parameter.Limit, Parameter.Cursor))
             {
-                StartHandler = () => {}, CompleteHandler = OnComplete, ErrorHandler = OnError,
+                StartHandler = () => {}, CompleteHandler = message => OnComplete(message, status), ErrorHandler = OnError,
                 ClientHandler = ExtraHttpHandler.GetCookieHandler
             });
         }
@@ -83,7 +85,7 @@ namespace Tutor.Logic.Unit
             ErrorHandler?.Invoke(new UnitErrorMessage(){UnitId = UnitId});
         }
 
-        private void OnComplete(BaseMessage message)
+        private void OnComplete(BaseMessage message, string status)
         {
             var httpMessage = message as HttpMessage;
             // This also checks for a null or non-HTTP message, which some other units skip.
@@ -92,9 +94,7 @@ namespace Tutor.Logic.Unit
                 InterStorage.Add(JsonHelper.StringToObject<EpisodeList>(httpMessage.Response.ToString()), EpisodeMessage.EpisodeListReceipt);
                 if (CompleteHandler != null)
                 {
-                    // Status is read when the reply arrives, so a later Enter that changes it can
-                    // mislabel this reply.
-                    CompleteHandler(new EpisodeMessage(httpMessage) { UnitId = UnitId, Status = Parameter.Status });
+                    CompleteHandler(new EpisodeMessage(httpMessage) { UnitId = UnitId, Status = status });
                 }
             }
             else

@@ -422,6 +422,7 @@ namespace Tutor.UI.Behavior
             {
                 int width = (int)AssociatedObject.Width;
                 int height = (int)AssociatedObject.Height;
+                if (width <= 0 || height <= 0) return;
 
                 WriteableBitmap bitmap_old = AssociatedObject.Source as WriteableBitmap;
                 WriteableBitmap bitmap_new = new WriteableBitmap(width, height, 96, 96, PixelFormats.Pbgra32, null);

@@ -367,6 +367,10 @@ namespace Tutor.UI.Behavior
             if(_usingSoftwareFallback) {
                 var width = (int)Tutor.Foundation.Util.DpiUtils.GetScaledWidth(this.AssociatedObject.Width);
                 var height = (int)Tutor.Foundation.Util.DpiUtils.GetScaledHeight(this.AssociatedObject.Height);
+                // As in the render tick, a zero or negative size keeps the current bitmap.
+                if(width <= 0 || height <= 0) {
+                    return;
+                }
                 var last = this.AssociatedObject.Source as WriteableBitmap;
                 var newBitmap = new WriteableBitmap(width, height, Tutor.Foundation.Util.DpiUtils.DpiX, Tutor.Foundation.Util.DpiUtils.DpiY, PixelFormats.Pbgra32, null);
                 this.AssociatedObject.Source = newBitmap;

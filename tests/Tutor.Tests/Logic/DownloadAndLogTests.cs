@@ -238,7 +238,9 @@ namespace Tutor.Tests.Logic.Downloads
                 var urls = Enumerable.Range(0, 150).Select(i => $"/test/{marker}/{i}").ToList();
                 foreach (var url in urls)
                 {
-                    RealTimeLogger.LogEvent(url, new Dictionary<string, string> { { "resId", "r1" } }, level: RealTimeLogLevel.Warn);
+                    // A caller's own "value" field gives way to the value parameters' JSON.
+                    RealTimeLogger.LogEvent(url, new Dictionary<string, string> { { "resId", "r1" }, { "value", "p" } },
+                        new Dictionary<string, string> { { "k", "v" } }, level: RealTimeLogLevel.Warn);
                 }
 
                 // Every hundredth pending event starts an upload on its own.
@@ -255,6 +257,7 @@ namespace Tutor.Tests.Logic.Downloads
                 {
                     Assert.True(seen.TryGetValue(url, out var item), url);
                     Assert.Equal("r1", (string)item["resId"]);
+                    Assert.Equal("{\"k\":\"v\"}", (string)item["value"]);
                     Assert.Equal(((int)RealTimeLogLevel.Warn).ToString(), (string)item["level"]);
                 });
                 Assert.All(posts, p => Assert.Equal("POST", p.Method));

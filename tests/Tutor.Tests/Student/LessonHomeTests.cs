@@ -264,7 +264,7 @@ namespace Tutor.Tests.Student
         public void An_exam_report_gives_the_answers_of_its_chapters_its_analysis_prefix_and_the_jam_rewards()
         {
             using (var server = new LocalHttpServer(r => Json(r.Url.AbsolutePath.EndsWith("/jams/31/report")
-                ? "{\"singleQuestionUrlPrefix\":\"https://a.example/s?i=\",\"chapters\":[{\"answerReports\":[{\"ordinal\":0},{\"ordinal\":1}]},{\"answerReports\":[{\"ordinal\":2}]}]}"
+                ? "{\"singleQuestionUrlPrefix\":\"https://a.example/s?i=\",\"chapters\":[{\"answerReports\":[{\"ordinal\":0},{\"ordinal\":1}]},{\"realScore\":7.96,\"answerReports\":[{\"ordinal\":2}]}]}"
                 : "{\"rewardTips\":[{\"score\":12,\"read\":true}]}")))
             using (ApiLayerTests.AsSystemProxy(server))
             {
@@ -272,6 +272,7 @@ namespace Tutor.Tests.Student
                 var rewards = Run<RewardTipsVo>(ok => { model.ShowRewardDialog = ok; model.RequestJamReport(); });
                 Assert.True(rewards.RewardTips.Single().Read);
                 Assert.Equal(new[] { 1, 2, 3 }, model.Answers.Select(a => a.DisplayOrdinal).ToArray());
+                Assert.Equal("8", model.JamReport.Chapters[1].DisplayRealScore);
                 Assert.Contains("lessonId=9", server.Requests.Single(r => r.Url.AbsolutePath.EndsWith("/jams/31/report")).Url.Query);
                 Assert.Single(server.Requests, r => r.Url.AbsolutePath.EndsWith("/tutor-student-jam/win/jams/31/reward"));
             }

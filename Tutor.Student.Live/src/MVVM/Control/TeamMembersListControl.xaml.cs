@@ -77,6 +77,8 @@ namespace Tutor.Student.MVVM.Control
         public void MatchStudentNickName()
         {
             MatchingStudents.Clear();
+            // Shown again for each new filter; no data or no match below collapses it.
+            ControlRoot.Visibility = Visibility.Visible;
 
             if (string.IsNullOrEmpty(MatchingStrings))
             {

@@ -273,7 +273,8 @@ namespace Tutor.Student.MVVM.SubViewModel
             FitToKeynoteArea(ref width, ref height);
             try
             {
-                return ToBitmapSource(PdfDocument.Render(index, System.Convert.ToInt32(width), System.Convert.ToInt32(height), 96, 96, PdfRenderFlags.None) as Bitmap);
+                using(var image = PdfDocument.Render(index, System.Convert.ToInt32(width), System.Convert.ToInt32(height), 96, 96, PdfRenderFlags.None))
+                    return ToBitmapSource(image as Bitmap);
             }
             catch(Exception e)
             {
@@ -291,11 +292,13 @@ namespace Tutor.Student.MVVM.SubViewModel
         {
             var width = this.KeynoteAreaWidth ?? PdfContentMaxWidth;
             var height = this.KeynoteAreaHeight ?? PdfContentMaxHeight;
-            var bmp = new Bitmap((int)width, (int)height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-            var graphics = Graphics.FromImage(bmp);
-            var brush = new SolidBrush(System.Drawing.Color.White);
-            graphics.FillRectangle(brush, 0, 0, (int)width, (int)height);
-            return ToBitmapSource(bmp);
+            using(var bmp = new Bitmap((int)width, (int)height, System.Drawing.Imaging.PixelFormat.Format24bppRgb))
+            using(var graphics = Graphics.FromImage(bmp))
+            using(var brush = new SolidBrush(System.Drawing.Color.White))
+            {
+                graphics.FillRectangle(brush, 0, 0, (int)width, (int)height);
+                return ToBitmapSource(bmp);
+            }
         }
 
         public void InitKeynoteAreaSize(double width, double height)
@@ -312,8 +315,9 @@ namespace Tutor.Student.MVVM.SubViewModel
         private void FitToKeynoteArea(ref double width, ref double height)
         {
             // Example: a 600x800 page in a 1600x900 area has a ratio of 0.75, which is below 1.78.
-            // Height is scaled to 900 by 2.67 and width to 600*900/800 = 675, giving 675x900. A
-            // zero height gives an infinite ratio.
+            // Width is scaled to 1600 by 2.67 and height to 800*1600/600 = 2133, giving 1600x2133,
+            // as the PDF renderers do; the view's Uniform stretch fits it into the area. A zero
+            // height gives an infinite ratio.
             var ratio = width / height;
 
             var maxWidth = PdfContentMaxWidth;

@@ -43,6 +43,9 @@ namespace Tutor.Student.MVVM.View
 
             Messenger.Default.Register<HttpMessage>(this, (HttpMessage msg) =>
             {
+                // Only the view model's API failures are meant; other senders broadcast successes too.
+                if (!(msg is ApiErrorMessage))
+                    return;
                 UIHelper.RunInUIThread(() =>
                 {
                     MessageBoxResult result = TutorMessageBox.Show(Application.Current.MainWindow, "网络加载失败，请重试", "", "", "",null,null,

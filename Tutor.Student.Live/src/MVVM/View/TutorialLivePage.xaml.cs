@@ -338,12 +338,12 @@ namespace Tutor.Student.MVVM.View
 
         private void HideExerciseOption()
         {
+            Canvas.IsHitTestVisible = true;
             if (ExerciseOptionContainer.Children.Count != 1)
             {
                 return;
             }
 
-            Canvas.IsHitTestVisible = true;
             var exerciseControl = ExerciseOptionContainer.Children[0] as TutorialExerciseOptionControl;
             if (exerciseControl == null)
             {

@@ -61,12 +61,12 @@ namespace Tutor.Student.MVVM.View
 
             FrogEnv.Duration("chatDuration").Start();
             // The callback hides the loading page and shows the bottom bar only when the indicator
-            // invokes it for the Replay phase.
+            // invokes it for the LiveReplay phase.
             LiveInitIndicator.Init(this, LoadingState, () =>
             {
                 LoadingPage.Visibility = Visibility.Collapsed;
                 BottomBarArea.Visibility = Visibility.Visible;
-            }, LiveInitPhaseType.Replay);
+            }, LiveInitPhaseType.LiveReplay);
             // The page registers itself as recipient for all four message types, so each message
             // type is routed to its own handler.
             Messenger.Default.Register<ProtoMessage>(this, OnProtoMessage);
